@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component; it has no members.
+/// </summary>
+public class MiniBg : MonoBehaviour {
+}

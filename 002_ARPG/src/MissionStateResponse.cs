@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Response holding the cleared-mission data.
+/// </summary>
+public class MissionStateResponse : ServerWebResponse {
+	/*=========== 固有処理　START===========*/
+
+	public SSvPlayerClearMission            clear_mission				;	/* クリアミッション */
+	
+	/*=========== 固有処理　END=============*/
+
+
+	/**
+	 * コンストラクタ
+	 */
+	public	MissionStateResponse(){
+	/*=========== 固有処理　START===========*/
+	
+		/** computed DATA **/
+    	clear_mission = new SSvPlayerClearMission();	/* クリアミッション */
+
+    	// clear_mission is created beforehand, so it is never null after construction.
+    	__type = "MissionState";
+		
+	/*=========== 固有処理　END=============*/
+	}
+
+	/**
+	 * jsonデータを各メンバに変換する
+	 */
+		public override IEnumerator ParseResponse(Dictionary<string, System.Object> dictionary) {
+		// ライブラリ内部でレスポンスのパースを完結させると、
+		// 巨大な処理が１フレーム中に発生してヌルポを起こしてしまうため
+		// ループを使って処理を分散させながら実行する必要がある。
+
+		IEnumerator en = ServerResponseParseHelper.ParseClass_MissionStateResponse(dictionary, this);
+		// Parsing is spread across frames.
+		while (true) {
+			try {
+				if (en.MoveNext() == false) {
+					break;
+				}
+			} catch (Exception e) {
+				// The error is kept on the response.
+				SetException(e);
+				break;
+			}
+			// Resumes on the next frame.
+			yield return en;
+		}
+
+	}
+}
