@@ -230,6 +230,11 @@ namespace UnityEngine
 				}
 				if (i < 0 && (!rooted || t.parent == null)) return go;
 			}
+			// A path under a placeholder root (scene or prefab data that is not written) makes its blank children.
+			if (parts.Length > 1)
+				foreach (GameObject go in all.ToArray())
+					if (!go.destroyed && go.placeholder && go.tr.parent == null && go.name == parts[0] && go.activeInHierarchy)
+						return go.tr.Find(string.Join("/", parts, 1, parts.Length - 1)).gameObject;
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }

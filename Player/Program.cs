@@ -1,0 +1,87 @@
+using System;
+using System.Text;
+using UnityEngine;
+
+// The host: sets the server address, registers the scene table, loads Boot (or a debug scene) and runs
+// frames, reading commands on standard input: a key name, `click PATH`, `frames N`, `screen`.
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string url = null, scene = "Boot";
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+			else url = args[i];
+		}
+		if (url != null)
+		{
+			Type boot = EngineHost.FindType("Boot");
+			if (boot != null) boot.GetField("ip_addr").SetValue(null, url);
+		}
+		PlatformLogin.Install();
+		SceneTable.Register();
+		if (scene != "Boot") SceneTable.RegisterDebugScene(scene);
+		Application.LoadLevel(scene);
+		EngineHost.RunFrame();
+		string line;
+		while ((line = Console.ReadLine()) != null && !EngineHost.QuitRequested)
+			Run(line.Trim());
+		return 0;
+	}
+
+	static void Run(string line)
+	{
+		if (line.Length == 0) return;
+		string[] words = line.Split(new[] { ' ' }, 2);
+		switch (words[0])
+		{
+			case "frames":
+				EngineHost.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
+				break;
+			case "click":
+				GameObject go = words.Length > 1 ? GameObject.Find(words[1]) : null;
+				if (go == null) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
+				else { UICamera.Click(go); EngineHost.RunFrame(); }
+				break;
+			case "screen":
+				Console.Write(Screen());
+				break;
+			default:
+				KeyCode key;
+				if (Enum.TryParse(line, true, out key)) { EngineHost.PressKey(key); EngineHost.RunFrame(); }
+				else Console.WriteLine("unknown command: " + line);
+				break;
+		}
+	}
+
+	// The active objects under the UI roots with their label texts, sprite names and button states.
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+			if (go.transform.parent == null && go.activeInHierarchy) Print(go.transform, 0, sb);
+		return sb.ToString();
+	}
+
+	// GetComponent would add a missing component on a placeholder; the screen only looks.
+	static T Get<T>(Transform t) where T : Component
+	{
+		T[] all = t.GetComponents<T>();
+		return all.Length > 0 ? all[0] : null;
+	}
+
+	static void Print(Transform t, int depth, StringBuilder sb)
+	{
+		sb.Append(' ', depth * 2).Append(t.name);
+		UILabel label = Get<UILabel>(t);
+		if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+		UISprite sprite = Get<UISprite>(t);
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append("  [").Append(sprite.spriteName).Append(']');
+		UIButton button = Get<UIButton>(t);
+		if (button != null) sb.Append(button.isEnabled ? "  (button)" : "  (button, disabled)");
+		sb.Append('\n');
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb);
+	}
+}
