@@ -59,7 +59,7 @@ public static class Program
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 			if (go.transform.parent == null && go.activeInHierarchy) Print(go.transform, 0, sb);
 		return sb.ToString();
 	}
