@@ -1189,7 +1189,7 @@ public class ActionMain : Photon.MonoBehaviour
 		equipItem = us.equipItems;
 
 		int ctype = Singleton<LocalSaveData>.GetInstance().m_controlType;
-		ActionSettings.InputMode = ctype == 0 ? ActionSettings.Input.BUTTON4 : ActionSettings.Input.FLICK;
+		ActionSettings.InputMode = ctype == 0 ? ActionSettings.Input.VirtualKeyAuto : ActionSettings.Input.Swipe;
 	}
 
 	private void loadEquipParameter(List<ActionPlayer.InitData> list)

@@ -100,7 +100,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 			this.combo_info = new ActionPlayer.ComboInfo(this.weapon_type, this.model.transform, this.act2d);
 		}
 		this.resetHpMp();
-		this.setSP(this.devparam.sp_start, true);
+		this.setSP(devparam.sp_start, true);
 		if (this.isLocalPlayer())
 		{
 			if (this.is_ghost)
@@ -222,7 +222,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		this.set_update(new ActionPlayer.UpdateFunc(this.update_nop));
 		// A companion revives after ghost_penalty seconds, unless the stage has been cleared by
 		// then.
-		base.Invoke("ContinueInvoke", this.devparam.ghost_penalty);
+		base.Invoke("ContinueInvoke", devparam.ghost_penalty);
 	}
 
 	private void ContinueInvoke()
@@ -774,7 +774,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		float speed = this.move_speed * this.escape_spd * this.delta_time;
 		if (this.pstatus.isActive(ARPG.Action.Define.StatusUp.ChargeOn) || this.pstatus.isActive(ARPG.Action.Define.StatusUp.SuperArmor))
 		{
-			speed *= this.devparam.hammar_move_spd;
+			speed *= devparam.hammar_move_spd;
 		}
 		return speed;
 	}
@@ -984,7 +984,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 			}
 			// The network dodge speed is escape_speed scaled by 4/3, so escape_speed 1.5 gives a
 			// multiplier of 2.0. It is reset to 1 when the dodge ends.
-			this.escape_spd = this.devparam.escape_speed * 1.3333334f;
+			this.escape_spd = devparam.escape_speed * 1.3333334f;
 		}
 		else
 		{
@@ -1010,7 +1010,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		// During escape_stiff the update does nothing, so the player cannot act until
 		// cancel_escape puts the player update back.
 		this.set_update(new ActionPlayer.UpdateFunc(this.update_nop));
-		yield return new WaitForSeconds(this.devparam.escape_stiff);
+		yield return new WaitForSeconds(devparam.escape_stiff);
 		this.cancel_escape();
 		yield break;
 	}
@@ -1073,7 +1073,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		float moveSpeed = this.getMoveSpeed();
 		input.Normalize();
 		this.setMoveTarget(base.transform.position + input * moveSpeed);
-		int layer = (!this.mIgnoreColli) ? this.move_layer_mask : this.move_layer_mask_stage;
+		int layer = (!this.mIgnoreColli) ? move_layer_mask : move_layer_mask_stage;
 		Vector3 from = base.transform.position;
 		Vector3 target = this.move_target;
 		// Runs once only; a second wall hit in the same frame is not resolved here.

@@ -839,11 +839,11 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 
 		if (this.weapon_type == 2)
 		{
-			this.se.Play((this.max_combo ? PlayerSE.ID.Atk2CBLA : PlayerSE.ID.Atk2NML), tbl.time[0] * 0.5f);
+			this.se.Play((this.max_combo ? PlayerSE.ID.HammerMax : PlayerSE.ID.Hammer), tbl.time[0] * 0.5f);
 		}
 		else
 		{
-			this.se.Play((this.max_combo ? PlayerSE.ID.Atk1CBLA : PlayerSE.ID.Atk1NML), tbl.time[0] * 0.5f);
+			this.se.Play((this.max_combo ? PlayerSE.ID.AttackMax : PlayerSE.ID.Attack), tbl.time[0] * 0.5f);
 		}
 
 		float pow = tbl.pow;

@@ -224,7 +224,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour {
 	}
 
 	[RPC]
-	void anim_move(int id, bool run) {
+	void anim_move(int id, bool run = false) {
 		if(start_meeting) {
 			return;
 		}

@@ -940,7 +940,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
         return exited;
     }
 
-    public void initPosition(Vector3 pos, float ang, int stg, bool is_rpc)
+    public void initPosition(Vector3 pos, float ang, int stg, bool is_rpc = false)
     {
         setStage(stg);
         // A random offset of up to 1 unit on x and z keeps players spawning at the same point from

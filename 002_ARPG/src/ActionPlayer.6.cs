@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using File = GameData.File;
 using PlayerAttack = GameData.PlayerAttack;
-using Category = GameData.AttackCategory;
 using ARPG.Action;
 using ARPG.Action.Define;
 using ARPG.Action.Utility;
@@ -307,6 +305,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour {
 		public float speed;
 		public float move_time;
 		public int move_type;
+		public enum MoveType { ROCKON_CANCEL = 1, ONLY_TARGET = 2 }	// move_type: 1 はロックオン解除 (ActionPlayer.4)
 		public Vector3 scale;
 		public float[] camera;
 	}

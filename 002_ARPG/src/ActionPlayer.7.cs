@@ -299,7 +299,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 			// gives 1000 + 42 + 14 = 1056. Offsets 1 to 6 pick the hit and max-combo effects.
 			int	main_id = 1000 + w * 7 * 6 + a * 7;
 
-			if (r >= CardData.RARITY.Super)
+			if (r >= CardData.RARITY.SR)
 				d.PlayEffect(main_id, parent, false, (obj, pre) => {
                     if (this == null)
                     {
@@ -310,8 +310,8 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 					locus = obj;
 				});
 			
-			// Super rarity and up use hit offset 1; lower rarities use 4.
-			int hit_id = (r >= CardData.RARITY.Super)? 1 : 4;
+			// SR and up use hit offset 1; lower rarities use 4.
+			int hit_id = (r >= CardData.RARITY.SR)? 1 : 4;
 			hit = main_id + hit_id;
 			d.LoadEffect(hit);
 
@@ -352,6 +352,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		Normal,
 		Skill,
 		Special,
+		Soul = Special,	// ソウル (ボタン2) はスペシャル
 		Stop
 	}
 
@@ -406,8 +407,6 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		EnemyStatus,
 	}
 
-	private delegate void UpdateFunc();
-		
 	public class PlayerAnimCommon
 	{
 		public	string	idle;		//アニメ 待機

@@ -4,11 +4,9 @@ using UnityEngine;
 using ARPG.Action;
 using ARPG.Action.Utility;
 using Lot;
-using SkillData = ActionEnemy.SkillData;
 using RoomLib;
 
 using AniName = ARPG.Action.AttackTable.AniName;
-using MoveFlag = ActionPlayer.AttackData.MoveFlag;
 
 public partial class ActionPlayer : Photon.MonoBehaviour {
 	private const float walk_distance = 4.0f;
@@ -453,7 +451,7 @@ public partial class ActionPlayer : Photon.MonoBehaviour {
 		animc.escape_b = atk[(int)AniName.JumpB];
 	}
 	void initShader() {
-		renderers = new List<string>();
+		this.renderers = new List<string>();
 		model.SetActive(true);
 		GameObject m = model;
 		var renderers = m.GetComponentsInChildren<Renderer>();

@@ -292,7 +292,7 @@ public class AssetbundleLoader2 : MonoBehaviour
 
 					try {
 						cf(obj);
-					} catch (Exception e) {
+					} catch (System.Exception e) {
 						Dorbetor.Log.e("AssetBundleLoader2.Loaded ERROR! " + item.mKey + " " + e.Message);
 					}
 				}

@@ -220,7 +220,13 @@ public class CardData
         HELMET,
         AMULET,
         RING,
-        ETC
+        ETC,
+        CHARACTER,
+    }
+    // subType の値 (武器の種類: Action2D のアイコンと同じ 1:剣 2:ハンマー 3:杖)
+    public static class SubType
+    {
+        public const int BLADE = 1, HAMMER = 2, ROD = 3;
     }
     public enum EQUIP_LIMIT
     {

@@ -354,7 +354,7 @@ public class EquipSelArmsCard : MenuBase
 			return;
 
 		// 装備のできない性別
-		if ((data.mGenderLimit != 0) && (data.mGenderLimit != Singleton<UserStatus>.GetInstance().playerActor.gender) )
+		if ((data.mGenderLimit != 0) && ((int)data.mGenderLimit != Singleton<UserStatus>.GetInstance().playerActor.gender) )
 			return;
 
 		if( data.mIsCostover )  //mCostover

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using FriendList;
+using static FriendList;
 
 public class FriendController : Base
 {
@@ -487,7 +487,7 @@ public class FriendController : Base
 		m_GroupChatMain.createRoomNameInstance = mRoomName;
 		
 		MonoSingleton<CommonWindow>.GetInstance().Load();
-		Singleton<TextResourceManager>.GetInstance().Load( false );
+		Singleton<TextResourceManager>.GetInstance().Load();
 		Singleton<LocalSaveData>.GetInstance().Load();	
 	}
 	

@@ -263,7 +263,7 @@ public class FriendSearchResult : MonoBhvEx
 		}
 		RequestManager instance = MonoSingleton<RequestManager>.GetInstance();
 		PlayerData.Friend friend = (PlayerData.Friend)obj;
-		if (friend.stat == PlayerData.FRIEND_STAT.NOT)
+		if (friend.stat == PlayerData.FRIEND_STAT.NO)
 		{
 			this.mRequestPendingFrnd = friend;
 			instance.FriendRequestingBtnClicked(friend, new RequestManager.RequestCb(this.FriendRequestReceiver));

@@ -198,7 +198,7 @@ public class GachaController : MonoBehaviour
 							for (int j = 0, max2 = user.cardStock.Count; j < max2; ++j) 
 							{
 								CardData card = user.cardStock [j];
-								if ( card.id == equip.eq [i] && card.type == CardData.Type.WEAPON ) 
+								if ( card.id == equip.eq [i] && card.type == CardData.TYPE.WEAPON ) 
 								{
 									reward.card.Add (card);
 									reward.name = card.name;

@@ -378,8 +378,17 @@ public class GameData {
 	}
 
 
+	// プレゼントの種類: OBJ は倉庫の枠を使う
+	public enum ITEM_TYPE {
+		OBJ = 1,
+	}
+
 	////  アイテム基底情報
 	public class ItemBase {
+		// type の値 (card, item, status の順)
+		public static class Type {
+			public const int CARD = 1, ITEM = 2, STATUS = 3;
+		}
 		public int type;
 		public CardData card;
 		public ItemData item;
@@ -529,6 +538,12 @@ public class GameData {
 			msg = src.msg;
 			toggle = src.toggle != 0;
 		}
+	}
+
+	// playerFactories の添字: 0 が薬屋、1 が魔法
+	public enum FactoryType {
+		PHARMACY = 0,
+		MAGIC = 1,
 	}
 
 	//// ファクトリーアイテムデータ
@@ -870,6 +885,24 @@ public class GameData {
 		}
 	}
 
+	// 交換所の種類: shopDict と shopMenuList の添字
+	public enum eTradeShopType {
+		NORMAL = 0,
+		RING_CHANGE = 1,
+		EVENT_CHANGE = 2,
+		EVENT_REWARD = 3,
+	}
+	public enum TRADE_TYPE {
+		ITEM_SPEED = (int)eTradeShopType.NORMAL,
+		RARECARD_EXCHANGE_TICKET = (int)eTradeShopType.RING_CHANGE,
+		EVENTCARD_EXCHANGE_TICKET = (int)eTradeShopType.EVENT_CHANGE,
+		EVENT_REWARD = (int)eTradeShopType.EVENT_REWARD,
+	}
+	// Trade.displayType の値 (int のまま比べるので定数)
+	public static class TRADE_DISPLAY_TYPE {
+		public const int CP_PRICE = 0, COST_PRICE = 1, EACH = 2, EACH_MONEY = 3, BANNER = 4, BANNER_NOAH = 5;
+	}
+
 	//// トレード・交換詳細情報
 	public class TradeItem {
 		public int stdId;
@@ -1058,7 +1091,16 @@ public class GameData {
 		}
 	}
 
+	// tutorialStepOpenContentTbl の段数
+	public enum TUTORIAL_STEP {
+		MAX = 22,
+	}
+	public enum FIRST_STEPS {
+		FRIEND_CHECK_ACCESS = 15,
+	}
+
 	public enum SEQ_TUTORIAL_CONTENT {
+		INVALID = -1,
 		NONE,
 		EQUIP,		//	呪文装備
 		WAREHOUSE,	//	倉庫
@@ -1431,6 +1473,11 @@ public class GameData {
 		SUB,	/** サブダンジョン*/
 		TOWER,	/** エクストラダンジョン（タワー）*/
 		MAX
+	}
+
+	// MissionClientStatusWrite で送る「見る」ミッションの id
+	public enum LookMissionType {
+		SEND_GROUP_MSG = 108,
 	}
 
 	public enum MISSION_STAT {

@@ -2,6 +2,11 @@ using System.Collections.Generic;
 
 public class GameParam
 {
+	// 名前で引くキー (番号はコードに無いので、番号で引くキーと重ならない空き番号)
+	public static class ID {
+		public const int ActionWarpTime = 40, ActionTreasureScale = 41, NewUserSpawnTime = 42, ActionGimmickLightprobe = 43;
+		public const int ObjEnemyForceDead = 49, ObjEnemyForceBoss = 50, ObjEnemySynchTime = 51;
+	}
 	static private Dictionary<int, float> _store = null;
 	/// <summary>
 	/// A duplicate key makes Add throw. _store is assigned only after the loop, so the previous

@@ -369,7 +369,7 @@ public class MapDungeonCategory : MonoBhvEx
         }
         for (int i = 0, max = mCatFrames.Count; i < max; ++i)
         {
-            KeyboardGamepad.AddCollider(viewId, mCatFrames[i].collider, restart: true);
+            KeyboardGamepad.AddCollider(viewId, mCatFrames[i].collider);
         }
 
         // This runs last, after every frame is placed and the object is active, so the scroll

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Quest;
+using static Quest;
 using Dorbetor;
 
 public class MapDungeonFrameList : MonoBhvEx

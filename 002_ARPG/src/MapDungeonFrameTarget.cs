@@ -159,7 +159,7 @@ public class MapDungeonFrameTarget : MenuBase
 			CardData.ATTRIBUTE advA = CardData.AdvantageAttrs[(int)mDungeon.attr];
 			// The lower recommended score only counts for a character whose weapon has the
 			// attribute that beats this dungeon, or when any attribute beats it.
-			if(advA == CardData.ATTRIBUTE.ANY || advA == param.weaponAttr)
+			if(advA == CardData.ATTRIBUTE.NO || advA == param.weaponAttr)
 			{
 				if(aScore <= param.actorScore) return true;
 			}
@@ -172,7 +172,7 @@ public class MapDungeonFrameTarget : MenuBase
 	{
 		string info = string.Empty;
 		CardData.ATTRIBUTE attr = mDungeon.attr;
-		if(attr == CardData.ATTRIBUTE.ANY || attr == CardData.ATTRIBUTE.NEUTRAL)
+		if(attr == CardData.ATTRIBUTE.NO || attr == CardData.ATTRIBUTE.NEUTRAL)
 		{
 			info = Singleton<TextResourceManager>.GetInstance().GetText("MapDungeonCheckEnemyLv", false);
 		}

@@ -359,7 +359,7 @@ public class MenuCommonTutorial : Base
 	// オープンコンテンツの設定.
 	private bool SetOpenContentStep() {
 		if(m_tutorial != null) {
-			if(m_tutorial.open != GameData.SEQ_TUTORIAL_OPEN.NONE) {
+			if(m_tutorial.open != GameData.SEQ_TUTORIAL_CONTENT.NONE) {
 				// コンテンツオープン　開始.
 				int currentStep = UserStatus.getInstance().playerBasic.tutorialStep;
 				int openStep = GameData.GetOpenContentStep(m_tutorial.open);
@@ -386,7 +386,7 @@ public class MenuCommonTutorial : Base
 			GameData.SeqTutorial tut = list[i];
 			// 開始してないかどうか.
 			if(LocalSaveData.Instance.GetIsSeqTutFlag(tut.flag) == false
-            || ((tut.flag == GameData.SEQ_TUTORIAL_FLAG.NON && LocalSaveData.Instance.GetIsSeqTutEnd(tut) == false)
+            || ((tut.flag == GameData.SEQ_TUTORIAL_FLAG.NONE && LocalSaveData.Instance.GetIsSeqTutEnd(tut) == false)
             || (tut.flag == GameData.SEQ_TUTORIAL_FLAG.DAIRY && LocalSaveData.Instance.GetIsSeqTutEnd(tut) == false))) {
 				// 開始条件を満たしているかどうか.
 				if(this.GetIsPossible(tut)) {
@@ -465,8 +465,8 @@ public class MenuCommonTutorial : Base
 		}
         
 		if(m_homeMain != null) {
-			// Values at or above MAX are not sent to the home menu.
-			if(m_tutorial.focus < GameData.SEQ_TUTORIAL_FOCUS.MAX) {
+			// Values at or above MENU_MAX are not sent to the home menu.
+			if(m_tutorial.focus < GameData.SEQ_TUTORIAL_FOCUS.MENU_MAX) {
 				m_homeMain.SetTutArrow(m_tutorial.focus);
 			}
 		}

@@ -1895,7 +1895,7 @@ public class MenuController : Base
             case MODE.TOTAL_INFO:
                 break;
             case MODE.EVENT_ADVENTURE:
-                MonoSingleton<RequestManager>.GetInstance().RequestHomeStory();
+                MonoSingleton<RequestManager>.GetInstance().RequestHomeStory(delegate { });
                 break;
             case MODE.HOME:
                 req.RequestPlayerState(false);

@@ -194,7 +194,7 @@ public class MenuEquipChange : MonoBhvEx
 			SkillBase2.gameObject.SetActive( false );
 
 			//空いてるスロット表示
-			if( _card.type == CardData.TYPE.SUB_WEAPON || _card.type == CardData.TYPE.RING ) {
+			if( _card.type == CardData.TYPE.WEAPON || _card.type == CardData.TYPE.RING ) {
 				CardBase.FindChild( "StatusTitleBase1/Label" ).GetSafeComponent<UILabel>().text = Singleton<TextResourceManager>.GetInstance().GetTextOrg( "CardInfoSPhysicAtk" );
 				CardBase.FindChild( "StatusTitleBase2/Label" ).GetSafeComponent<UILabel>().text = Singleton<TextResourceManager>.GetInstance().GetTextOrg( "CardInfoSMagicAtk" );
 			}
@@ -229,7 +229,7 @@ public class MenuEquipChange : MonoBhvEx
 			}
 		}
 
-		if( _card.type == CardData.TYPE.SUB_WEAPON || _card.type == CardData.TYPE.RING ) {
+		if( _card.type == CardData.TYPE.WEAPON || _card.type == CardData.TYPE.RING ) {
 			//比較カードとの差で色を変える
 			if( _compareCard != null ) {
 				// For example, 50 physical attack against 80 on the compared card gives the
@@ -259,7 +259,7 @@ public class MenuEquipChange : MonoBhvEx
 			AddonBase.gameObject.SetActive( true );
 
 			//武器
-			if( _card.type == CardData.TYPE.SUB_WEAPON ) {
+			if( _card.type == CardData.TYPE.WEAPON ) {
 				//スキル
 				SkillBase1.SetActive( true );
 				SkillBase2.SetActive( true );

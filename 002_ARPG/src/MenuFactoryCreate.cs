@@ -304,7 +304,7 @@ public class MenuFactoryCreate : MonoBhvEx {
 		mPosXEv.To(mHideX, 0.5f);
 	}
 
-	public void SetEnd(bool isCalcelEnd)
+	public void SetEnd(bool isWithoutEffect)
 	{
 		// Navigation is disabled only while the panel is shown or showing, not when it is already
 		// hiding.
@@ -314,7 +314,7 @@ public class MenuFactoryCreate : MonoBhvEx {
 		}
 		// Kept for SetCreateInfo, which picks Cancled over Completed from this flag if the end
 		// time passes.
-		mIsCalcelEnd = isCalcelEnd;
+		mIsCalcelEnd = isWithoutEffect;
 		SetEndAnim();
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameData;
+using static GameData;
 
 //--------------------------------------------------------------------------
 // 薬/魔法屋メニューUI
@@ -21,6 +21,9 @@ public class MenuFactoryMain : MonoBhvEx
     // バナーでアタッチされているスクリプト
     GameObject mMenuFactoryFirmExpandingLvUpObj;
     MenuFacilityInfo m_factoryBanner;
+
+    // m_type の値
+    public enum FactoryType { POTION = 0, MAGIC = 1 }
 
     // 自分の状態
     int m_type = 100;

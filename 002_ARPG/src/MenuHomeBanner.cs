@@ -171,7 +171,7 @@ public	Transform			m_trRoot;
 		m_bannerList.Clear();
 		LineManagerApp lineManager = MonoSingleton<AppModuleScript>.GetInstance().getLineManager();
 		bool	connLine = false;
-		if ( lineManager != null && lineManager.GetLoginState() == LineManager.LOGIN_STATE.LOGGED_IN ) {
+		if ( lineManager != null && lineManager.GetLoginState() == LineManager.LOGIN_STATE.LOGIN ) {
 			// Lineログイン済み
 			connLine = true;
 		}

@@ -199,7 +199,7 @@ public	bool		isOpen	{ get { return m_step != STEP.NO && m_step != STEP.END; } }
 		// appveでそのまま利用できなくなるので複製する
 		m_popup = new PlayerData.HomePopup( _popup );
 		// A ticket invite asks for the dungeon with mode 3; every other popup uses mode 1.
-		MonoSingleton<RequestManager>.GetInstance().RequestPlayerDungeon( _popup.dungeonStdId, m_popup.action == PlayerData.HomePopup.ACT.TICKET ? 3 : 1, 0, mastAdd:false, immdExecute:true );
+		MonoSingleton<RequestManager>.GetInstance().RequestPlayerDungeon( _popup.dungeonStdId, m_popup.action == PlayerData.HomePopup.ACT.TICKET ? 3 : 1, 0 );
 		
 		// ポップアップを白く引き伸ばした表示をしているので次フレームまで最小にはしておかないと一瞬うつる
 		ArpgExtensions.BrutalFind( transform, "Window" ).localScale = new Vector3(1,0,1);

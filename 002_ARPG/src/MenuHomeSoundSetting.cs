@@ -78,9 +78,9 @@ public class MenuHomeSoundSetting : Base
 				}
 			}
 			break;
-		// When the slider returns to Init, the reference is dropped so the next hold requests a
+		// When the slider returns to Released, the reference is dropped so the next hold requests a
 		// fresh sample.
-		case SmoothSlider.State.Init:
+		case SmoothSlider.State.Released:
 			if (!(mVoiceTest == null))
 			{
 				mVoiceTest = null;

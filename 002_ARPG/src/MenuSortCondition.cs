@@ -746,7 +746,7 @@ public class MenuSortCondition : MonoBhvEx
     /// non-null, a sortMyEq or sortInvertMyEq key is placed first. A None or Max method returns an
     /// empty string.
     /// </summary>
-    public string GetSortCondition(bool? myEqAsc)
+    public string GetSortCondition(bool? myEqAsc = null)
     {
 		string MyEqInvert = "";
 		if(myEqAsc != null){

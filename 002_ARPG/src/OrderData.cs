@@ -3,6 +3,8 @@ using xsSSV;
 
 public class OrderData : Base
 {
+    public MissionCompleteResponse missionUpdate;   // 注文中に完了したミッション
+
     public OrderData()
     {
     }

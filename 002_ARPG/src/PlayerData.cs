@@ -233,6 +233,7 @@ public class PlayerData
 	/// <summary>プレイヤーキャラ情報 </summary>
 	public class Actor
 	{
+		public static class GENDER { public const int MALE = 0; }	// gender の値
 		public long	id;
 		public int  userId;
 		public string name;
@@ -549,6 +550,9 @@ public class PlayerData
 			reloadTime = ssv.reloadTime/1000;
 		}
 	}
+
+	/// <summary>工房の種類 (playerFactories の添字) </summary>
+	public enum FactoryType { CHEMIST = 0, MAG = 1 }
 
 	/// <summary>工房データ </summary>
 	public class Factory

@@ -633,6 +633,14 @@ public class Quest {
 		JOIN_MULTI	= 999, //!< 共闘参加中（部屋に戻っていない）
 	}
 
+	// 共闘のワールドID: 招待 (フレンド)、共闘、特殊共闘
+	public enum MULTI
+	{
+		INVI	= (int)GameData.WORLD_ID.FRIEND,
+		RID		= (int)GameData.WORLD_ID.MULTI,
+		ZEMA	= (int)GameData.WORLD_ID.SPECIAL,
+	}
+
 	//	エリアID -> ステージ番号
 	public static int GetDungeonLoc(int _worldId, int _areaId)
 	{

@@ -214,7 +214,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		});
 	}
 
-	public void RequestPlayerDungeon( int _stdId, int start_mode, long user_id = 0, bool _isForce = false, bool _isUseCw = true )
+	public void RequestPlayerDungeon( int _stdId, int start_mode = 0, long user_id = 0, bool _isForce = false, bool _isUseCw = true )
 	{
 		string currentKey = "ReqPlayerDungeon";
 		if( this.isCheck(currentKey) )
@@ -563,12 +563,12 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		Singleton<UserStatus>.GetInstance().playerDetail.actorStat		= PlayerData.FRIEND_STAT.USER;
 	}
 
-	public void RequestFriendDetail( RequestFriendDetailDlg successCb, PlayerData.Friend friend, bool isForce, bool isUseCw )
+	public void RequestFriendDetail( RequestFriendDetailDlg successCb, PlayerData.Friend friend, bool isForce = false, bool isUseCw = true )
 	{
 		RequestFriendDetail( successCb, friend.id, ( friend.stat == PlayerData.FRIEND_STAT.NPC ), isForce, isUseCw );
 	}
 
-	public void RequestFriendDetail( RequestFriendDetailDlg successCb, int userId, bool is_npc, bool isForce, bool isUseCw )
+	public void RequestFriendDetail( RequestFriendDetailDlg successCb, int userId, bool is_npc = false, bool isForce = false, bool isUseCw = true )
 	{
 		string currentKey = "ReqFriendDetailCb";
 		// With isForce set, the in-flight guard is skipped, so two detail requests can overlap and

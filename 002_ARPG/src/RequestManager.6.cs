@@ -245,7 +245,7 @@ public partial class RequestManager : MonoSingleton<RequestManager> {
 	}
 
 	static void RequestCbEmpty( bool success ) { }
-	static void RequestCbEmpty() { }
+	void RequestCbEmpty() { }
 	void RequestCbEmpty( PlayerData.Actor ghostActor, PlayerData.Friend friend ) { }
 	static void RequestCbEmpty( PlayerData.Detail playerDetail ) { }
 	static void RequestCbEmpty( string str ) { }

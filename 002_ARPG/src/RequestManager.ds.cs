@@ -131,11 +131,6 @@ public partial class RequestManager : MonoSingleton<RequestManager>
         }
     }
 
-    private enum Checker {
-        Read
-    ,   Order
-    }
-
     class FlagData
     {
         public LocalSaveData.SERVER_TAG tag;

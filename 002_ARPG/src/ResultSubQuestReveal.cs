@@ -62,7 +62,7 @@ public class ResultSubQuestReveal : MonoBhvEx {
             BrutalFind("RewardFrame");
 
         mOkBtnTran = winTran.BrutalFind("OkBtn");
-        mAnimScale = new ResultStatusMain.AnimScale(winTran, true, true, defScale: 0f);
+        mAnimScale = new ResultStatusMain.AnimScale(winTran, true, true, initScale: 0f);
 
         Transform conWrTran = winTran.BrutalFind("ContentWrapper");
 

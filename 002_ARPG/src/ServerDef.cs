@@ -52,5 +52,11 @@ public class ServerDef
 	/// An empty host with port zero is the value for no proxy.
 	/// </summary>
 	public const int proxyPort		= 0;
+
+	// サーバーエラーの種類 (ServerWebResponseException.state: CommonWindow.Open と同じ番号)
+	public const int
+		ERROR_TYPE_RETRY			= 0,
+		ERROR_TYPE_ALERT			= 1,
+		ERROR_TYPE_FATAL			= 2;
 	
 }

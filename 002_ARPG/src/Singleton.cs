@@ -10,6 +10,8 @@ public class Singleton<T> where T : class, new() {
 	public static T GetInstance() {
 		return m_instance;
 	}
+	public static T getInstance() { return m_instance; }
+	public static T Instance { get { return m_instance; } }
 
 	//インスタンスのクリア
 	public static void Reset() {

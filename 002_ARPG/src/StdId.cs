@@ -239,7 +239,7 @@ public class	StdId{
 
 
 	//	武器アドオンか防具アドオンかを判定する関数
-	public static bool IsEquipAddon(int std_id, bool weapon, bool armor)
+	public static bool IsEquipAddon(int std_id, bool weapon = true, bool armor = true)
 	{
 		if(weapon)
 		{

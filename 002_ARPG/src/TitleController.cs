@@ -1236,7 +1236,7 @@ public class TitleController : MenuBase
         // This only logs when the state is FAIL, and no retry is started from here.
         LineManager.LOGIN_STATE mState = MonoSingleton<AppModuleScript>.GetInstance().getLineManager().GetLoginState();
 
-        if (mState == LineManager.LOGIN_STATE.FAIL)
+        if (mState == LineManager.LOGIN_STATE.FAILED)
         {
             Dorbetor.Log.i("Retry Line Login ");
         }

@@ -134,6 +134,9 @@ public class UserStatus : Singleton<UserStatus>
 	
 	public List<PlayerData.EquipedData>	equipedList				;
 	public PlayerData.EquipedData		actorEquiped			;
+	public List<PlayerData.EquipSetSheet>	actorEquipedSheets		;// 最後に送った装備セット
+	public long[]						equipLogIds				;// 装備変更で外された id
+	public int[]						equipLogReasons			;// その理由
 	
 
 	public List<CardData>				gachaLineUps			;
@@ -345,6 +348,12 @@ public class UserStatus : Singleton<UserStatus>
 		}
 	}
 
+	// 催眠チュートリアルの段 (tutorialStep の値)
+	public enum TUTORIAL_STEP {
+		WRITE_TRAIN = 9,
+		END = 10,
+	}
+
 	public enum SortCategory{
 		EqWeapon     	= 0,
 		EqArmor      	= 1,
@@ -470,6 +479,12 @@ public class UserStatus : Singleton<UserStatus>
 		}
 	}
 	
+	public void SetEquipLog(long[] ids, int[] reasons)
+	{
+		equipLogIds = ids;
+		equipLogReasons = reasons;
+	}
+
 	public CardData GetCard(long _id)
 	{
 		if(null == cardStock){

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 using Dorbetor.Geometry;
-using Dorbetor.Scene.UI;
 
 public class WebStageSelect : MonoBehaviour {
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Matching;
+using static Matching;
 
 namespace ARPG.Action{
   public class ActionGimmickManager : Photon.MonoBehaviour {
@@ -84,7 +84,7 @@ namespace ARPG.Action{
 		foreach (Order order in orders) {
 		  foreach (Obj obj in order.obj) {
 		if (obj.type == (int)Gimmick.Type.BOSS_EFFECT
-			&& obj.bossType == Obj.BossType.APPEAR) {
+			&& obj.bossType == BossType.Start) {
 			man.LoadEffect(obj.effect.id, cb);
 			boss_effect = true;
 		}
@@ -167,7 +167,7 @@ namespace ARPG.Action{
 			  Obj e = main.getEnemyData(obj.local_id);
 			  if (e != null) {
 				EnemyParam param = e.enemy;
-				rm.Load<EnemySetting>(param.data, null);
+				rm.Load(param.data, null);
 				int type_size = (int)EnemyAttackParam.EffectType.SIZE;
 				foreach(EnemyAttackParam eap in param.attack)
 				{
@@ -391,7 +391,7 @@ namespace ARPG.Action{
 	  // Only an AREA_EFFECT with a parent follows the player or camera. A camera effect replaces
 	  // and destroys the previous one, and these are not tracked in effects, so deleteEffect
 	  // cannot remove them.
-	  if (d.type != (int)Gimmick.Type.AREA_EFFECT || d.parent == ObjParent.None) {
+	  if (d.type != (int)Gimmick.Type.AREA_EFFECT || d.parent == ObjParent.NO) {
 		Dorbetor.Log.landatia("ActionGimmickManager.playEffect ifA type:"+d.type + " order:"+order);
 		// An effect whose time is 0 or less is given light probes.
 		playEffect(order, d.effect.id, d.pos, Quaternion.Euler(0, d.rotate, 0), d.effect.time <= 0);
@@ -444,7 +444,7 @@ namespace ARPG.Action{
 	}
 
 	void playBossEffect(Obj d, int order) {
-	  if (d.bossType == Obj.BossType.APPEAR) {
+	  if (d.bossType == BossType.Start) {
 		man.PlayEffect(d.effect.id, (Transform)null, d.pos, Quaternion.Euler(0, d.rotate, 0), (GameObject obj, GameObject prefab) => {
 		  addEffect(order, obj, d.effect.id, false);
 		  boss_appear_effect = obj;
@@ -637,7 +637,7 @@ namespace ARPG.Action{
 		break;
 	  }
 	Dorbetor.Log.landatia(" ActionGimmicManager.zeroEnemy wait " + i);
-	if (ARPG.Action.ActionMain.getInstance().isPaused()) i--;
+	if (ActionMain.getInstance().isPaused()) i--;
 	  yield return 0;
 	} 
 	int tmp_enemy_count= 0;
@@ -728,7 +728,7 @@ namespace ARPG.Action{
 	IEnumerator bossEffect(ActivateParam p) {
 	while (main == null) { yield return 0; }
 	  Obj d = p.data;
-	  if (d.bossType == Obj.BossType.APPEAR) {
+	  if (d.bossType == BossType.Start) {
 	if (remove_boss_appear) yield break;
 	StartCoroutine(main.startBossAppear(d, this));
 	} else {

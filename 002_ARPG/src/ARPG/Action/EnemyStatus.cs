@@ -63,7 +63,7 @@ namespace ARPG.Action
 						public readonly float time;
 						public readonly float data;
 
-						public Parameter (StatusTrouble st, float r, float t, float d)
+						public Parameter (StatusTrouble st, float r, float t, float d = 0f)
 						{
 								status = st;
 								rate = r;

@@ -1,0 +1,32 @@
+/// <summary>
+/// Master data table ids sent with GetBaseDataRequest (the numbers RequestManager.7's comments give).
+/// </summary>
+public class Resource
+{
+	public enum ResourceKeys
+	{
+		DATA_BASE_ID_SKILL = 0,
+		DATA_BASE_ID_SKILL_ACTION = 1,
+		DATA_BASE_ID_ADDON = 2,
+		DATA_BASE_ID_ADDON_TYPE = 3,
+		DATA_BASE_ID_ADDON_EFFECT_TYPE = 4,
+		DATA_BASE_ID_EQUIP_SERIES = 5,
+		DATA_BASE_ID_EFFECT = 6,
+		DATA_BASE_ID_TIPS = 7,
+		DATA_BASE_ID_EQUIP_ATTACK = 8,
+		DATA_BASE_ID_ENEMY = 9,
+		DATA_BASE_ID_ENEMY_ATTACK = 10,
+		DATA_BASE_ID_GAME_DIFFICULTY = 12,
+		DATA_BASE_ID_NAVI_CHARA = 15,
+		DATA_BASE_ID_GAME_RANK = 18,
+		DATA_BASE_ID_TBOX_POS = 20,
+		DATA_BASE_ID_TRADE_MENU = 21,
+		DATA_BASE_ID_CP_IMMEDIATE = 22,
+		DATA_BASE_ID_GAME_SVDEF = 23,
+		DATA_BASE_ID_CARD = 25,
+		DATA_BASE_ID_FACE = 26,
+		DATA_BASE_ID_HAIR = 27,
+		DATA_BASE_ID_TBOX = 29,
+		DATA_BASE_ID_ENEMY_MODEL = 30,
+	}
+}
