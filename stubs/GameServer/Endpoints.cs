@@ -1,0 +1,473 @@
+// Part of the game server's plain stand-in: the answers to the client's "*.do" calls, computed from the request's fields,
+// the accounts' in-memory state and the master data in data/*.json. Calls without a case here get the well-formed default shape.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public class Endpoints
+	{
+		GameServerHost host;
+		JsonArray items, cards, gacha, missions, craft;
+		JsonObject start, shop, loginBonus, quest, baseData;
+		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
+		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
+		long nextId = 1000;
+		int nextUser = 100001;
+		string lastLogin;
+		public string ResolvedAccount;
+
+		public Endpoints(GameServerHost host, string dir)
+		{
+			this.host = host;
+			Func<string, JsonNode> load = f => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, f)));
+			items = load("items.json").AsArray(); cards = load("cards.json").AsArray(); gacha = load("gacha.json").AsArray();
+			missions = load("missions.json").AsArray(); craft = load("craft.json").AsArray();
+			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
+			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
+		}
+
+		public IEnumerable<string> AccountIds() { return accounts.Keys.ToList(); }
+
+		static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+		static string S(Dictionary<string, string> f, string k) { string v; return f.TryGetValue(k, out v) ? v : ""; }
+		static long L(Dictionary<string, string> f, string k) { long v; return long.TryParse(S(f, k), out v) ? v : 0; }
+		static int I(Dictionary<string, string> f, string k) { return (int)L(f, k); }
+		static List<long> Ls(Dictionary<string, string> f, string k) { return S(f, k).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
+		static JsonNode Clone(JsonNode n) { return n == null ? null : JsonNode.Parse(n.ToJsonString()); }
+		static JsonArray Arr(IEnumerable<JsonNode> e) { JsonArray a = new JsonArray(); foreach (JsonNode n in e) a.Add(n); return a; }
+
+		JsonObject ItemMaster(int std) { return items.Select(n => n.AsObject()).FirstOrDefault(n => (int)n["std_id"] == std); }
+		JsonObject CardMaster(int std) { return cards.Select(n => n.AsObject()).FirstOrDefault(n => (int)n["std_id"] == std); }
+
+		Account NewAccount(string uuid)
+		{
+			Account a = new Account { Id = Guid.NewGuid().ToString("N"), Uuid = uuid, UserId = nextUser++ };
+			a.SecureId = a.Id.Substring(0, 16);
+			a.Money = (int)start["money"]; a.Cp = (int)start["cp"]; a.GachaPoint = (int)start["gacha_point"]; a.Stp = (int)start["stp_val"];
+			a.WareHouseSize = (int)start["ware_house_size"]; a.EquipMax = (int)start["equip_max"]; a.FriendMax = (int)start["friend_max"];
+			foreach (JsonNode i in start["items"].AsArray()) a.Items[(int)i["std_id"]] = (int)i["num"];
+			foreach (JsonNode c in start["cards"].AsArray()) AddCard(a, (int)c);
+			foreach (JsonNode p in start["presents"].AsArray()) AddPresent(a, (int)p["item_stdid"], (int)p["item_num"], (string)p["description"]);
+			accounts[a.Id] = a;
+			return a;
+		}
+
+		JsonObject AddCard(Account a, int std)
+		{
+			JsonObject c = (JsonObject)Clone(CardMaster(std));
+			c.Remove("evolve_to");
+			c["id"] = nextId++; c["level"] = 1; c["is_lock"] = 0; c["exp"] = 0;
+			a.Cards[(long)c["id"]] = c;
+			return c;
+		}
+
+		void AddPresent(Account a, int std, int num, string desc)
+		{
+			JsonObject m = ItemMaster(std);
+			a.Presents.Add(new JsonObject { ["uid"] = nextId++, ["item_stdid"] = std, ["item_num"] = num, ["item_name"] = m == null ? "" : (string)m["name"], ["description"] = desc, ["time"] = Now(), ["type"] = 1 });
+		}
+
+		JsonObject ItemData(int std, int num)
+		{
+			JsonObject m = (JsonObject)Clone(ItemMaster(std)) ?? new JsonObject { ["std_id"] = std };
+			m["num"] = num;
+			return m;
+		}
+
+		JsonObject ItemReward(int std, int num)
+		{
+			JsonObject m = ItemMaster(std);
+			return new JsonObject { ["type"] = 1, ["name"] = m == null ? "" : (string)m["name"], ["std_id"] = std, ["num"] = num, ["item"] = ItemData(std, num) };
+		}
+
+		void GiveItem(Account a, int std, int num)
+		{
+			int have; a.Items.TryGetValue(std, out have);
+			if (a.Items.Count >= a.WareHouseSize && have == 0) throw new GameError(301, "Your warehouse is full.");
+			a.Items[std] = have + num;
+		}
+
+		void Pay(Account a, string kind, int value)
+		{
+			if (kind == "cp") { if (a.Cp < value) throw new GameError(201, "Not enough stones."); a.Cp -= value; }
+			else if (kind == "gacha_point") { if (a.GachaPoint < value) throw new GameError(202, "Not enough gacha points."); a.GachaPoint -= value; }
+			else { if (a.Money < value) throw new GameError(200, "Not enough money."); a.Money -= value; }
+		}
+
+		JsonObject State(Account a)
+		{
+			return new JsonObject { ["level"] = a.Level, ["exp"] = a.Exp, ["stp_val"] = a.Stp, ["stp_time"] = Now(), ["money"] = a.Money, ["cp"] = a.Cp, ["gacha_point"] = a.GachaPoint,
+				["ware_house_size"] = a.WareHouseSize, ["equip_max"] = a.EquipMax, ["friend_num"] = a.Friends.Count, ["friend_max"] = a.FriendMax, ["current_single_world_id"] = 1 };
+		}
+
+		JsonObject Friend(Account a, int stat)
+		{
+			return new JsonObject { ["id"] = a.UserId, ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = Now() };
+		}
+
+		Account ByUser(long userId) { return accounts.Values.FirstOrDefault(x => x.UserId == userId); }
+
+		JsonObject Factory(Account a, int type)
+		{
+			JsonObject f;
+			if (!a.Craft.TryGetValue(type, out f)) a.Craft[type] = f = new JsonObject { ["type"] = type, ["lv"] = 1 };
+			return f;
+		}
+
+		public JsonObject Handle(string name, Dictionary<string, string> f, string accountId)
+		{
+			Account a = null;
+			if (accountId != null) accounts.TryGetValue(accountId, out a);
+			if (a == null && lastLogin != null) accounts.TryGetValue(lastLogin, out a);
+			ResolvedAccount = a == null ? null : a.Id;
+			switch (name) {
+			// ---- boot / title / login
+			case "CommonGetUrl":
+				return new JsonObject { ["base_data_url"] = host.BaseUrl, ["asset_bundle_url"] = host.BaseUrl + "assetbundle/", ["chat_url"] = host.BaseUrl,
+					["notice_url"] = host.BaseUrl + "notice/", ["help_url"] = host.BaseUrl + "help/", ["asset_bundle_ver"] = "0", ["matching_key"] = "local" };
+			case "ConfirmGalletecAccount": {
+				// 1 = no account linked yet (first time), 3 = an account is linked: both go on with the transfer call.
+				bool linked = accounts.Values.Any(x => x.GalletecId == S(f, "galletec_id"));
+				return new JsonObject { ["account_id"] = S(f, "account_id"), ["galletec_id"] = S(f, "galletec_id"), ["res_state"] = linked ? 3 : 1 };
+			}
+			case "GalletecAccountTransfer": {
+				Account linked = accounts.Values.FirstOrDefault(x => x.GalletecId == S(f, "galletec_id"));
+				return new JsonObject { ["account_id"] = linked != null && linked.Id != S(f, "account_id") ? linked.Id : "" };
+			}
+			case "RegistGalletecAccount": if (a != null) a.GalletecId = S(f, "galletec_id"); return null;
+			case "ConfirmLineAccount": return new JsonObject { ["account_id"] = S(f, "account_id"), ["line_account_id"] = S(f, "line_account_id"), ["res_state"] = 1 };
+			case "LineAccountTransfer": return new JsonObject { ["account_id"] = "" };
+			case "RegistAccount": { Account n = NewAccount(S(f, "uuid")); return new JsonObject { ["account_id"] = n.Id }; }
+			case "Login": {
+				Account n;
+				if (!accounts.TryGetValue(S(f, "account_id"), out n)) throw new GameError(101, "Unknown account.", 2);
+				lastLogin = n.Id; ResolvedAccount = n.Id; n.Uuid = S(f, "uuid");
+				return new JsonObject { ["login"] = new JsonObject { ["user_id"] = n.UserId, ["server_time"] = Now(), ["server_rev"] = "1" } };
+			}
+			case "CommonAccountTransfer": {
+				Account n = accounts.Values.FirstOrDefault(x => x.TransferId != null && x.TransferId == S(f, "transfer_id"));
+				if (n == null || n.TransferPassword != S(f, "password") || n.TransferLimit < Now()) throw new GameError(102, "The transfer ID or password is wrong.");
+				n.Uuid = S(f, "uuid"); n.TransferId = null;
+				return new JsonObject { ["account_id"] = n.Id };
+			}
+			case "IapCompleteIapPurchaseApple": case "IapCompleteIapPurchaseGoogle": case "GalletecPurchaseStart":
+				throw new GameError(901, "The purchase was not completed.");
+			case "IapCpBuyCheck": return new JsonObject { ["is_cp_buy"] = 0 };
+			case "GetBaseData": return (JsonObject)Clone(baseData);
+			}
+			if (a == null) {
+				if (name.StartsWith("Iap") || name.StartsWith("Galletec")) return null;
+				throw new GameError(100, "Please log in again.", 2);
+			}
+			switch (name) {
+			case "CommonGetAccountTransferInfo": return new JsonObject { ["transfer_id"] = a.TransferId ?? "", ["limit_time"] = a.TransferLimit };
+			case "CommonAccountTransferPasswordRegist":
+				a.TransferId = a.UserId.ToString("D9"); a.TransferPassword = S(f, "password"); a.TransferLimit = Now() + 7 * 86400;
+				return new JsonObject { ["limit_time"] = a.TransferLimit };
+			case "CpInfo": return new JsonObject { ["buy"] = 0, ["free"] = a.Cp };
+			case "UserBasicData": {
+				JsonArray steps = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["step"] = p.Value }));
+				return new JsonObject { ["player_basic"] = new JsonObject { ["searchId"] = a.UserId.ToString(), ["tutorialSteps"] = steps, ["serverTime"] = (int)Now(),
+					["factory_chemist"] = Clone(Factory(a, 1)), ["factory_magic"] = Clone(Factory(a, 2)), ["tutorial_step"] = a.TutorialStep, ["key_mission_step"] = a.KeyMissionStep } };
+			}
+			case "TutorialLoad": return new JsonObject { ["flags"] = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["val"] = p.Value })) };
+			case "TutorialSave": a.TutorialFlags[I(f, "tag")] = I(f, "val"); return null;
+			case "TutorialStep": a.TutorialStep = I(f, "step"); return null;
+			case "Home":
+				return new JsonObject { ["state"] = State(a), ["home_badge_data"] = new JsonObject { ["nb_present"] = a.Presents.Count, ["is_mission"] = missions.Count(m => !a.ReceivedMissions.Contains((int)m["id"])) > 0 ? 1 : 0,
+					["is_frined"] = accounts.Values.Count(x => x.OffersSent.Contains(a.UserId)) > 0 ? 1 : 0 }, ["server_time"] = Now(), ["server_speed"] = 1 };
+			case "CardList": return new JsonObject { ["card"] = Arr(a.Cards.Values.Select(Clone)), ["equiped"] = Clone(a.EquipSets) };
+			case "ItemList": return new JsonObject { ["list"] = Arr(a.Items.Where(p => p.Value > 0).Select(p => (JsonNode)ItemData(p.Key, p.Value))) };
+			case "RegistActor": case "EditActor": {
+				JsonObject actor = new JsonObject { ["id"] = a.Actors.Count == 0 || name == "RegistActor" ? nextId++ : a.CurrentActor, ["user_id"] = a.UserId, ["name"] = S(f, "name"), ["gender"] = I(f, "gender"),
+					["weapon_stdid"] = 10001, ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
+				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
+				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 1, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
+				if (a.EquipSets.Count == 0) a.EquipSets.Add(Clone(equip));
+				return name == "RegistActor" ? new JsonObject { ["new_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip } }
+					: new JsonObject { ["edit_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip, ["money"] = a.Money } };
+			}
+			case "ActorList": return new JsonObject { ["actor_list"] = Arr(a.Actors.Select(x => (JsonNode)new JsonObject { ["id"] = (long)x["id"], ["weapon_stdid"] = (int)x["weapon_stdid"], ["name"] = (string)x["name"] })) };
+			case "CurrentActor": { JsonObject c = a.Actors.FirstOrDefault(x => (long)x["id"] == a.CurrentActor); return new JsonObject { ["current_actor"] = Clone(c) }; }
+			case "UserRename": a.Name = S(f, "name"); a.Comment = S(f, "comment"); return new JsonObject { ["is_success"] = 1 };
+			// ---- login bonus, missions, presents
+			case "LoginBonus": case "LoginBonusView": {
+				JsonArray days = loginBonus["days"].AsArray();
+				if (name == "LoginBonus" && a.LastBonusDay != DateTime.UtcNow.Date) {
+					a.LastBonusDay = DateTime.UtcNow.Date;
+					JsonNode d = days[a.LoginDays % days.Count]; a.LoginDays++;
+					AddPresent(a, (int)d["stdid"], (int)d["num"], "Login bonus day " + a.LoginDays);
+				}
+				JsonNode today = days[Math.Max(0, a.LoginDays - 1) % days.Count];
+				return new JsonObject { ["login_bonus_data"] = new JsonObject { ["month"] = DateTime.UtcNow.Month, ["login_num"] = a.LoginDays, ["message"] = (string)loginBonus["message"],
+					["item_list"] = Arr(days.Select((d, i) => (JsonNode)new JsonObject { ["stdid"] = (int)d["stdid"], ["num"] = (int)d["num"], ["is_mark"] = i < a.LoginDays ? 1 : 0 })),
+					["reward_stdid"] = (int)today["stdid"], ["reward_num"] = (int)today["num"] } };
+			}
+			case "MissionState": {
+				if (a.TutorialStep >= 4) a.ClearedMissions.Add(1);
+				if (a.Cards.Count >= 5) a.ClearedMissions.Add(3);
+				return new JsonObject { ["clear_mission"] = new JsonObject { ["ids"] = Arr(a.ClearedMissions.Where(i => !a.ReceivedMissions.Contains(i)).Select(i => (JsonNode)i)) } };
+			}
+			case "MissionList": return new JsonObject { ["list"] = Arr(missions.Where(m => !a.ReceivedMissions.Contains((int)m["id"])).Select(m => MissionView(a, m))) };
+			case "MissionComplete": {
+				int mid = I(f, "mid");
+				JsonNode m = missions.FirstOrDefault(x => (int)x["id"] == mid);
+				if (m == null || !a.ClearedMissions.Contains(mid) || a.ReceivedMissions.Contains(mid)) throw new GameError(401, "This mission is not cleared.");
+				a.ReceivedMissions.Add(mid);
+				JsonArray rw = new JsonArray();
+				foreach (JsonNode r in m["reward"].AsArray()) { AddPresent(a, (int)r["id"], (int)r["num"], "Mission: " + (string)m["title"]); rw.Add(ItemReward((int)r["id"], (int)r["num"])); }
+				return new JsonObject { ["dat"] = new JsonObject { ["mission"] = Arr(missions.Where(x => !a.ReceivedMissions.Contains((int)x["id"])).Select(x => MissionView(a, x))), ["reward"] = rw } };
+			}
+			case "PresentList": return new JsonObject { ["present_list"] = Arr(a.Presents.Select(Clone)) };
+			case "PresentRecv": {
+				JsonArray rw = new JsonArray();
+				foreach (long uid in Ls(f, "uid_list")) {
+					JsonObject p = a.Presents.FirstOrDefault(x => (long)x["uid"] == uid);
+					if (p == null) continue;
+					GiveItem(a, (int)p["item_stdid"], (int)p["item_num"]);
+					a.Presents.Remove(p); rw.Add(ItemReward((int)p["item_stdid"], (int)p["item_num"]));
+				}
+				return new JsonObject { ["reward_list"] = rw };
+			}
+			// ---- cards and items
+			case "CardSell": {
+				int flora = 0;
+				List<long> ids = Ls(f, "card_ids");
+				foreach (long id in ids) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); if ((int)c["is_lock"] != 0) throw new GameError(502, "A locked card cannot be sold."); }
+				foreach (long id in ids) { flora += (int)a.Cards[id]["price"]; a.Cards.Remove(id); }
+				a.Money += flora;
+				return new JsonObject { ["total_flora"] = flora, ["total_rare_stone"] = 0 };
+			}
+			case "CardLock": { JsonObject c = CardOf(a, L(f, "card_id")); c["is_lock"] = (int)c["is_lock"] == 0 ? 1 : 0; return new JsonObject { ["is_success"] = 1 }; }
+			case "CardCompose": {
+				JsonObject c = CardOf(a, L(f, "card_id"));
+				List<long> mats = Ls(f, "mat_ids");
+				int cost = 10 * mats.Count * (int)c["level"];
+				foreach (long id in mats) CardOf(a, id);
+				Pay(a, "money", cost);
+				foreach (long id in mats) a.Cards.Remove(id);
+				c["level"] = Math.Min((int)c["level"] + mats.Count, (int)(c["level_max"] ?? 1));
+				return new JsonObject { ["order_train"] = new JsonObject { ["afterCard"] = Clone(c), ["money"] = a.Money, ["maxlv"] = (int)(c["level_max"] ?? 1), ["afterPer"] = 0 } };
+			}
+			case "CardEvolve": {
+				JsonObject c = CardOf(a, L(f, "card_id"));
+				JsonNode to = CardMaster((int)c["std_id"])["evolve_to"];
+				if (to == null) throw new GameError(503, "This card cannot evolve.");
+				Pay(a, "money", 100);
+				JsonObject n = (JsonObject)Clone(CardMaster((int)to)); n.Remove("evolve_to"); n["id"] = (long)c["id"]; n["level"] = 1; n["is_lock"] = (int)c["is_lock"]; n["exp"] = 0;
+				a.Cards[(long)c["id"]] = n;
+				return new JsonObject { ["evo_data"] = new JsonObject { ["physicAtk"] = (int)(n["phisical_attack"] ?? 0), ["magicAtk"] = (int)(n["magical_attack"] ?? 0), ["money"] = a.Money } };
+			}
+			case "CardAddon": {
+				CardOf(a, L(f, "card_id")); CardOf(a, L(f, "mat_card_id"));
+				Pay(a, "money", 50); a.Cards.Remove(L(f, "mat_card_id"));
+				return new JsonObject { ["is_success"] = 1, ["money"] = a.Money };
+			}
+			case "ItemSell": {
+				int std = I(f, "item_id"), n = I(f, "sell_count"), have;
+				a.Items.TryGetValue(std, out have);
+				if (n <= 0 || have < n) throw new GameError(311, "You do not have that many.");
+				a.Items[std] = have - n; if (a.Items[std] == 0) a.Items.Remove(std);
+				a.Money += n * (int)(ItemMaster(std)?["price"] ?? 0);
+				return new JsonObject { ["money"] = a.Money };
+			}
+			case "DeckEdit": {
+				JsonObject set = new JsonObject { ["sid"] = I(f, "sid"), ["eq"] = Arr(Ls(f, "ids").Select(x => (JsonNode)x)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() };
+				if (a.EquipSets.Count == 0) a.EquipSets.Add(new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 1, ["sheet"] = new JsonArray() });
+				JsonArray sheets = a.EquipSets[0]["sheet"].AsArray();
+				JsonNode old = sheets.FirstOrDefault(s => (int)s["sid"] == I(f, "sid")); if (old != null) sheets.Remove(old);
+				sheets.Add(set);
+				return null;
+			}
+			case "SetMainDeck": if (a.EquipSets.Count > 0) a.EquipSets[0]["sid"] = I(f, "sid"); return new JsonObject { ["is_success"] = 1 };
+			// ---- gacha and shops
+			case "GachaBanner": return new JsonObject { ["gacha_list"] = Arr(gacha.Select(g => { JsonObject o = (JsonObject)Clone(g); o.Remove("lineup"); o.Remove("cost_kind"); return (JsonNode)o; })) };
+			case "GachaLineUp": {
+				JsonNode g = gacha.FirstOrDefault(x => (int)x["gacha_id"] == I(f, "gacha_id"));
+				return new JsonObject { ["line_up"] = g == null ? new JsonArray() : Arr(g["lineup"].AsArray().Select(s => (JsonNode)new JsonObject { ["type"] = 2, ["card"] = Clone(CardMaster((int)s)) })) };
+			}
+			case "GachaExec": {
+				JsonNode g = gacha.FirstOrDefault(x => (int)x["gacha_id"] == I(f, "gacha_id"));
+				if (g == null) throw new GameError(601, "This gacha is over.");
+				int count = Math.Max(1, I(f, "c")) * (int)g["num"];
+				if (a.Cards.Count + count > a.EquipMax) throw new GameError(602, "Your equipment box is full.");
+				Pay(a, (string)g["cost_kind"], (int)g["cost_value"] * Math.Max(1, I(f, "c")));
+				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
+				for (int i = 0; i < count; i++) {
+					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
+					rw.Add(new JsonObject { ["type"] = 2, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 });
+				}
+				return new JsonObject { ["gacha_result"] = new JsonObject { ["effect"] = 1, ["reward_list"] = rw } };
+			}
+			case "NormalShopList": case "RingChangeShopList": case "EventChangeShopList": case "EventRewardList":
+				return new JsonObject { ["shop_data"] = new JsonObject { ["title"] = (string)shop["title"], ["pay_name"] = (string)shop["pay_name"], ["pay_std_id"] = (int)shop["pay_std_id"],
+					["item_data_list"] = Arr(shop["goods"].AsArray().Select(gd => { JsonObject o = (JsonObject)Clone(gd); o["has_num"] = a.Money; o["item_info_list"] = new JsonArray(new JsonObject { ["std_id"] = (int)gd["item_std_id"], ["num"] = (int)gd["item_num"] }); o.Remove("item_std_id"); o.Remove("item_num"); return (JsonNode)o; })) } };
+			case "NormalShopBuy": case "RingChangeShopBuy": case "EventChangeShopBuy": case "EventRewardGet": {
+				int uid = name.StartsWith("Event") ? I(f, "item_id") : I(f, "trade_id");
+				JsonNode gd = shop["goods"].AsArray().FirstOrDefault(x => (int)x["uniq_id"] == uid);
+				if (gd == null) throw new GameError(701, "This item is sold out.");
+				Pay(a, "money", (int)gd["pay_num"]);
+				GiveItem(a, (int)gd["item_std_id"], (int)gd["item_num"]);
+				return new JsonObject { ["reward_data_list"] = new JsonArray(ItemReward((int)gd["item_std_id"], (int)gd["item_num"])) };
+			}
+			// ---- craft
+			case "CraftItemList": return new JsonObject { ["itemdat"] = Arr(craft.Where(c => (int)c["type"] == I(f, "type")).Select(Clone)) };
+			case "CraftItemExec": {
+				JsonObject fac = Factory(a, I(f, "type"));
+				if ((int)(fac["create_num"] ?? 0) > 0) throw new GameError(801, "Something is already being made.");
+				JsonNode r = craft.FirstOrDefault(c => (int)c["std_id"] == I(f, "item_std_id") && (int)c["type"] == I(f, "type"));
+				if (r == null) throw new GameError(802, "This cannot be made here.");
+				int num = Math.Max(1, I(f, "item_num"));
+				JsonNode rec = r["recipe"];
+				for (int i = 0; i < rec["mat_ids"].AsArray().Count; i++) { int have; a.Items.TryGetValue((int)rec["mat_ids"][i], out have); if (have < (int)rec["mat_nums"][i] * num) throw new GameError(803, "Not enough materials."); }
+				Pay(a, "money", (int)rec["price"] * num);
+				for (int i = 0; i < rec["mat_ids"].AsArray().Count; i++) a.Items[(int)rec["mat_ids"][i]] -= (int)rec["mat_nums"][i] * num;
+				fac["std_id"] = (int)r["std_id"]; fac["create_name"] = (string)r["name"]; fac["create_num"] = num; fac["create_end_time"] = Now() + (int)rec["create_time"] * num;
+				return new JsonObject { ["dat"] = Clone(fac) };
+			}
+			case "CraftItemCancel": { JsonObject fac = Factory(a, I(f, "type")); fac["create_num"] = 0; fac["std_id"] = 0; fac["create_name"] = ""; fac["create_end_time"] = 0; return new JsonObject { ["dat"] = Clone(fac) }; }
+			case "CraftShortening": { JsonObject fac = Factory(a, I(f, "type")); Pay(a, "cp", 1); fac["create_end_time"] = Now(); return new JsonObject { ["dat"] = Clone(fac) }; }
+			case "CraftItemReceive": {
+				JsonObject fac = Factory(a, I(f, "type"));
+				int num = (int)(fac["create_num"] ?? 0), std = (int)(fac["std_id"] ?? 0);
+				if (num == 0) throw new GameError(804, "Nothing has been made.");
+				if ((long)fac["create_end_time"] > Now()) throw new GameError(805, "It is not finished yet.");
+				JsonObject rw;
+				if (CardMaster(std) != null) { JsonObject c = AddCard(a, std); rw = new JsonObject { ["type"] = 2, ["name"] = (string)c["name"], ["std_id"] = std, ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) }; }
+				else { GiveItem(a, std, num); rw = ItemReward(std, num); }
+				fac["create_num"] = 0; fac["std_id"] = 0; fac["create_name"] = ""; fac["create_end_time"] = 0;
+				return new JsonObject { ["dat"] = new JsonObject { ["factory"] = Clone(fac), ["reward"] = rw } };
+			}
+			// ---- friends
+			case "FriendList": return new JsonObject { ["datas"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 1))) };
+			case "FriendOffered": return new JsonObject { ["datas"] = Arr(accounts.Values.Where(x => x.OffersSent.Contains(a.UserId)).Select(x => (JsonNode)Friend(x, 2))) };
+			case "FriendSearch": {
+				string w = S(f, "word");
+				List<Account> found = accounts.Values.Where(x => x != a && (x.UserId.ToString() == w || (w.Length > 0 && x.Name.Contains(w)))).ToList();
+				if (found.Count == 0) throw new GameError(1001, "No such user was found.");
+				return new JsonObject { ["datas"] = Arr(found.Select(x => (JsonNode)Friend(x, a.Friends.Contains(x.UserId) ? 1 : 0))) };
+			}
+			case "FriendOffer": case "FriendOffere": {
+				JsonArray rets = new JsonArray();
+				foreach (long id in Ls(f, "ids")) {
+					Account o = ByUser(id);
+					if (o == null) throw new GameError(1001, "No such user was found.");
+					if (a.Friends.Count >= a.FriendMax) throw new GameError(1002, "Your friend list is full.");
+					if (o.OffersSent.Contains(a.UserId)) { o.OffersSent.Remove(a.UserId); a.Friends.Add(o.UserId); o.Friends.Add(a.UserId); } else a.OffersSent.Add((int)id);
+					rets.Add(1);
+				}
+				return name == "FriendOffer" ? new JsonObject { ["rets"] = rets } : new JsonObject { ["results"] = 1 };
+			}
+			case "FriendAccept": case "FriendDeny": case "FriendRemove": case "FriendOfferRemove": {
+				JsonArray d = new JsonArray();
+				foreach (long id in name == "FriendOfferRemove" ? new List<long> { L(f, "id") } : Ls(f, "ids")) {
+					Account o = ByUser(id);
+					if (o == null) { d.Add(0); continue; }
+					if (name == "FriendAccept") { if (!o.OffersSent.Remove(a.UserId)) { d.Add(0); continue; } if (a.Friends.Count >= a.FriendMax) throw new GameError(1002, "Your friend list is full."); a.Friends.Add(o.UserId); o.Friends.Add(a.UserId); }
+					else if (name == "FriendDeny") o.OffersSent.Remove(a.UserId);
+					else if (name == "FriendRemove") { a.Friends.Remove(o.UserId); o.Friends.Remove(a.UserId); }
+					else a.OffersSent.Remove(o.UserId);
+					d.Add(1);
+				}
+				return new JsonObject { ["datas"] = d };
+			}
+			case "HelperBuddiesList": return new JsonObject { ["friend_list"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 1))) };
+			// ---- chat
+			case "ChatEntry": return new JsonObject { ["key"] = a.Id, ["room_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)r.Key.ToString())) };
+			case "ChatGroupRoomCreate": {
+				long id = nextId++;
+				JsonArray members = new JsonArray(a.UserId); foreach (long m in Ls(f, "member_ids")) if (m != a.UserId) members.Add((int)m);
+				chatRooms[id] = new JsonObject { ["title"] = S(f, "title"), ["members"] = members, ["messages"] = new JsonArray(), ["time"] = Now() };
+				return new JsonObject { ["chat_thread"] = Thread(id) };
+			}
+			case "ChatGroupRoomList": return new JsonObject { ["chat_thread_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)Thread(r.Key))) };
+			case "ChatGroupRoomJoin": { JsonObject r = Room(L(f, "thread_id")); if (!r["members"].AsArray().Any(m => (int)m == a.UserId)) r["members"].AsArray().Add(a.UserId); return new JsonObject { ["join_room"] = L(f, "thread_id") }; }
+			case "ChatAddMember": { JsonObject r = Room(L(f, "thread_id")); foreach (long m in Ls(f, "member_ids")) if (!r["members"].AsArray().Any(x => (int)x == m)) r["members"].AsArray().Add((int)m); return new JsonObject { ["is_success"] = 1 }; }
+			case "ChatGetMemberList": return new JsonObject { ["member_list"] = Arr(Room(L(f, "thread_id"))["members"].AsArray().Select(m => ByUser((int)m)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 1))) };
+			case "ChatExit": { JsonObject r = Room(L(f, "thread_id")); JsonNode me = r["members"].AsArray().FirstOrDefault(m => (int)m == a.UserId); if (me != null) r["members"].AsArray().Remove(me); return new JsonObject { ["is_success"] = 1 }; }
+			case "Chat": {
+				JsonObject r = Room(L(f, "thread_id"));
+				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = Now() }); r["time"] = Now(); }
+				return new JsonObject { ["chat_record_list"] = Arr(r["messages"].AsArray().Where(m => (long)m["time"] >= L(f, "time")).Select(m => { JsonObject o = (JsonObject)Clone(m); o["isMine"] = (int)m["user_id"] == a.UserId ? 1 : 0; return (JsonNode)o; })) };
+			}
+			case "ChatNewMessage": {
+				var last = chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).SelectMany(r => r.Value["messages"].AsArray().Select(m => Tuple.Create(r.Key, m)))
+					.Where(t => (long)t.Item2["time"] > L(f, "time") && (int)t.Item2["user_id"] != a.UserId).OrderBy(t => (long)t.Item2["time"]).LastOrDefault();
+				return new JsonObject { ["new_message"] = last == null ? new JsonObject { ["reloadTime"] = 10 } : new JsonObject { ["threadId"] = last.Item1, ["message"] = (string)last.Item2["comment"], ["time"] = (long)last.Item2["time"], ["reloadTime"] = 10 } };
+			}
+			case "ChatStart": return new JsonObject { ["black_list"] = new JsonArray() };
+			// ---- quests and matching
+			case "QuestWorld": return new JsonObject { ["world_data_list"] = Clone(quest["worlds"]) };
+			case "QuestArea": return new JsonObject { ["area_data_list"] = Arr(quest["areas"].AsArray().Where(x => (int)x["world_id"] == I(f, "world_id")).Select(x => { JsonObject o = (JsonObject)Clone(x); o["is_clear"] = Dungeons().Where(d => (int)d["area_id"] == (int)x["area_id"]).All(d => a.DungeonClears.ContainsKey((int)d["dungeon_id"])) ? 1 : 0; return (JsonNode)o; })) };
+			case "QuestDungeon": return new JsonObject { ["dungeon_data_list"] = Arr(Dungeons().Where(d => (int)d["world_id"] == I(f, "world_id") && (int)d["area_id"] == I(f, "area_id")).Select(d => DungeonView(a, d))) };
+			case "QuestDungeonStdId": { JsonObject d = Dungeon(I(f, "dungeon_uid")); return new JsonObject { ["dungeon_data"] = DungeonView(a, d) }; }
+			case "QuestStart": {
+				JsonObject d = Dungeon(I(f, "ticket_id"));
+				if (a.Stp < (int)d["stp"]) throw new GameError(1101, "Not enough stamina.");
+				a.Stp -= (int)d["stp"]; a.CurrentDungeon = (int)d["dungeon_id"];
+				return new JsonObject { ["is_success"] = 1 };
+			}
+			case "QuestEnd": {
+				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == (I(f, "dungeon_uid") != 0 ? I(f, "dungeon_uid") : a.CurrentDungeon));
+				int before = a.Money, money = 0, exp = 0;
+				JsonArray boxes = new JsonArray();
+				if (d != null && I(f, "quest_clear") != 0) {
+					money = (int)d["clear_money"]; exp = (int)d["clear_exp"];
+					int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); a.DungeonClears[(int)d["dungeon_id"]] = c + 1;
+					a.ClearedMissions.Add(2);
+					foreach (JsonNode drop in d["drop"].AsArray()) GiveItem(a, (int)drop, 1);
+				}
+				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
+				return new JsonObject { ["end_data"] = new JsonObject { ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint } };
+			}
+			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0 } }; }
+			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
+			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
+			case "MatchingFindCurrentStatus": {
+				Tuple<int, int> r; if (!matchingRooms.TryGetValue(a.MatchingRoom, out r)) return new JsonObject { ["reload_time"] = 10 };
+				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == r.Item1);
+				return new JsonObject { ["room_id"] = a.MatchingRoom, ["dungeon_id"] = r.Item1, ["is_open"] = 1, ["actor_name"] = a.Name, ["quest_name"] = d == null ? "" : (string)d["title"], ["user_id"] = (long)a.UserId, ["reload_time"] = 10 };
+			}
+			case "MatchingKeepAlive": case "MatchingUpdateCurrentStatus": case "MatchingUpdateRoom": return new JsonObject { ["interval"] = 10 };
+			// ---- misc
+			case "BaseInfo": return new JsonObject { ["info_list"] = Arr(Ls(f, "std_ids").Select(s => (JsonNode)(CardMaster((int)s) != null ? new JsonObject { ["type"] = 2, ["card"] = Clone(CardMaster((int)s)) } : new JsonObject { ["type"] = 1, ["item"] = ItemData((int)s, 0) }))) };
+			case "OptionGet": return new JsonObject { ["list"] = Arr(a.Options.Select(p => (JsonNode)new JsonObject { ["type"] = p.Key, ["value"] = p.Value })) };
+			case "OptionSet": { List<long> t = Ls(f, "types"), v = Ls(f, "values"); for (int i = 0; i < Math.Min(t.Count, v.Count); i++) a.Options[(int)t[i]] = (int)v[i]; return null; }
+			case "PresetList": return new JsonObject { ["datas"] = Arr(a.Presets.Select(p => (JsonNode)p)) };
+			case "PresetEdit": a.Presets = S(f, "messages").Split(','); return null;
+			case "UserRecoverAp": {
+				if (I(f, "is_use_item") != 0) { int have; a.Items.TryGetValue(1002, out have); if (have <= 0) throw new GameError(1201, "You have no item for that."); a.Items[1002] = have - 1; } else Pay(a, "cp", 1);
+				a.Stp = 30 + a.Level; return new JsonObject { ["is_success"] = 1 };
+			}
+			case "UserDetail": {
+				Account o = ByUser(L(f, "user_id")) ?? a;
+				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = o.UserId, ["lastLoginTime"] = Now(), ["actorName"] = o.Name };
+			}
+			}
+			return null;
+		}
+
+		JsonObject CardOf(Account a, long id) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); return c; }
+		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }
+		JsonObject Thread(long id) { JsonObject r = chatRooms[id]; return new JsonObject { ["threadId"] = id, ["time"] = (long)r["time"], ["title"] = (string)r["title"], ["refreshInterval"] = 10.0 }; }
+		IEnumerable<JsonObject> Dungeons() { return quest["dungeons"].AsArray().Select(d => d.AsObject()); }
+		JsonObject Dungeon(int id) { JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == id); if (d == null) throw new GameError(1102, "This dungeon is closed."); return d; }
+		JsonNode DungeonView(Account a, JsonObject d)
+		{
+			JsonObject o = (JsonObject)Clone(d); o.Remove("clear_money"); o.Remove("clear_exp"); o.Remove("drop");
+			int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); o["nb_clear"] = c;
+			return o;
+		}
+		JsonNode MissionView(Account a, JsonNode m)
+		{
+			JsonObject o = (JsonObject)Clone(m);
+			o["is_clear"] = a.ClearedMissions.Contains((int)m["id"]) ? 1 : 0; o["achieve_num"] = a.ClearedMissions.Contains((int)m["id"]) ? (int)m["achieve_max"] : 0;
+			return o;
+		}
+	}
+}
