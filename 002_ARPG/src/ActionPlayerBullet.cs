@@ -1,5 +1,6 @@
 using UnityEngine;
 using ARPG.Action;
+using Dorbetor;
 
 
 public class ActionPlayerBullet : MonoBehaviour {

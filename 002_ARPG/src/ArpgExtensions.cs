@@ -232,6 +232,41 @@ public static class ArpgExtensions {
 		ForceInvokeAwake(sv);
 	}
 
+	/// <summary>
+	/// Scrolls at once so that target starts at the leading edge of the clip area: its left edge on
+	/// a horizontal view, its top edge on a vertical one.
+	/// </summary>
+	public static void FocusOnObj(this UIScrollView sv, Transform target) {
+		UIPanel p = sv.panel;
+		Vector4 cr = p.finalClipRegion;
+		Bounds b = NGUIMath.CalculateRelativeWidgetBounds(p.transform, target);
+		Vector3 offset = Vector3.zero;
+		if (sv.movement != UIScrollView.Movement.Vertical) offset.x = (cr.x - cr.z * 0.5f) - b.min.x;
+		if (sv.movement != UIScrollView.Movement.Horizontal) offset.y = (cr.y + cr.w * 0.5f) - b.max.y;
+		sv.MoveRelative(offset);
+	}
+
+	// ------------------------------------------------------------------ widgets
+
+	/// <summary>Fits the widget's box collider to the widget's rectangle (after a size or pivot change).</summary>
+	public static void ResizeCollider(this UIWidget wgt) {
+		BoxCollider box = wgt.GetComponent<BoxCollider>();
+		if (box == null) return;
+		Vector4 d = wgt.drawingDimensions;
+		box.center = new Vector3((d.x + d.z) * 0.5f, (d.y + d.w) * 0.5f, box.center.z);
+		box.size = new Vector3(d.z - d.x, d.w - d.y, box.size.z);
+	}
+
+	// ------------------------------------------------------------------ arrays
+
+	/// <summary>A copy of arr without the element at index.</summary>
+	public static T[] RemoveAt<T>(this T[] arr, int index) {
+		T[] ret = new T[arr.Length - 1];
+		System.Array.Copy(arr, 0, ret, 0, index);
+		System.Array.Copy(arr, index + 1, ret, index, arr.Length - index - 1);
+		return ret;
+	}
+
 	// ------------------------------------------------------------------ text input
 
 	/// <summary>True when text contains every one of parts.</summary>

@@ -13,7 +13,7 @@ public class EffectViewer : MonoBehaviour {
 		// copies.
 		Caching.CleanCache();
 
-		var host = "203.0.113.10";
+		var host = new System.Uri(Boot.ip_addr).Authority;
 		Dorbetor.Http.base_url = "http://" + host + "/symfony/web/app_dev.php/";
 		Dorbetor.Http.Init(new Dorbetor.HttpConnector.Creater(Dorbetor.UniWebConnector.Factory));
 
@@ -37,7 +37,7 @@ public class EffectViewer : MonoBehaviour {
 		// Wraps in both directions, e.g. id 0, i -1, size 5 gives 4. If size is 0 this throws a
 		// division by zero.
 		id = (id + i + size) % size;
-		dm.PlayEffect(id, cb);
+		dm.PlayEffect(id, null, true, cb);
 	}
 
 	private void cb(GameObject obj, GameObject pre) {

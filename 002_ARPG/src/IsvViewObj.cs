@@ -16,6 +16,26 @@ public class IsvViewObj {
 		get { return mTran; }
 	}
 
+	public GameObject go {
+		get { return mTran.gameObject; }
+	}
+
+	/// <summary>
+	/// A copy of the row object beside it (same parent, position, rotation and scale), left showing
+	/// what the row shows now; the list animates it away when a row is removed.
+	/// </summary>
+	public Transform clone {
+		get {
+			GameObject copy = (GameObject)Object.Instantiate(mTran.gameObject);
+			Transform t = copy.transform;
+			t.parent = mTran.parent;
+			t.localPosition = mTran.localPosition;
+			t.localRotation = mTran.localRotation;
+			t.localScale = mTran.localScale;
+			return t;
+		}
+	}
+
 	public float x {
 		get { return mTran.localPosition.x; }
 		set { Vector3 p = mTran.localPosition; p.x = value; mTran.localPosition = p; }

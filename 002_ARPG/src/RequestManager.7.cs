@@ -14,9 +14,8 @@ public partial class RequestManager : MonoSingleton<RequestManager>
         // must stay equal to those passed to delCheck.
         string key = MASTERDATA_KEY;
 
-        // A second gate runs through the base class, keyed by the shared MASTERDATA_KEY, on top of
-        // the per-id checks.
-        if (!base.EnableOnceRequest(key))
+        // A second gate, keyed by the shared MASTERDATA_KEY, sits on top of the per-id checks.
+        if (!EnableOnceRequest(key))
         {
             return;
         }

@@ -62,7 +62,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
         const string KEY = "RequestHomeStory";
 
         // すでに取得済みなら成功とする
-        if (Singleton<UserStatus>.GetInstance().playerStoryViews != null)
+        if (Singleton<UserStatus>.GetInstance().playerHomeStoryViews != null)
         {
             successCb();
             successCb = null;

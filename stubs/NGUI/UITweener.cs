@@ -101,7 +101,7 @@ public abstract class UITweener : MonoBehaviour
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
 
-	public void Play(bool forward)
+	public void Play(bool forward = true)
 	{
 		mAmountPerDelta = Mathf.Abs(amountPerDelta);
 		if (!forward) mAmountPerDelta = -mAmountPerDelta;

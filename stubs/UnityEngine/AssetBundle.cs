@@ -9,11 +9,21 @@ namespace UnityEngine
 		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		Object main;
 
-		internal AssetBundle(string name) { this.name = name; }
+		readonly string file;
 
-		public Object mainAsset { get { if (main == null) main = Resources.MakeAsset(name, typeof(GameObject)); return main; } }
+		internal AssetBundle(string file) { this.file = file; name = System.IO.Path.GetFileNameWithoutExtension(file); }
+
+		// The asset's kind follows its file extension, also when it sits before the bundle's own (a.wav.unity3d).
+		static Type Kind(string file)
+		{
+			string f = file.ToLowerInvariant() + ".";
+			Func<string, bool> has = exts => Array.Exists(exts.Split(' '), e => f.Contains(e + "."));
+			return has(".wav .mp3 .ogg .aif") ? typeof(AudioClip) : has(".png .jpg .tga") ? typeof(Texture2D) : has(".txt .bytes") ? typeof(TextAsset) : typeof(GameObject);
+		}
+
+		public Object mainAsset { get { if (main == null) main = Resources.MakeAsset(name, Kind(file)); return main; } }
 		public bool Contains(string name) { return true; }
-		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name) { return Load(name, Kind(name)); }
 		public Object Load(string name, Type type)
 		{
 			string key = type.FullName + "|" + name;

@@ -60,7 +60,7 @@ namespace UnityEngine
 				{
 					string path = requestUrl.Split('?')[0].Replace('\\', '/');
 					string file = path.Substring(path.LastIndexOf('/') + 1);
-					bundle = new AssetBundle(Path.GetFileNameWithoutExtension(file));
+					bundle = new AssetBundle(file);
 				}
 				return bundle;
 			}

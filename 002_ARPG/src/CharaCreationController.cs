@@ -1,0 +1,64 @@
+using UnityEngine;
+
+/// <summary>
+/// Root controller of the CharaCreation scene, beside CharaCreationMain (the pages). Like
+/// CharaSelectionController it boots what a standalone start needs, shows the connect indicator
+/// while a request runs or while mShowLoading is set (CharaCreationMain sets it while the model is
+/// rebuilt and once the blackout has started), and leaves the scene once the pages have faded out
+/// behind the blackout and the request is done: an edited character goes back to the menu, a new
+/// one writes tutorial step 2 and goes on to the second introduction story.
+/// </summary>
+public class CharaCreationController : MonoBehaviour {
+	private GameObject mGoConnect;
+	private CharaCreationMain mCharaCreationMain;
+	private bool mSwitchingScene = false;
+
+	/// <summary>
+	/// Set from outside so the connect indicator stays up while a model loads.
+	/// </summary>
+	public bool mShowLoading = false;
+
+	private void Awake() {
+		GamepadInput.Start(null);
+		Boot.Init();
+
+		MonoSingleton<CommonWindow>.GetInstance().Load();
+		Singleton<TextResourceManager>.GetInstance().Load();
+
+		var root = GameObject.Find("UI Root (2D)/Camera").transform;
+		var commonStuff = root.Find("SystemPanel");
+		var indicator = Utility.FindChild(commonStuff.transform, "Indicator");
+		mGoConnect = indicator.SafeFind("IndConnect").gameObject;
+		mGoConnect.SetActive(false);
+		mCharaCreationMain = root.BrutalFind("MenuPanel/CharaCreationMain").GetComponent<CharaCreationMain>();
+		mCharaCreationMain.mCharacterController = this;
+	}
+
+	private void Update() {
+		if (!mSwitchingScene && !mCharaCreationMain.IsVisible()
+			&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()
+			&& !MonoSingleton<RequestManager>.GetInstance().GetIsOrderRequesting()) {
+			mSwitchingScene = true;
+			mGoConnect.SetActive(true);
+			if (CharaCreationMain.isEditMode) {
+				Dorbetor.Scene.LoadLevel(SceneName.Menu.ToString(), false);
+			} else {
+				MonoSingleton<RequestManager>.GetInstance().RequestOrderWriteTutorialStep(null, 2);
+				AdvController.m_dungeonId = 0;
+				AdvController.m_advType = AdvData.TYPE.INTRO2;
+				Dorbetor.Scene.LoadLevel(SceneName.Adventure.ToString(), false);
+			}
+			return;
+		}
+		SetDispConnect();
+	}
+
+	private void SetDispConnect() {
+		if (mSwitchingScene) return;
+
+		bool show = mShowLoading || MonoSingleton<RequestManager>.GetInstance().GetIsRequesting() || MonoSingleton<RequestManager>.GetInstance().GetIsOrderRequesting();
+		if (mGoConnect.activeSelf != show) {
+			mGoConnect.SetActive(show);
+		}
+	}
+}

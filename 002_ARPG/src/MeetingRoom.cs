@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Root controller of the "MeetingRoom" scene (the lobby after a battle): on start it hands its
+/// transform to the ActionMain that survived the scene change, and Finish leaves for the menu.
+/// </summary>
+public class MeetingRoom : MonoBehaviour
+{
+	void Start ()
+	{
+		ActionMain main = ActionMain.getInstance ();
+		if (main != null) {
+			main.startMeetingRoom (transform);
+		}
+	}
+
+	/// <summary>Ends the battle (ActionMain.finish) and goes back to the menu.</summary>
+	public static void Finish ()
+	{
+		ActionMain main = ActionMain.getInstance ();
+		if (main != null) {
+			main.finish ();
+		}
+		Dorbetor.Scene.LoadLevel ("Menu", false);
+	}
+}

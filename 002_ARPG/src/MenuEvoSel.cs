@@ -1,0 +1,90 @@
+using UnityEngine;
+
+/// <summary>
+/// Evolution selection screen of the blacksmith: shows the base card; tapping the card goes back to
+/// base selection (Base), the decide button sends the evolve order and moves on (ProceedEvo).
+/// MenuController reads IsDecide / mCardSelType like it does for MenuTrainSel.
+/// </summary>
+public class MenuEvoSel : MonoBhvEx
+{
+	public enum CardSelType { Base, ProceedEvo }
+
+	public MenuEvoSel.CardSelType mCardSelType;
+	public CardData cardData;
+
+	private MenuController mMenuController;
+	private MenuBtnDecide m_btnDecide;
+	private MenuTrainSel.BlackSmith2HomeBtn mBlackSmith2HomeBtn;
+	private ProceduralTweenAlpha mTweenAlpha;
+
+	public MenuController menuController { set { mMenuController = value; } }
+
+	protected override void OnInit()
+	{
+		gameObject.SetActive(false);
+	}
+
+	protected override void LateInit()
+	{
+		m_btnDecide = transform.Find("MenuBtnDecide").GetSafeComponent<MenuBtnDecide>();
+		mBlackSmith2HomeBtn = new MenuTrainSel.BlackSmith2HomeBtn(transform.BrutalFind("HomeBtn", true), new VoidDelegate(mMenuController.BlackSmith2Home));
+		mTweenAlpha = new ProceduralTweenAlpha(0f, 1f, gameObject.AddComponent<UIWidget>());
+	}
+
+	public void SetBegin()
+	{
+		SecureInit();
+		mMachineState = MachineState.Activating;
+		m_isDecide = false;
+		gameObject.SetActive(true);
+		// A card already at evoMax cannot evolve, so the decide button stays hidden.
+		m_btnDecide.gameObject.SetActive(cardData != null && cardData.evo < cardData.evoMax);
+		Singleton<LocalSaveData>.GetInstance().SetSeqTutFlag(GameData.SEQ_TUTORIAL_FLAG.SHOW_EVO);
+		mBlackSmith2HomeBtn.Show();
+		mTweenAlpha.Activate();
+	}
+
+	public void SetEnd()
+	{
+		if (!gameObject.activeSelf) return;
+		mMachineState = MachineState.Deactivating;
+		KeyboardGamepad.DisableTillNextView();
+		mBlackSmith2HomeBtn.Hide();
+		m_btnDecide.SetEnd();
+		mTweenAlpha.Deactivate();
+	}
+
+	/// <summary>Card tap: pick another base card.</summary>
+	public void SelBaseCard()
+	{
+		if (m_isDecide) return;
+		mCardSelType = CardSelType.Base;
+		m_isDecide = true;
+		SetEnd();
+	}
+
+	/// <summary>Decide button: orders the evolution and hands over to MenuEvoMain.</summary>
+	public void SetDecide()
+	{
+		RequestManager rm = MonoSingleton<RequestManager>.GetInstance();
+		if (m_isDecide || rm.GetIsRequesting() || cardData == null || cardData.evoMax <= cardData.evo) return;
+		rm.RequestOrderEvo(cardData, true);
+		mCardSelType = CardSelType.ProceedEvo;
+		m_isDecide = true;
+		SetEnd();
+	}
+
+	private void EventSetActiveTrue() { mMachineState = MachineState.Activated; }
+
+	private void EventSetActiveFalse()
+	{
+		mMachineState = MachineState.Deactivated;
+		gameObject.SetActive(false);
+	}
+
+	private void Update()
+	{
+		mBlackSmith2HomeBtn.Step();
+		mTweenAlpha.Step(new ProceduralTweenAlpha.PtpDlg(EventSetActiveTrue), new ProceduralTweenAlpha.PtpDlg(EventSetActiveFalse));
+	}
+}
