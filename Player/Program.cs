@@ -14,11 +14,7 @@ public static class Program
 			if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
 			else url = args[i];
 		}
-		if (url != null)
-		{
-			Type boot = EngineHost.FindType("Boot");
-			if (boot != null) boot.GetField("ip_addr").SetValue(null, url);
-		}
+		if (url != null) Boot.ip_addr = url;
 		PlatformLogin.Install();
 		SceneTable.Register();
 		if (scene != "Boot") SceneTable.RegisterDebugScene(scene);
@@ -37,22 +33,32 @@ public static class Program
 		switch (words[0])
 		{
 			case "frames":
-				EngineHost.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
+				for (int n = words.Length > 1 ? int.Parse(words[1]) : 1; n > 0; n--) Frame();
 				break;
 			case "click":
 				GameObject go = words.Length > 1 ? GameObject.Find(words[1]) : null;
 				if (go == null) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
-				else { UICamera.Click(go); EngineHost.RunFrame(); }
+				else { UICamera.Click(go); Frame(); }
 				break;
 			case "screen":
 				Console.Write(Screen());
 				break;
 			default:
 				KeyCode key;
-				if (Enum.TryParse(line, true, out key)) { EngineHost.PressKey(key); EngineHost.RunFrame(); }
+				if (Enum.TryParse(line, true, out key)) { EngineHost.PressKey(key); Frame(); }
 				else Console.WriteLine("unknown command: " + line);
 				break;
 		}
+	}
+
+	// One frame, paced to real time so that the server's answers arrive in as many frames as on a device.
+	static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+	static void Frame()
+	{
+		EngineHost.RunFrame();
+		int wait = (int)(EngineHost.FrameStep * 1000 - clock.ElapsedMilliseconds);
+		if (wait > 0) System.Threading.Thread.Sleep(wait);
+		clock.Restart();
 	}
 
 	// The active objects under the UI roots with their label texts, sprite names and button states.
