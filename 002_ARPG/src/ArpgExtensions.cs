@@ -246,17 +246,6 @@ public static class ArpgExtensions {
 		sv.MoveRelative(offset);
 	}
 
-	// ------------------------------------------------------------------ widgets
-
-	/// <summary>Fits the widget's box collider to the widget's rectangle (after a size or pivot change).</summary>
-	public static void ResizeCollider(this UIWidget wgt) {
-		BoxCollider box = wgt.GetComponent<BoxCollider>();
-		if (box == null) return;
-		Vector4 d = wgt.drawingDimensions;
-		box.center = new Vector3((d.x + d.z) * 0.5f, (d.y + d.w) * 0.5f, box.center.z);
-		box.size = new Vector3(d.z - d.x, d.w - d.y, box.size.z);
-	}
-
 	// ------------------------------------------------------------------ arrays
 
 	/// <summary>A copy of arr without the element at index.</summary>

@@ -158,5 +158,15 @@ public class UIWidget : UIRect
 		base.OnDisable();
 	}
 
+	// Fits the box collider on this object to the widget's rectangle.
+	public void ResizeCollider()
+	{
+		BoxCollider box = GetComponent<BoxCollider>();
+		if (box == null) return;
+		Vector4 d = drawingDimensions;
+		box.center = new Vector3((d.x + d.z) * 0.5f, (d.y + d.w) * 0.5f, box.center.z);
+		box.size = new Vector3(d.z - d.x, d.w - d.y, box.size.z);
+	}
+
 	protected override void OnUpdate() { }
 }
