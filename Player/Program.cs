@@ -14,7 +14,7 @@ public static class Program
 			if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
 			else url = args[i];
 		}
-		if (url != null) Boot.ip_addr = url;
+		if (url != null) { Boot.ip_addr = url; EngineHost.PlainHttpServers.Add(new Uri(url).Authority); }
 		PlatformLogin.Install();
 		SceneTable.Register();
 		if (scene != "Boot") SceneTable.RegisterDebugScene(scene);

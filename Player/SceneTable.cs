@@ -9,7 +9,7 @@ public static class SceneTable
 	static readonly string[][] table = {
 		// scene, root object, root components...
 		new[] { "Boot", "Boot", "Boot" },
-		new[] { "Title", "Root", "TitleController", "TitleAct", "TitleWeb", "BootProgress", "TitleAccountTransfer2" },
+		new[] { "Title", "Root", "TitleController" },
 		new[] { "Menu", "MenuController", "MenuController" },
 		new[] { "Menu", "MenuPanel" },
 		new[] { "Map", "MapController", "MapController" },
@@ -41,6 +41,60 @@ public static class SceneTable
 		// Every UI scene has the NGUI root that the controllers look their panels up under.
 		foreach (string scene in new[] { "Boot", "Title", "Menu", "Map", "Friend", "Gacha", "CharaSelection", "CharaCreation", "StorySel", "Adventure", "ActionMain", "Result", "MeetingRoom", "SoundDebug", "Credit" })
 			EngineHost.RegisterScene(scene, "UI Root (2D)");
+		EngineHost.RegisterSceneSetup("Title", Title);
+	}
+
+	// The Title scene's objects that its scripts reach through their inspector fields, and the start buttons' target.
+	static void Title(GameObject[] roots)
+	{
+		GameObject root = roots[0];
+		TitleController title = root.GetComponent<TitleController>();
+		title.m_titleAct = Child(root, "TitleAct").AddComponent<TitleAct>();
+		title.m_titleWeb = Child(root, "TitleWeb", false).AddComponent<TitleWeb>();
+		title.m_BootProgressBar = Child(root, "BootProgress", false);
+		title.m_goCurtain = Child(root, "Curtain");
+		title.m_goConnect = Child(root, "Connect");
+		title.m_trCopylight = Child(root, "Copylight").transform;
+		title.m_trSoundDebug = Child(root, "SoundDebug").transform;
+		Child(root, "AccountTransfer2").AddComponent<TitleAccountTransfer2>();
+		TitleWeb web = title.m_titleWeb;
+		web.m_goWebFrame = Child(web.gameObject, "WebFrame");
+		web.mStatusLabel = Child(web.gameObject, "WebFrame/Status").GetComponent<UILabel>();
+		BootProgress progress = title.m_BootProgressBar.AddComponent<BootProgress>();
+		progress.m_ProgressBer = Child(progress.gameObject, "Bar").transform;
+		progress.m_DownloadNum = Child(progress.gameObject, "Num").GetComponent<UILabel>();
+
+		GameObject act = title.m_titleAct.gameObject;
+		TitleAct a = title.m_titleAct;
+		Child(act, "Title", false);
+		Child(act, "Title/TitlePanel/LineLogin", false);
+		a.m_goBtnInitial = Child(act, "Title/TitlePanel/BtnInitial");
+		a.m_goBtnContinue = Child(act, "Title/TitlePanel/BtnContinue");
+		a.m_goTouchScreen = Child(act, "Touch Screen");
+		a.m_goChangePlatform = Child(act, "Title/TitlePanel/ChangePlatform");
+		a.m_appModule = Child(act, "AppModule");
+		a.mMaintenance = Child(act, "Maintenance", false);
+		a.mAccountIdLbl = Child(act, "Title/BottomRight/AcountID").GetComponent<UILabel>();
+		a.mAccountIdLbl.text = "ID:{0}";
+		a.mLogoAct = Child(act, "Logo").GetComponent<Animation>();
+		a.mPretitle = Child(act, "Pretitle", false);
+		string[] skip = { "TitleBG01", "TitleLogo01", "TitleAnim01" };
+		for (int i = 0; i < skip.Length; i++)
+		{
+			Animation anim = Child(act, "Pretitle/" + skip[i]).GetComponent<Animation>();
+			anim.clip = new AnimationClip { name = skip[i], length = 1f };
+			a.mSkipAnims[i] = anim;
+		}
+		foreach (string button in new[] { "Title/TitlePanel/Btn_FirstStart", "Touch Screen" })
+			Child(act, button).GetComponent<UIButton>().onClick.Add(new EventDelegate(title, "SetSkipMain"));
+	}
+
+	// A child path of a scene object (made blank where missing), set active or not as the scene has it.
+	static GameObject Child(GameObject parent, string path, bool active = true)
+	{
+		GameObject go = parent.transform.Find(path).gameObject;
+		go.SetActive(active);
+		return go;
 	}
 
 	// A debug scene that the code never loads: one root object carrying the named class.

@@ -97,7 +97,11 @@ namespace HTTP
 
 		HttpRequestMessage BuildMessage()
 		{
-			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(method), uri);
+			Uri target = uri;
+			// A server that the host names as plain HTTP (the game server stand-in has no TLS) gets the https requests over http.
+			if (target.Scheme == Uri.UriSchemeHttps && EngineHost.PlainHttpServers.Contains(target.Authority))
+				target = new UriBuilder(target) { Scheme = Uri.UriSchemeHttp, Port = target.Port }.Uri;
+			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(method), target);
 			if (bytes != null && method != "GET" && method != "HEAD") message.Content = new ByteArrayContent(bytes);
 			foreach (KeyValuePair<string, List<string>> h in headers.All())
 			{

@@ -79,14 +79,18 @@ namespace UnityEngine
 				loadedLevelValue = EngineHost.sceneOrder.IndexOf(name);
 				Time.levelLoadTime = Time.gameTime;
 			}
+			List<GameObject> made = new List<GameObject>();
 			foreach (EngineHost.SceneRoot root in EngineHost.scenes[name])
 			{
 				GameObject go = new GameObject(root.name);
 				go.placeholder = true;
 				go.activeSelfFlag = false;
 				foreach (Type t in root.components) go.AddComponent(t);
-				go.SetActive(true);
+				made.Add(go);
 			}
+			Action<GameObject[]> setup;
+			if (EngineHost.sceneSetups.TryGetValue(name, out setup)) setup(made.ToArray());
+			foreach (GameObject go in made) if (!go.destroyed) go.SetActive(true);
 			if (survivors != null)
 				foreach (MonoBehaviour mb in survivors)
 				{

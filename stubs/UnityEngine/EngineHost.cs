@@ -13,6 +13,8 @@ namespace UnityEngine
 		public static string DataPath = Environment.GetEnvironmentVariable("ARPG_DATA_DIR") is string d && d.Length > 0 ? d : Path.GetFullPath("playerdata");
 		public static bool QuitRequested;
 		public static readonly List<string> OpenedUrls = new List<string>();
+		// host:port of servers that speak plain HTTP where the game asks for https (the game server stand-in has no TLS); used by HTTP.Request.
+		public static readonly List<string> PlainHttpServers = new List<string>();
 
 		class Timer { public MonoBehaviour owner; public string method; public double due; public float repeat; }
 		class PendingDestroy { public Object obj; public double due; }
@@ -24,6 +26,7 @@ namespace UnityEngine
 		static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
 		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static readonly Dictionary<string, List<SceneRoot>> scenes = new Dictionary<string, List<SceneRoot>>();
+		internal static readonly Dictionary<string, Action<GameObject[]>> sceneSetups = new Dictionary<string, Action<GameObject[]>>();
 		internal static bool inFrame;
 		internal static string pendingLevel;
 		internal static bool pendingAdditive;
@@ -102,6 +105,10 @@ namespace UnityEngine
 			roots.RemoveAll(r => r.name == rootObjectName);
 			roots.Add(new SceneRoot { name = rootObjectName, components = rootComponents ?? new Type[0] });
 		}
+
+		// The rest of a scene's data (child objects, references between objects, button targets): run on the scene's new root objects,
+		// which are still inactive, before any of them wakes.
+		public static void RegisterSceneSetup(string scene, Action<GameObject[]> setup) { sceneSetups[scene] = setup; }
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 		public static void SetMouse(Vector3 pos, bool button0) { Input.SetMouse(pos, button0); }

@@ -75,11 +75,7 @@ namespace ARPG.Tests
 
 		public ServerLayerTests()
 		{
-			EngineHost.Reset();
-			// The layer's per-server registries are static and (for the control) keep a destroyed entry's key.
-			foreach (Type t in new[] { typeof(ServerWebAccessControl), typeof(ServerWebAccessManager) })
-				((IDictionary)t.GetField("instanceDic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-			ServerParamsUtil.EncryptKey = string.Empty;
+			GameProcess.Restart(null);
 			NetworkContext.authUser = string.Empty;
 			NetworkContext.timeoutMsec = 30000;
 
