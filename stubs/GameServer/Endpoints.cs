@@ -16,6 +16,7 @@ namespace GameServer
 		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
+		Dictionary<string, int> trades = new Dictionary<string, int>();
 		long nextId = 1000;
 		int nextUser = 100001;
 		string lastLogin;
@@ -34,6 +35,7 @@ namespace GameServer
 		public IEnumerable<string> AccountIds() { return accounts.Keys.ToList(); }
 
 		static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+		static long NowMs() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 		static string S(Dictionary<string, string> f, string k) { string v; return f.TryGetValue(k, out v) ? v : ""; }
 		static long L(Dictionary<string, string> f, string k) { long v; return long.TryParse(S(f, k), out v) ? v : 0; }
 		static int I(Dictionary<string, string> f, string k) { return (int)L(f, k); }
@@ -99,6 +101,16 @@ namespace GameServer
 			else { if (a.Money < value) throw new GameError(200, "Not enough money."); a.Money -= value; }
 		}
 
+		void UseItem(Account a, int std)
+		{
+			int have; a.Items.TryGetValue(std, out have);
+			if (have <= 0) throw new GameError(1201, "You have no item for that.");
+			if (have == 1) a.Items.Remove(std); else a.Items[std] = have - 1;
+		}
+
+		// The CP prices of instant actions (the client's CpImmediate table, from GetBaseData's cp_immediate_list; 0 when absent, as the client reads it).
+		int CpCost(int type) { JsonNode c = baseData["cp_immediate_list"]?.AsArray().FirstOrDefault(x => (int)x["type"] == type); return c == null ? 0 : (int)c["value"]; }
+
 		JsonObject State(Account a)
 		{
 			return new JsonObject { ["level"] = a.Level, ["exp"] = a.Exp, ["stp_val"] = a.Stp, ["stp_time"] = Now(), ["money"] = a.Money, ["cp"] = a.Cp, ["gacha_point"] = a.GachaPoint,
@@ -109,6 +121,8 @@ namespace GameServer
 		{
 			return new JsonObject { ["id"] = a.UserId, ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = Now() };
 		}
+
+		static int FriendStat(Account a, Account x) { return a.Friends.Contains(x.UserId) ? 3 : a.OffersSent.Contains(x.UserId) ? 2 : x.OffersSent.Contains(a.UserId) ? 1 : 0; }
 
 		Account ByUser(long userId) { return accounts.Values.FirstOrDefault(x => x.UserId == userId); }
 
@@ -198,7 +212,9 @@ namespace GameServer
 			// ---- login bonus, missions, presents
 			case "LoginBonus": case "LoginBonusView": {
 				JsonArray days = loginBonus["days"].AsArray();
+				bool granted = false;
 				if (name == "LoginBonus" && a.LastBonusDay != DateTime.UtcNow.Date) {
+					granted = true;
 					a.LastBonusDay = DateTime.UtcNow.Date;
 					JsonNode d = days[a.LoginDays % days.Count]; a.LoginDays++;
 					AddPresent(a, (int)d["stdid"], (int)d["num"], "Login bonus day " + a.LoginDays);
@@ -206,7 +222,7 @@ namespace GameServer
 				JsonNode today = days[Math.Max(0, a.LoginDays - 1) % days.Count];
 				return new JsonObject { ["login_bonus_data"] = new JsonObject { ["month"] = DateTime.UtcNow.Month, ["login_num"] = a.LoginDays, ["message"] = (string)loginBonus["message"],
 					["item_list"] = Arr(days.Select((d, i) => (JsonNode)new JsonObject { ["stdid"] = (int)d["stdid"], ["num"] = (int)d["num"], ["is_mark"] = i < a.LoginDays ? 1 : 0 })),
-					["reward_stdid"] = (int)today["stdid"], ["reward_num"] = (int)today["num"] } };
+					["reward_stdid"] = name == "LoginBonus" && !granted ? 0 : (int)today["stdid"], ["reward_num"] = name == "LoginBonus" && !granted ? 0 : (int)today["num"] } };
 			}
 			case "MissionState": {
 				if (a.TutorialStep >= 4) a.ClearedMissions.Add(1);
@@ -241,7 +257,9 @@ namespace GameServer
 				foreach (long id in ids) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); if ((int)c["is_lock"] != 0) throw new GameError(502, "A locked card cannot be sold."); }
 				foreach (long id in ids) { flora += (int)a.Cards[id]["price"]; a.Cards.Remove(id); }
 				a.Money += flora;
-				return new JsonObject { ["total_flora"] = flora, ["total_rare_stone"] = 0 };
+				int stones; a.Items.TryGetValue(203008, out stones);
+				// The client stores both as the player's new totals (RequestOrderSellCard), not as the amounts earned.
+				return new JsonObject { ["total_flora"] = a.Money, ["total_rare_stone"] = stones };
 			}
 			case "CardLock": { JsonObject c = CardOf(a, L(f, "card_id")); c["is_lock"] = (int)c["is_lock"] == 0 ? 1 : 0; return new JsonObject { ["is_success"] = 1 }; }
 			case "CardCompose": {
@@ -294,9 +312,10 @@ namespace GameServer
 			case "GachaExec": {
 				JsonNode g = gacha.FirstOrDefault(x => (int)x["gacha_id"] == I(f, "gacha_id"));
 				if (g == null) throw new GameError(601, "This gacha is over.");
-				int count = Math.Max(1, I(f, "c")) * (int)g["num"];
+				// c is the banner's draw count (GachaData.Banner.num, 1 or 10); its cost_value is the price of that draw.
+				int count = Math.Max(1, I(f, "c"));
 				if (a.Cards.Count + count > a.EquipMax) throw new GameError(602, "Your equipment box is full.");
-				Pay(a, (string)g["cost_kind"], (int)g["cost_value"] * Math.Max(1, I(f, "c")));
+				Pay(a, (string)g["cost_kind"], (int)g["cost_value"]);
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
 					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
@@ -310,9 +329,13 @@ namespace GameServer
 			case "NormalShopBuy": case "RingChangeShopBuy": case "EventChangeShopBuy": case "EventRewardGet": {
 				int uid = name.StartsWith("Event") ? I(f, "item_id") : I(f, "trade_id");
 				JsonNode gd = shop["goods"].AsArray().FirstOrDefault(x => (int)x["uniq_id"] == uid);
-				if (gd == null) throw new GameError(701, "This item is sold out.");
+				// 60901/60903 are the codes the shop's buy handler answers by reloading the shop (RequestOrderBuyNormalShop)
+				if (gd == null) throw new GameError(60901, "This item is no longer on sale.");
+				string tk = a.Id + ":" + uid; int traded; trades.TryGetValue(tk, out traded);
+				if (traded >= (int)gd["trade_max"]) throw new GameError(60903, "You cannot buy any more of this.");
 				Pay(a, "money", (int)gd["pay_num"]);
 				GiveItem(a, (int)gd["item_std_id"], (int)gd["item_num"]);
+				trades[tk] = traded + 1;
 				return new JsonObject { ["reward_data_list"] = new JsonArray(ItemReward((int)gd["item_std_id"], (int)gd["item_num"])) };
 			}
 			// ---- craft
@@ -331,7 +354,12 @@ namespace GameServer
 				return new JsonObject { ["dat"] = Clone(fac) };
 			}
 			case "CraftItemCancel": { JsonObject fac = Factory(a, I(f, "type")); fac["create_num"] = 0; fac["std_id"] = 0; fac["create_name"] = ""; fac["create_end_time"] = 0; return new JsonObject { ["dat"] = Clone(fac) }; }
-			case "CraftShortening": { JsonObject fac = Factory(a, I(f, "type")); Pay(a, "cp", 1); fac["create_end_time"] = Now(); return new JsonObject { ["dat"] = Clone(fac) }; }
+			case "CraftShortening": {
+				// consume_type 1 uses a spirit item (203003), 0 the CP price the client shows (CpImmediate type 50), as RequestOrderFactoryUseSpirit books it
+				JsonObject fac = Factory(a, I(f, "type"));
+				if (I(f, "consume_type") == 1) UseItem(a, 203003); else Pay(a, "cp", CpCost(50));
+				fac["create_end_time"] = Now(); return new JsonObject { ["dat"] = Clone(fac) };
+			}
 			case "CraftItemReceive": {
 				JsonObject fac = Factory(a, I(f, "type"));
 				int num = (int)(fac["create_num"] ?? 0), std = (int)(fac["std_id"] ?? 0);
@@ -344,22 +372,26 @@ namespace GameServer
 				return new JsonObject { ["dat"] = new JsonObject { ["factory"] = Clone(fac), ["reward"] = rw } };
 			}
 			// ---- friends
-			case "FriendList": return new JsonObject { ["datas"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 1))) };
-			case "FriendOffered": return new JsonObject { ["datas"] = Arr(accounts.Values.Where(x => x.OffersSent.Contains(a.UserId)).Select(x => (JsonNode)Friend(x, 2))) };
+			// stat as PlayerData.FRIEND_STAT: 3 friend, 2 offer sent by the player, 1 offer to the player (to accept), 0 none.
+			// The client keeps one list: friends and both kinds of pending offers (FriendOffered.do is never called).
+			case "FriendList": return new JsonObject { ["datas"] = Arr(accounts.Values.Where(x => FriendStat(a, x) != 0).Select(x => (JsonNode)Friend(x, FriendStat(a, x)))) };
+			case "FriendOffered": return new JsonObject { ["datas"] = Arr(accounts.Values.Where(x => x.OffersSent.Contains(a.UserId)).Select(x => (JsonNode)Friend(x, 1))) };
 			case "FriendSearch": {
 				string w = S(f, "word");
 				List<Account> found = accounts.Values.Where(x => x != a && (x.UserId.ToString() == w || (w.Length > 0 && x.Name.Contains(w)))).ToList();
-				if (found.Count == 0) throw new GameError(1001, "No such user was found.");
-				return new JsonObject { ["datas"] = Arr(found.Select(x => (JsonNode)Friend(x, a.Friends.Contains(x.UserId) ? 1 : 0))) };
+				return new JsonObject { ["datas"] = Arr(found.Select(x => (JsonNode)Friend(x, FriendStat(a, x)))) };
 			}
 			case "FriendOffer": case "FriendOffere": {
 				JsonArray rets = new JsonArray();
 				foreach (long id in Ls(f, "ids")) {
 					Account o = ByUser(id);
-					if (o == null) throw new GameError(1001, "No such user was found.");
-					if (a.Friends.Count >= a.FriendMax) throw new GameError(1002, "Your friend list is full.");
-					if (o.OffersSent.Contains(a.UserId)) { o.OffersSent.Remove(a.UserId); a.Friends.Add(o.UserId); o.Friends.Add(a.UserId); } else a.OffersSent.Add((int)id);
-					rets.Add(1);
+					// one result per id, as OrderData.FRIEND_RESULT: 0 NO, 1 OVER, 2 REQUESTED, 3 ALREADY, 4 SUCCESS, 5 ACCEPT
+					if (o == null || o == a) rets.Add(0);
+					else if (a.Friends.Contains(o.UserId)) rets.Add(3);
+					else if (a.OffersSent.Contains(o.UserId)) rets.Add(2);
+					else if (a.Friends.Count >= a.FriendMax) rets.Add(1);
+					else if (o.OffersSent.Remove(a.UserId)) { a.Friends.Add(o.UserId); o.Friends.Add(a.UserId); rets.Add(5); }
+					else { a.OffersSent.Add(o.UserId); rets.Add(4); }
 				}
 				return name == "FriendOffer" ? new JsonObject { ["rets"] = rets } : new JsonObject { ["results"] = 1 };
 			}
@@ -376,7 +408,7 @@ namespace GameServer
 				}
 				return new JsonObject { ["datas"] = d };
 			}
-			case "HelperBuddiesList": return new JsonObject { ["friend_list"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 1))) };
+			case "HelperBuddiesList": return new JsonObject { ["friend_list"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 3))) };
 			// ---- chat
 			case "ChatEntry": return new JsonObject { ["key"] = a.Id, ["room_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)r.Key.ToString())) };
 			case "ChatGroupRoomCreate": {
@@ -388,17 +420,17 @@ namespace GameServer
 			case "ChatGroupRoomList": return new JsonObject { ["chat_thread_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)Thread(r.Key))) };
 			case "ChatGroupRoomJoin": { JsonObject r = Room(L(f, "thread_id")); if (!r["members"].AsArray().Any(m => (int)m == a.UserId)) r["members"].AsArray().Add(a.UserId); return new JsonObject { ["join_room"] = L(f, "thread_id") }; }
 			case "ChatAddMember": { JsonObject r = Room(L(f, "thread_id")); foreach (long m in Ls(f, "member_ids")) if (!r["members"].AsArray().Any(x => (int)x == m)) r["members"].AsArray().Add((int)m); return new JsonObject { ["is_success"] = 1 }; }
-			case "ChatGetMemberList": return new JsonObject { ["member_list"] = Arr(Room(L(f, "thread_id"))["members"].AsArray().Select(m => ByUser((int)m)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 1))) };
+			case "ChatGetMemberList": return new JsonObject { ["member_list"] = Arr(Room(L(f, "thread_id"))["members"].AsArray().Select(m => ByUser((int)m)).Where(x => x != null).Select(x => (JsonNode)Friend(x, FriendStat(a, x)))) };
 			case "ChatExit": { JsonObject r = Room(L(f, "thread_id")); JsonNode me = r["members"].AsArray().FirstOrDefault(m => (int)m == a.UserId); if (me != null) r["members"].AsArray().Remove(me); return new JsonObject { ["is_success"] = 1 }; }
 			case "Chat": {
 				JsonObject r = Room(L(f, "thread_id"));
-				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = Now() }); r["time"] = Now(); }
+				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = NowMs() }); r["time"] = Now(); }
 				return new JsonObject { ["chat_record_list"] = Arr(r["messages"].AsArray().Where(m => (long)m["time"] >= L(f, "time")).Select(m => { JsonObject o = (JsonObject)Clone(m); o["isMine"] = (int)m["user_id"] == a.UserId ? 1 : 0; return (JsonNode)o; })) };
 			}
 			case "ChatNewMessage": {
 				var last = chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).SelectMany(r => r.Value["messages"].AsArray().Select(m => Tuple.Create(r.Key, m)))
 					.Where(t => (long)t.Item2["time"] > L(f, "time") && (int)t.Item2["user_id"] != a.UserId).OrderBy(t => (long)t.Item2["time"]).LastOrDefault();
-				return new JsonObject { ["new_message"] = last == null ? new JsonObject { ["reloadTime"] = 10 } : new JsonObject { ["threadId"] = last.Item1, ["message"] = (string)last.Item2["comment"], ["time"] = (long)last.Item2["time"], ["reloadTime"] = 10 } };
+				return new JsonObject { ["new_message"] = last == null ? new JsonObject { ["reloadTime"] = 10000 } : new JsonObject { ["threadId"] = last.Item1, ["message"] = (string)last.Item2["comment"], ["time"] = (long)last.Item2["time"], ["reloadTime"] = 10000 } };
 			}
 			case "ChatStart": return new JsonObject { ["black_list"] = new JsonArray() };
 			// ---- quests and matching
@@ -407,7 +439,8 @@ namespace GameServer
 			case "QuestDungeon": return new JsonObject { ["dungeon_data_list"] = Arr(Dungeons().Where(d => (int)d["world_id"] == I(f, "world_id") && (int)d["area_id"] == I(f, "area_id")).Select(d => DungeonView(a, d))) };
 			case "QuestDungeonStdId": { JsonObject d = Dungeon(I(f, "dungeon_uid")); return new JsonObject { ["dungeon_data"] = DungeonView(a, d) }; }
 			case "QuestStart": {
-				JsonObject d = Dungeon(I(f, "ticket_id"));
+				Tuple<int, int> room;
+				JsonObject d = Dungeon(matchingRooms.TryGetValue(L(f, "ticket_id"), out room) ? room.Item1 : I(f, "ticket_id"));
 				if (a.Stp < (int)d["stp"]) throw new GameError(1101, "Not enough stamina.");
 				a.Stp -= (int)d["stp"]; a.CurrentDungeon = (int)d["dungeon_id"];
 				return new JsonObject { ["is_success"] = 1 };
@@ -435,14 +468,17 @@ namespace GameServer
 			}
 			case "MatchingKeepAlive": case "MatchingUpdateCurrentStatus": case "MatchingUpdateRoom": return new JsonObject { ["interval"] = 10 };
 			// ---- misc
-			case "BaseInfo": return new JsonObject { ["info_list"] = Arr(Ls(f, "std_ids").Select(s => (JsonNode)(CardMaster((int)s) != null ? new JsonObject { ["type"] = 2, ["card"] = Clone(CardMaster((int)s)) } : new JsonObject { ["type"] = 1, ["item"] = ItemData((int)s, 0) }))) };
+			// type as GameData.ItemBase.Type (1 card, 2 item); the other parts stay absent, as ItemBase takes the first one present.
+			case "BaseInfo": return new JsonObject { ["info_list"] = Arr(Ls(f, "std_ids").Select(s => (JsonNode)(CardMaster((int)s) != null ? new JsonObject { ["type"] = 1, ["card"] = Clone(CardMaster((int)s)), ["item"] = null, ["status"] = null } : new JsonObject { ["type"] = 2, ["item"] = ItemData((int)s, 0), ["card"] = null, ["status"] = null }))) };
 			case "OptionGet": return new JsonObject { ["list"] = Arr(a.Options.Select(p => (JsonNode)new JsonObject { ["type"] = p.Key, ["value"] = p.Value })) };
 			case "OptionSet": { List<long> t = Ls(f, "types"), v = Ls(f, "values"); for (int i = 0; i < Math.Min(t.Count, v.Count); i++) a.Options[(int)t[i]] = (int)v[i]; return null; }
 			case "PresetList": return new JsonObject { ["datas"] = Arr(a.Presets.Select(p => (JsonNode)p)) };
 			case "PresetEdit": a.Presets = S(f, "messages").Split(','); return null;
 			case "UserRecoverAp": {
-				if (I(f, "is_use_item") != 0) { int have; a.Items.TryGetValue(1002, out have); if (have <= 0) throw new GameError(1201, "You have no item for that."); a.Items[1002] = have - 1; } else Pay(a, "cp", 1);
-				a.Stp = 30 + a.Level; return new JsonObject { ["is_success"] = 1 };
+				// the stamina medicine (StdId.ITEM_STP_MEDICINE) or the CP price the client shows (CpImmediate type 10); the rank's stamina is added (RequestOrderCureStp)
+				if (I(f, "is_use_item") != 0) UseItem(a, 203005); else Pay(a, "cp", CpCost(10));
+				JsonNode rank = baseData["player_rank_list"]?.AsArray().FirstOrDefault(r => (int)r["rank"] == a.Level);
+				a.Stp += rank == null ? 30 : (int)rank["stp"]; return new JsonObject { ["is_success"] = 1 };
 			}
 			case "UserDetail": {
 				Account o = ByUser(L(f, "user_id")) ?? a;

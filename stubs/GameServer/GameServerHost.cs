@@ -67,9 +67,9 @@ namespace GameServer
 				if (ctx.Request.HttpMethod == "POST") {
 					using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) { string b = r.ReadToEnd(); if (b.Length > 0) query = b; }
 				}
-				string accountId;
-				Dictionary<string, string> form = DecodeForm(query, out accountId);
-				if (accountId == null) { Cookie c = ctx.Request.Cookies["account_id"]; if (c != null) accountId = c.Value; }
+				Cookie session = ctx.Request.Cookies["account_id"];
+				string accountId = session != null ? session.Value : null;
+				Dictionary<string, string> form = DecodeForm(query, ref accountId);
 				JsonObject res;
 				lock (Endpoints) { res = Answer(name, form, accountId); }
 				string newAccount = Endpoints.ResolvedAccount;
@@ -106,17 +106,19 @@ namespace GameServer
 			return res;
 		}
 
-		/// <summary>Decodes the query: "param=" Base64 (XORed with an account id for session calls) or plain form text.</summary>
-		public Dictionary<string, string> DecodeForm(string query, out string accountId)
+		/// <summary>Decodes the query: "param=" Base64 (XORed with an account id for session calls) or plain form text.
+		/// The session's account (accountId on entry) is tried as the key first: another id can also give form text.</summary>
+		public Dictionary<string, string> DecodeForm(string query, ref string accountId)
 		{
-			accountId = null;
 			Dictionary<string, string> q = ParseForm(query);
 			if (!q.ContainsKey("param")) return q;
 			byte[] raw;
 			try { raw = Convert.FromBase64String(q["param"].Replace(' ', '+')); } catch (FormatException) { return q; }
 			string text = Encoding.UTF8.GetString(raw);
 			if (IsFormText(text)) return ParseForm(text);
-			foreach (string id in Endpoints.AccountIds()) {
+			string session = accountId;
+			foreach (string id in new[] { session }.Concat(Endpoints.AccountIds().Where(a => a != session))) {
+				if (id == null) continue;
 				byte[] key = Encoding.UTF8.GetBytes(id);
 				if (key.Length == 0) continue;
 				byte[] x = new byte[raw.Length];
@@ -160,6 +162,8 @@ namespace GameServer
 			foreach (JsonNode f in fields) {
 				string key = (string)f[0], kind = (string)f[1];
 				JsonNode v = o[key];
+				// A struct a handler sets to null explicitly is left out (the client then keeps it null, e.g. SSvBaseInfo's unused parts).
+				if (v == null && o.ContainsKey(key) && kind.StartsWith("struct")) { o.Remove(key); continue; }
 				if (kind.StartsWith("struct[][]:")) { if (v == null) o[key] = new JsonArray(); }
 				else if (kind.StartsWith("struct[]:")) {
 					if (v == null) o[key] = new JsonArray();
