@@ -4,7 +4,7 @@ using UnityEngine;
 // The scenes that the game loads by name: each scene's root objects and their root components
 // (the scene files themselves are not written; the roots are placeholders whose missing children
 // and components are made blank on demand).
-public static class SceneTable
+public static partial class SceneTable
 {
 	static readonly string[][] table = {
 		// scene, root object, root components...
@@ -42,7 +42,33 @@ public static class SceneTable
 		foreach (string scene in new[] { "Boot", "Title", "Menu", "Map", "Friend", "Gacha", "CharaSelection", "CharaCreation", "StorySel", "Adventure", "ActionMain", "Result", "MeetingRoom", "SoundDebug", "Credit" })
 			EngineHost.RegisterScene(scene, "UI Root (2D)");
 		EngineHost.RegisterSceneSetup("Title", Title);
+		// The other scenes' data, each in its own file under Player/Scenes/.
+		EngineHost.RegisterSceneSetup("CharaCreation", r => CharaCreation(r));
+		EngineHost.RegisterSceneSetup("CharaSelection", r => CharaSelection(r));
+		EngineHost.RegisterSceneSetup("Adventure", r => Adventure(r));
+		EngineHost.RegisterSceneSetup("Menu", r => Menu(r));
+		EngineHost.RegisterSceneSetup("Gacha", r => Gacha(r));
+		EngineHost.RegisterSceneSetup("Friend", r => Friend(r));
+		EngineHost.RegisterSceneSetup("StorySel", r => StorySel(r));
+		EngineHost.RegisterSceneSetup("Map", r => Map(r));
+		EngineHost.RegisterSceneSetup("ActionMain", r => ActionMain(r));
+		EngineHost.RegisterSceneSetup("Result", r => Result(r));
+		EngineHost.RegisterSceneSetup("MeetingRoom", r => MeetingRoom(r));
+		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
 	}
+
+	static partial void CharaCreation(GameObject[] roots);
+	static partial void CharaSelection(GameObject[] roots);
+	static partial void Adventure(GameObject[] roots);
+	static partial void Menu(GameObject[] roots);
+	static partial void Gacha(GameObject[] roots);
+	static partial void Friend(GameObject[] roots);
+	static partial void StorySel(GameObject[] roots);
+	static partial void Map(GameObject[] roots);
+	static partial void ActionMain(GameObject[] roots);
+	static partial void Result(GameObject[] roots);
+	static partial void MeetingRoom(GameObject[] roots);
+	static partial void SoundDebug(GameObject[] roots);
 
 	// The Title scene's objects that its scripts reach through their inspector fields, and the start buttons' target.
 	static void Title(GameObject[] roots)
