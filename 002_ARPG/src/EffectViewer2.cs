@@ -10,7 +10,7 @@ public class EffectViewer2 : MonoBehaviour {
 	void Start() {
 		Caching.CleanCache();
 
-		var host = "203.0.113.10";
+		var host = new System.Uri(Boot.ip_addr).Authority;
 		Dorbetor.Http.base_url = "http://" + host + "/symfony/web/app_dev.php/";
 		Dorbetor.Http.Init(new Dorbetor.HttpConnector.Creater(Dorbetor.UniWebConnector.Factory));
 

@@ -17,7 +17,7 @@ public class Sample1 : MonoBehaviour {
 
         // Manager settings are set in Awake so they are in place before Initializer.Load runs in
         // Start.
-        EzfulAssetBundle.Manager.hostUrl = "http://203.0.113.10/contents/dev/tester/";
+        EzfulAssetBundle.Manager.hostUrl = "http://" + new System.Uri(Boot.ip_addr).Authority + "/contents/dev/tester/";
         EzfulAssetBundle.Manager.dataVersion = "2.2.8";
         EzfulAssetBundle.Manager.language = EzfulAssetBundle.Define.Language.jp;
 	}

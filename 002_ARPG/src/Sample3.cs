@@ -12,7 +12,7 @@ public class Sample3 : MonoBehaviour {
 
 	protected void Awake() {
 
-        EzfulAssetBundle.Manager.hostUrl = "http://203.0.113.10/contents/dev/tester/";
+        EzfulAssetBundle.Manager.hostUrl = "http://" + new System.Uri(Boot.ip_addr).Authority + "/contents/dev/tester/";
         EzfulAssetBundle.Manager.dataVersion = "2.2.7";
         EzfulAssetBundle.Manager.language = EzfulAssetBundle.Define.Language.jp;
 	}

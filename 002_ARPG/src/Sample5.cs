@@ -15,7 +15,7 @@ public class Sample5 : MonoBehaviour {
 
 	protected void Awake() {
 
-        EzfulAssetBundle.Manager.hostUrl = "http://203.0.113.10/contents/dev/tester/";
+        EzfulAssetBundle.Manager.hostUrl = "http://" + new System.Uri(Boot.ip_addr).Authority + "/contents/dev/tester/";
         EzfulAssetBundle.Manager.dataVersion = "2.2.7";
         EzfulAssetBundle.Manager.language = EzfulAssetBundle.Define.Language.jp;
 	}
