@@ -10,6 +10,7 @@ public static partial class SceneTable
 		// scene, root object, root components...
 		new[] { "Boot", "Boot", "Boot" },
 		new[] { "Title", "Root", "TitleController" },
+		new[] { "Menu", "UI Root (3D)", "UIRoot3D" },
 		new[] { "Menu", "MenuController", "MenuController" },
 		new[] { "Menu", "MenuPanel" },
 		new[] { "Map", "MapController", "MapController" },
@@ -20,8 +21,7 @@ public static partial class SceneTable
 		new[] { "Gacha", "GachaController", "GachaController" },
 		new[] { "Gacha", "MenuPanel" },
 		new[] { "CharaSelection", "CharaSelectionController", "CharaSelectionController" },
-		new[] { "CharaSelection", "MenuPanel" },
-		new[] { "CharaCreation", "CharaCreationMain", "CharaCreationMain", "CharaCreationController" },
+		new[] { "CharaCreation", "CharaCreationController", "CharaCreationController" },
 		new[] { "StorySel", "StorySelController", "StorySelController" },
 		new[] { "StorySel", "MenuPanel" },
 		new[] { "Adventure", "AdvController", "AdvController" },
@@ -29,7 +29,10 @@ public static partial class SceneTable
 		new[] { "Result", "ResultController", "ResultController" },
 		new[] { "Result", "ResultPanel" },
 		new[] { "MeetingRoom", "MeetingRoom", "MeetingRoom" },
-		new[] { "RootPhotonView", "RootPhotonView" },
+		new[] { "RootPhotonView", "RootPhotonView", "PhotonView" },
+		// the stage model scenes (GetBaseData stage_model_list) that ActionMain opens by name after their bundle: art only
+		new[] { "MeadowStage", "MeadowStage" },
+		new[] { "ForestStage", "ForestStage" },
 		new[] { "SoundDebug", "DebugSoundPlayerController", "DebugSoundPlayerController" },
 		new[] { "Credit", "Credit" },
 		new[] { "Mini", "MiniBg", "MiniBg" },
@@ -54,6 +57,7 @@ public static partial class SceneTable
 		EngineHost.RegisterSceneSetup("ActionMain", r => ActionMain(r));
 		EngineHost.RegisterSceneSetup("Result", r => Result(r));
 		EngineHost.RegisterSceneSetup("MeetingRoom", r => MeetingRoom(r));
+		EngineHost.RegisterSceneSetup("RootPhotonView", r => RootPhotonView(r));
 		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
 	}
 
@@ -68,12 +72,14 @@ public static partial class SceneTable
 	static partial void ActionMain(GameObject[] roots);
 	static partial void Result(GameObject[] roots);
 	static partial void MeetingRoom(GameObject[] roots);
+	static partial void RootPhotonView(GameObject[] roots);
 	static partial void SoundDebug(GameObject[] roots);
 
 	// The Title scene's objects that its scripts reach through their inspector fields, and the start buttons' target.
 	static void Title(GameObject[] roots)
 	{
 		GameObject root = roots[0];
+		AddCommonWindowUnder(Array.Find(roots, r => r.name == "UI Root (2D)").transform.Find("Camera").gameObject);
 		TitleController title = root.GetComponent<TitleController>();
 		title.m_titleAct = Child(root, "TitleAct").AddComponent<TitleAct>();
 		title.m_titleWeb = Child(root, "TitleWeb", false).AddComponent<TitleWeb>();
@@ -111,8 +117,16 @@ public static partial class SceneTable
 			anim.clip = new AnimationClip { name = skip[i], length = 1f };
 			a.mSkipAnims[i] = anim;
 		}
+		// The first-start button is hidden until TitleAct shows it for a player without an account.
 		foreach (string button in new[] { "Title/TitlePanel/Btn_FirstStart", "Touch Screen" })
-			Child(act, button).GetComponent<UIButton>().onClick.Add(new EventDelegate(title, "SetSkipMain"));
+			Child(act, button, button == "Touch Screen").GetComponent<UIButton>().onClick.Add(new EventDelegate(title, "SetSkipMain"));
+		// The utility buttons: cache, terms, account take-over, and the maintenance screen's page and retry buttons.
+		Child(act, "Title/BottomLeft/BtnClearCache").GetComponent<UIButton>().onClick.Add(new EventDelegate(a, "OnClickClearCache"));
+		Child(act, "Title/BottomRight/BtnAgreement").GetComponent<UIButton>().onClick.Add(new EventDelegate(title, "SetDispUserAgreement"));
+		Child(act, "Title/BottomRight/BtnTakeOver").GetComponent<UIButton>().onClick.Add(new EventDelegate(title, "ShowAccTransferView"));
+		Child(act, "Maintenance/BtnDetail").GetComponent<UIButton>().onClick.Add(new EventDelegate(a, "OnClickMaintenanceDetail"));
+		Child(act, "Maintenance/BtnUpdate").GetComponent<UIButton>().onClick.Add(new EventDelegate(a, "OnClickMaintenanceUpdate"));
+		Child(web.gameObject, "WebFrame/Header/BtnClose").GetComponent<UIButton>().onClick.Add(new EventDelegate(web, "SetClose"));
 	}
 
 	// A child path of a scene object (made blank where missing), set active or not as the scene has it.
@@ -126,8 +140,12 @@ public static partial class SceneTable
 	// A debug scene that the code never loads: one root object carrying the named class.
 	public static void RegisterDebugScene(string className)
 	{
+		foreach (string[] row in table) if (row[0] == className) return;
 		Register(className, className, new[] { className }, 0);
 		EngineHost.RegisterScene(className, "UI Root (2D)");
+		// The other objects and inspector values of the viewer scenes (Player/Scenes/DebugScenes.cs).
+		foreach (string[] root in DebugSceneRoots(className)) Register(className, root[0], root, 1);
+		EngineHost.RegisterSceneSetup(className, r => DebugScene(className, r));
 	}
 
 	static void Register(string scene, string root, string[] names, int first)

@@ -5,7 +5,8 @@ using UnityEngine;
 /// CharaSelectionController it boots what a standalone start needs, shows the connect indicator
 /// while a request runs or while mShowLoading is set (CharaCreationMain sets it while the model is
 /// rebuilt and once the blackout has started), and leaves the scene once the pages have faded out
-/// behind the blackout and the request is done: an edited character goes back to the menu, a new
+/// behind the blackout and the request is done (the pages wait, inactive, for the face and hair
+/// lists that it requests first): an edited character goes back to the menu, a new
 /// one writes tutorial step 2 and goes on to the second introduction story.
 /// </summary>
 public class CharaCreationController : MonoBehaviour {
@@ -32,9 +33,15 @@ public class CharaCreationController : MonoBehaviour {
 		mGoConnect.SetActive(false);
 		mCharaCreationMain = root.BrutalFind("MenuPanel/CharaCreationMain").GetComponent<CharaCreationMain>();
 		mCharaCreationMain.mCharacterController = this;
+		// The pages read the face and hair lists as they wake, so they stay inactive until the lists are in.
+		MonoSingleton<RequestManager>.GetInstance().RequestCharaPartsId(() => mCharaCreationMain.gameObject.SetActive(true));
 	}
 
 	private void Update() {
+		if (!mCharaCreationMain.gameObject.activeSelf) {
+			SetDispConnect();
+			return;
+		}
 		if (!mSwitchingScene && !mCharaCreationMain.IsVisible()
 			&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()
 			&& !MonoSingleton<RequestManager>.GetInstance().GetIsOrderRequesting()) {

@@ -179,10 +179,14 @@ namespace GameServer
 				throw new GameError(100, "Please log in again.", 2);
 			}
 			switch (name) {
-			case "CommonGetAccountTransferInfo": return new JsonObject { ["transfer_id"] = a.TransferId ?? "", ["limit_time"] = a.TransferLimit };
+			// The account's transfer ID is issued with the first look (the client shows it before a password is set); the limit is in ms.
+			case "CommonGetAccountTransferInfo":
+				if (a.TransferId == null) a.TransferId = a.UserId.ToString("D9");
+				return new JsonObject { ["transfer_id"] = a.TransferId, ["limit_time"] = a.TransferLimit * 1000 };
 			case "CommonAccountTransferPasswordRegist":
-				a.TransferId = a.UserId.ToString("D9"); a.TransferPassword = S(f, "password"); a.TransferLimit = Now() + 7 * 86400;
-				return new JsonObject { ["limit_time"] = a.TransferLimit };
+				if (a.TransferId == null) a.TransferId = a.UserId.ToString("D9");
+				a.TransferPassword = S(f, "password"); a.TransferLimit = Now() + 7 * 86400;
+				return new JsonObject { ["limit_time"] = a.TransferLimit * 1000 };
 			case "CpInfo": return new JsonObject { ["buy"] = 0, ["free"] = a.Cp };
 			case "UserBasicData": {
 				JsonArray steps = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["step"] = p.Value }));
@@ -201,7 +205,7 @@ namespace GameServer
 				JsonObject actor = new JsonObject { ["id"] = a.Actors.Count == 0 || name == "RegistActor" ? nextId++ : a.CurrentActor, ["user_id"] = a.UserId, ["name"] = S(f, "name"), ["gender"] = I(f, "gender"),
 					["weapon_stdid"] = 10001, ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
 				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
-				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 1, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
+				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
 				if (a.EquipSets.Count == 0) a.EquipSets.Add(Clone(equip));
 				return name == "RegistActor" ? new JsonObject { ["new_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip } }
 					: new JsonObject { ["edit_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip, ["money"] = a.Money } };
@@ -221,7 +225,8 @@ namespace GameServer
 				}
 				JsonNode today = days[Math.Max(0, a.LoginDays - 1) % days.Count];
 				return new JsonObject { ["login_bonus_data"] = new JsonObject { ["month"] = DateTime.UtcNow.Month, ["login_num"] = a.LoginDays, ["message"] = (string)loginBonus["message"],
-					["item_list"] = Arr(days.Select((d, i) => (JsonNode)new JsonObject { ["stdid"] = (int)d["stdid"], ["num"] = (int)d["num"], ["is_mark"] = i < a.LoginDays ? 1 : 0 })),
+					// the month's calendar of 25 days (MenuLoginBonus.LOGIN_BONUS_MAX), the ladder repeated
+					["item_list"] = Arr(Enumerable.Range(0, 25).Select(i => (JsonNode)new JsonObject { ["stdid"] = (int)days[i % days.Count]["stdid"], ["num"] = (int)days[i % days.Count]["num"], ["is_mark"] = i < a.LoginDays ? 1 : 0 })),
 					["reward_stdid"] = name == "LoginBonus" && !granted ? 0 : (int)today["stdid"], ["reward_num"] = name == "LoginBonus" && !granted ? 0 : (int)today["num"] } };
 			}
 			case "MissionState": {
@@ -296,7 +301,7 @@ namespace GameServer
 			}
 			case "DeckEdit": {
 				JsonObject set = new JsonObject { ["sid"] = I(f, "sid"), ["eq"] = Arr(Ls(f, "ids").Select(x => (JsonNode)x)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() };
-				if (a.EquipSets.Count == 0) a.EquipSets.Add(new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 1, ["sheet"] = new JsonArray() });
+				if (a.EquipSets.Count == 0) a.EquipSets.Add(new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray() });
 				JsonArray sheets = a.EquipSets[0]["sheet"].AsArray();
 				JsonNode old = sheets.FirstOrDefault(s => (int)s["sid"] == I(f, "sid")); if (old != null) sheets.Remove(old);
 				sheets.Add(set);
@@ -458,7 +463,8 @@ namespace GameServer
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				return new JsonObject { ["end_data"] = new JsonObject { ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint } };
 			}
-			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0 } }; }
+			case "UserEquipList": return new JsonObject { ["equip_param"] = Arr(Ls(f, "user_ids").Select(ByUser).Where(u => u != null).Select(ActionEquip)) };
+			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0, ["stage"] = RoomStages(Dungeon(I(f, "dungeon_id"))) } }; }
 			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
 			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
 			case "MatchingFindCurrentStatus": {
@@ -491,11 +497,58 @@ namespace GameServer
 		JsonObject CardOf(Account a, long id) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); return c; }
 		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }
 		JsonObject Thread(long id) { JsonObject r = chatRooms[id]; return new JsonObject { ["threadId"] = id, ["time"] = (long)r["time"], ["title"] = (string)r["title"], ["refreshInterval"] = 10.0 }; }
+		// A player's battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
+		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list;
+		// neutral rates (no shield or critical, attribute multipliers 1, damage divisors c3/c4 1).
+		JsonNode ActionEquip(Account u)
+		{
+			List<JsonObject> eq = new List<JsonObject>();
+			if (u.EquipSets.Count > 0) {
+				JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
+				int now = Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]));
+				if (sheets.Count > 0) foreach (JsonNode id in sheets[now]["eq"].AsArray()) { JsonObject c; if (u.Cards.TryGetValue((long)id, out c)) eq.Add(c); }
+			}
+			Func<string, double> sum = k => eq.Sum(c => c[k] == null ? 0.0 : (double)c[k]);
+			JsonObject w = eq.FirstOrDefault(c => (int)c["type"] == 0);
+			JsonNode rank = baseData["player_rank_list"].AsArray().LastOrDefault(r => (int)r["rank"] <= u.Level);
+			JsonArray ones() { return new JsonArray(1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0); }
+			return new JsonObject { ["user_id"] = u.UserId, ["is_npc"] = 0, ["hp"] = rank == null ? 100 : (int)rank["hp"],
+				["atk"] = sum("phisical_attack"), ["matk"] = sum("magical_attack"), ["def"] = sum("phisical_defence"), ["mdef"] = sum("magical_defence"),
+				["pr_atk"] = ones(), ["pr_def"] = ones(), ["critical"] = 0.0, ["critical_val"] = 1.0, ["shield"] = 0.0, ["c3"] = 1.0, ["c4"] = 1.0,
+				["skill"] = Arr(baseData["skill_list"].AsArray().Select(x => (JsonNode)(int)x["id"])),
+				["w_std_id"] = w == null ? 0 : (int)w["std_id"], ["w_sub_type"] = w == null ? 0 : (int)w["sub_type"], ["w_rarity"] = w == null ? 0 : (int)w["rarity"], ["w_attribute"] = w == null ? 0 : (int)w["attr"],
+				["sp_duns"] = new JsonArray(), ["items"] = new JsonArray() };
+		}
+
+		// The asset-bundle list (EzfulAssetBundle entries): the stage model scenes of GetBaseData's stage_model_list, which ActionMain
+		// loads as "Stage/<model>.unity" before it opens the scene by name. Every other bundle is absent, as before.
+		// The menu screens' pictures that their screens wait for (as blank bundles).
+		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg" };
+		public JsonArray AssetBundleList()
+		{
+			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
+				.Concat(MenuAssets.Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" })));
+		}
+
+		// A dungeon's stages as the matching room carries them: the stage model (GetBaseData stage_model_list), one order of
+		// enemies (type 0, __em = enemy id, levels 10000 = the room's rates x 1) in a row ahead of the start, local ids unique over the room.
+		JsonArray RoomStages(JsonObject d)
+		{
+			JsonArray stages = new JsonArray(); int local = 1, n = 0;
+			foreach (JsonNode st in d["stages"].AsArray()) {
+				JsonNode m = baseData["stage_model_list"].AsArray().First(x => (int)x["id"] == (int)st["stage_model"]);
+				JsonArray objs = new JsonArray(); int i = 0;
+				foreach (JsonNode e in st["enemies"].AsArray())
+					objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 0, ["pos"] = new JsonObject { ["x"] = 2.0 * i++, ["y"] = 0.0, ["z"] = 3.0 }, ["lv1"] = 10000, ["lv2"] = 10000, ["lv3"] = 10000, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = (int)e, ["__ef"] = 0, ["__emra"] = 0 });
+				stages.Add(new JsonObject { ["stage_id"] = n++, ["model"] = Clone(m["model"]), ["minimap"] = Clone(m["minimap"]), ["start"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 0.0 }, ["angle"] = 0, ["light_probes"] = Clone(m["light_probes"]), ["env_sound"] = Clone(m["env_sound"]), ["order"] = new JsonArray { new JsonObject { ["index"] = 0, ["obj"] = objs } } });
+			}
+			return stages;
+		}
 		IEnumerable<JsonObject> Dungeons() { return quest["dungeons"].AsArray().Select(d => d.AsObject()); }
 		JsonObject Dungeon(int id) { JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == id); if (d == null) throw new GameError(1102, "This dungeon is closed."); return d; }
 		JsonNode DungeonView(Account a, JsonObject d)
 		{
-			JsonObject o = (JsonObject)Clone(d); o.Remove("clear_money"); o.Remove("clear_exp"); o.Remove("drop");
+			JsonObject o = (JsonObject)Clone(d); o.Remove("clear_money"); o.Remove("clear_exp"); o.Remove("drop"); o.Remove("stages");
 			int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); o["nb_clear"] = c;
 			return o;
 		}

@@ -77,7 +77,7 @@ namespace GameServer
 				body = res.ToJsonString();
 			} else {
 				// Asset bundles are served as blank placeholders: an empty list for list/json paths, empty bytes otherwise.
-				body = (path.EndsWith(".json") || path.ToLowerInvariant().Contains("list")) ? "[]" : "";
+				body = path.EndsWith("/AssetBundleList") ? Endpoints.AssetBundleList().ToJsonString() : (path.EndsWith(".json") || path.ToLowerInvariant().Contains("list")) ? "[]" : "";
 				if (body.Length == 0) contentType = "application/octet-stream";
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(body);

@@ -90,7 +90,9 @@ namespace UnityEngine
 			}
 			Action<GameObject[]> setup;
 			if (EngineHost.sceneSetups.TryGetValue(name, out setup)) setup(made.ToArray());
-			foreach (GameObject go in made) if (!go.destroyed) go.SetActive(true);
+			// As in a loaded scene, every root is active before the first Awake (so Awake can find the other roots).
+			foreach (GameObject go in made) if (!go.destroyed) go.activeSelfFlag = true;
+			foreach (GameObject go in made) EngineHost.Activate(go);
 			if (survivors != null)
 				foreach (MonoBehaviour mb in survivors)
 				{

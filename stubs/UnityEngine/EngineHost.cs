@@ -55,6 +55,7 @@ namespace UnityEngine
 						Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
 				}
 				CallAll("LateUpdate");
+				CallAll("OnGUI");
 				foreach (Coroutine co in coroutines.ToArray())
 					if (!co.done && !co.owner.destroyed && Ready(co, true)) Step(co);
 				coroutines.RemoveAll(c => c.done || c.owner.destroyed);

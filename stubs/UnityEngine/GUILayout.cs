@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.GUILayout (Unity immediate-mode GUI, not available here): nothing is laid out or drawn and no button is ever
-// pressed; text fields return the text they are given.
+// Stand-in for UnityEngine.GUILayout (Unity immediate-mode GUI, not available here): nothing is drawn; the controls of an area are
+// stacked from its top in rows of 20 pixels, and a button reports a click when mouse button 0 is released over its row.
 namespace UnityEngine
 {
 	public sealed class GUILayoutOption
@@ -9,10 +9,21 @@ namespace UnityEngine
 
 	public class GUILayout
 	{
-		public static void BeginArea(Rect screenRect) { }
-		public static void EndArea() { }
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+		const float RowHeight = 20f;
+		static Rect area = new Rect(0f, 0f, Screen.width, Screen.height);
+		static float next;
+
+		public static void BeginArea(Rect screenRect) { area = screenRect; next = screenRect.y; }
+		public static void EndArea() { area = new Rect(0f, 0f, Screen.width, Screen.height); next = 0f; }
+		public static void Label(string text, params GUILayoutOption[] options) { Row(); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(Row()); }
+		public static string TextField(string text, params GUILayoutOption[] options) { Row(); return text; }
+
+		static Rect Row()
+		{
+			Rect r = new Rect(area.x, next, area.width, RowHeight);
+			next += RowHeight;
+			return r;
+		}
 	}
 }

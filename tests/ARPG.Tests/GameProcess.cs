@@ -8,7 +8,7 @@ namespace ARPG.Tests
 {
 	// A fresh start of the game inside the one test process: the engine, and the game's once-per-process
 	// statics that a real restart would clear (the server layer's per-server registries, which keep a destroyed
-	// control's key; Boot's init flags; the session cookies and key; the saved-data singletons).
+	// control's key; Boot's init and debug-boot flags; the common window's texts; the session cookies and key; the saved-data singletons).
 	public static class GameProcess
 	{
 		const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
@@ -19,11 +19,12 @@ namespace ARPG.Tests
 			if (dataDir != null) EngineHost.DataPath = dataDir;
 			foreach (Type t in new[] { typeof(ServerWebAccessControl), typeof(ServerWebAccessManager) })
 				((IDictionary)t.GetField("instanceDic", Statics).GetValue(null)).Clear();
-			foreach (string f in new[] { "call_init", "done_create_init_obj", "instance", "mMode" })
+			foreach (string f in new[] { "call_init", "done_create_init_obj", "instance", "mMode", "is_debugboot" })
 			{
 				FieldInfo field = typeof(Boot).GetField(f, Statics);
 				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 			}
+			typeof(CommonWindow).GetField("m_dataDict", Statics).SetValue(null, null);
 			HTTP.Request.cookies = new CookieContainer();
 			ServerParamsUtil.EncryptKey = string.Empty;
 			Singleton<UserStatus>.Reset();

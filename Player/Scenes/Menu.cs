@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+// The Menu scene's data: MenuController's panels (its inspector fields) under MenuPanel, each panel's own
+// inspector references made as blank children named after the field (one shared object per game panel class).
+public static partial class SceneTable
+{
+	static partial void Menu(GameObject[] roots)
+	{
+		GameObject controllerGo = Array.Find(roots, r => r.name == "MenuController");
+		GameObject panel = Array.Find(roots, r => r.name == "MenuPanel");
+		MenuController controller = controllerGo.GetComponent<MenuController>();
+		GameObject uiRoot = Array.Find(roots, r => r.name == "UI Root (2D)");
+		Child(uiRoot, "Camera/SystemPanel/Indicator/IndConnect", false);
+		AddCommonWindowUnder(Child(uiRoot, "Camera"));
+		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+		shared[typeof(MenuController)] = controller;
+		WireFields(controller, panel, shared, 0);
+		// The login bonus calendar's 25 day stamps, each with its own parts.
+		MenuLoginBonus bonus = controller.m_menuLoginBonus;
+		for (int i = 0; i < 25; i++)
+		{
+			MenuLoginBonusIcon icon = Child(bonus.gameObject, "Frame/Icons/Icon" + (i + 1)).AddComponent<MenuLoginBonusIcon>();
+			WireFields(icon, icon.gameObject, new Dictionary<Type, Component>(shared), 0);
+			for (int k = 1; k <= 3; k++)
+			{
+				Animation stamp = Child(icon.gameObject, "Stamp" + k).GetComponent<Animation>();
+				stamp.AddClip(new AnimationClip { name = "T_StampAnim0" + k, length = 0.5f }, "T_StampAnim0" + k);
+				icon.m_animList.Add(stamp);
+			}
+			bonus.m_iconList.Add(icon);
+		}
+		bonus.GetComponent<Animation>().clip = new AnimationClip { name = "LoginBonus", length = 0.5f };
+		Child(bonus.gameObject, "Frame").GetComponent<UIButton>().onClick.Add(new EventDelegate(bonus, "SetSkip"));
+		// The notice page's close button.
+		Child(controller.m_menuTotalInfo.gameObject, "Header/BtnClose").GetComponent<UIButton>().onClick.Add(new EventDelegate(controller.m_menuTotalInfo, "SetClose"));
+		// The home screen's content buttons (one per GameData.SEQ_TUTORIAL_CONTENT) and tutorial arrows (one per SEQ_TUTORIAL_FOCUS).
+		MenuHomeMain home = controller.m_homeMain;
+		for (int i = 0; i < (int)GameData.SEQ_TUTORIAL_CONTENT.MAX; i++)
+		{
+			string name = "Contents/Content" + i;
+			home.m_openContentList.Add(Child(home.gameObject, name + "/Open"));
+			home.m_closedContentList.Add(Child(home.gameObject, name + "/Closed", false));
+			home.m_appearContentList.Add(Child(home.gameObject, name + "/Appear", false));
+			home.m_contentBtnAnimList.Add(Child(home.gameObject, name + "/Open/Btn").GetComponent<Animation>());
+			home.m_contentClosedAnimList.Add(Child(home.gameObject, name + "/Closed/Icon").GetComponent<Animation>());
+			home.m_openSubContentList.Add(Child(home.gameObject, name + "/SubOpen"));
+			home.m_closedSubContentList.Add(Child(home.gameObject, name + "/SubClosed", false));
+			home.m_appearSubContentList.Add(Child(home.gameObject, name + "/SubAppear", false));
+		}
+		foreach (int focus in Enum.GetValues(typeof(GameData.SEQ_TUTORIAL_FOCUS)))
+			if (focus >= 0)
+			{
+				while (home.m_tutArrowList.Count <= focus) home.m_tutArrowList.Add(Child(home.gameObject, "TutArrows/Arrow" + home.m_tutArrowList.Count, false));
+				while (home.m_tutSubArrowList.Count <= focus) home.m_tutSubArrowList.Add(Child(home.gameObject, "TutArrows/SubArrow" + home.m_tutSubArrowList.Count, false));
+			}
+		// The 18 kinds of banner balloons (a picture and a label each).
+		for (int i = 0; i < 18; i++)
+		{
+			home.m_balloonTextureList.Add(Child(home.gameObject, "Balloons/Balloon" + i + "/Tex").GetComponent<UITexture>());
+			home.m_balloonLabelList.Add(Child(home.gameObject, "Balloons/Balloon" + i + "/Label").GetComponent<UILabel>());
+		}
+		// The list rows that the scrolling lists clone (each a widget).
+		Child(controller.m_menuLineInvitation.gameObject, "FriendListPos/FriendList/LineFriendListFrame").AddComponent<UIWidget>();
+		Child(controller.m_menuPresentBox.gameObject, "ItemList/PresentItemFrame").AddComponent<UIWidget>();
+		Child(controller.m_menuPresentBox.gameObject, "AcceptAllBtn", false);
+	}
+
+	// Fills the null inspector fields of a scene component: GameObject/Transform fields get a child of `under`
+	// named after the field; component fields of the game's own classes get one shared object per class (a panel
+	// that several scripts point at), other components (labels, sprites, animations) a child of their own.
+	static void WireFields(Component c, GameObject under, Dictionary<Type, Component> shared, int depth)
+	{
+		List<Component> made = new List<Component>();
+		for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+				if (f.GetValue(c) != null) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(GameObject)) f.SetValue(c, Child(under, f.Name));
+				else if (ft == typeof(Transform)) f.SetValue(c, Child(under, f.Name).transform);
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+				{
+					bool game = ft.Assembly != typeof(GameObject).Assembly;
+					Component v;
+					if (!game || !shared.TryGetValue(ft, out v))
+					{
+						v = Child(under, f.Name).GetComponent(ft);
+						if (game) { shared[ft] = v; made.Add(v); }
+					}
+					f.SetValue(c, v);
+				}
+			}
+		// A component's own panels are named after its fields before the panels' parts are made.
+		if (depth < 6) foreach (Component v in made) WireFields(v, v.gameObject, shared, depth + 1);
+	}
+}

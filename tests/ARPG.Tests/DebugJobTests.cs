@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// J33–J35: the sound test, the viewers and the boot harness, each loaded as the Player loads it (the scene table,
+	// `--scene CLASS` for the debug classes) and driven by frames, clicks and the mouse.
+	public class DebugJobTests : IDisposable
+	{
+		readonly string dataDir = Path.Combine(Path.GetTempPath(), "arpg-debug-" + Guid.NewGuid().ToString("N"));
+		GameServerHost server;
+
+		public DebugJobTests()
+		{
+			GameProcess.Restart(dataDir);
+			SceneTable.Register();
+		}
+
+		public void Dispose()
+		{
+			if (server != null) server.Stop();
+			EngineHost.Reset();
+			try { Directory.Delete(dataDir, true); } catch (IOException) { }
+		}
+
+		static AudioSource[] Sounds(string clip)
+		{
+			return SoundManager.GetInstance().GetComponentsInChildren<AudioSource>().Where(a => a.clip != null && a.clip.name == clip).ToArray();
+		}
+
+		// A left click at a GUI position (y from the top of the screen): pressed one frame, released the next.
+		static void GuiClick(float x, float y)
+		{
+			Vector3 pos = new Vector3(x, Screen.height - y, 0f);
+			EngineHost.SetMouse(pos, true);
+			EngineHost.RunFrame();
+			EngineHost.SetMouse(pos, false);
+			EngineHost.RunFrame();
+		}
+
+		[Fact]
+		public void SoundTestButtonPlaysItsSoundAndStopStopsIt()
+		{
+			Application.LoadLevel("SoundDebug");
+			EngineHost.RunFrames(3);
+			GameObject button = GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot").transform.GetChild(0).gameObject;
+			Assert.Equal("act_avoiding01", button.GetComponentInChildren<UILabel>().text);
+
+			UICamera.Click(button);
+			AudioSource se = Assert.Single(Sounds("act_avoiding01"));
+			Assert.True(se.isPlaying);
+			Assert.Equal(SoundManager.KEY_SE, se.gameObject.name);
+
+			UICamera.Click(GameObject.Find("DebugSoundPlayerController/Panel/Stop"));
+			Assert.False(se.isPlaying);
+		}
+
+		[Fact]
+		public void AnimationViewerSwitchesModelsAndCyclesTheirClips()
+		{
+			SceneTable.RegisterDebugScene("AnimationTest");
+			Application.LoadLevel("AnimationTest");
+			EngineHost.RunFrames(2);
+			GameObject first = GameObject.Find("Model01(Clone)");
+			Assert.Null(GameObject.Find("Model02(Clone)"));	// inactive
+
+			GuiClick(850f, 20f);	// the model "+"
+			GameObject second = GameObject.Find("Model02(Clone)");
+			Assert.False(first.activeSelf);
+			Assert.True(second.activeSelf);
+
+			Animation anim = second.GetComponent<Animation>();
+			GuiClick(230f, 20f);	// the clip "+": idle -> walk
+			Assert.True(anim.IsPlaying("walk"));
+			GuiClick(210f, 20f);	// "-" twice wraps from idle to the last clip
+			GuiClick(210f, 20f);
+			Assert.True(anim.IsPlaying("attack"));
+			Assert.False(anim.IsPlaying("walk"));
+
+			GuiClick(850f, 20f);	// past the last model back to the first
+			Assert.True(first.activeSelf);
+		}
+
+		[Fact]
+		public void LookAtEffectsTurnTowardTheirTargetsEveryFrame()
+		{
+			SceneTable.RegisterDebugScene("cameraToLookAtTR");
+			Application.LoadLevel("cameraToLookAtTR");
+			EngineHost.RunFrame();
+			GameObject board = GameObject.Find("cameraToLookAtTR");
+			Transform cam = GameObject.Find("Main Camera").transform;
+			board.GetComponent<cameraToLookAtTR>().v = new Vector3(0f, 3f, 0f);
+			cam.position = new Vector3(6f, 3f, 0f);
+			EngineHost.RunFrame();
+			// Toward the camera's position less v: straight along +x.
+			Assert.True(Vector3.Dot(board.transform.forward, Vector3.right) > 0.999f, board.transform.forward.ToString());
+
+			SceneTable.RegisterDebugScene("demo_camera_lookAt_tr");
+			Application.LoadLevel("demo_camera_lookAt_tr");
+			EngineHost.RunFrame();
+			Transform eye = GameObject.Find("demo_camera_lookAt_tr").transform, target = GameObject.Find("Target").transform;
+			for (int i = 0; i < 3; i++)
+			{
+				target.position = new Vector3(i * 4f - 4f, 0f, 2f);
+				EngineHost.RunFrame();
+				Vector3 toward = (target.position - eye.position).normalized;
+				Assert.True(Vector3.Dot(eye.forward, toward) > 0.999f, eye.forward + " vs " + toward);
+			}
+		}
+
+		[Fact]
+		public void BootDebugHarnessBootsLogsInAndLoadsTheActors()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = GameServerHost.Start(port);
+			Boot.ip_addr = server.BaseUrl + "socialsv/";
+			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
+			// An account made earlier on this device, with its character.
+			string id = (string)server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "debug-device" }, null)["account_id"];
+			server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Tester", ["gender"] = "1" }, id);
+			PlayerPrefs.SetString("ARPG_ACCOUNT_ID", id);
+
+			SceneTable.RegisterDebugScene("BootDebug");
+			Application.LoadLevel("BootDebug");
+			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerActorList != null), "no actor list loaded");
+			Assert.True(Boot.isFinishedBoot());
+			Assert.True(MonoSingleton<RequestManager>.GetInstance().GetIsEnableMasterData());
+			Assert.Equal(new[] { "Tester" }, Singleton<UserStatus>.GetInstance().playerActorList.Select(a => a.name).ToArray());
+		}
+	}
+}

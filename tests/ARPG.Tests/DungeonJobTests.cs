@@ -1,0 +1,180 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// Jobs 27-32 (dungeons): a player made through the game's RequestManager against the game server stand-in in-process,
+	// then the dungeon started as MapController does it (ActionSettings + MenuMatching) and played in ActionMain.
+	public class DungeonJobTests : IDisposable
+	{
+		readonly GameServerHost host;
+		readonly string dataDir = Path.Combine(Path.GetTempPath(), "dungeon-tests-" + Guid.NewGuid().ToString("N"));
+		RequestManager rm;
+		UserStatus us { get { return Singleton<UserStatus>.GetInstance(); } }
+
+		public DungeonJobTests()
+		{
+			GameProcess.Restart(dataDir);
+			NetworkContext.authUser = string.Empty;
+			NetworkContext.timeoutMsec = 30000;
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			host = GameServerHost.Start(port);
+			SceneTable.Register();
+			// as the Boot scene leaves it (scene controllers call Boot.Init() and would otherwise debug-boot, resetting the session)
+			Boot.Init(host.BaseUrl + "socialsv/");
+			ServerComm.SetChatURL(host.BaseUrl);
+			// what Boot takes from CommonGetUrl for the asset bundles
+			AssetbundleLoader2.setUrl(host.BaseUrl + "assetbundle/");
+			AssetbundleLoader2.setVersion("0");
+			rm = RequestManager.GetInstance();
+		}
+
+		public void Dispose()
+		{
+			// out of the offline room, PUN back to its unconnected start state for the next test
+			PhotonNetwork.Disconnect();
+			host.Stop();
+			EngineHost.Reset();
+			Singleton<UserStatus>.Reset();
+			try { Directory.Delete(dataDir, true); } catch (Exception) { }
+		}
+
+		static bool RunUntil(Func<bool> done, int frames = 3000)
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			for (int i = 0; i < frames && clock.ElapsedMilliseconds < 20000; i++)
+			{
+				if (done()) return true;
+				EngineHost.RunFrame();
+				Thread.Sleep(1);
+			}
+			return done();
+		}
+
+		void Wait(Func<bool> done = null) { Assert.True(RunUntil(() => !rm.GetIsRequesting() && (done == null || done())), "request did not finish"); }
+
+		// The title chain through the game's RequestManager: account, login, master data, a character and its state.
+		void NewPlayer()
+		{
+			bool registered = false;
+			rm.RegistAccount(() => registered = true, "");
+			Wait(() => registered);
+			ServerWebResponse loginError = new ServerWebResponse();
+			rm.Login(e => loginError = e);
+			Wait(() => loginError == null || loginError.exception != null);
+			Assert.Null(loginError);
+			rm.RequestMasterData();
+			Wait();
+			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/RegistActor.do?name=Ann&gender=0").Result);
+			rm.RequestPlayerBasic(true);
+			rm.RequestCurrentActor(true);
+			rm.RequestInitData();
+			Wait();
+			rm.RequestCardStock(true);
+			rm.RequestItemStock(true);
+			rm.RequestPlayerState(true);
+			Wait();
+		}
+
+		// MapController._SetSeqAction / the decide button for a solo run: the dungeon, no invitees, no ghosts, then MenuMatching.
+		Quest.Dungeon StartSolo(int world, int area)
+		{
+			rm.RequestPlayerDungeons(world, area, 0);
+			Wait();
+			Quest.Dungeon d = us.playerDungeons[area].Values.First();
+			ActionSettings.setDungeon(d);
+			ActionSettings.setUserList(null);
+			ActionSettings.matchingType = Matching.ConnectType.SINGLE;
+			ActionSettings.clearInviteDatas();
+			ActionSettings.clearCpuDatas();
+			MenuMatching.Create("Map");
+			return d;
+		}
+
+		int Stamina() { rm.RequestPlayerState(true); Wait(); return us.playerState.stpVal; }
+
+		// J27 + J28 (offline room) + the start of J30: the decide button's solo run through MenuMatching (PUN offline room, the
+		// server's matching room with the dungeon's stages, QuestStart), then SetActionScene loads ActionMain, which loads the
+		// room's first stage scene and creates the local player from the server's equipment.
+		[Fact]
+		public void SoloDungeonOpensAnOfflineRoomChargesStaminaAndLoadsTheBattle()
+		{
+			NewPlayer();
+			int stamina = Stamina();
+			Quest.Dungeon d = StartSolo(1, 101);
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION), "matching: " + MenuMatching.GetState() + " " + MenuMatching.GetError());
+			Matching.Room room = MenuMatching.GetDungeonParam();
+			string roomName = typeof(Matching).GetField("ROOM_KEY", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) + room.room_id.ToString();
+			Assert.True(PhotonNetwork.offlineMode);
+			Assert.Equal(roomName, PhotonNetwork.room.name);
+			Assert.Equal(1, PhotonNetwork.room.playerCount);
+			// the stand-in's stage: model scene from stage_model_list, its enemy linked to basedata's enemy 1 at the room's rates
+			Matching.Obj enemy = Assert.Single(Assert.Single(room.stage).order[0].obj);
+			Assert.Equal("MeadowStage", room.stage[0].model);
+			Assert.Equal(100, enemy.enemy.hp);
+			Assert.Equal(1f, enemy.lvData.hp);
+
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.getInstance() != null && ActionMain.getInstance().getActionPlayer() != null), "no local player in ActionMain");
+			Assert.Equal("ActionMain", Application.loadedLevelName);
+			Assert.Same(ActionSettings.Matching, UnityEngine.Object.FindObjectOfType<Matching>());
+			Assert.Equal(roomName, PhotonNetwork.room.name);
+			Assert.Equal(stamina - d.stp, Stamina());
+		}
+
+		// J27's refusal: each solo start is charged on QuestStart; once the stamina is below the dungeon's cost the server
+		// refuses, MenuMatching drops the room instead of reporting a connection, and SetActionScene does not load the battle.
+		[Fact]
+		public void SoloStartWithTooLittleStaminaIsRefusedAndTheBattleIsNotLoaded()
+		{
+			NewPlayer();
+			// the Map scene's common window, which MenuMatching opens on the refusal (under a blank UI root)
+			EngineHost.RegisterScene("DungeonTestUI", "UI Root (2D)");
+			Application.LoadLevelAdditive("DungeonTestUI");
+			EngineHost.RunFrame();
+			Transform win = GameObject.Find("UI Root (2D)").transform.Find("Camera/SystemPanel/MenuCommonWindow");
+			foreach (string b in new[] { "HeadStr", "BodyStr", "BtnCenter/BtnCenterStr", "BtnRight/BtnRightStr", "BtnLeft/BtnLeftStr" }) win.Find(b);
+			win.gameObject.SetActive(false);
+			int stamina = Stamina(), starts = 0;
+			rm.RequestPlayerDungeons(2, 201, 0);
+			Wait();
+			Quest.Dungeon d = us.playerDungeons[201].Values.First();
+			for (;;)
+			{
+				Assert.True(starts <= stamina / d.stp);
+				// MenuMatching.Create drops the last room's components; a button calls it inside a frame, so they are gone
+				// before the new MenuMatching starts: here that frame is run first.
+				PhotonRoot.DestroyComponent();
+				EngineHost.RunFrame();
+				StartSolo(2, 201);
+				Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.FIND_SERVER));
+				Assert.True(RunUntil(() => MenuMatching.GetState() != MenuMatching.STATE.FIND_SERVER));
+				if (MenuMatching.GetState() != MenuMatching.STATE.HAS_CONNECTION) break;
+				starts++;
+			}
+			Assert.Equal(stamina / d.stp, starts);
+			Assert.Equal(MenuMatching.STATE.DISCONNECT, MenuMatching.GetState());
+			Assert.Null(MenuMatching.GetDungeonParam());
+			Assert.Equal(stamina % d.stp, Stamina());
+			string level = Application.loadedLevelName;
+			MenuMatching.SetActionScene();
+			RunUntil(() => false, 10);
+			Assert.Equal(level, Application.loadedLevelName);
+			Assert.Null(ActionMain.getInstance());
+			Assert.True(win.gameObject.activeSelf);
+		}
+	}
+}

@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// Jobs 1-6 from the Player's start (PlayerStart: server stand-in, Boot, Title), each class with its own start.
+	static class StartJob
+	{
+		public const string TitleAct = "Root/TitleAct/";
+
+		// The server stand-in's account (its state is in-process).
+		public static Account ServerAccount(GameServerHost server, string id)
+		{
+			object all = typeof(Endpoints).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server.Endpoints);
+			return ((Dictionary<string, Account>)all)[id];
+		}
+
+		public static void Click(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			Assert.True(go != null && go.activeInHierarchy, path + " not shown");
+			UICamera.Click(go);
+			EngineHost.RunFrames(15);
+		}
+
+		// The names of the common windows opened from now on (CommonWindow logs each Open).
+		public static List<string> WatchWindows()
+		{
+			List<string> opened = new List<string>();
+			Application.RegisterLogCallback((c, s, t) => { if (c.Contains("CommonWindow.Open ")) opened.Add(c.Substring(c.IndexOf("CommonWindow.Open ") + 18).Trim()); });
+			return opened;
+		}
+
+		// The button that a player taps on the open common window.
+		public static void ConfirmWindow()
+		{
+			Assert.True(MonoSingleton<CommonWindow>.GetInstance().GetActive(), "no window open");
+			MonoSingleton<CommonWindow>.GetInstance().OnClickBtn1();
+			EngineHost.RunFrames(5);
+		}
+
+		public static void TapStart() { UICamera.Click(GameObject.Find(PlayerStart.StartButton)); }
+	}
+
+	// A start of its own per test class (GameProcess.Restart clears what earlier classes left).
+	public sealed class FreshStart : IDisposable
+	{
+		public readonly PlayerStart start = new PlayerStart();
+
+		public void Dispose() { start.Dispose(); }
+	}
+
+	// J5: a new player goes from the intro story to the character creation and makes the character.
+	public class CharaCreationJobTests : IClassFixture<FreshStart>
+	{
+		const string Pages = "UI Root (2D)/Camera/MenuPanel/CharaCreationMain/";
+		readonly PlayerStart start;
+
+		public CharaCreationJobTests(FreshStart fresh) { start = fresh.start; }
+
+		[Fact]
+		public void IntroGenderFaceHairNameCreateTheActor()
+		{
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			List<string> windows = StartJob.WatchWindows();
+			string name = CreateCharacter(windows);
+			// The second introduction story follows; the server holds the actor and tutorial step 2.
+			Assert.Equal("Adventure", Application.loadedLevelName);
+			Assert.Equal(AdvData.TYPE.INTRO2, AdvController.m_advType);
+			Account a = StartJob.ServerAccount(start.server, Boot.GetAccountID(false));
+			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 2), "tutorial step " + a.TutorialStep);
+			System.Text.Json.Nodes.JsonObject actor = Assert.Single(a.Actors);
+			Assert.Equal(name, (string)actor["name"]);
+			Assert.Equal(1, (int)actor["gender"]);
+			Assert.Equal((long)actor["id"], a.CurrentActor);
+		}
+
+		// From the Title's start button through the intro story and the five pages (female, face 3, hair 4, a suggested
+		// name) until the scene is left; the name. Checks on the way that an empty name is refused.
+		public static string CreateCharacter(List<string> windows = null)
+		{
+			if (windows == null) windows = StartJob.WatchWindows();
+			StartJob.TapStart();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "CharaCreation"), "level " + Application.loadedLevelName);
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Pages + "01Intro/ConfirmBtn")), "intro page not shown");
+			StartJob.Click(Pages + "01Intro/ConfirmBtn");
+			StartJob.Click(Pages + "02Gender/Wrapper/Gender/Op1");
+			StartJob.Click(Pages + "02Gender/ConfirmBtn");
+			StartJob.Click(Pages + "03Face/Wrapper/FaceType/Op2");
+			StartJob.Click(Pages + "03Face/ConfirmBtn");
+			StartJob.Click(Pages + "04HairStyle/Wrapper/HairStyle/Op3");
+			StartJob.Click(Pages + "04HairStyle/ConfirmBtn");
+			// An empty name is refused with the code's window and the final button stays hidden.
+			StartJob.Click(Pages + "05Name/ConfirmBtn");
+			Assert.Equal("CharaCreationNameEmpty", windows.Last());
+			Assert.False(PlayerStart.Shown(Pages + "05Name/FinalConfirmBtn"));
+			StartJob.ConfirmWindow();
+			// A suggested name for the gender, confirmed twice.
+			StartJob.Click(Pages + "05Name/Wrapper/BtnRefresh");
+			string name = GameObject.Find(Pages + "05Name/Wrapper/Name/InputWrapper").GetComponent<UIInputLostFocusSubmit>().value;
+			Assert.Contains(name, new[] { "Ayla", "Cora" });
+			StartJob.Click(Pages + "05Name/ConfirmBtn");
+			StartJob.Click(Pages + "05Name/FinalConfirmBtn");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName != "CharaCreation"), "still on CharaCreation");
+			return name;
+		}
+	}
+
+	// J1: a server in maintenance (HTTP 503 to the first call, CommonGetUrl) sends the boot to the Title's maintenance
+	// screen; its page button opens the maintenance page in the web view (J3).
+	public class MaintenanceJobTests : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener();
+		readonly string dataDir = Path.Combine(Path.GetTempPath(), "arpg-maint-" + Guid.NewGuid().ToString("N"));
+
+		public MaintenanceJobTests()
+		{
+			// Restart also clears the common-window texts: without them yet, the boot's maintenance answer reboots straight into the Title.
+			GameProcess.Restart(dataDir);
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			new Thread(() =>
+			{
+				try { while (true) { HttpListenerContext c = listener.GetContext(); c.Response.StatusCode = 503; c.Response.Close(); } }
+				catch (Exception) { }
+			}) { IsBackground = true }.Start();
+			Boot.ip_addr = "http://127.0.0.1:" + port + "/socialsv/";
+			EngineHost.PlainHttpServers.Add("127.0.0.1:" + port);
+			PlatformLogin.Install();
+			SceneTable.Register();
+		}
+
+		public void Dispose()
+		{
+			listener.Stop();
+			EngineHost.Reset();
+			try { Directory.Delete(dataDir, true); } catch (IOException) { }
+		}
+
+		[Fact]
+		public void MaintenanceAnswerShowsTitleMaintenanceAndItsPage()
+		{
+			Application.LoadLevel("Boot");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(StartJob.TitleAct + "Maintenance")), "level " + Application.loadedLevelName);
+			Assert.True(Singleton<UserStatus>.GetInstance().isMaintenance);
+			Assert.False(PlayerStart.Shown(PlayerStart.StartButton));
+			StartJob.Click(StartJob.TitleAct + "Maintenance/BtnDetail");
+			Assert.True(PlayerStart.Shown("Root/TitleWeb/WebFrame"), "web view not shown");
+			Assert.Equal(Singleton<UserStatus>.GetInstance().titleWebUrl, WebGUI.url);
+			Assert.False(string.IsNullOrEmpty(WebGUI.url));
+		}
+	}
+
+	// J3: on the Title, the cache is wiped after two confirmations, the terms open in the browser, and the back key
+	// quits after the confirmation.
+	public class TitleUtilityJobTests : IClassFixture<FreshStart>
+	{
+		readonly PlayerStart start;
+
+		public TitleUtilityJobTests(FreshStart fresh) { start = fresh.start; }
+
+		[Fact]
+		public void ClearCacheTermsAndQuit()
+		{
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			List<string> windows = StartJob.WatchWindows();
+			string cached = Path.Combine(Application.persistentDataPath, "EzfulAssetBundle", "bundle.unity3d");
+			Directory.CreateDirectory(Path.GetDirectoryName(cached));
+			File.WriteAllText(cached, "x");
+			StartJob.Click(StartJob.TitleAct + "Title/BottomLeft/BtnClearCache");
+			Assert.Equal("ClearCacheSelRequest", windows.Last());
+			Assert.True(File.Exists(cached));
+			StartJob.ConfirmWindow();
+			Assert.Equal("ClearCacheCnfRequest", windows.Last());
+			Assert.False(File.Exists(cached));
+			StartJob.ConfirmWindow();
+
+			StartJob.Click(StartJob.TitleAct + "Title/BottomRight/BtnAgreement");
+			Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("/terms/"));
+
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.RunFrames(3);
+			Assert.Equal("ExitApp", windows.Last());
+			Assert.False(EngineHost.QuitRequested);
+			StartJob.ConfirmWindow();
+			Assert.True(EngineHost.QuitRequested);
+		}
+	}
+
+	// J2: a second start with the saved account logs that account in (no new registration) and goes on by its step.
+	public class SecondStartJobTests : IClassFixture<FreshStart>
+	{
+		readonly PlayerStart start;
+
+		public SecondStartJobTests(FreshStart fresh) { start = fresh.start; }
+
+		[Fact]
+		public void SavedAccountLogsIn()
+		{
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			StartJob.TapStart();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "level " + Application.loadedLevelName);
+			string id = Boot.GetAccountID(false);
+
+			GameProcess.Restart(EngineHost.DataPath);
+			Application.LoadLevel("Boot");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(StartJob.TitleAct + "Touch Screen")), "no touch screen");
+			Assert.False(PlayerStart.Shown(PlayerStart.StartButton));
+			Assert.Equal(id, Boot.GetAccountID(false));
+			Assert.True(PlayerStart.RunUntil(() =>
+			{
+				if (PlayerStart.Shown(StartJob.TitleAct + "Touch Screen")) UICamera.Click(GameObject.Find(StartJob.TitleAct + "Touch Screen"));
+				return Application.loadedLevelName != "Title";
+			}), "still on Title");
+			Assert.Equal("Adventure", Application.loadedLevelName);
+			Assert.Equal(new[] { id }, start.server.Endpoints.AccountIds().ToArray());
+			Assert.Equal(id, Boot.GetAccountID(false));
+		}
+	}
+
+	// J4: the Menu's transfer screen (MenuModelTransfer2, here on objects of the test's own) shows the transfer ID and
+	// sets the password; on another device (a new data folder) the Title's take-over view redeems them: a wrong password
+	// gets the server's error, the right one takes the account over and reboots into it.
+	public class AccountTransferJobTests : IClassFixture<FreshStart>
+	{
+		readonly PlayerStart start;
+
+		public AccountTransferJobTests(FreshStart fresh) { start = fresh.start; }
+
+		static GameObject Path(GameObject root, string path)
+		{
+			Transform t = root.transform;
+			foreach (string name in path.Split('/'))
+			{
+				Transform c = t.Find(name);
+				if (c == null) { c = new GameObject(name).transform; c.parent = t; }
+				t = c;
+			}
+			return t.gameObject;
+		}
+
+		[Fact]
+		public void IssueOnMenuAndRedeemOnTitle()
+		{
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			List<string> windows = StartJob.WatchWindows();
+			StartJob.TapStart();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "level " + Application.loadedLevelName);
+			string id = Boot.GetAccountID(false);
+			Account account = StartJob.ServerAccount(start.server, id);
+
+			// Issue: the screen shows the account's transfer ID; mismatching passwords are refused, matching ones are set.
+			GameObject menu = new GameObject("MenuPanel");
+			Path(menu, "MenuBg/BtnReturnFrame/ReturnBtn").AddComponent<BoxCollider>();
+			GameObject screen = new GameObject("MenuModelTransfer2");
+			UILabel idLabel = Path(screen, "Transfer/AcountID/IDLbl").AddComponent<UILabel>();
+			UIInput pass = Path(screen, "Transfer/PaaaSetting/bar_Pass").AddComponent<UIInput>();
+			UIInput repass = Path(screen, "Transfer/PaaaSetting/bar_Repass").AddComponent<UIInput>();
+			Path(screen, "Transfer/SetBtn");
+			GameObject configured = Path(screen, "Transfer/Configured");
+			configured.SetActive(false);
+			MenuModelTransfer2 transfer = screen.AddComponent<MenuModelTransfer2>();
+			transfer.Show();
+			Assert.True(PlayerStart.RunUntil(() => !string.IsNullOrEmpty(idLabel.text)), "no transfer ID shown");
+			string transferId = idLabel.text;
+			Assert.Equal(account.TransferId, transferId);
+			pass.value = "secret12";
+			repass.value = "secret13";
+			transfer.OnSetBtnClick(null);
+			Assert.Equal("TransferPasswordDiffer", windows.Last());
+			StartJob.ConfirmWindow();
+			repass.value = "secret12";
+			transfer.OnSetBtnClick(null);
+			Assert.True(PlayerStart.RunUntil(() => windows.Last() == "TransferPasswordSuccess"), "last window " + windows.Last());
+			StartJob.ConfirmWindow();
+			Assert.True(configured.activeSelf);
+			Assert.Equal(Utility.makeMD5("secret12"), account.TransferPassword);
+
+			// Redeem on a new device: no account there yet.
+			string otherDevice = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "arpg-device2-" + Guid.NewGuid().ToString("N"));
+			GameProcess.Restart(otherDevice);
+			Application.LoadLevel("Boot");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(PlayerStart.StartButton)), "no Title");
+			Assert.True(string.IsNullOrEmpty(Boot.GetAccountID(false)));
+			// The take-over button's target (TitleAct hides that button on this platform's title).
+			UnityEngine.Object.FindObjectOfType<TitleController>().ShowAccTransferView();
+			EngineHost.RunFrame();
+			GameObject.Find("Root/AccountTransfer2/Transfer/AcountID/bar_ID").GetComponent<UIInput>().value = transferId;
+			UIInput redeemPass = GameObject.Find("Root/AccountTransfer2/Transfer/PaaaSetting/bar_Pass").GetComponent<UIInput>();
+			redeemPass.value = "secret99";
+			int opened = windows.Count;
+			StartJob.Click("Root/AccountTransfer2/Transfer/DecideBtn");
+			Assert.True(PlayerStart.RunUntil(() => MonoSingleton<CommonWindow>.GetInstance().GetActive()), "no error window");
+			Assert.Equal(new[] { "NetErr" }, windows.Skip(opened).ToArray());
+			StartJob.ConfirmWindow();
+			Assert.True(string.IsNullOrEmpty(Boot.GetAccountID(false)));
+
+			redeemPass.value = "secret12";
+			StartJob.Click("Root/AccountTransfer2/Transfer/DecideBtn");
+			Assert.True(PlayerStart.RunUntil(() => windows.Last() == "TakeoverSuccess"), "last window " + windows.Last());
+			StartJob.ConfirmWindow();
+			Assert.Equal(id, Boot.GetAccountID(false));
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(StartJob.TitleAct + "Touch Screen")), "no Title after the reboot");
+			Assert.Equal(new[] { id }, start.server.Endpoints.AccountIds().ToArray());
+			try { System.IO.Directory.Delete(otherDevice, true); } catch (System.IO.IOException) { }
+		}
+	}
+
+	// J6: the character list shows the player's actor and an open create slot; picking the actor goes through the
+	// old-spec call (set_current_actor), which this build only answers with the old-spec dialog; return goes to the Menu.
+	public class CharaSelectionJobTests : IClassFixture<FreshStart>
+	{
+		const string List = "UI Root (2D)/Camera/MenuPanel/CharaSelectionMain/";
+		readonly PlayerStart start;
+
+		public CharaSelectionJobTests(FreshStart fresh) { start = fresh.start; }
+
+		[Fact]
+		public void ListShowsTheActorAndPickingItUsesTheOldSpecCall()
+		{
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			List<string> windows = StartJob.WatchWindows();
+			string name = CharaCreationJobTests.CreateCharacter(windows);
+			Application.LoadLevel("CharaSelection");
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(List + "CharaSlot0/CharaWrapper/NameWrapper/Lbl")), "no actor slot");
+			Assert.Equal(name, GameObject.Find(List + "CharaSlot0/CharaWrapper/NameWrapper/Lbl").GetComponent<UILabel>().text);
+			Assert.True(PlayerStart.Shown(List + "CharaSlot1/CreateNew"));
+			StartJob.Click(List + "CharaSlot0");
+			Assert.Equal(name, GameObject.Find(List + "ActorDetail/Wrapper/CharacterStatus/NameField/Text").GetComponent<UILabel>().text);
+			StartJob.Click(List + "ActorDetail/Wrapper/ConfirmBtn");
+			Assert.Equal("", windows.Last());
+			Assert.EndsWith("/set_current_actor", MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
+			StartJob.ConfirmWindow();
+			Assert.Equal("CharaSelection", Application.loadedLevelName);
+			StartJob.Click(List + "ActorDetail/Wrapper/CloseBtn");
+			StartJob.Click("UI Root (2D)/Camera/MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu"), "level " + Application.loadedLevelName);
+		}
+	}
+}
