@@ -88,6 +88,7 @@ public static partial class SceneTable
 		title.m_goConnect = Child(root, "Connect");
 		title.m_trCopylight = Child(root, "Copylight").transform;
 		title.m_trSoundDebug = Child(root, "SoundDebug").transform;
+		Child(root, "SoundDebug").GetComponent<UIButton>().onClick.Add(new EventDelegate(title.m_titleAct, "SetSoundDebug"));
 		Child(root, "AccountTransfer2").AddComponent<TitleAccountTransfer2>();
 		TitleWeb web = title.m_titleWeb;
 		web.m_goWebFrame = Child(web.gameObject, "WebFrame");
