@@ -31,8 +31,21 @@ public static class ArpgExtensions {
 
 	// ------------------------------------------------------------------ back key lock
 
-	/// <summary>Set while a screen must not take "back" input; controllers check isSetReturnDisabled.</summary>
-	public static bool disableSetReturn = false;
+	/// <summary>
+	/// Set while a screen is changing (the home closing, a confirm pending, a mode loading): "back" input
+	/// is refused until it is cleared, or at the latest DISABLE_SET_RETURN_TIME later, when the change is
+	/// over. The first-commit callers clear it only where they reopen (home's SetBegin, the card selectors),
+	/// so a panel opened from the home would otherwise never take "back".
+	/// </summary>
+	public static bool disableSetReturn {
+		get { return sSetReturnDisabled && Time.time < sSetReturnDisabledUntil; }
+		set { sSetReturnDisabled = value; sSetReturnDisabledUntil = Time.time + DISABLE_SET_RETURN_TIME; }
+	}
+
+	/// <summary>The home's close animation (MenuHomeMain.SetEndAnim), the longest change that sets the lock.</summary>
+	private const float DISABLE_SET_RETURN_TIME = 1f;
+	private static bool sSetReturnDisabled = false;
+	private static float sSetReturnDisabledUntil = 0f;
 
 	private static float sSetReturnPausedUntil = 0f;
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -9,10 +10,66 @@ public static partial class SceneTable
 	{
 		Prefab<Camera>("Action/Main Camera");
 		Prefab<ActionCamera>("Action/Main Camera");
+		((GameObject)Resources.Load("Action/Main Camera", typeof(GameObject))).tag = "MainCamera";
 		Prefab<Action2D>("Action/Action2D");
+		Prefab<VirtualKey2>("Action/Action2D");
 		Prefab<ActionPhotonHost>("Action/PhotonHost");
 		Prefab<ActionPlayer>("Action/Player");
 		Prefab<ActionEnemy>("Action/EnemyBase");
+		// the enemy's body: its damage box (ActionEnemy reads it with GetComponent<BoxCollider>) on a Rigidbody it pushes
+		Prefab<Rigidbody>("Action/EnemyBase");
+		Prefab<BoxCollider>("Action/EnemyBase");
+		// FittingRoom's costume models (Equip/clt*) carry the character's skeleton, which the merged model keeps: the hand bones
+		// the weapons hang from.
+		EngineHost.RegisterAssetSetup("clt", costume =>
+		{
+			Transform root = new GameObject("dj_root").transform;
+			root.parent = costume.transform;
+			foreach (string hand in new[] { "dj_bu_r_dy", "dj_bu_l_dy" }) new GameObject(hand).transform.parent = root;
+		});
+		// FittingRoom's animation sets (Equip/anm_<weapon>): the weapon's attack swings that the attack table names
+		// (<weapon>_attack01..03), each lasting 0.8 s.
+		EngineHost.RegisterAssetSetup("anm_", set =>
+		{
+			Animation clips = set.AddComponent<Animation>();
+			string weapon = set.name.Substring(4).Split('.')[0];
+			for (int i = 1; i <= 3; i++) clips.AddClip(new AnimationClip { name = weapon + "_attack0" + i, length = 0.8f }, weapon + "_attack0" + i);
+		});
+		// The battle HUD prefab (Action2D; ActionMain.start_action instantiates it): its inspector references to its parts, the
+		// attack button (Action2D finds its Action2DButtons in Awake; a press is NGUI's OnPress).
+		GameObject hud = (GameObject)Resources.Load("Action/Action2D", typeof(GameObject));
+		Action2D a2d = hud.GetComponent<Action2D>();
+		if (a2d.panel == null)
+		{
+			System.Func<string, GameObject> part = path => hud.transform.Find("Camera/" + path).gameObject;
+			System.Func<string, int, GameObject[]> parts = (path, n) => Enumerable.Range(1, n).Select(i => part(path + i)).ToArray();
+			a2d.cam = hud.transform.Find("Camera").GetComponent<Camera>();
+			a2d.panel = part("Panel"); a2d.meeting = part("Meeting_Image"); a2d.player = parts("Panel/Players/Player", 4);
+			a2d.cont = part("Continue"); a2d.clr = part("Clear"); a2d.critical = part("Critical"); part("Critical/Text");
+			a2d.bosswarning = part("BossWarning"); a2d.gateopen = part("GateOpen"); a2d.damaged = part("Damaged"); part("Damaged/Flash");
+			a2d.gameover = part("GameOver"); a2d.timeup = part("TimeUp"); a2d.time_disp = part("Panel/Time/Label"); a2d.time_base = part("Panel/Time");
+			a2d.map = part("Panel/Map"); a2d.attack = part("Panel/Buttons/Attack"); a2d.attack_icon = part("Panel/Buttons/Attack/Icon").GetComponent<UISprite>();
+			a2d.skill1 = part("Panel/Buttons/Skill1"); a2d.skill2 = part("Panel/Buttons/Skill2"); a2d.treasure = part("Panel/Treasure");
+			a2d.menu = part("Menu"); a2d.prog = part("Panel/Progress"); a2d.boss = parts("Panel/Boss", 2); a2d.item = part("Panel/Item");
+			a2d.retire = part("Menu/Retire"); a2d.items = parts("Panel/Item/Item", 3); a2d.damage_num = parts("Damage/Num", 8);
+			a2d.chat_window = part("ChatWindow"); a2d.chat_input = part("ChatWindow/Input"); a2d.moribund = part("Moribund");
+			a2d.center = part("Center").transform; a2d.state_info = part("Panel/StateInfo"); a2d.area_num = part("Panel/AreaNum");
+			a2d.m_goConnect = part("Connect");
+			a2d.tutorial_button = new[] { "Attack", "Camera", "Items", "Escape" }.Select(b => part("Tutorial/" + b)).ToArray();
+			a2d.tutorial = part("Tutorial").GetComponent<Action2DTutorial>(); a2d.combo = part("Panel/ComboTiming").GetComponent<Action2DComboTiming>();
+			a2d.meeting_gachaP = Enumerable.Range(1, 4).Select(i => part("Meeting_Image/Bottom/Players/Player" + i + "/GetInfor")).ToArray();
+			a2d.attack.GetComponent<Action2DButton>().id = Action2D.Button.Attack;
+			a2d.skill1.GetComponent<Action2DButton>().id = Action2D.Button.Skill1;
+			a2d.skill2.GetComponent<Action2DButton>().id = Action2D.Button.Skill2;
+			foreach (GameObject b in new[] { a2d.skill1, a2d.skill2 }) b.GetComponent<Action2DSkillButton>();
+			a2d.map.GetComponent<Action2DMap>().gate = part("Panel/Map/Gate");
+			foreach (GameObject it in a2d.items)
+			{
+				Action2DItem item = it.GetComponent<Action2DItem>();
+				item.Icon = it.transform.Find("Icon").gameObject; item.Num = it.transform.Find("Badge/Num").gameObject; item.Empty = it.transform.Find("Empty").gameObject;
+				item.Name = it.transform.Find("Name").GetComponent<UILabel>(); item.Btn = it.GetComponent<UIButtonScale>(); item.BtnSpr = it.GetComponent<UISprite>();
+			}
+		}
 	}
 
 	static void Prefab<T>(string path) where T : Component

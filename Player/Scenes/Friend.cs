@@ -16,7 +16,9 @@ public static partial class SceneTable
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 		shared[typeof(FriendController)] = controller;
 		SocialWire(controller, panel, shared, 0);
-		Child(Array.Find(roots, r => r.name == "UI Root (2D)"), "Camera/Indicator/IndConnect");
+		GameObject uiRoot = Array.Find(roots, r => r.name == "UI Root (2D)");
+		Child(uiRoot, "Camera/Indicator/IndConnect");
+		AddCommonWindowUnder(uiRoot.transform.Find("Camera").gameObject);   // the confirm windows of requests and removals
 		controller.m_homeInfo.Init();   // the header's info strip is shown by the controller without initialising it
 		controller.m_homeCall.gameObject.SetActive(false);   // the co-op call window opens when a call comes
 		// the header tabs: FriendController.ChangeModeOnClickID(1 list, 2 chat, 3 approval, 4 requests, 5 search)
@@ -56,7 +58,7 @@ public static partial class SceneTable
 			{
 				FriendGroupChatMain chat = (FriendGroupChatMain)c;
 				chat.m_ChatRoomSel = ScrollRows(Child(t.gameObject, "m_ChatRoomSel"), "GroupListBase", "GroupListPos/GroupList/GroupListFrame").GetComponent<FriendGroupSelect>();
-				chat.m_FriendSelect = ScrollRows(Child(t.gameObject, "m_FriendSelect"), "FriendListBase", "GroupFriendListPos/GroupFriendListFrame").GetComponent<FriendGroupFriendSelect>();
+				chat.m_FriendSelect = ScrollRows(Child(t.gameObject, "m_FriendSelect"), "FriendListBase", "GroupFriendListFrame").GetComponent<FriendGroupFriendSelect>();
 				chat.m_FriendSelect.m_FriendListBase = chat.m_FriendSelect.transform.Find("FriendListBase").gameObject;
 				ScrollRows(Child(t.gameObject, "GroupChatMemberslist"), "Bg/UserScroller", "ItemWrapper");
 				ScrollRows(Child(t.gameObject, "GroupChatParticipant"), "Bg/UserScroller", "ItemWrapper");

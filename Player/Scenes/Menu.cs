@@ -66,6 +66,22 @@ public static partial class SceneTable
 		Child(controller.m_menuLineInvitation.gameObject, "FriendListPos/FriendList/LineFriendListFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "ItemList/PresentItemFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "AcceptAllBtn", false);
+		// The mission list's row (cloned per mission): a tappable cursor with its labels, frames and colour set.
+		MenuMissionList missionList = controller.m_menuMission.m_list;
+		MenuMissionCursor row = missionList.m_prefab.AddComponent<MenuMissionCursor>();
+		missionList.m_prefab.AddComponent<BoxCollider>();
+		WireFields(row, row.gameObject, new Dictionary<Type, Component>(), 0);
+		Child(row.gameObject, "m_goTime", false);
+		row.m_goFrameNorm.AddComponent<UIWidget>();
+		row.m_colorSet = new MenuMissionCursor.ColorSet { m_rootWgt = Child(row.gameObject, "Root").AddComponent<UIWidget>(), m_rootBtn = row.gameObject.AddComponent<UIButton>(), m_achieveBarFrmWgt = Child(row.gameObject, "AchieveBarFrm").AddComponent<UIWidget>() };
+		missionList.m_prefab.SetActive(false);
+		// The mission info's "cleared" stamp animation.
+		controller.m_menuMission.m_info.m_goClear.AddComponent<Animation>().clip = new AnimationClip { name = "MissionClear", length = 0.5f };
+		// The tutorial window (shared by the panels): its open/close animations and its OK button.
+		MenuCommonTutorial tut = controller.m_tutorial;
+		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })
+			tut.m_anim.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
+		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
 	}
 
 	// Fills the null inspector fields of a scene component: GameObject/Transform fields get a child of `under`

@@ -463,6 +463,22 @@ namespace GameServer
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				return new JsonObject { ["end_data"] = new JsonObject { ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint } };
 			}
+			// FittingRoom's outfit of a user: the look of the current actor, and the card model ids (card_model_list, keyed by card
+			// std_id) of the first weapon, armour and helm card of the equipment sheet in use; 0 = none.
+			case "ActorModel": {
+				Account u = ByUser(L(f, "user_id")) ?? a;
+				JsonObject c = u.Actors.FirstOrDefault(x => (long)x["id"] == u.CurrentActor);
+				List<JsonObject> eq = new List<JsonObject>();
+				if (u.EquipSets.Count > 0) {
+					JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
+					int now = Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]));
+					if (sheets.Count > 0) foreach (JsonNode id in sheets[now]["eq"].AsArray()) { JsonObject e; if (u.Cards.TryGetValue((long)id, out e)) eq.Add(e); }
+				}
+				Func<int, int> model = t => eq.Where(e => (int)e["type"] == t).Select(e => (int)e["std_id"]).FirstOrDefault();
+				Func<string, int> look = k => c == null || c[k] == null ? 0 : (int)c[k];
+				return new JsonObject { ["gender"] = look("gender"), ["skin"] = look("skin_color"), ["face"] = look("face_style"), ["eye"] = look("eye_color"), ["hair"] = look("hair_style"),
+					["hair_color"] = look("hair_color"), ["weapon"] = model(0), ["armor"] = model(1), ["helm"] = model(2) };
+			}
 			case "UserEquipList": return new JsonObject { ["equip_param"] = Arr(Ls(f, "user_ids").Select(ByUser).Where(u => u != null).Select(ActionEquip)) };
 			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0, ["stage"] = RoomStages(Dungeon(I(f, "dungeon_id"))) } }; }
 			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
@@ -521,16 +537,38 @@ namespace GameServer
 		}
 
 		// The asset-bundle list (EzfulAssetBundle entries): the stage model scenes of GetBaseData's stage_model_list, which ActionMain
-		// loads as "Stage/<model>.unity" before it opens the scene by name. Every other bundle is absent, as before.
+		// loads as "Stage/<model>.unity" before it opens the scene by name; the character parts (ModelParts). Every other bundle is absent.
 		// The menu screens' pictures that their screens wait for (as blank bundles).
-		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg" };
+		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg", "Menu/menu_bg_friend.jpg" };
 		public JsonArray AssetBundleList()
 		{
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
-				.Concat(MenuAssets.Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" })));
+				.Concat(MenuAssets.Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" })));
 		}
 
-		// A dungeon's stages as the matching room carries them: the stage model (GetBaseData stage_model_list), one order of
+		// The character parts FittingRoom loads under Equip/ (blank bundles): its shadow model (ch_shadow), the card models' meshes, textures and animation sets,
+		// each face and hair model (hair in its four helm variants) with its colour textures, and the body and eye textures.
+		IEnumerable<string> ModelParts()
+		{
+			Func<JsonNode, string, string> str = (n, k) => n[k] == null ? "" : (string)n[k];
+			IEnumerable<string> cards = baseData["card_model_list"].AsArray().SelectMany(m => new[] { str(m, "model_m") + ".prefab", str(m, "model_w") + ".prefab",
+				str(m, "texture_m") + ".tga", str(m, "texture_w") + ".tga", str(m, "anime") + ".prefab" }).Where(x => !x.StartsWith("."));
+			IEnumerable<string> faces = baseData["face_model_list"].AsArray().SelectMany(m => new[] { str(m, "model") + ".prefab" }.Concat(Enumerable.Range(0, 6).Select(i => str(m, "model") + "_" + i + ".tga")));
+			IEnumerable<string> hairs = baseData["hair_model_list"].AsArray().SelectMany(m => new[] { "_all", "_bnd", "_hat", "_met" }.Select(v => str(m, "model") + v + ".prefab")
+				.Concat(Enumerable.Range(0, 8).Select(i => str(m, "model") + "_" + i + ".tga")));
+			IEnumerable<string> skins = new[] { "bod000_a00_m_", "bod000_a00_w_", "eye001_a00_m_", "eye001_a00_w_" }.SelectMany(b => Enumerable.Range(0, 6).Select(i => b + i + ".tga"));
+			return new[] { "ch_shadow.prefab" }.Concat(cards).Concat(faces).Concat(hairs).Concat(skins).Distinct().Select(x => "Equip/" + x);
+		}
+
+		// The battle's art as ActionMain loads it: each enemy's model (enemy_list data, "<data>.prefab") and each stage's minimap
+		// (stage_model_list minimap, "Action2D/<minimap>.png"), blank bundles.
+		IEnumerable<string> BattleParts()
+		{
+			return baseData["enemy_list"].AsArray().Select(e => (string)e["data"] + ".prefab")
+				.Concat(baseData["stage_model_list"].AsArray().Where(m => (string)m["minimap"] != "").Select(m => "Action2D/" + (string)m["minimap"] + ".png"));
+		}
+
+		// A dungeon's stages as the matching room carries them: the stage model (GetBaseData stage_model_list), one order (index 1, where a stage starts) of
 		// enemies (type 0, __em = enemy id, levels 10000 = the room's rates x 1) in a row ahead of the start, local ids unique over the room.
 		JsonArray RoomStages(JsonObject d)
 		{
@@ -540,7 +578,7 @@ namespace GameServer
 				JsonArray objs = new JsonArray(); int i = 0;
 				foreach (JsonNode e in st["enemies"].AsArray())
 					objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 0, ["pos"] = new JsonObject { ["x"] = 2.0 * i++, ["y"] = 0.0, ["z"] = 3.0 }, ["lv1"] = 10000, ["lv2"] = 10000, ["lv3"] = 10000, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = (int)e, ["__ef"] = 0, ["__emra"] = 0 });
-				stages.Add(new JsonObject { ["stage_id"] = n++, ["model"] = Clone(m["model"]), ["minimap"] = Clone(m["minimap"]), ["start"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 0.0 }, ["angle"] = 0, ["light_probes"] = Clone(m["light_probes"]), ["env_sound"] = Clone(m["env_sound"]), ["order"] = new JsonArray { new JsonObject { ["index"] = 0, ["obj"] = objs } } });
+				stages.Add(new JsonObject { ["stage_id"] = n++, ["model"] = Clone(m["model"]), ["minimap"] = Clone(m["minimap"]), ["start"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 0.0 }, ["angle"] = 0, ["light_probes"] = Clone(m["light_probes"]), ["env_sound"] = Clone(m["env_sound"]), ["order"] = new JsonArray { new JsonObject { ["index"] = 1, ["obj"] = objs } } });
 			}
 			return stages;
 		}
@@ -555,6 +593,7 @@ namespace GameServer
 		JsonNode MissionView(Account a, JsonNode m)
 		{
 			JsonObject o = (JsonObject)Clone(m);
+			o["uniq"] = (int)m["id"]; // the account's instance of the mission (one per mission): MissionComplete's "mid"
 			o["is_clear"] = a.ClearedMissions.Contains((int)m["id"]) ? 1 : 0; o["achieve_num"] = a.ClearedMissions.Contains((int)m["id"]) ? (int)m["achieve_max"] : 0;
 			return o;
 		}

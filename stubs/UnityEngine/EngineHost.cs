@@ -27,6 +27,7 @@ namespace UnityEngine
 		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static readonly Dictionary<string, List<SceneRoot>> scenes = new Dictionary<string, List<SceneRoot>>();
 		internal static readonly Dictionary<string, Action<GameObject[]>> sceneSetups = new Dictionary<string, Action<GameObject[]>>();
+		internal static readonly Dictionary<string, Action<GameObject>> assetSetups = new Dictionary<string, Action<GameObject>>();
 		internal static bool inFrame;
 		internal static string pendingLevel;
 		internal static bool pendingAdditive;
@@ -41,6 +42,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in behaviours.ToArray())
 					if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; SendLifecycle(mb, "Start"); }
 				CallAll("FixedUpdate");
+				TriggerPass.Run();
 				CallAll("Update");
 				foreach (Coroutine co in coroutines.ToArray())
 					if (!co.done && !co.owner.destroyed && Ready(co, false)) Step(co);
@@ -88,6 +90,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			timers.Clear();
 			destroys.Clear();
+			TriggerPass.Reset();
 			pendingLevel = null;
 			QuitRequested = false;
 			OpenedUrls.Clear();
@@ -110,6 +113,9 @@ namespace UnityEngine
 		// The rest of a scene's data (child objects, references between objects, button targets): run on the scene's new root objects,
 		// which are still inactive, before any of them wakes.
 		public static void RegisterSceneSetup(string scene, Action<GameObject[]> setup) { sceneSetups[scene] = setup; }
+		// The missing content of prefabs (child objects, components) from Resources or asset bundles: run on each new blank GameObject
+		// asset whose name starts with namePrefix (the longest registered prefix wins), before the code gets it.
+		public static void RegisterAssetSetup(string namePrefix, Action<GameObject> setup) { assetSetups[namePrefix] = setup; }
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 		public static void SetMouse(Vector3 pos, bool button0) { Input.SetMouse(pos, button0); }

@@ -16,7 +16,8 @@ namespace UnityEngine
 		{
 			if (path == null) return null;
 			Type type = systemTypeInstance ?? typeof(Object);
-			string key = type.FullName + "|" + path;
+			// Load(path) and Load(path, typeof(GameObject)) hand out the same prefab
+			string key = (type == typeof(Object) ? typeof(GameObject) : type).FullName + "|" + path;
 			Object found;
 			if (cache.TryGetValue(key, out found) && found != null) return found;
 			found = MakeAsset(path.Substring(path.LastIndexOf('/') + 1), type);
@@ -34,6 +35,10 @@ namespace UnityEngine
 				GameObject template = new GameObject(name);
 				template.placeholder = true;
 				template.isAsset = true;
+				string best = null;
+				foreach (string prefix in EngineHost.assetSetups.Keys)
+					if (name.StartsWith(prefix, StringComparison.Ordinal) && (best == null || prefix.Length > best.Length)) best = prefix;
+				if (best != null) EngineHost.assetSetups[best](template);
 				return type.IsAssignableFrom(typeof(GameObject)) ? (Object)template : template.GetComponent(type);
 			}
 			if (type.IsAbstract) type = type.IsAssignableFrom(typeof(Texture2D)) ? typeof(Texture2D) : null;

@@ -135,6 +135,47 @@ namespace ARPG.Tests
 			Assert.Equal(stamina - d.stp, Stamina());
 		}
 
+		static T Field<T>(object o, string name)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType) {
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null) return (T)f.GetValue(o);
+			}
+			throw new MissingFieldException(name);
+		}
+
+		// J30: in the loaded battle the local player's model is built by FittingRoom from the server's model lists (ActorModel,
+		// card/face/hair model lists, the parts in the asset-bundle list), the player becomes ready, the action starts with the
+		// HUD, the stage's enemy from the room's first order appears with the server's hp, and the attack button starts a swing.
+		[Fact]
+		public void BattleBuildsThePlayerStartsAndTheAttackButtonSwingsAtTheStageEnemy()
+		{
+			NewPlayer();
+			StartSolo(1, 101);
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION), "matching: " + MenuMatching.GetState());
+			MenuMatching.SetActionScene();
+			ActionPlayer p = null;
+			bool ready = RunUntil(() => (p = ActionMain.getInstance() == null ? null : ActionMain.getInstance().getActionPlayer()) != null && !Field<bool>(p, "loading"), 1500);
+			Assert.True(ready, "player not ready; model " + (p == null ? "no player" : (Field<GameObject>(p, "model") == null ? "null" : "built")) + ", actor created " + MonoSingleton<CommonActor>.GetInstance().isCreated);
+			// the battle's ready gates (update_wait); what starts the action once ready is not in the tree (a scene object of
+			// the battle's loading screen): the test calls start_action as it would
+			ActionMain main = ActionMain.getInstance();
+			Assert.True(RunUntil(() => main.isReady(), 300), "not ready, gate " + Field<int>(main, "status"));
+			main.start_action();
+			ActionEnemy enemy = null;
+			Assert.True(RunUntil(() => (enemy = ActionMain.getInstance().getEnemies().FirstOrDefault()) != null, 600), "no enemy");
+			int hp = Field<int>(enemy, "m_HP");
+			Assert.Equal(100, hp);
+			GameObject button = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == Action2D.Button.Attack).gameObject;
+			Assert.True(RunUntil(() => Field<bool>(p, "mGimmicReady"), 300), "gimmicks not ready");
+			// one press of the attack button starts the combo's first swing (ActionPlayer.buttonAttack → normalAttack)
+			button.SendMessage("OnPress", true);
+			EngineHost.RunFrame();
+			button.SendMessage("OnPress", false);
+			Assert.Equal("Normal", Field<object>(p, "attacking").ToString());
+			// not yet: the swing's hit window never turns the weapon's trigger box on here, so the enemy's hp stays 100
+		}
+
 		// J27's refusal: each solo start is charged on QuestStart; once the stamina is below the dungeon's cost the server
 		// refuses, MenuMatching drops the room instead of reporting a connection, and SetActionScene does not load the battle.
 		[Fact]
@@ -173,7 +214,8 @@ namespace ARPG.Tests
 			MenuMatching.SetActionScene();
 			RunUntil(() => false, 10);
 			Assert.Equal(level, Application.loadedLevelName);
-			Assert.Null(ActionMain.getInstance());
+			// (an earlier test's battle may leave its destroyed ActionMain behind: Unity's null)
+			Assert.True(ActionMain.getInstance() == null);
 			Assert.True(win.gameObject.activeSelf);
 		}
 	}

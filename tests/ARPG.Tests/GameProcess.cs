@@ -25,6 +25,9 @@ namespace ARPG.Tests
 				field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 			}
 			typeof(CommonWindow).GetField("m_dataDict", Statics).SetValue(null, null);
+			// The back-key lock is timed by Time.time, which the engine reset sets back to 0.
+			ArpgExtensions.disableSetReturn = false;
+			ArpgExtensions.pauseSetReturnFor = 0f;
 			HTTP.Request.cookies = new CookieContainer();
 			ServerParamsUtil.EncryptKey = string.Empty;
 			Singleton<UserStatus>.Reset();

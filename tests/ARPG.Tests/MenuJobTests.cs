@@ -84,12 +84,19 @@ namespace ARPG.Tests
 		readonly MenuStart start;
 		public MenuJobTests(MenuStart start) { this.start = start; }
 
-		static MenuController Controller() { return UnityEngine.Object.FindObjectOfType<MenuController>(); }
+		internal static MenuController Controller() { return UnityEngine.Object.FindObjectOfType<MenuController>(); }
 
 		// Runs frames until the home screen is up (the controller idle in HOME_MAIN).
-		static bool AtHome()
+		internal static bool AtHome()
 		{
-			bool ok = PlayerStart.RunUntil(() => Controller() != null && Controller().Step == MenuController.STEP.HOME_MAIN && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting());
+			// A panel an earlier test left open is left with "back", as the player's back key does.
+			bool ok = PlayerStart.RunUntil(() =>
+			{
+				if (Controller() == null || MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()) return false;
+				if (Controller().Step == MenuController.STEP.HOME_MAIN) return true;
+				Controller().SetReturn();
+				return false;
+			});
 			EngineHost.RunFrames(30);
 			return ok && PlayerStart.RunUntil(() => !ArpgExtensions.isSetReturnDisabled);
 		}
@@ -140,6 +147,60 @@ namespace ARPG.Tests
 			Assert.Empty(acc.Presents);
 			Assert.Equal(expect, acc.Items);
 			Assert.Empty(Singleton<UserStatus>.GetInstance().mPresentDatas);
+		}
+
+	}
+
+	// J16 on a Menu of its own (its mission panel stays open: "back" from it waits for the navi character's texture,
+	// which the asset list does not carry yet).
+	public class MenuMissionJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public MenuMissionJobTests(MenuStart start) { this.start = start; }
+
+		static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+		}
+
+		// J16: the mission list shows MissionList's missions with their states; a cleared mission's info, "complete"
+		// tapped twice (stamp, then OK), is claimed on the server.
+		[Fact]
+		public void J16_MissionListShowsStatesAndClaimsClearedMission()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			Account acc = start.Account();
+			MenuJobTests.Controller().m_homeMain.PressOpenMission();
+			MenuMission mission = MenuJobTests.Controller().m_menuMission;
+			Func<List<MenuMissionCursor>> rows = () => Field<List<MenuMissionCursor>>(mission.m_list, "m_cursorList");
+			// The mission tutorial's pages are tapped away, as the player does.
+			PlayerStart.RunUntil(() =>
+			{
+				if (Field<object>(mission, "m_step").ToString() != "TUTORIAL") return MenuJobTests.Controller().Step == MenuController.STEP.MISSION;
+				if (PlayerStart.Shown("MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame") && !mission.m_tutorial.m_anim.isPlaying) UICamera.Click(GameObject.Find("MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame"));
+				return false;
+			});
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.MISSION && Field<object>(mission, "m_step").ToString() == "LIST" && rows() != null && rows().Count > 0), "no mission list: " + MenuJobTests.Controller().Step + " " + Field<object>(mission, "m_step"));
+			List<PlayerData.Mission> shown = Field<List<PlayerData.Mission>>(mission, "mMissions");
+			Assert.Equal(start.Call("MissionList")["list"].AsArray().Select(m => (int)m["id"]).OrderBy(i => i), shown.Select(m => m.id).OrderBy(i => i));
+			// First sight: every mission is new to the client, the cleared one among them (server is_clear).
+			Assert.All(shown, m => Assert.Equal(GameData.MISSION_STAT.NEW_ANIM, m.stat));
+			int uniq = acc.ClearedMissions.First(id => !acc.ReceivedMissions.Contains(id));
+			Assert.Equal(shown.First(m => m.uniq == uniq).achieveMax, shown.First(m => m.uniq == uniq).achieveNum);
+			// Tapped: accepted and its info shown (state CLEAR); "complete" stamps it, OK claims it.
+			List<GameData.MISSION_STAT> seen = new List<GameData.MISSION_STAT>();
+			bool claimed = PlayerStart.RunUntil(() =>
+			{
+				string step = Field<object>(mission, "m_step").ToString();
+				if (acc.ReceivedMissions.Contains(uniq)) return step == "LIST";
+				if (Time.frameCount % 15 != 0 || MonoSingleton<RequestManager>.GetInstance().GetIsRequesting() || mission.m_tutorial.isOpen) return false;
+				List<PlayerData.Mission> ms = Field<List<PlayerData.Mission>>(mission, "mMissions");
+				if (step == "LIST") rows()[ms.FindIndex(m => m.uniq == uniq)].OnClick();
+				else if (step == "INFO" && mission.m_info.gameObject.activeSelf) { seen.Add(mission.m_info.currMission != null ? mission.m_info.currMission.stat : GameData.MISSION_STAT.NO); mission.m_info.BtnClose(); }
+				return false;
+			});
+			Assert.True(claimed, "not claimed: " + Field<object>(mission, "m_step") + " " + string.Join(",", seen));
+			Assert.Contains(GameData.MISSION_STAT.CLEAR, seen);
 		}
 
 	}

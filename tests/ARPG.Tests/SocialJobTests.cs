@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// The social jobs as the Player runs them: the game booted to Title against the game server stand-in on a free
+	// loopback port, the player signed in by the title tap, a second player made on the stand-in in-process, then
+	// the Friend scene loaded and driven by frames and clicks.
+	public class SocialJobTests : IDisposable
+	{
+		readonly GameServerHost server;
+		readonly string dataDir = Path.Combine(Path.GetTempPath(), "arpg-social-" + Guid.NewGuid().ToString("N"));
+		string me;
+
+		public SocialJobTests()
+		{
+			GameProcess.Restart(dataDir);
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = GameServerHost.Start(port);
+			Boot.ip_addr = server.BaseUrl + "socialsv/";
+			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
+			PlatformLogin.Install();
+			SceneTable.Register();
+			Application.LoadLevel("Boot");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(PlayerStart.StartButton)), "no Title");
+			UICamera.Click(GameObject.Find(PlayerStart.StartButton));
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "no sign-in");
+			EngineHost.RunFrames(5);
+			me = Boot.GetAccountID(false);
+			Call("RegistActor", me, "name", "Alice", "gender", "0");
+			// the player's state, which the Menu asks for before the Friend screen opens from it
+			MonoSingleton<RequestManager>.GetInstance().RequestPlayerState(true);
+			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerState != null), "no player state");
+			// the texts the Friend screen reads, as GetBaseData's text list brings them (the stand-in's list has none of these)
+			TextResourceManager.initData(new List<TextResourceManager.Response> {
+				new TextResourceManager.Response { n = "FriendMessageNotFound", t = "No player found." },
+				new TextResourceManager.Response { n = "FriendGroupLastLoginNowSec", t = "300" } });
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			EngineHost.Reset();
+			try { Directory.Delete(dataDir, true); } catch (IOException) { }
+		}
+
+		// A handler of the stand-in called in-process for the given account.
+		System.Text.Json.Nodes.JsonObject Call(string name, string account, params string[] kv)
+		{
+			Dictionary<string, string> f = new Dictionary<string, string>();
+			for (int i = 0; i + 1 < kv.Length; i += 2) f[kv[i]] = kv[i + 1];
+			lock (server) return server.Endpoints.Handle(name, f, account);
+		}
+
+		string NewPlayer(string name)
+		{
+			string id = (string)Call("RegistAccount", null, "uuid", Guid.NewGuid().ToString())["account_id"];
+			Call("RegistActor", id, "name", name, "gender", "0");
+			return id;
+		}
+
+		// The account's user id (by a Login on the stand-in; the player's own account is logged in last).
+		int UserId(string account) { return (int)Call("Login", account, "account_id", account)["login"]["user_id"]; }
+
+		// The stand-in's FriendList answer for an account: user id -> stat (3 friend, 2 offer sent, 1 offer received).
+		Dictionary<int, int> ServerFriends(string account)
+		{
+			return Call("FriendList", account)["datas"].AsArray().ToDictionary(d => (int)d["id"], d => (int)d["stat"]);
+		}
+
+		void OpenFriends()
+		{
+			Application.LoadLevel("Friend");
+			Assert.True(PlayerStart.RunUntil(() => Friends() != null && Friends().step == FriendController.STEP.FRIENDLIST), "no friend list");
+			EngineHost.RunFrames(3);
+		}
+
+		void Tab(string button, FriendController.STEP step)
+		{
+			UICamera.Click(GameObject.Find(Panel + "FriendBg/Head/" + button));
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == step), "no tab " + step);
+			EngineHost.RunFrames(5);
+		}
+
+		// A row's button (shown) on the page under `page` for the player named `name`, clicked; the confirm window answered yes.
+		void RowButton(string page, string button, string name, bool confirm)
+		{
+			EventListener b = null;
+			Assert.True(PlayerStart.RunUntil(() => (b = GameObject.Find(Panel + page).GetComponentsInChildren<EventListener>().FirstOrDefault(l => l.name == button
+				&& l.gameObject.activeInHierarchy && l.mObj is PlayerData.Friend && ((PlayerData.Friend)l.mObj).name == name)) != null), "no " + button + " for " + name);
+			UICamera.Click(b.gameObject);
+			if (confirm) Confirm();
+			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "request did not end");
+			EngineHost.RunFrames(3);
+		}
+
+		static void Confirm()
+		{
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no window");
+			w.OnClickBtn1();
+		}
+
+		FriendController Friends() { return UnityEngine.Object.FindObjectOfType<FriendController>(); }
+		static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+		const string Panel = "FriendPanel/", NoMessage = "FriendPanel/FriendBg/NoMessage";
+
+		void Search(string id)
+		{
+			GameObject.Find(Panel + "SearchMain/m_SerchInput/InputFrame/InputID").GetComponent<UIInput>().value = id;
+			UICamera.Click(GameObject.Find(Panel + "SearchMain/m_SerchInput/InputFrame/SearchBtn"));
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.SEARCH_RESULT && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no search result");
+			EngineHost.RunFrames(3);
+		}
+
+		// J25: the Friend scene signs the player's list in, a search by an unknown ID shows the code's "not found"
+		// message, a search by the other player's ID finds that player.
+		[Fact]
+		public void FriendsSearchByIdShowsNotFoundOrThePlayer()
+		{
+			int bobUser = UserId(NewPlayer("Bob"));
+			UserId(me);   // the stand-in's last login is the player again
+			OpenFriends();
+			Tab("SearchBtn", FriendController.STEP.SEARCH_INPUT);
+			Search("99999999");
+			Assert.Empty(Singleton<UserStatus>.GetInstance().findFriends);
+			Assert.True(PlayerStart.Shown(NoMessage));
+			Assert.Contains("No player found.", Label(NoMessage + "/Label"));
+
+			GameObject.Find(Panel + "SearchMain").GetComponent<FriendSearchMain>().OnclickReserchBtn();
+			EngineHost.RunFrames(2);
+			Search(bobUser.ToString());
+			Assert.Equal("Bob", Assert.Single(Singleton<UserStatus>.GetInstance().findFriends).name);
+			Assert.False(PlayerStart.Shown(NoMessage));
+		}
+
+		// J25: a request sent from the search result reaches the other player; a request received is approved on the
+		// approval page (both become friends on the server); a friend is removed from the friend list page.
+		[Fact]
+		public void FriendRequestApproveAndRemove()
+		{
+			string bob = NewPlayer("Bob"), carol = NewPlayer("Carol");
+			int bobUser = UserId(bob), carolUser = UserId(carol), meUser = UserId(me);
+			Call("FriendOffer", carol, "ids", meUser.ToString());
+			OpenFriends();
+
+			Tab("SearchBtn", FriendController.STEP.SEARCH_INPUT);
+			Search(bobUser.ToString());
+			RowButton("SearchMain", "RequestBtn", "Bob", true);
+			Assert.Equal(1, ServerFriends(bob)[meUser]);
+			Confirm();   // the "request sent" notice, whose close drops the row
+			EngineHost.RunFrames(2);
+			Assert.DoesNotContain(Singleton<UserStatus>.GetInstance().findFriends, f => f.name == "Bob");
+
+			Tab("ApprovalBtn", FriendController.STEP.APPROVAL);
+			RowButton("ApprovalMain", "YesBtn", "Carol", false);
+			Assert.Equal(3, ServerFriends(carol)[meUser]);
+			Assert.Contains(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
+
+			Tab("FriendListBtn", FriendController.STEP.FRIENDLIST);
+			RowButton("FriendListMain", "DeleteBtn", "Carol", true);
+			Assert.False(ServerFriends(carol).ContainsKey(meUser));
+			Assert.DoesNotContain(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
+		}
+
+		// J26: a friend's group room with the friend's message opens from the group chat page; a message typed and sent
+		// there reaches the room on the server.
+		[Fact]
+		public void GroupChatShowsTheRoomAndSendsAMessage()
+		{
+			string carol = NewPlayer("Carol");
+			int carolUser = UserId(carol), meUser = UserId(me);
+			Call("FriendOffer", carol, "ids", meUser.ToString());
+			Call("FriendAccept", me, "ids", carolUser.ToString());
+			long room = (long)Call("ChatGroupRoomCreate", carol, "title", "Tea", "member_ids", meUser.ToString())["chat_thread"]["threadId"];
+			Call("Chat", carol, "thread_id", room.ToString(), "message", "hello from Carol", "time", "0");
+			OpenFriends();
+
+			Tab("GroupChatBtn", FriendController.STEP.GROUPCHAT_GROUP);
+			EventListener row = null;
+			FriendGroupSelect rooms = GameObject.Find(Panel + "GroupChatMain").GetComponent<FriendGroupChatMain>().m_ChatRoomSel;
+			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated && (row = rooms.GetComponentsInChildren<EventListener>()
+				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj is FriendGroupSelect.RoomDataObj && ((FriendGroupSelect.RoomDataObj)l.mObj).mRoom.title == "Tea")) != null), "no room row");
+			UICamera.Click(row.gameObject);
+			const string Chat = Panel + "GroupChatMain/GroupChat/";
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "GroupChatMain").GetComponentsInChildren<UILabel>()
+				.Any(l => l.gameObject.activeInHierarchy && l.text.Contains("hello from Carol"))), "no message from Carol");
+
+			GameObject.Find(Chat + "Input").GetComponent<UIInputLostFocusSubmit>().value = "hi Carol";
+			UICamera.Click(GameObject.Find(Chat + "SendBtn"));
+			Assert.True(PlayerStart.RunUntil(() => Call("Chat", carol, "thread_id", room.ToString(), "time", "0")["chat_record_list"].AsArray()
+				.Any(m => (string)m["comment"] == "hi Carol" && (int)m["user_id"] == meUser)), "message not on the server");
+		}
+	}
+}
