@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using UnityEngine;
 
@@ -24,12 +23,7 @@ public static class PlatformLogin
 	// Every share intent started, as its action, type and extras (Intent constant name -> value).
 	public static readonly List<Dictionary<string, string>> sharedIntents = new List<Dictionary<string, string>>();
 
-	// Installed as soon as this library is loaded, so the first AndroidJavaClass call already finds it.
-#pragma warning disable CA2255
-	[ModuleInitializer]
-	internal static void InstallOnLoad() { Install(); }
-#pragma warning restore CA2255
-
+	// The host (the Player, a test) installs it before the game starts.
 	public static void Install()
 	{
 		Func<string, string, object[], object> mine = Handle;
