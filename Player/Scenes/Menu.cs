@@ -82,7 +82,17 @@ public static partial class SceneTable
 		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })
 			tut.m_anim.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
 		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
+		// Each area's panels and home buttons, in its own file (Player/Scenes/Menu.<Area>.cs).
+		MenuSmith(controller); MenuEquip(controller); MenuShop(controller); MenuInfo(controller); MenuSocial(controller); MenuAccount(controller); MenuDungeon(controller);
 	}
+
+	static partial void MenuSmith(MenuController controller);
+	static partial void MenuEquip(MenuController controller);
+	static partial void MenuShop(MenuController controller);
+	static partial void MenuInfo(MenuController controller);
+	static partial void MenuSocial(MenuController controller);
+	static partial void MenuAccount(MenuController controller);
+	static partial void MenuDungeon(MenuController controller);
 
 	// Fills the null inspector fields of a scene component: GameObject/Transform fields get a child of `under`
 	// named after the field; component fields of the game's own classes get one shared object per class (a panel
