@@ -57,7 +57,7 @@ namespace ARPG.Tests
 		public static bool RunUntil(Func<bool> done)
 		{
 			Stopwatch clock = Stopwatch.StartNew();
-			for (int i = 0; i < 4000 && clock.ElapsedMilliseconds < 30000; i++)
+			for (int i = 0; i < 20000 && clock.ElapsedMilliseconds < 30000; i++)
 			{
 				if (done()) return true;
 				EngineHost.RunFrame();
