@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 
 // The host: sets the server address, registers the scene table, loads Boot (or a debug scene) and runs
-// frames, reading commands on standard input: a key name, `click PATH`, `frames N`, `screen`.
+// frames, reading commands on standard input: a key name, `click PATH`, `mouse X Y`, `frames N`, `screen`.
 public static class Program
 {
 	public static int Main(string[] args)
@@ -43,6 +43,17 @@ public static class Program
 			case "screen":
 				Console.Write(Screen());
 				break;
+			case "mouse":
+				// The left button pressed at a screen point (Input.mousePosition: y up from the bottom) for one frame, released the next.
+				string[] xy = words.Length > 1 ? words[1].Split(' ') : new string[0];
+				float x, y;
+				if (xy.Length != 2 || !float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+					|| !float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y)) { Console.WriteLine("usage: mouse X Y"); break; }
+				EngineHost.SetMouse(new Vector3(x, y, 0f), true);
+				Frame();
+				EngineHost.SetMouse(new Vector3(x, y, 0f), false);
+				Frame();
+				break;
 			default:
 				KeyCode key;
 				if (Enum.TryParse(line, true, out key)) { EngineHost.PressKey(key); Frame(); }
@@ -61,7 +72,7 @@ public static class Program
 		clock.Restart();
 	}
 
-	// The active objects under the UI roots with their label texts, sprite names and button states.
+	// The active objects under the UI roots with their label texts, sprite names, button states and the sounds playing.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -86,6 +97,8 @@ public static class Program
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append("  [").Append(sprite.spriteName).Append(']');
 		UIButton button = Get<UIButton>(t);
 		if (button != null) sb.Append(button.isEnabled ? "  (button)" : "  (button, disabled)");
+		AudioSource audio = Get<AudioSource>(t);
+		if (audio != null && audio.isPlaying && audio.clip != null) sb.Append("  (playing ").Append(audio.clip.name).Append(')');
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++)
 			if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb);

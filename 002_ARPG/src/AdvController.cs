@@ -65,6 +65,9 @@ public class AdvController : MonoBehaviour {
 		switch (m_step) {
 		case STEP.WAIT_SKEY:
 			if (Singleton<UserStatus>.GetInstance().sKey != null) {
+				// RequestAdvData keeps the rows it has when their dungeon matches; another story of that dungeon needs its own rows
+				List<AdvData.Data> had = Singleton<UserStatus>.GetInstance().advData;
+				if (had != null && had.Count > 0 && had[0].type != m_advType) Singleton<UserStatus>.GetInstance().advData = null;
 				MonoSingleton<RequestManager>.GetInstance().RequestAdvData(m_dungeonId, m_advType);
 				m_step = STEP.REQUEST;
 			}

@@ -75,7 +75,9 @@ public class MenuEquipMain : MonoBhvEx
 		mPendingEquip = equip;
 		if (equip && m_equipChange != null)
 		{
-			m_equipChange.SetCardData(data, Singleton<UserStatus>.GetInstance().GetCurrentEquipedCard(data.type));
+			// The change window compares the pick with the card of that type in use (an empty slot when none); its OK commits.
+			m_equipChange.Activate();
+			m_equipChange.SetCardData(data, Singleton<UserStatus>.GetInstance().GetCurrentEquipedCard(data.type) ?? CardObjHolder.RemoveEqCardData(data.type));
 		}
 		else
 		{
@@ -133,8 +135,17 @@ public class MenuEquipMain : MonoBhvEx
 		ChangeEquipArmsCardCommit();
 	}
 
-	public void OpenArmsSel()
+	/// <summary>The slot buttons: the picker lists the cards of that slot's type.</summary>
+	public void OpenWeaponSel() { OpenArmsSel(CardData.TYPE.WEAPON, UserStatus.SortCategory.EqWeapon); }
+	public void OpenArmorSel() { OpenArmsSel(CardData.TYPE.ARMOR, UserStatus.SortCategory.EqArmor); }
+	public void OpenHelmetSel() { OpenArmsSel(CardData.TYPE.HELMET, UserStatus.SortCategory.EqHelmet); }
+	public void OpenAmuletSel() { OpenArmsSel(CardData.TYPE.AMULET, UserStatus.SortCategory.EqAmulet); }
+	public void OpenRingSel() { OpenArmsSel(CardData.TYPE.RING, UserStatus.SortCategory.EqRing); }
+
+	private void OpenArmsSel(CardData.TYPE type, UserStatus.SortCategory category)
 	{
+		Singleton<UserStatus>.GetInstance().SetSortCategory = category;
+		m_selArms.SetMaskType(type);
 		mViewSub = true;
 		if (mMenuBg != null) mMenuBg.CloseBtnReturn();
 		m_selArms.gameObject.SetActive(true);

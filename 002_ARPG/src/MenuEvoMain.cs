@@ -53,6 +53,14 @@ public class MenuEvoMain : MonoBhvEx
 	{
 		if (mShowResult || MonoSingleton<RequestManager>.GetInstance().GetIsOrderRequesting()) return;
 		mShowResult = true;
+		// The order's result goes into the card (its stage and stats) and the money, as MenuTrainMain does for training.
+		UserStatus us = Singleton<UserStatus>.GetInstance();
+		if (us.orderEvo != null && baseCard != null)
+		{
+			baseCard.UpdateFromEvoOrder(us.orderEvo);
+			us.playerState.money = us.orderEvo.money;
+			us.orderEvo = null;
+		}
 		if (m_resultLabel != null && baseCard != null)
 		{
 			m_resultLabel.text = baseCard.name + " " + baseCard.evo + "/" + baseCard.evoMax;

@@ -41,7 +41,7 @@ public class MenuMsgSetting : MonoBhvEx
 		for (int i = 0; us.mAutoWords != null && i < m_autoWordInputs.Length && i < us.mAutoWords.Count; i++)
 		{
 			m_autoWordInputs[i].value = us.mAutoWords[i].msg;
-			m_autoWordToggles[i].Init(us.mAutoWords[i].toggle, true);
+			m_autoWordToggles[i].SetState(us.mAutoWords[i].toggle, true, true);	// Init runs once (at Awake): it would keep the switch's first state
 		}
 		mIsLoaded = true;
 		mMachineState = MachineState.Activated;

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -8,6 +10,9 @@ public static partial class SceneTable
 	// through GetComponent.
 	static partial void ActionMain(GameObject[] roots)
 	{
+		// The battle's loading screen (a scene object whose script is not in this tree): once ActionMain reports ready it
+		// fades out (1 s) and starts the action (nothing in the code calls ActionMain.start_action).
+		Array.Find(roots, r => r.name == "ActionMain").AddComponent<BattleLoadingScreen>();
 		Prefab<Camera>("Action/Main Camera");
 		Prefab<ActionCamera>("Action/Main Camera");
 		((GameObject)Resources.Load("Action/Main Camera", typeof(GameObject))).tag = "MainCamera";
@@ -63,12 +68,37 @@ public static partial class SceneTable
 			a2d.skill2.GetComponent<Action2DButton>().id = Action2D.Button.Skill2;
 			foreach (GameObject b in new[] { a2d.skill1, a2d.skill2 }) b.GetComponent<Action2DSkillButton>();
 			a2d.map.GetComponent<Action2DMap>().gate = part("Panel/Map/Gate");
+			// the HUD parts' own inspector references (blank children named after their fields): the continue window's item
+			// labels and two countdown digits, each damage number's six digits, the boss bars, the chat window, the combo
+			// popups (one 1 s clip), and the enemies' HP gauge prefab (Action/EnemyGauge)
+			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+			ActionContinue cont = a2d.cont.GetComponent<ActionContinue>();
+			cont.item = parts("Continue/Item", 3); cont.count = parts("Continue/Count", 2); cont.count_sp = cont.count.Select(c => c.GetComponent<UISprite>()).ToArray();
+			foreach (GameObject d in a2d.damage_num) d.GetComponent<Action2DDamage>().nums = Enumerable.Range(1, 6).Select(i => d.transform.Find("nums" + i).gameObject).ToArray();
+			a2d.combo.obj = parts("Panel/ComboTiming/obj", 3);
+			a2d.combo.GetComponent<Animation>().clip = new AnimationClip { name = "combo", length = 1f };
+			a2d.combo.anim = a2d.combo.GetComponent<Animation>();
+			foreach (Component c in new Component[] { cont, a2d.chat_window.GetComponent<Action2DChatWindow>() }.Concat(a2d.damage_num.Select(d => d.GetComponent<Action2DDamage>()))
+				.Concat(a2d.boss.Select(b => b.GetComponent<Action2DBoss>())).Concat(new[] { ((GameObject)Resources.Load("Action/EnemyGauge", typeof(GameObject))).GetComponent<Action2DEnemyGauge>() }))
+				WireFields(c, c.gameObject, shared, 6);
+			a2d.chat_window.SetActive(false);
 			foreach (GameObject it in a2d.items)
 			{
 				Action2DItem item = it.GetComponent<Action2DItem>();
 				item.Icon = it.transform.Find("Icon").gameObject; item.Num = it.transform.Find("Badge/Num").gameObject; item.Empty = it.transform.Find("Empty").gameObject;
 				item.Name = it.transform.Find("Name").GetComponent<UILabel>(); item.Btn = it.GetComponent<UIButtonScale>(); item.BtnSpr = it.GetComponent<UISprite>();
 			}
+		}
+	}
+
+	public class BattleLoadingScreen : MonoBehaviour
+	{
+		float shown;
+		void Update()
+		{
+			global::ActionMain main = GetComponent<global::ActionMain>();
+			shown = main.isReady() ? shown + Time.deltaTime : 0f;
+			if (shown >= 1f && !global::ActionMain.hasStarted()) main.start_action();
 		}
 	}
 

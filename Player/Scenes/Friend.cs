@@ -21,6 +21,11 @@ public static partial class SceneTable
 		AddCommonWindowUnder(uiRoot.transform.Find("Camera").gameObject);   // the confirm windows of requests and removals
 		controller.m_homeInfo.Init();   // the header's info strip is shown by the controller without initialising it
 		controller.m_homeCall.gameObject.SetActive(false);   // the co-op call window opens when a call comes
+		// the friend counter opens by scaling up from a flat line (leaving waits until it is flat again)
+		TweenScale count = Child(panel, "FriendNum").GetComponent<TweenScale>();
+		count.from = new Vector3(1f, 0f, 1f);
+		count.to = Vector3.one;
+		count.duration = 0.2f;
 		// the header tabs: FriendController.ChangeModeOnClickID(1 list, 2 chat, 3 approval, 4 requests, 5 search)
 		string[] tabs = { "FriendListBtn", "GroupChatBtn", "ApprovalBtn", "RequestBtn", "SearchBtn" };
 		for (int i = 0; i < tabs.Length; i++)

@@ -1,18 +1,82 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class SceneTable
 {
-	// The Map scene: MapController's inspector references to its panels under MapPanel (each panel's own children are found
-	// by the panels themselves).
+	// The Map scene: MapController's panels under MapPanel (named after their classes), their inspector references (blank
+	// children named after the fields, see WireFields), the list rows they clone, their buttons and the animation clips
+	// they wait for. The panels find most of their own parts by path themselves.
 	static partial void Map(GameObject[] roots)
 	{
-		GameObject panel = System.Array.Find(roots, r => r.name == "MapPanel");
-		MapController map = System.Array.Find(roots, r => r.name == "MapController").GetComponent<MapController>();
-		map.m_dungeonCategory = Child(panel, "MapDungeonCategory").AddComponent<MapDungeonCategory>();
+		GameObject panel = Array.Find(roots, r => r.name == "MapPanel");
+		MapController map = Array.Find(roots, r => r.name == "MapController").GetComponent<MapController>();
+		// The header/side frame sits in the panel (the panels look it up as "MapBg", MapController as MapPanel/MapBg).
+		map.m_mapBg = Array.Find(roots, r => r.name == "MapBg").GetComponent<MapBg>();
+		map.m_mapBg.transform.parent = panel.transform;
+		map.m_HomeInfo = Child(map.m_mapBg.gameObject, "Head/HomeInfo").AddComponent<MenuHomeInfo>();
+		Child(panel, "HomeCall", false).AddComponent<MenuHomeCall>();
+		map.m_areaSel = Child(panel, "MapAreaSel").AddComponent<MapAreaSel>();
+		map.m_boostSel = Child(panel, "MapBoostSel", false).AddComponent<MapBoostSel>();
+		map.m_dungeonSel = Child(panel, "MapDungeonSel", false).AddComponent<MapDungeonSel>();
+		map.m_dungeonCategory = Child(panel, "MapDungeonCategory", false).AddComponent<MapDungeonCategory>();
 		map.m_dungeonInfoSingle = Child(panel, "MapDungeonInfoSingle", false).AddComponent<MapDungeonInfo>();
 		map.m_dungeonInfoMulti = Child(panel, "MapDungeonInfoMulti", false).AddComponent<MapDungeonInfo>();
+		map.m_friendSel = Child(panel, "MapFriendSel", false).AddComponent<MapFriendSel>();
+		map.m_ghostSel = Child(panel, "MapGhostSel", false).AddComponent<MapGhostSel>();
+		map.m_mapEvent = Child(panel, "MapEvent", false).AddComponent<MapEvent>();
 		map.m_totalInfo = Child(panel, "MenuTotalInfo", false).AddComponent<MenuTotalInfo>();
-		GameObject ui = System.Array.Find(roots, r => r.name == "UI Root (2D)");
+		Child(panel, "EventWebview", false);
+		// The equipment-set confirmation: each of its 5 gear slots has attribute up/down arrows that it poses by their clip.
+		GameObject eqSet = Child(panel, "EqSetSwitch", false);
+		for (int i = 0; i < 5; i++)
+			foreach (string arrow in new[] { "AttrUp", "AttrDown" })
+				Child(eqSet, "Wrapper/CardBase/Equip/Eq" + i + "/" + arrow).GetComponent<Animation>().clip = new AnimationClip { name = "EqSetAttrArrow", length = 0.5f };
+		// The dungeon list is a plain object (not a blank scene placeholder): its rows tell a list from a category by the
+		// component their owner has, and a placeholder would make one up on asking.
+		GameObject listGo = new GameObject("m_list");
+		listGo.SetActive(false);
+		listGo.transform.parent = map.m_dungeonSel.transform;
+		MapDungeonFrameList frames = map.m_dungeonSel.m_list = listGo.AddComponent<MapDungeonFrameList>();
+		GameObject listRoot = new GameObject("List");
+		listRoot.transform.parent = listGo.transform;
+		listRoot.AddComponent<UIPanel>(); listRoot.AddComponent<UIScrollView>();
+		new GameObject("ListIsEmpty").transform.parent = listGo.transform;
+		foreach (string row in new[] { "MapDungeonFrame", "MapDungeonFrameMulti" })
+		{
+			MapDungeonFrameTarget t = Child(map.m_dungeonSel.gameObject, "Rows/" + row, false).AddComponent<MapDungeonFrameTarget>();
+			WireFields(t, t.gameObject, new Dictionary<Type, Component>(), 6);
+			// the cover of a dungeon the player may not enter yet (shown by the list when limited)
+			Child(t.gameObject, "LimitCover", false).AddComponent<BoxCollider>();
+			if (row == "MapDungeonFrame") frames.m_prefab = t.gameObject; else frames.m_prefabMulti = t.gameObject;
+		}
+		listGo.SetActive(true);
+		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+		shared[typeof(MapController)] = map;
+		foreach (Component c in new Component[] { map.m_areaSel, map.m_boostSel, map.m_dungeonSel, map.m_dungeonCategory, map.m_dungeonInfoSingle, map.m_dungeonInfoMulti, map.m_friendSel, map.m_ghostSel, map.m_mapEvent, map.m_totalInfo, map.m_HomeInfo })
+			shared[c.GetType()] = c;
+		WireFields(map, panel, shared, 6);
+		foreach (Component c in new Component[] { map.m_areaSel, map.m_boostSel, map.m_dungeonSel, map.m_dungeonCategory, map.m_dungeonInfoSingle, map.m_dungeonInfoMulti, map.m_friendSel, map.m_ghostSel, map.m_mapEvent, map.m_totalInfo })
+			WireFields(c, c.gameObject, shared, 6);
+		// The rows the world map clones: world and area icons.
+		MapAreaSel areaSel = map.m_areaSel;
+		Child(areaSel.gameObject, "WorldSel/MapWorldList").AddComponent<MapWorldList>().m_prefab = Child(areaSel.gameObject, "Rows/MapWorldFrame", false);
+		Child(areaSel.m_goAreaSel, "Map/AreaList").AddComponent<MapAreaList>().m_prefab = Child(areaSel.gameObject, "Rows/MapAreaFrame", false);
+		// The dungeon detail's buttons: solo start (through the helper pick), co-op start, invite friends, event page.
+		foreach (MapDungeonInfo info in new[] { map.m_dungeonInfoSingle, map.m_dungeonInfoMulti })
+			foreach (string[] b in new[] { new[] { "BtnDecideSingle", "SetBtnGhostCall" }, new[] { "BtnDecideMulti", "SetBtnDecide" }, new[] { "BtnCall", "SetBtnFriendCall" }, new[] { "BtnEvent", "SetBtnEventCall" } })
+				Child(info.gameObject, b[0]).GetComponent<UIButton>().onClick.Add(new EventDelegate(info, b[1]));
+		// The helper pick: its friend selector's scrolling list (ScrollRows, Player/Scenes/Friend.cs: a row InfiniteScrollView can measure) and its decide button.
+		GameObject pick = ScrollRows(Child(map.m_ghostSel.gameObject, "GroupFriendSelect"), "FriendListBase", "GroupFriendListFrame");
+		FriendGroupFriendSelect friends = pick.AddComponent<FriendGroupFriendSelect>();
+		friends.m_FriendListBase = pick.transform.Find("FriendListBase").gameObject;
+		WireFields(friends, pick, new Dictionary<Type, Component>(), 6);
+		TweenPosition slide = Child(pick, "FriendListBase/GroupFriendListPos").AddComponent<TweenPosition>();   // the list slides up into view
+		slide.from = new Vector3(0f, -700f, 0f); slide.to = Vector3.zero;
+		GameObject actor = Child(map.m_ghostSel.gameObject, "ActorBase");
+		actor.AddComponent<MenuModelView>().TargetModel = Child(actor, "Target").transform;   // the picked helper's model preview
+		Child(map.m_ghostSel.gameObject, "BtnDecide").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_ghostSel, "SetDecide"));
+		GameObject ui = Array.Find(roots, r => r.name == "UI Root (2D)");
 		Child(ui, "Camera/SystemPanel/Indicator/IndConnect", false);
 		AddCommonWindowUnder(Child(ui, "Camera"));
 	}

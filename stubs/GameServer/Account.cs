@@ -14,6 +14,8 @@ namespace GameServer
 		public int TutorialStep, KeyMissionStep;
 		public long CurrentActor;
 		public long TransferLimit;
+		public long StpTime; // when the next stamina point started coming back (s)
+		public List<string> LineInvited = new List<string>(); // the LINE users this player invited
 		public List<JsonObject> Actors = new List<JsonObject>();
 		public SortedDictionary<long, JsonObject> Cards = new SortedDictionary<long, JsonObject>();
 		public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
@@ -31,5 +33,7 @@ namespace GameServer
 		public long MatchingRoom;
 		public Dictionary<int, int> Options = new Dictionary<int, int>();
 		public string[] Presets = new string[0];
+		public string[] AutoWords = new string[11];   // the auto-words' messages by ActionMain.AutoWord.ID
+		public HashSet<int> AutoWordsOn = new HashSet<int>();
 	}
 }

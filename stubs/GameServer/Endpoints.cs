@@ -13,6 +13,7 @@ namespace GameServer
 		GameServerHost host;
 		JsonArray items, cards, gacha, missions, craft;
 		JsonObject start, shop, loginBonus, quest, baseData;
+		JsonObject adv;   // the story scripts (data/adv.json)
 		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
@@ -30,6 +31,7 @@ namespace GameServer
 			missions = load("missions.json").AsArray(); craft = load("craft.json").AsArray();
 			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
+			adv = load("adv.json").AsObject();
 		}
 
 		public IEnumerable<string> AccountIds() { return accounts.Keys.ToList(); }
@@ -110,10 +112,24 @@ namespace GameServer
 
 		// The CP prices of instant actions (the client's CpImmediate table, from GetBaseData's cp_immediate_list; 0 when absent, as the client reads it).
 		int CpCost(int type) { JsonNode c = baseData["cp_immediate_list"]?.AsArray().FirstOrDefault(x => (int)x["type"] == type); return c == null ? 0 : (int)c["value"]; }
+		// A game parameter (GetBaseData game_param_list; 0 when absent, as GameParam reads it).
+		double Param(int key) { JsonNode p = baseData["game_param_list"].AsArray().FirstOrDefault(x => (int)x["key"] == key); return p == null ? 0 : (double)p["value"]; }
+
+		// Stamina comes back one point per sv_def stp_heal_sec up to the rank's maximum (player_rank_list stp). StpTime is when the
+		// next point started (s); the client counts stp_time (ms) as the moment stamina was zero: StpTime less Stp points' time.
+		long StpHealSec() { return (long)baseData["sv_def"]["stp_heal_sec"]; }
+		void Regen(Account a)
+		{
+			JsonNode rank = baseData["player_rank_list"].AsArray().LastOrDefault(r => (int)r["rank"] <= a.Level);
+			int max = rank == null ? 30 : (int)rank["stp"];
+			long n = a.StpTime == 0 ? 0 : (Now() - a.StpTime) / StpHealSec();
+			if (a.Stp >= max || a.Stp + n >= max) { a.Stp = Math.Max(a.Stp, max); a.StpTime = Now(); return; }
+			a.Stp += (int)n; a.StpTime = a.StpTime == 0 ? Now() : a.StpTime + n * StpHealSec();
+		}
 
 		JsonObject State(Account a)
 		{
-			return new JsonObject { ["level"] = a.Level, ["exp"] = a.Exp, ["stp_val"] = a.Stp, ["stp_time"] = Now(), ["money"] = a.Money, ["cp"] = a.Cp, ["gacha_point"] = a.GachaPoint,
+			return new JsonObject { ["level"] = a.Level, ["exp"] = a.Exp, ["stp_val"] = a.Stp, ["stp_time"] = (a.StpTime - a.Stp * StpHealSec()) * 1000, ["money"] = a.Money, ["cp"] = a.Cp, ["gacha_point"] = a.GachaPoint,
 				["ware_house_size"] = a.WareHouseSize, ["equip_max"] = a.EquipMax, ["friend_num"] = a.Friends.Count, ["friend_max"] = a.FriendMax, ["current_single_world_id"] = 1 };
 		}
 
@@ -139,6 +155,7 @@ namespace GameServer
 			if (accountId != null) accounts.TryGetValue(accountId, out a);
 			if (a == null && lastLogin != null) accounts.TryGetValue(lastLogin, out a);
 			ResolvedAccount = a == null ? null : a.Id;
+			if (a != null) Regen(a);
 			switch (name) {
 			// ---- boot / title / login
 			case "CommonGetUrl":
@@ -161,7 +178,7 @@ namespace GameServer
 				Account n;
 				if (!accounts.TryGetValue(S(f, "account_id"), out n)) throw new GameError(101, "Unknown account.", 2);
 				lastLogin = n.Id; ResolvedAccount = n.Id; n.Uuid = S(f, "uuid");
-				return new JsonObject { ["login"] = new JsonObject { ["user_id"] = n.UserId, ["server_time"] = Now(), ["server_rev"] = "1" } };
+				return new JsonObject { ["login"] = new JsonObject { ["user_id"] = n.UserId, ["server_time"] = NowMs(), ["server_rev"] = "1" } };
 			}
 			case "CommonAccountTransfer": {
 				Account n = accounts.Values.FirstOrDefault(x => x.TransferId != null && x.TransferId == S(f, "transfer_id"));
@@ -172,6 +189,8 @@ namespace GameServer
 			case "IapCompleteIapPurchaseApple": case "IapCompleteIapPurchaseGoogle": case "GalletecPurchaseStart":
 				throw new GameError(901, "The purchase was not completed.");
 			case "IapCpBuyCheck": return new JsonObject { ["is_cp_buy"] = 0 };
+			// The CP packs on sale (shop.json cp_products); what a purchase grants is only ever what the server books after payment.
+			case "IapCpProductList": return new JsonObject { ["product_list"] = Clone(shop["cp_products"]) };
 			case "GetBaseData": return (JsonObject)Clone(baseData);
 			}
 			if (a == null) {
@@ -191,17 +210,19 @@ namespace GameServer
 			case "UserBasicData": {
 				JsonArray steps = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["step"] = p.Value }));
 				return new JsonObject { ["player_basic"] = new JsonObject { ["searchId"] = a.UserId.ToString(), ["tutorialSteps"] = steps, ["serverTime"] = (int)Now(),
-					["factory_chemist"] = Clone(Factory(a, 1)), ["factory_magic"] = Clone(Factory(a, 2)), ["tutorial_step"] = a.TutorialStep, ["key_mission_step"] = a.KeyMissionStep } };
+					["factory_chemist"] = Clone(Factory(a, 0)), ["factory_magic"] = Clone(Factory(a, 1)), ["tutorial_step"] = a.TutorialStep, ["key_mission_step"] = a.KeyMissionStep } };
 			}
 			case "TutorialLoad": return new JsonObject { ["flags"] = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["val"] = p.Value })) };
 			case "TutorialSave": a.TutorialFlags[I(f, "tag")] = I(f, "val"); return null;
 			case "TutorialStep": a.TutorialStep = I(f, "step"); return null;
 			case "Home":
 				return new JsonObject { ["state"] = State(a), ["home_badge_data"] = new JsonObject { ["nb_present"] = a.Presents.Count, ["is_mission"] = missions.Count(m => !a.ReceivedMissions.Contains((int)m["id"])) > 0 ? 1 : 0,
-					["is_frined"] = accounts.Values.Count(x => x.OffersSent.Contains(a.UserId)) > 0 ? 1 : 0 }, ["server_time"] = Now(), ["server_speed"] = 1 };
+					["is_frined"] = accounts.Values.Count(x => x.OffersSent.Contains(a.UserId)) > 0 ? 1 : 0 }, ["server_time"] = NowMs(), ["server_speed"] = 1 };
 			case "CardList": return new JsonObject { ["card"] = Arr(a.Cards.Values.Select(Clone)), ["equiped"] = Clone(a.EquipSets) };
 			case "ItemList": return new JsonObject { ["list"] = Arr(a.Items.Where(p => p.Value > 0).Select(p => (JsonNode)ItemData(p.Key, p.Value))) };
 			case "RegistActor": case "EditActor": {
+				// An edit costs the server's chara_edit_flora (the client takes the same sum off its own money).
+				if (name == "EditActor") Pay(a, "money", (int)baseData["sv_def"]["chara_edit_flora"]);
 				JsonObject actor = new JsonObject { ["id"] = a.Actors.Count == 0 || name == "RegistActor" ? nextId++ : a.CurrentActor, ["user_id"] = a.UserId, ["name"] = S(f, "name"), ["gender"] = I(f, "gender"),
 					["weapon_stdid"] = 10001, ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
 				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
@@ -268,23 +289,37 @@ namespace GameServer
 			}
 			case "CardLock": { JsonObject c = CardOf(a, L(f, "card_id")); c["is_lock"] = (int)c["is_lock"] == 0 ? 1 : 0; return new JsonObject { ["is_success"] = 1 }; }
 			case "CardCompose": {
+				// Training: the materials' exp as the client reckons it (UserStatus.GetTotalTrainGainExp: train_exp + (level - 1) x levelRate (game param 121),
+				// x attrRate (125) on the card's attribute) fills the card's exp through its grow type's table (GetBaseData equip_train_list: exp to the next
+				// level and price per material, by level) up to level_max. beforePer/afterPer: level x 100 + percent of the level (MenuTrainMainExpGage).
 				JsonObject c = CardOf(a, L(f, "card_id"));
 				List<long> mats = Ls(f, "mat_ids");
-				int cost = 10 * mats.Count * (int)c["level"];
-				foreach (long id in mats) CardOf(a, id);
-				Pay(a, "money", cost);
+				JsonNode grow = baseData["equip_train_list"].AsArray().First(g => (int)g["type"] == (int)(c["grow_type"] ?? 0));
+				int lv = (int)c["level"], max = (int)(c["level_max"] ?? 1), exp = (int)(c["exp"] ?? 0), gain = 0;
+				foreach (long id in mats) { JsonObject m = CardOf(a, id); int e = (int)(m["train_exp"] ?? 0) + ((int)m["level"] - 1) * (int)Param(121); gain += (int)m["attr"] == (int)c["attr"] ? e * (int)Math.Round(Param(125) * 10000) / 10000 : e; }
+				Pay(a, "money", (int)grow["price"][lv - 1] * mats.Count);
+				Func<int> per = () => lv * 100 + (lv < max ? exp * 100 / (int)grow["exp"][lv - 1] : 0);
+				int before = per();
+				for (exp += gain; lv < max && exp >= (int)grow["exp"][lv - 1]; lv++) exp -= (int)grow["exp"][lv - 1];
+				if (lv == max) exp = 0;
 				foreach (long id in mats) a.Cards.Remove(id);
-				c["level"] = Math.Min((int)c["level"] + mats.Count, (int)(c["level_max"] ?? 1));
-				return new JsonObject { ["order_train"] = new JsonObject { ["afterCard"] = Clone(c), ["money"] = a.Money, ["maxlv"] = (int)(c["level_max"] ?? 1), ["afterPer"] = 0 } };
+				c["level"] = lv; c["exp"] = exp; c["exp_max"] = (int)grow["exp"][lv - 1];
+				return new JsonObject { ["order_train"] = new JsonObject { ["afterCard"] = Clone(c), ["money"] = a.Money, ["maxlv"] = max, ["beforePer"] = before, ["afterPer"] = per(), ["isGreat"] = 0, ["greatRate"] = 0 } };
 			}
 			case "CardEvolve": {
+				// Evolution raises the card's stage (evo, up to evo_max) for its recipe (price, material items): the stats become the
+				// next stage's (next_data), which moves on by the same step; the client counts the stage itself (CardData.UpdateFromEvoOrder).
 				JsonObject c = CardOf(a, L(f, "card_id"));
-				JsonNode to = CardMaster((int)c["std_id"])["evolve_to"];
-				if (to == null) throw new GameError(503, "This card cannot evolve.");
-				Pay(a, "money", 100);
-				JsonObject n = (JsonObject)Clone(CardMaster((int)to)); n.Remove("evolve_to"); n["id"] = (long)c["id"]; n["level"] = 1; n["is_lock"] = (int)c["is_lock"]; n["exp"] = 0;
-				a.Cards[(long)c["id"]] = n;
-				return new JsonObject { ["evo_data"] = new JsonObject { ["physicAtk"] = (int)(n["phisical_attack"] ?? 0), ["magicAtk"] = (int)(n["magical_attack"] ?? 0), ["money"] = a.Money } };
+				if ((int)(c["evo"] ?? 0) >= (int)(c["evo_max"] ?? 0)) throw new GameError(503, "This card cannot evolve.");
+				JsonNode rec = c["recipe"] ?? new JsonObject { ["price"] = 0, ["matIds"] = new JsonArray(), ["matNums"] = new JsonArray() }, nx = c["next_data"] ?? new JsonObject();
+				for (int i = 0; i < rec["matIds"].AsArray().Count; i++) { int have; a.Items.TryGetValue((int)rec["matIds"][i], out have); if (have < (int)rec["matNums"][i]) throw new GameError(803, "Not enough materials."); }
+				Pay(a, "money", (int)rec["price"]);
+				for (int i = 0; i < rec["matIds"].AsArray().Count; i++) a.Items[(int)rec["matIds"][i]] -= (int)rec["matNums"][i];
+				string[] stat = { "phisical_attack", "magical_attack", "phisical_defence", "magical_defence" }, next = { "nextAtk", "nextMatk", "nextDef", "nextMdef" };
+				for (int i = 0; i < 4; i++) { int now = (int)(c[stat[i]] ?? 0), to = (int)(nx[next[i]] ?? now); c[stat[i]] = to; nx[next[i]] = 2 * to - now; }
+				c["evo"] = (int)(c["evo"] ?? 0) + 1; c["next_data"] = Clone(nx);
+				return new JsonObject { ["evo_data"] = new JsonObject { ["physicAtk"] = (int)c["phisical_attack"], ["magicAtk"] = (int)c["magical_attack"], ["physicDef"] = (int)c["phisical_defence"], ["magicDef"] = (int)c["magical_defence"],
+					["recipe"] = Clone(rec), ["money"] = a.Money, ["nextData"] = Clone(c["next_data"]) } };
 			}
 			case "CardAddon": {
 				CardOf(a, L(f, "card_id")); CardOf(a, L(f, "mat_card_id"));
@@ -300,12 +335,36 @@ namespace GameServer
 				return new JsonObject { ["money"] = a.Money };
 			}
 			case "DeckEdit": {
-				JsonObject set = new JsonObject { ["sid"] = I(f, "sid"), ["eq"] = Arr(Ls(f, "ids").Select(x => (JsonNode)x)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() };
+				// sid = the set in use (actorEquiped.now); ids = every sheet in a row (RequestOrderEquip): its sid (= its index), its card
+				// slots (the client keeps 5), then its item slots; a lone -1 = no sheets, only the set in use changes (EqSetSwitch).
 				if (a.EquipSets.Count == 0) a.EquipSets.Add(new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray() });
-				JsonArray sheets = a.EquipSets[0]["sheet"].AsArray();
-				JsonNode old = sheets.FirstOrDefault(s => (int)s["sid"] == I(f, "sid")); if (old != null) sheets.Remove(old);
-				sheets.Add(set);
+				List<long> ids = Ls(f, "ids");
+				if (!(ids.Count == 1 && ids[0] == -1)) {
+					JsonArray sheets = new JsonArray();
+					for (int p = 0, q; p < ids.Count; p = q) {
+						for (q = p + 1; q < ids.Count && ids[q] != sheets.Count + 1; q++) { }
+						List<long> body = ids.GetRange(p + 1, q - p - 1);
+						foreach (long id in body.Take(5)) if (id != 0) CardOf(a, id);
+						sheets.Add(new JsonObject { ["sid"] = ids[p], ["eq"] = Arr(body.Take(5).Select(x => (JsonNode)x)), ["it"] = Arr(body.Skip(5).Select(x => (JsonNode)(int)x)), ["unset"] = new JsonArray() });
+					}
+					a.EquipSets[0]["sheet"] = sheets;
+				}
+				a.EquipSets[0]["now"] = I(f, "sid");
 				return null;
+			}
+			// request_id (ExtendLimitRequest.RequestID): 2 the equipment box, 3 the friend slots, by sv_def's step up to its max; consume_type =
+			// expansion tickets used (0 = CP at the CpImmediate price). dat: the new limit and the payment's new total (cost_std_id's count).
+			case "ExtendLimit": {
+				JsonNode def = baseData["sv_def"]; int req = I(f, "request_id"), n = I(f, "consume_type");
+				if (req != 2 && req != 3) throw new GameError(321, "This cannot be expanded.");
+				int max = (int)def[req == 2 ? "card_limit_max" : "friend_limit_max"], cur = req == 2 ? a.WareHouseSize : a.FriendMax;
+				if (cur >= max) throw new GameError(322, "It cannot be expanded any further.");
+				int ticket = req == 2 ? 203004 : 203007, have;
+				if (n > 0) { for (int i = 0; i < n; i++) UseItem(a, ticket); } else Pay(a, "cp", CpCost(req == 2 ? 40 : 80));
+				cur = Math.Min(max, cur + (int)def[req == 2 ? "card_limit_add" : "friend_limit_add"]);
+				if (req == 2) a.WareHouseSize = cur; else a.FriendMax = cur;
+				a.Items.TryGetValue(ticket, out have);
+				return new JsonObject { ["dat"] = new JsonObject { ["value"] = cur, ["cost_std_id"] = n > 0 ? ticket : 10001, ["cost_value"] = n > 0 ? have : a.Cp } };
 			}
 			case "SetMainDeck": if (a.EquipSets.Count > 0) a.EquipSets[0]["sid"] = I(f, "sid"); return new JsonObject { ["is_success"] = 1 };
 			// ---- gacha and shops
@@ -324,23 +383,31 @@ namespace GameServer
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
 					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
-					rw.Add(new JsonObject { ["type"] = 2, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 });
+					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count)
+					rw.Add(new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 });
 				}
 				return new JsonObject { ["gacha_result"] = new JsonObject { ["effect"] = 1, ["reward_list"] = rw } };
 			}
-			case "NormalShopList": case "RingChangeShopList": case "EventChangeShopList": case "EventRewardList":
+			// One shop per list/buy pair (GameData.eTradeShopType: 0 normal, 1 ring change, 2 event change, 3 event reward); each good is
+			// paid in its pay_std_id (flora, CP, gacha points or an item) and can be bought trade_max times: the list gives the rest.
+			case "NormalShopList": case "RingChangeShopList": case "EventChangeShopList": case "EventRewardList": {
+				int type = ShopType(name);
 				return new JsonObject { ["shop_data"] = new JsonObject { ["title"] = (string)shop["title"], ["pay_name"] = (string)shop["pay_name"], ["pay_std_id"] = (int)shop["pay_std_id"],
-					["item_data_list"] = Arr(shop["goods"].AsArray().Select(gd => { JsonObject o = (JsonObject)Clone(gd); o["has_num"] = a.Money; o["item_info_list"] = new JsonArray(new JsonObject { ["std_id"] = (int)gd["item_std_id"], ["num"] = (int)gd["item_num"] }); o.Remove("item_std_id"); o.Remove("item_num"); return (JsonNode)o; })) } };
+					["item_data_list"] = Arr(shop["goods"].AsArray().Where(gd => (int)gd["shop"] == type && Traded(a, gd) < (int)gd["trade_max"]).Select(gd => { JsonObject o = (JsonObject)Clone(gd); o["has_num"] = Has(a, (int)gd["pay_std_id"]); o["trade_max"] = (int)gd["trade_max"] - Traded(a, gd);
+						o["start_time"] = (Now() - 86400) * 1000; o["end_time"] = (Now() + 86400) * 1000; o["item_info_list"] = new JsonArray(new JsonObject { ["std_id"] = (int)gd["item_std_id"], ["num"] = (int)gd["item_num"] }); o.Remove("item_std_id"); o.Remove("item_num"); o.Remove("shop"); return (JsonNode)o; })) } };
+			}
 			case "NormalShopBuy": case "RingChangeShopBuy": case "EventChangeShopBuy": case "EventRewardGet": {
 				int uid = name.StartsWith("Event") ? I(f, "item_id") : I(f, "trade_id");
-				JsonNode gd = shop["goods"].AsArray().FirstOrDefault(x => (int)x["uniq_id"] == uid);
+				JsonNode gd = shop["goods"].AsArray().FirstOrDefault(x => (int)x["uniq_id"] == uid && (int)x["shop"] == ShopType(name));
 				// 60901/60903 are the codes the shop's buy handler answers by reloading the shop (RequestOrderBuyNormalShop)
 				if (gd == null) throw new GameError(60901, "This item is no longer on sale.");
-				string tk = a.Id + ":" + uid; int traded; trades.TryGetValue(tk, out traded);
+				int traded = Traded(a, gd);
 				if (traded >= (int)gd["trade_max"]) throw new GameError(60903, "You cannot buy any more of this.");
-				Pay(a, "money", (int)gd["pay_num"]);
+				int pay = (int)gd["pay_std_id"], price = (int)gd["pay_num"];
+				if (pay == 10000) Pay(a, "money", price); else if (pay == 10001) Pay(a, "cp", price); else if (pay == 10003) Pay(a, "gacha_point", price);
+				else { if (Has(a, pay) < price) throw new GameError(60904, "You do not have enough to exchange."); a.Items[pay] -= price; }
 				GiveItem(a, (int)gd["item_std_id"], (int)gd["item_num"]);
-				trades[tk] = traded + 1;
+				trades[a.Id + ":" + uid] = traded + 1;
 				return new JsonObject { ["reward_data_list"] = new JsonArray(ItemReward((int)gd["item_std_id"], (int)gd["item_num"])) };
 			}
 			// ---- craft
@@ -355,7 +422,7 @@ namespace GameServer
 				for (int i = 0; i < rec["mat_ids"].AsArray().Count; i++) { int have; a.Items.TryGetValue((int)rec["mat_ids"][i], out have); if (have < (int)rec["mat_nums"][i] * num) throw new GameError(803, "Not enough materials."); }
 				Pay(a, "money", (int)rec["price"] * num);
 				for (int i = 0; i < rec["mat_ids"].AsArray().Count; i++) a.Items[(int)rec["mat_ids"][i]] -= (int)rec["mat_nums"][i] * num;
-				fac["std_id"] = (int)r["std_id"]; fac["create_name"] = (string)r["name"]; fac["create_num"] = num; fac["create_end_time"] = Now() + (int)rec["create_time"] * num;
+				fac["std_id"] = (int)r["std_id"]; fac["create_name"] = (string)r["name"]; fac["create_num"] = num; fac["create_end_time"] = NowMs() + 1000L * (int)rec["create_time"] * num; // milliseconds, as PlayerData.Factory reads it
 				return new JsonObject { ["dat"] = Clone(fac) };
 			}
 			case "CraftItemCancel": { JsonObject fac = Factory(a, I(f, "type")); fac["create_num"] = 0; fac["std_id"] = 0; fac["create_name"] = ""; fac["create_end_time"] = 0; return new JsonObject { ["dat"] = Clone(fac) }; }
@@ -363,15 +430,15 @@ namespace GameServer
 				// consume_type 1 uses a spirit item (203003), 0 the CP price the client shows (CpImmediate type 50), as RequestOrderFactoryUseSpirit books it
 				JsonObject fac = Factory(a, I(f, "type"));
 				if (I(f, "consume_type") == 1) UseItem(a, 203003); else Pay(a, "cp", CpCost(50));
-				fac["create_end_time"] = Now(); return new JsonObject { ["dat"] = Clone(fac) };
+				fac["create_end_time"] = NowMs(); return new JsonObject { ["dat"] = Clone(fac) };
 			}
 			case "CraftItemReceive": {
 				JsonObject fac = Factory(a, I(f, "type"));
 				int num = (int)(fac["create_num"] ?? 0), std = (int)(fac["std_id"] ?? 0);
 				if (num == 0) throw new GameError(804, "Nothing has been made.");
-				if ((long)fac["create_end_time"] > Now()) throw new GameError(805, "It is not finished yet.");
+				if ((long)fac["create_end_time"] > NowMs()) throw new GameError(805, "It is not finished yet.");
 				JsonObject rw;
-				if (CardMaster(std) != null) { JsonObject c = AddCard(a, std); rw = new JsonObject { ["type"] = 2, ["name"] = (string)c["name"], ["std_id"] = std, ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) }; }
+				if (CardMaster(std) != null) { JsonObject c = AddCard(a, std); rw = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = std, ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) }; }
 				else { GiveItem(a, std, num); rw = ItemReward(std, num); }
 				fac["create_num"] = 0; fac["std_id"] = 0; fac["create_name"] = ""; fac["create_end_time"] = 0;
 				return new JsonObject { ["dat"] = new JsonObject { ["factory"] = Clone(fac), ["reward"] = rw } };
@@ -413,6 +480,8 @@ namespace GameServer
 				}
 				return new JsonObject { ["datas"] = d };
 			}
+			// the helpers a solo run may take along as CPU ghosts: the other players who have a character
+			case "HelperList": return new JsonObject { ["player_ghost"] = new JsonObject { ["players"] = Arr(accounts.Values.Where(x => x != a && x.Actors.Count > 0).Take(10).Select(x => (JsonNode)Friend(x, FriendStat(a, x)))), ["ghost_pt_msg"] = "" } };
 			case "HelperBuddiesList": return new JsonObject { ["friend_list"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 3))) };
 			// ---- chat
 			case "ChatEntry": return new JsonObject { ["key"] = a.Id, ["room_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)r.Key.ToString())) };
@@ -454,7 +523,8 @@ namespace GameServer
 				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == (I(f, "dungeon_uid") != 0 ? I(f, "dungeon_uid") : a.CurrentDungeon));
 				int before = a.Money, money = 0, exp = 0;
 				JsonArray boxes = new JsonArray();
-				if (d != null && I(f, "quest_clear") != 0) {
+				// quest_clear is the result code: 1 cleared; 2 retired, 3 failed, 4 time over grant nothing
+				if (d != null && I(f, "quest_clear") == 1) {
 					money = (int)d["clear_money"]; exp = (int)d["clear_exp"];
 					int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); a.DungeonClears[(int)d["dungeon_id"]] = c + 1;
 					a.ClearedMissions.Add(2);
@@ -468,18 +538,19 @@ namespace GameServer
 			case "ActorModel": {
 				Account u = ByUser(L(f, "user_id")) ?? a;
 				JsonObject c = u.Actors.FirstOrDefault(x => (long)x["id"] == u.CurrentActor);
-				List<JsonObject> eq = new List<JsonObject>();
-				if (u.EquipSets.Count > 0) {
-					JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
-					int now = Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]));
-					if (sheets.Count > 0) foreach (JsonNode id in sheets[now]["eq"].AsArray()) { JsonObject e; if (u.Cards.TryGetValue((long)id, out e)) eq.Add(e); }
-				}
+				List<JsonObject> eq = SheetCards(u);
 				Func<int, int> model = t => eq.Where(e => (int)e["type"] == t).Select(e => (int)e["std_id"]).FirstOrDefault();
 				Func<string, int> look = k => c == null || c[k] == null ? 0 : (int)c[k];
 				return new JsonObject { ["gender"] = look("gender"), ["skin"] = look("skin_color"), ["face"] = look("face_style"), ["eye"] = look("eye_color"), ["hair"] = look("hair_style"),
 					["hair_color"] = look("hair_color"), ["weapon"] = model(0), ["armor"] = model(1), ["helm"] = model(2) };
 			}
 			case "UserEquipList": return new JsonObject { ["equip_param"] = Arr(Ls(f, "user_ids").Select(ByUser).Where(u => u != null).Select(ActionEquip)) };
+			// A battle player's weapon icon and speeds: those of the first weapon card of the sheet in use (1 without a weapon).
+			case "DeckEquiped": {
+				JsonObject w = SheetCards(ByUser(L(f, "user_id")) ?? a).FirstOrDefault(c => (int)c["type"] == 0);
+				Func<string, double> sp = k => w == null || w[k] == null ? 1.0 : (double)w[k];
+				return new JsonObject { ["weapon_base_id"] = w == null ? 0 : (int)w["std_id"], ["atk_speed"] = sp("attack_speed"), ["move_speed"] = sp("move_speed") };
+			}
 			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0, ["stage"] = RoomStages(Dungeon(I(f, "dungeon_id"))) } }; }
 			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
 			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
@@ -494,29 +565,76 @@ namespace GameServer
 			case "BaseInfo": return new JsonObject { ["info_list"] = Arr(Ls(f, "std_ids").Select(s => (JsonNode)(CardMaster((int)s) != null ? new JsonObject { ["type"] = 1, ["card"] = Clone(CardMaster((int)s)), ["item"] = null, ["status"] = null } : new JsonObject { ["type"] = 2, ["item"] = ItemData((int)s, 0), ["card"] = null, ["status"] = null }))) };
 			case "OptionGet": return new JsonObject { ["list"] = Arr(a.Options.Select(p => (JsonNode)new JsonObject { ["type"] = p.Key, ["value"] = p.Value })) };
 			case "OptionSet": { List<long> t = Ls(f, "types"), v = Ls(f, "values"); for (int i = 0; i < Math.Min(t.Count, v.Count); i++) a.Options[(int)t[i]] = (int)v[i]; return null; }
-			case "PresetList": return new JsonObject { ["datas"] = Arr(a.Presets.Select(p => (JsonNode)p)) };
-			case "PresetEdit": a.Presets = S(f, "messages").Split(','); return null;
+			// the 12 chat phrases by id (the client's 2 x 6 grid, "" where unset); an edit sets the phrase of each id sent
+			case "PresetList": return new JsonObject { ["datas"] = Arr(Enumerable.Range(0, 12).Select(i => (JsonNode)(i < a.Presets.Length ? a.Presets[i] ?? "" : ""))) };
+			case "PresetEdit": {
+				List<long> ids = Ls(f, "ids"); string[] m = S(f, "messages").Split(',');
+				if (a.Presets.Length < 12) Array.Resize(ref a.Presets, 12);
+				for (int i = 0; i < ids.Count && i < m.Length; i++) a.Presets[ids[i]] = m[i];
+				return null;
+			}
+			// the auto-words by ActionMain.AutoWord.ID (0-10): the event's title, the account's message and on/off
+			case "AutowordsList": {
+				string[] t = { "Start", "Enemy defeated", "Boss found", "Cleared", "Player joined", "Down", "HP 50%", "HP 20%", "HP recovered", "Warp", "Fortis" };
+				return new JsonObject { ["awords"] = Arr(t.Select((x, i) => (JsonNode)new JsonObject { ["id"] = i, ["title"] = x, ["msg"] = a.AutoWords[i] ?? "", ["toggle"] = a.AutoWordsOn.Contains(i) ? 1 : 0 })) };
+			}
+			// the story archive: a chapter per world with the stories (leaf type = AdvData.TYPE) of the dungeons the account has cleared
+			case "AdvView": return new JsonObject { ["node_list"] = Arr(quest["worlds"].AsArray().Select(w => new { w, leaves = adv["stories"].AsArray()
+				.Where(s => a.DungeonClears.ContainsKey((int)s["dungeon_id"]) && Dungeons().Any(d => (int)d["dungeon_id"] == (int)s["dungeon_id"] && (int)d["world_id"] == (int)w["world_id"]))
+				.Select(s => (JsonNode)new JsonObject { ["name"] = (string)s["name"], ["type"] = (int)s["type"], ["std_id"] = (int)s["dungeon_id"] }).ToList() })
+				.Where(x => x.leaves.Count > 0).Select(x => (JsonNode)new JsonObject { ["name"] = (string)x.w["title"], ["leaf"] = Arr(x.leaves) })) };
+			// a story's script rows by dungeon and AdvData.TYPE (none written for the intros and the before-dungeon stories)
+			case "AdvData": {
+				JsonNode st = adv["stories"].AsArray().FirstOrDefault(x => (int)x["dungeon_id"] == I(f, "dungeon_id") && (int)x["type"] == I(f, "type"));
+				return new JsonObject { ["adv_data_list"] = Arr((st == null ? new JsonArray() : st["rows"].AsArray()).Select(r => { JsonObject o = (JsonObject)Clone(r); o["dungeon_id"] = I(f, "dungeon_id"); o["type"] = I(f, "type"); return (JsonNode)o; })) };
+			}
+			case "AutowordsEdit": {
+				List<long> ids = Ls(f, "ids"), on = Ls(f, "states"); string[] m = S(f, "messages").Split(',');
+				for (int i = 0; i < ids.Count; i++) { a.AutoWords[ids[i]] = m[i]; if (on[i] != 0) a.AutoWordsOn.Add((int)ids[i]); else a.AutoWordsOn.Remove((int)ids[i]); }
+				return null;
+			}
 			case "UserRecoverAp": {
 				// the stamina medicine (StdId.ITEM_STP_MEDICINE) or the CP price the client shows (CpImmediate type 10); the rank's stamina is added (RequestOrderCureStp)
 				if (I(f, "is_use_item") != 0) UseItem(a, 203005); else Pay(a, "cp", CpCost(10));
 				JsonNode rank = baseData["player_rank_list"]?.AsArray().FirstOrDefault(r => (int)r["rank"] == a.Level);
 				a.Stp += rank == null ? 30 : (int)rank["stp"]; return new JsonObject { ["is_success"] = 1 };
 			}
+			// ---- LINE invitations: the reward ladder (GetBaseData's line_invitation_reward_list; "every" = the item each invitation gives),
+			// the number invited so far; an invitation of a new LINE user gives the every-time item and, on reaching a tier, its item (as presents).
+			case "LineInvitationRewardList":
+				return new JsonObject { ["current_invitation_num"] = a.LineInvited.Count, ["reward_list"] = Clone(baseData["line_invitation_reward_list"]), ["invited_list"] = Arr(a.LineInvited.Select(x => (JsonNode)x)) };
+			case "LineInvite": {
+				if (a.LineInvited.Contains(S(f, "target_user_id"))) return new JsonObject { ["is_success"] = 0, ["invitation_number"] = a.LineInvited.Count, ["is_reward"] = 0, ["is_already"] = 1 };
+				a.LineInvited.Add(S(f, "target_user_id"));
+				JsonArray ladder = baseData["line_invitation_reward_list"].AsArray();
+				JsonNode tier = ladder.FirstOrDefault(r => (int)r["every"] == 0 && (int)r["invitation_num"] == a.LineInvited.Count);
+				foreach (JsonNode r in ladder.Where(r => (int)r["every"] != 0 || r == tier)) AddPresent(a, (int)r["item_id"], 1, "LINE invitation");
+				return new JsonObject { ["is_success"] = 1, ["invitation_number"] = a.LineInvited.Count, ["is_reward"] = tier == null ? 0 : 1, ["is_already"] = 0 };
+			}
 			case "UserDetail": {
 				Account o = ByUser(L(f, "user_id")) ?? a;
-				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = o.UserId, ["lastLoginTime"] = Now(), ["actorName"] = o.Name };
+				// the status of the equipment sheet in use (as the battle's, ActionEquip), its weapon, armour and helm cards; the login time in ms
+				JsonNode st = ActionEquip(o);
+				List<JsonObject> eq = o.EquipSets.Count == 0 || o.EquipSets[0]["sheet"].AsArray().Count == 0 ? new List<JsonObject>() : o.EquipSets[0]["sheet"][Math.Max(0, Math.Min((int)o.EquipSets[0]["now"], o.EquipSets[0]["sheet"].AsArray().Count - 1))]["eq"].AsArray().Select(id => o.Cards.TryGetValue((long)id, out JsonObject c) ? c : null).Where(c => c != null).ToList();
+				Func<int, JsonNode> card = t => Clone(eq.FirstOrDefault(c => (int)c["type"] == t));
+				int atk = (int)(double)st["atk"], matk = (int)(double)st["matk"], def = (int)(double)st["def"], mdef = (int)(double)st["mdef"];
+				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = o.UserId, ["lastLoginTime"] = NowMs(), ["actorName"] = o.Name,
+					["baseHp"] = (int)st["hp"], ["actorPhysicAtk"] = atk, ["actorMagicAtk"] = matk, ["actorPhysicDef"] = def, ["actorMagicDef"] = mdef, ["actorScore"] = atk + matk + def + mdef + (int)st["hp"],
+					["actorStat"] = o == a ? 5 : FriendStat(a, o), ["weapon"] = card(0) ?? new JsonObject(), ["armor_body"] = card(1), ["armor_head"] = card(2) };
 			}
 			}
 			return null;
 		}
 
+		static int ShopType(string name) { return name.StartsWith("Normal") ? 0 : name.StartsWith("RingChange") ? 1 : name.StartsWith("EventChange") ? 2 : 3; }
+		int Traded(Account a, JsonNode gd) { int n; trades.TryGetValue(a.Id + ":" + (int)gd["uniq_id"], out n); return n; }
+		// The player's count of a price's stdId (StdId: 10000 flora, 10001 CP, 10003 gacha points, else an item).
+		static int Has(Account a, int std) { int n; return std == 10000 ? a.Money : std == 10001 ? a.Cp : std == 10003 ? a.GachaPoint : a.Items.TryGetValue(std, out n) ? n : 0; }
 		JsonObject CardOf(Account a, long id) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); return c; }
 		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }
 		JsonObject Thread(long id) { JsonObject r = chatRooms[id]; return new JsonObject { ["threadId"] = id, ["time"] = (long)r["time"], ["title"] = (string)r["title"], ["refreshInterval"] = 10.0 }; }
-		// A player's battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
-		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list;
-		// neutral rates (no shield or critical, attribute multipliers 1, damage divisors c3/c4 1).
-		JsonNode ActionEquip(Account u)
+		// The cards of the equipment sheet in use (the first equipment set's sheet "now").
+		List<JsonObject> SheetCards(Account u)
 		{
 			List<JsonObject> eq = new List<JsonObject>();
 			if (u.EquipSets.Count > 0) {
@@ -524,6 +642,15 @@ namespace GameServer
 				int now = Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]));
 				if (sheets.Count > 0) foreach (JsonNode id in sheets[now]["eq"].AsArray()) { JsonObject c; if (u.Cards.TryGetValue((long)id, out c)) eq.Add(c); }
 			}
+			return eq;
+		}
+
+		// A player's battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
+		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list;
+		// neutral rates (no shield or critical, attribute multipliers 1, damage divisors c3/c4 1).
+		JsonNode ActionEquip(Account u)
+		{
+			List<JsonObject> eq = SheetCards(u);
 			Func<string, double> sum = k => eq.Sum(c => c[k] == null ? 0.0 : (double)c[k]);
 			JsonObject w = eq.FirstOrDefault(c => (int)c["type"] == 0);
 			JsonNode rank = baseData["player_rank_list"].AsArray().LastOrDefault(r => (int)r["rank"] <= u.Level);
@@ -539,11 +666,23 @@ namespace GameServer
 		// The asset-bundle list (EzfulAssetBundle entries): the stage model scenes of GetBaseData's stage_model_list, which ActionMain
 		// loads as "Stage/<model>.unity" before it opens the scene by name; the character parts (ModelParts). Every other bundle is absent.
 		// The menu screens' pictures that their screens wait for (as blank bundles).
-		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg", "Menu/menu_bg_friend.jpg" };
+		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg", "Menu/menu_bg_home_front.png", "Menu/menu_bg_friend.jpg" };
 		public JsonArray AssetBundleList()
 		{
+			// with the navigator characters' pictures (MenuFactoryChara loads "Menu/<file_chara>.png")
+			IEnumerable<string> navi = baseData["navi_chara_list"].AsArray().Select(n => "Menu/" + (string)n["file_chara"] + ".png");
+			// and the cards' pictures (small, middle, large: Card/card_<s|m|l>_<std_id>.png), which the blacksmith's result screens wait for
+			navi = navi.Concat(cards.SelectMany(c => new[] { "s", "m", "l" }.Select(k => "Card/card_" + k + "_" + (int)c["std_id"] + ".png")));
+			// and the sounds that SoundManager.PlayAb loads as "Sound/<name>" (blank clips): jingles, music, facility sounds, voices (the cards' get
+			// voices too); the stage music is a prefab (Sound/bgm_stage_*), and the sound test's ambient sounds are effect prefabs (Effect/eff_*).
+			navi = navi.Concat("act_jingle_clear01 act_jingle_get01 act_jingle_lvup01 act_jingle_open01 act_jingle_over01 bgm_adv_battle01 bgm_adv_normal01 bgm_adv_normal02 bgm_adv_normal03 bgm_adv_normal04 bgm_adv_normal05 bgm_adv_normal06 bgm_adv_sad01 bgm_adv_sad02 bgm_map01 bgm_menu01 bgm_stage_result01 bgm_title01 eff_facility_blacksmith01 eff_facility_drug01 eff_facility_fire01 eff_facility_magic01 eff_facility_materia01 voice_tamahana_happy_01 voice_tamahana_happy_02 voice_tamahana_happy_03 voice_tamahana_question_01 voice_tamahana_question_02 voice_tamahana_question_03 voice_tamahana_question_04 voice_tamahana_question_05 voice_tamahana_surprise_01 voice_tamahana_surprise_02 voice_tamahana_surprise_03"
+				.Split(' ').Concat(cards.Select(c => "voice_get_" + (int)c["std_id"])).Select(s => "Sound/" + s + ".aif")
+				.Concat("boss01 boss02 dark01 event01 event02 event03 event04 event05 fire01 holy01 neutral01 special01 storm01 water01".Split(' ').Select(s => "Sound/bgm_stage_" + s + ".prefab"))
+				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
+				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
+				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
-				.Concat(MenuAssets.Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" })));
+				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" })));
 		}
 
 		// The character parts FittingRoom loads under Equip/ (blank bundles): its shadow model (ch_shadow), the card models' meshes, textures and animation sets,

@@ -30,6 +30,19 @@ namespace ARPG.Tests
 			try { Directory.Delete(dataDir, true); } catch (IOException) { }
 		}
 
+		// The server stand-in on a free loopback port, the game pointed at it.
+		void StartServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = GameServerHost.Start(port);
+			Boot.ip_addr = server.BaseUrl + "socialsv/";
+			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
+			PlatformLogin.Install();
+		}
+
 		static AudioSource[] Sounds(string clip)
 		{
 			return SoundManager.GetInstance().GetComponentsInChildren<AudioSource>().Where(a => a.clip != null && a.clip.name == clip).ToArray();
@@ -45,21 +58,39 @@ namespace ARPG.Tests
 			EngineHost.RunFrame();
 		}
 
+		// The sound test as the Title's sound-test button opens it after the boot (the asset list from the server): a music
+		// button plays its clip from the asset bundles on the BGM channel, an action-sound button its clip on the SE channel
+		// (stopping the music), and Stop stops it.
 		[Fact]
-		public void SoundTestButtonPlaysItsSoundAndStopStopsIt()
+		public void SoundTestButtonsPlayMusicAndSoundsAndStopStopsThem()
 		{
-			Application.LoadLevel("SoundDebug");
-			EngineHost.RunFrames(3);
-			GameObject button = GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot").transform.GetChild(0).gameObject;
-			Assert.Equal("act_avoiding01", button.GetComponentInChildren<UILabel>().text);
+			StartServer();
+			Application.LoadLevel("Boot");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown("Root/SoundDebug")), "no Title");
+			Assert.True(PlayerStart.RunUntil(() => Sounds("bgm_title01").Any(a => a.isPlaying)), "no title music");
+			UICamera.Click(GameObject.Find("Root/SoundDebug"));
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "SoundDebug" && GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot") != null
+				&& GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot").transform.childCount > 0), "no sound test");
+			Func<string, GameObject> button = label => GameObject.Find("DebugSoundPlayerController/Panel/BgmRoot").GetComponentsInChildren<UILabel>().Concat(GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot").GetComponentsInChildren<UILabel>())
+				.First(l => l.text == label).transform.parent.gameObject;
 
-			UICamera.Click(button);
+			UICamera.Click(button("bgm_adv_normal01"));
+			Assert.True(PlayerStart.RunUntil(() => Sounds("bgm_adv_normal01").Any(a => a.isPlaying)), "music not playing");
+			AudioSource bgm = Sounds("bgm_adv_normal01").Single(a => a.isPlaying);
+			Assert.Equal(SoundManager.KEY_BGM, bgm.gameObject.name);
+			Assert.True(bgm.loop);
+
+			UICamera.Click(button("act_avoiding01"));
 			AudioSource se = Assert.Single(Sounds("act_avoiding01"));
 			Assert.True(se.isPlaying);
 			Assert.Equal(SoundManager.KEY_SE, se.gameObject.name);
+			Assert.False(bgm.isPlaying);
 
+			UICamera.Click(button("bgm_adv_battle01"));
+			Assert.True(PlayerStart.RunUntil(() => Sounds("bgm_adv_battle01").Any(a => a.isPlaying)), "music not playing");
 			UICamera.Click(GameObject.Find("DebugSoundPlayerController/Panel/Stop"));
 			Assert.False(se.isPlaying);
+			Assert.DoesNotContain(SoundManager.GetInstance().GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
 		}
 
 		[Fact]
@@ -118,13 +149,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void BootDebugHarnessBootsLogsInAndLoadsTheActors()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			server = GameServerHost.Start(port);
-			Boot.ip_addr = server.BaseUrl + "socialsv/";
-			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
+			StartServer();
 			// An account made earlier on this device, with its character.
 			string id = (string)server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "debug-device" }, null)["account_id"];
 			server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Tester", ["gender"] = "1" }, id);

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -217,6 +218,73 @@ namespace ARPG.Tests
 			// (an earlier test's battle may leave its destroyed ActionMain behind: Unity's null)
 			Assert.True(ActionMain.getInstance() == null);
 			Assert.True(win.gameObject.activeSelf);
+		}
+	}
+
+	// J27 as the Player runs it: from the Menu's home, the dungeon button opens the Map scene, whose world map, area, dungeon
+	// list and detail, helper pick (HelperList) and equipment-set confirmation lead to the start of the run.
+	public class MapJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public MapJobTests(MenuStart start) { this.start = start; }
+
+		static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o); }
+		static object Step(MapController map) { return typeof(MapController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map); }
+
+		[Fact]
+		public void J27_SoloDungeonFromHomeThroughMapWithHelperStartsTheRun()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			// another player with a character, whom the helper list offers as a CPU ghost
+			string helper;
+			lock (start.server.Endpoints)
+			{
+				helper = (string)start.server.Endpoints.Handle("RegistAccount", new System.Collections.Generic.Dictionary<string, string> { ["uuid"] = "helper" }, null)["account_id"];
+				start.server.Endpoints.Handle("RegistActor", new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Helper", ["gender"] = "1" }, helper);
+			}
+			// the helper rows' "last login" threshold, which GetBaseData's text list of the stand-in does not carry
+			TextResourceManager.initData(new System.Collections.Generic.List<TextResourceManager.Response> { new TextResourceManager.Response { n = "FriendGroupLastLoginNowSec", t = "300" } });
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
+			MapController map = null;
+			Assert.True(PlayerStart.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<MapController>()) != null && Step(map).ToString() == "AREA_SEL"), "map step " + (map == null ? "-" : Step(map).ToString()));
+			// the first area's icon on the world map
+			GameObject[] areas = null;
+			Assert.True(PlayerStart.RunUntil(() => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0 && areas[0].activeInHierarchy), "no area icons");
+			UICamera.Click(areas[0]);
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_SEL"), "map step " + Step(map));
+			// the area's first dungeon frame, then its detail with the solo button
+			System.Collections.IList rows = null;
+			Assert.True(PlayerStart.RunUntil(() => (rows = Field<System.Collections.IList>(map.m_dungeonSel.m_list, "m_frames")) != null && rows.Count > 0), "no dungeon rows");
+			EngineHost.RunFrames(5);
+			JsonObject first = start.Call("QuestDungeon", "world_id", "1", "area_id", "101")["dungeon_data_list"].AsArray()[0].AsObject();
+			UICamera.Click(Field<GameObject>(rows[0], "go"));
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_INFO" && map.m_dungeonInfoSingle.gameObject.activeInHierarchy), "map step " + Step(map));
+			Assert.Equal((string)first["title"], map.m_dungeonInfoSingle.transform.Find("Title").GetComponent<UILabel>().text);
+			UICamera.Click(map.m_dungeonInfoSingle.transform.Find("BtnDecideSingle").gameObject);
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "GHOST_CALL"), "map step " + Step(map));
+			// the helper's row picked, then decided; the equipment-set confirmation's submit starts the run
+			EventListener ghostRow = null;
+			Assert.True(PlayerStart.RunUntil(() => map.m_ghostSel.gameObject.activeSelf && (ghostRow = map.m_ghostSel.GetComponentsInChildren<EventListener>()
+				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj != null && l.mObj.GetType().Name == "FrndListDataObj")) != null), "no helper rows");
+			EngineHost.RunFrames(5);
+			// deciding with no helper picked is refused (a notice): the pick stays open
+			UICamera.Click(map.m_ghostSel.transform.Find("BtnDecide").gameObject);
+			EngineHost.RunFrames(10);
+			Assert.Equal("GHOST_CALL", Step(map).ToString());
+			UICamera.Click(ghostRow.gameObject);
+			Assert.True(PlayerStart.RunUntil(() => map.m_ghostSel.selectFriendLen == 1), "helper not picked");
+			UICamera.Click(map.m_ghostSel.transform.Find("BtnDecide").gameObject);
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "EQ_SET_SWITCH"), "map step " + Step(map));
+			EngineHost.RunFrames(30);
+			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn"));
+			// a first try opens the dungeon's story first (Quest.Dungeon.enableBeforeAdv), with the run set up for a solo start with the helper
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "map step " + Step(map) + ", level " + Application.loadedLevelName);
+			Assert.Equal(AdvData.TYPE.BEFORE_DUNGEON, AdvController.m_advType);
+			Assert.Equal((int)first["dungeon_id"], AdvController.m_dungeonId);
+			Assert.Equal(Matching.ConnectType.SINGLE, ActionSettings.matchingType);
+			Assert.Equal((int)first["dungeon_id"], ActionSettings.getDungeon().stdId);
+			Assert.Equal("Helper", Assert.Single(ActionSettings.getCpuDatas()).name);
 		}
 	}
 }

@@ -8,13 +8,14 @@ namespace ARPG.Tests
 {
 	// A fresh start of the game inside the one test process: the engine, and the game's once-per-process
 	// statics that a real restart would clear (the server layer's per-server registries, which keep a destroyed
-	// control's key; Boot's init and debug-boot flags; the common window's texts; the session cookies and key; the saved-data singletons).
+	// control's key; Boot's init and debug-boot flags; the common window's texts; the battle's loaded prefabs; the session cookies and key; the saved-data singletons).
 	public static class GameProcess
 	{
 		const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
 
 		public static void Restart(string dataDir)
 		{
+			ARPG.Action.ResourceManager.Destroy();
 			EngineHost.Reset();
 			if (dataDir != null) EngineHost.DataPath = dataDir;
 			foreach (Type t in new[] { typeof(ServerWebAccessControl), typeof(ServerWebAccessManager) })

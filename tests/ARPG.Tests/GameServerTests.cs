@@ -254,26 +254,26 @@ namespace ARPG.Tests
 		public void CraftIsReceivedOnlyWhenDone()
 		{
 			NewPlayer("Fay");
-			rm.RequestGameFactoryItems(1, true);
+			rm.RequestGameFactoryItems(0, true);
 			Wait();
-			GameData.FactoryItem potion = us.gameFactoryItems[1].First(x => x.stdId == 1001);
+			GameData.FactoryItem potion = us.gameFactoryItems[0].First(x => x.stdId == 1001);
 			int potions = us.ItemNum(1001);
-			rm.RequestOrderFactoryCreate(1, 1001, 1, potion.recipe);
+			rm.RequestOrderFactoryCreate(0, 1001, 1, potion.recipe);
 			Wait();
-			Assert.Equal(1, us.playerFactories[1].createNum);
+			Assert.Equal(1, us.playerFactories[0].createNum);
 
 			bool received = false;
-			rm.RequestOrderFactoryComplete(1, () => received = true);
+			rm.RequestOrderFactoryComplete(0, () => received = true);
 			Wait(() => defaultErrors.Count == 1);   // not finished yet
 			int cp = us.playerState.cp;
-			rm.RequestOrderFactoryUseSpirit(1, 0, null);   // finish now for the CP price the client shows
+			rm.RequestOrderFactoryUseSpirit(0, 0, null);   // finish now for the CP price the client shows
 			Wait();
 			rm.RequestPlayerState(true);
 			Wait();
 			Assert.Equal(cp - us.playerHomePub.spiritCp, us.playerState.cp);
-			rm.RequestOrderFactoryComplete(1, () => received = true);
+			rm.RequestOrderFactoryComplete(0, () => received = true);
 			Wait(() => received);
-			Assert.Equal(0, us.playerFactories[1].createNum);
+			Assert.Equal(0, us.playerFactories[0].createNum);
 			rm.RequestItemStock(true);
 			Wait();
 			Assert.Equal(potions + 1, us.ItemNum(1001));

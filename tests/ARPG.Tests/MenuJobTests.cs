@@ -111,6 +111,11 @@ namespace ARPG.Tests
 			return true;
 		}
 
+		static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+		}
+
 		// J7: the first entry of the day (driven by the fixture): the login bonus calendar with the day's bonus sent to the present box,
 		// tapped away; the day's notice, closed; then home with the header filled, and the notice not due again today.
 		[Fact]
@@ -149,38 +154,24 @@ namespace ARPG.Tests
 			Assert.Empty(Singleton<UserStatus>.GetInstance().mPresentDatas);
 		}
 
-	}
-
-	// J16 on a Menu of its own (its mission panel stays open: "back" from it waits for the navi character's texture,
-	// which the asset list does not carry yet).
-	public class MenuMissionJobTests : IClassFixture<MenuStart>
-	{
-		readonly MenuStart start;
-		public MenuMissionJobTests(MenuStart start) { this.start = start; }
-
-		static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
-		}
-
 		// J16: the mission list shows MissionList's missions with their states; a cleared mission's info, "complete"
 		// tapped twice (stamp, then OK), is claimed on the server.
 		[Fact]
 		public void J16_MissionListShowsStatesAndClaimsClearedMission()
 		{
-			Assert.True(MenuJobTests.AtHome(), "not home");
+			Assert.True(AtHome(), "not home");
 			Account acc = start.Account();
-			MenuJobTests.Controller().m_homeMain.PressOpenMission();
-			MenuMission mission = MenuJobTests.Controller().m_menuMission;
+			Controller().m_homeMain.PressOpenMission();
+			MenuMission mission = Controller().m_menuMission;
 			Func<List<MenuMissionCursor>> rows = () => Field<List<MenuMissionCursor>>(mission.m_list, "m_cursorList");
 			// The mission tutorial's pages are tapped away, as the player does.
 			PlayerStart.RunUntil(() =>
 			{
-				if (Field<object>(mission, "m_step").ToString() != "TUTORIAL") return MenuJobTests.Controller().Step == MenuController.STEP.MISSION;
+				if (Field<object>(mission, "m_step").ToString() != "TUTORIAL") return Controller().Step == MenuController.STEP.MISSION;
 				if (PlayerStart.Shown("MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame") && !mission.m_tutorial.m_anim.isPlaying) UICamera.Click(GameObject.Find("MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame"));
 				return false;
 			});
-			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.MISSION && Field<object>(mission, "m_step").ToString() == "LIST" && rows() != null && rows().Count > 0), "no mission list: " + MenuJobTests.Controller().Step + " " + Field<object>(mission, "m_step"));
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.MISSION && Field<object>(mission, "m_step").ToString() == "LIST" && rows() != null && rows().Count > 0), "no mission list: " + Controller().Step + " " + Field<object>(mission, "m_step"));
 			List<PlayerData.Mission> shown = Field<List<PlayerData.Mission>>(mission, "mMissions");
 			Assert.Equal(start.Call("MissionList")["list"].AsArray().Select(m => (int)m["id"]).OrderBy(i => i), shown.Select(m => m.id).OrderBy(i => i));
 			// First sight: every mission is new to the client, the cleared one among them (server is_clear).
@@ -201,7 +192,194 @@ namespace ARPG.Tests
 			});
 			Assert.True(claimed, "not claimed: " + Field<object>(mission, "m_step") + " " + string.Join(",", seen));
 			Assert.Contains(GameData.MISSION_STAT.CLEAR, seen);
+			// The mission navigator slid in with its line; "back" returns home (it waits for the navigator's picture).
+			Assert.Equal("Here are your missions.", mission.m_chara.m_voiceText.text);
+			Assert.True(AtHome(), "not home after the missions");
 		}
 
+		const string Home = "MenuPanel/m_homeMain/";
+
+		// Opens an entry of the home's menu list (or of its invitation sub menu), as the player taps them: the menu button once it
+		// takes taps again (the home's buttons are off for a moment after a panel closes).
+		static void OpenFromMenuList(params string[] buttons)
+		{
+			UIButton menu = GameObject.Find(Home + "RightAnchor/FunctionBtnBase/BtnMenu").GetComponent<UIButton>();
+			PlayerStart.RunUntil(() => menu.isEnabled);
+			UICamera.Click(menu.gameObject);
+			EngineHost.RunFrames(10);
+			foreach (string b in buttons) { UICamera.Click(GameObject.Find(Home + b)); EngineHost.RunFrames(10); }
+		}
+
+		static string Label(string path) { GameObject go = GameObject.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
+
+		static bool Idle() { return PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()); }
+
+		// J19: user info's stone history page shows the balances CpInfo answers for the account; "back" leaves the page, then the screen.
+		[Fact]
+		public void J19_UserInfoHistoryShowsTheAccountsStones()
+		{
+			Assert.True(AtHome(), "not home");
+			OpenFromMenuList("SubMenuListBase/BtnUserInfo");
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.USER_INFO && PlayerStart.Shown("MenuPanel/m_menuUserInfo/Top")), "no user info: " + Controller().Step);
+			Assert.Equal("User info", Label("MenuPanel/m_menuUserInfo/Title/Lbl1"));
+			UICamera.Click(GameObject.Find("MenuPanel/m_menuUserInfo/Top/BtnHistory"));
+			string expect = "Bought stones: 0\nFree stones: " + start.Account().Cp;
+			Assert.True(PlayerStart.RunUntil(() => Label("MenuPanel/m_menuUserInfo/TransactionHistory/Info") == expect), Label("MenuPanel/m_menuUserInfo/TransactionHistory/Info"));
+			Assert.True(AtHome(), "not home after user info");
+		}
+
+		// J20: the sound slider touched at 60 % sets the BGM volume of SoundManager; a push type and the flick control are picked;
+		// all three are in the save file when it is read again. Going to the background schedules the "stamina full" notification
+		// for the time the missing stamina takes to come back; coming back clears it.
+		[Fact]
+		public void J20_SettingsAreSavedAndStaminaFullIsNotified()
+		{
+			Assert.True(AtHome(), "not home");
+			OpenFromMenuList("SubMenuListBase/BtnSoundSetting");
+			GameObject slider = GameObject.Find(Home + "SubMenuSoundSettingBase/SliderBGM");
+			Assert.True(slider != null && slider.activeInHierarchy, "no sound setting");
+			UIWidget fg = slider.GetComponent<UISlider>().foregroundWidget;
+			Vector3[] c = fg.localCorners;
+			UICamera.lastTouchPosition = UICamera.mainCamera.WorldToScreenPoint(fg.transform.TransformPoint(Vector3.Lerp(c[0], c[2], 0.6f)));
+			UICamera.Click(slider);
+			EngineHost.RunFrames(30);
+			Assert.InRange(SoundManager.GetInstance().GetVolume(SoundManager.VOL_BGM), 0.59f, 0.61f);
+			Assert.InRange(int.Parse(slider.GetComponent<SliderIntValue>().label.text), 59, 60);
+			UICamera.Click(GameObject.Find(Home + "SubMenuSoundSettingBase/BtnClose"));
+			OpenFromMenuList("SubMenuListBase/BtnPushSetting");
+			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnCompFactory/Toggle"));
+			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnClose"));
+			OpenFromMenuList("SubMenuListBase/BtnControlSetting");
+			UICamera.Click(GameObject.Find(Home + "SubMenuControlSettingBase/Swipe"));
+			Assert.True(PlayerStart.Shown(Home + "SubMenuControlSettingBase/Swipe/Check") && !PlayerStart.Shown(Home + "SubMenuControlSettingBase/VirtualKeyAuto/Check"));
+			UICamera.Click(GameObject.Find(Home + "SubMenuControlSettingBase/BtnClose"));
+			LocalSaveData saved = new LocalSaveData();
+			saved.Load();
+			Assert.InRange(saved.m_soundVolBgm, 0.59f, 0.61f);
+			Assert.False(saved.pushList[(int)LocalSaveData.PUSH_TYPE.COMP_FACTORY]);
+			Assert.True(saved.pushList[(int)LocalSaveData.PUSH_TYPE.STAMINA_FULL]);
+			Assert.Equal(1, saved.m_controlType);
+			// Stamina spent on the server (10 of 30 left), the state read again, then the app goes to the background.
+			lock (start.server.Endpoints) { start.Account().Stp = 10; start.Account().StpTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+			MonoSingleton<RequestManager>.GetInstance().RequestPlayerState(true);
+			Assert.True(Idle());
+			Assert.Equal(10, Singleton<UserStatus>.GetInstance().playerState.stpNow);
+			GameObject notifier = GameObject.Find("LocalNotification");
+			DateTime before = DateTime.Now;
+			notifier.SendMessage("OnApplicationPause", true);
+			object[] n = RalnezoLocalNotification.pending.Single(x => (int)x[0] == CommonLocalNotification.StpNotyId);
+			Assert.Equal(new object[] { "Stamina full", "Your stamina is full again." }, new[] { n[1], n[2] });
+			notifier.SendMessage("OnApplicationPause", false);
+			Assert.Empty(RalnezoLocalNotification.pending);
+			Assert.True(AtHome(), "not home after the settings");
+		}
+
+		// J21: the pre-download window checks the stand-in's bundle list, "start" fetches every bundle with the progress shown,
+		// and all of them are in the cache afterwards.
+		[Fact]
+		public void J21_BundleDownloadFetchesEveryListedBundle()
+		{
+			Assert.True(AtHome(), "not home");
+			OpenFromMenuList("SubMenuListBase/BtnBundleDownload");
+			string btn = Home + "m_bundleDownload/StartBtn", progress = Home + "m_bundleDownload/gauge/progressLabel";
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(btn)), "no download window");
+			int total = start.server.Endpoints.AssetBundleList().Count;
+			List<string> seen = new List<string>();
+			UICamera.Click(GameObject.Find(btn));
+			string done = "100% (" + total + "/" + total + ")";
+			Assert.True(PlayerStart.RunUntil(() => { seen.Add(Label(progress)); return GameObject.Find(btn).GetComponent<UIButton>().normalSprite == "Btn_NoDL"; }), Label(progress));
+			Assert.Equal(done, Label(progress));
+			Assert.Contains(seen, t => t != done && t.EndsWith("/" + total + ")"));
+			Assert.All(AssetbundleLoader2.getInstance().getAllData(), d => Assert.True(AssetbundleLoader2.getInstance().isDownloaded(d)));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			if (PlayerStart.RunUntil(() => w.GetActive())) w.OnClickBtn1();
+			UICamera.Click(GameObject.Find(Home + "m_bundleDownload/CloseBtn"));
+			Assert.True(AtHome(), "not home after the download");
+		}
+
+		// J22: the LINE invitation page shows the server's reward ladder and the number invited (an invitation of the same LINE
+		// user twice counts once); the serial-code entry opens its web page.
+		[Fact]
+		public void J22_LineInvitationShowsLadderAndCountSerialCodeOpensItsPage()
+		{
+			Assert.True(AtHome(), "not home");
+			Assert.Equal(1, (int)start.Call("LineInvite", "target_user_id", "U1")["is_reward"]);
+			Assert.Equal(1, (int)start.Call("LineInvite", "target_user_id", "U1")["is_already"]);
+			OpenFromMenuList("SubMenuListBase/BtnInviRequest", "SubMenuInviRequestBase/BtnLineInvitation");
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.LINE_INVITATION && Idle() && Label("MenuPanel/m_menuLineInvitation/RewardBase/RewardList/InvitedLabel") == "Invited 1 of 5"),
+				Controller().Step + " " + Label("MenuPanel/m_menuLineInvitation/RewardBase/RewardList/InvitedLabel"));
+			Assert.Equal("Invite friends on LINE to get Potion.", Label("MenuPanel/m_menuLineInvitation/mCaption"));
+			Assert.True(AtHome(), "not home after the invitations");
+			OpenFromMenuList("SubMenuListBase/BtnInviRequest", "SubMenuInviRequestBase/BtnSerialCode");
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.TOTAL_INFO && PlayerStart.Shown("MenuPanel/m_menuTotalInfo")), "no serial code page: " + Controller().Step);
+			Assert.Equal("serial/", WebGUI.url);
+			UICamera.Click(GameObject.Find("MenuPanel/m_menuTotalInfo/Header/BtnClose"));
+			Assert.True(AtHome(), "not home after the serial code page");
+		}
+
+		// J23: the own profile shows UserDetail's name, search id, level and the equipment's status (the login time read as ms); closed again.
+		[Fact]
+		public void J23_OwnProfileShowsServerDetail()
+		{
+			Assert.True(AtHome(), "not home");
+			OpenFromMenuList("SubMenuListBase/BtnUserStatus");
+			string root = "UI Root (2D)/Camera/SystemPanel/MenuCommonUserStatus/Wrapper/";
+			Assert.True(PlayerStart.RunUntil(() => MonoSingleton<CommonUserStatus>.GetInstance().isActive && Idle()), "no profile");
+			System.Text.Json.Nodes.JsonObject d = start.Call("UserDetail");
+			Assert.Equal("Tester", Label(root + "PlayerStatus/PlayerNameField/Text"));
+			Assert.Equal(((int)d["searchId"]).ToString(), Label(root + "PlayerStatus/IdField/Text"));
+			Assert.Equal("1", Label(root + "PlayerStatus/PlayerLvField/Text"));
+			Assert.Equal(((int)d["actorPhysicAtk"]).ToString(), Label(root + "CharacterStatus/AtkField/Text"));
+			Assert.NotEqual("0", Label(root + "CharacterStatus/AtkField/Text"));
+			Assert.InRange(Singleton<UserStatus>.GetInstance().playerDetail.lastLoginTime, TimeManager.now() - 60, TimeManager.now() + 1);
+			EngineHost.RunFrames(20);   // opened (its grow animation over)
+			UICamera.Click(GameObject.Find(root + "CloseBtn"));
+			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<CommonUserStatus>.GetInstance().isActive), "profile still open");
+			Assert.True(AtHome(), "not home after the profile");
+		}
+
+		// Stamina and the server clock: the client's clock follows the server's (ms); stamina spent comes back one point per
+		// stp_heal_sec on both sides; the refill is charged the CP price the client shows (cp_immediate_list) and adds the rank's stamina.
+		[Fact]
+		public void StaminaComesBackOverTimeAndRefillCostsTheShownCp()
+		{
+			Assert.True(AtHome(), "not home");
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			lock (start.server.Endpoints) { start.Account().Stp = 10; start.Account().StpTime = now - 2 * 300 - 5; }
+			RequestManager rm = MonoSingleton<RequestManager>.GetInstance();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			rm.RequestPlayerState(true);
+			Assert.True(Idle());
+			Assert.InRange(TimeManager.now(), now - 2, now + 5);
+			Assert.Equal(12, us.playerState.stpNow);
+			Assert.Equal(12, start.Account().Stp);
+			Assert.Equal(5, us.playerHomePub.cureStpCp);
+			int cp = start.Account().Cp;
+			rm.RequestOrderCureStp(true);
+			Assert.True(Idle());
+			Assert.Equal(cp - 5, start.Account().Cp);
+			Assert.Equal(42, start.Account().Stp);
+			Assert.Equal(42, us.playerState.stpNow);
+		}
+	}
+
+	// J17 on a Menu of its own: the inbox's calls are the old-spec ones this build no longer sends (RequestManager.connectStd only
+	// shows the "old spec" notice and never answers), so the panel is left waiting.
+	public class MenuMessageJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public MenuMessageJobTests(MenuStart start) { this.start = start; }
+
+		// J17: the message button asks for the inbox's message heads the old way: the notice names the call, no heads arrive.
+		[Fact]
+		public void J17_InboxAsksTheOldSpecMessageHeads()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMessage"));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no inbox: " + MenuJobTests.Controller().Step);
+			Assert.Equal("method_name:stdconnect/read/message_heads", w.GetBodyStr());
+			Assert.Null(Singleton<UserStatus>.GetInstance().messageHeads);
+		}
 	}
 }

@@ -202,4 +202,72 @@ namespace ARPG.Tests
 				.Any(m => (string)m["comment"] == "hi Carol" && (int)m["user_id"] == meUser)), "message not on the server");
 		}
 	}
+
+	// The social jobs' ways in from the Menu's home (MenuStart): the friend button to the Friend scene and back (J25, J26),
+	// and the sub-menu's chat phrase settings (J18).
+	public class SocialMenuJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public SocialMenuJobTests(MenuStart start) { this.start = start; }
+
+		static void Click(string path)
+		{
+			GameObject go = null;
+			Assert.True(PlayerStart.RunUntil(() => (go = GameObject.Find(path)) != null && go.activeInHierarchy && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), path + " not shown");
+			UICamera.Click(go);
+			EngineHost.RunFrames(2);
+		}
+
+		static FriendController Friends() { return UnityEngine.Object.FindObjectOfType<FriendController>(); }
+
+		// J25/J26: the home's friend button opens the friend list; its group chat tab shows the rooms; "back" goes home.
+		[Fact]
+		public void HomeFriendButtonOpensFriendsAndGroupChatThenBack()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnFriend");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Friend" && Friends() != null && Friends().step == FriendController.STEP.FRIENDLIST), "no friend list: " + Application.loadedLevelName);
+			Click("FriendPanel/FriendBg/Head/GroupChatBtn");
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_GROUP), "no group chat page: " + Friends().step);
+			// "back" is taken only once the page has finished opening; until the scene changes the player taps it again
+			GameObject back = GameObject.Find("FriendPanel/FriendBg/BtnReturnFrame/ReturnBtn");
+			int frame = 0;
+			Assert.True(PlayerStart.RunUntil(() =>
+			{
+				if (Application.loadedLevelName == "Menu") return true;
+				if (++frame % 30 == 0 && Friends() != null && Friends().step == FriendController.STEP.GROUPCHAT_GROUP) UICamera.Click(back);
+				return false;
+			}), "not back in Menu");
+			Assert.True(MenuJobTests.AtHome(), "not home");
+		}
+
+		// J18: the settings show the account's phrases and auto-words (with their switches) from the stand-in; a phrase
+		// edited and an auto-word switched on are saved there when the panel is left with "back".
+		[Fact]
+		public void MsgSettingShowsAndSavesPhrasesAndAutoWords()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			Account a = start.Account();
+			lock (start.server.Endpoints) { a.Presets = new[] { "", "Thanks!" }; a.AutoWords[6] = "Heal me"; a.AutoWordsOn.Add(6); }
+			Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu");
+			Click("MenuPanel/m_homeMain/SubMenuListBase/BtnMsgSetting");
+			MenuMsgSetting panel = MenuJobTests.Controller().m_menuMsgSetting;
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.MSG_SETTING && panel.IsReturnable()), "no settings: " + MenuJobTests.Controller().Step);
+			Assert.Equal("Thanks!", panel.m_presetInputs[1].value);
+			Assert.Equal("Heal me", panel.m_autoWordInputs[6].value);
+			Assert.True(panel.m_autoWordToggles[6].GetState());
+			Assert.False(panel.m_autoWordToggles[2].GetState());
+
+			panel.m_presetInputs[0].value = "Go!";
+			Click("MenuPanel/m_menuMsgSetting/AutoWords/AutoWord2/Toggle");
+			Click("MenuPanel/m_menuBg/BtnReturnFrame/ReturnBtn");
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN), "not home: " + MenuJobTests.Controller().Step);
+			lock (start.server.Endpoints)
+			{
+				Assert.Equal(new[] { "Go!", "Thanks!" }, a.Presets.Take(2));
+				Assert.Equal(new[] { 2, 6 }, a.AutoWordsOn.OrderBy(i => i));
+				Assert.Equal("Heal me", a.AutoWords[6]);
+			}
+		}
+	}
 }

@@ -231,62 +231,48 @@ namespace ARPG.Tests
 		}
 	}
 
-	// J4: the Menu's transfer screen (MenuModelTransfer2, here on objects of the test's own) shows the transfer ID and
-	// sets the password; on another device (a new data folder) the Title's take-over view redeems them: a wrong password
-	// gets the server's error, the right one takes the account over and reboots into it.
-	public class AccountTransferJobTests : IClassFixture<FreshStart>
+	// J4: on the Menu, home's menu button and the sub-menu's pass button open the transfer screen (MenuModelTransfer2):
+	// it shows the transfer ID; mismatching or too short passwords are refused with the code's windows, matching ones
+	// are set. On another device (a new data folder) the Title's take-over view redeems them: a wrong password gets the
+	// server's refusal, the right one takes the account over and reboots into it.
+	public class AccountTransferJobTests : IClassFixture<MenuStart>
 	{
-		readonly PlayerStart start;
+		const string Screen = "MenuPanel/m_menuModelTransfer/Transfer/";
+		readonly MenuStart start;
 
-		public AccountTransferJobTests(FreshStart fresh) { start = fresh.start; }
+		public AccountTransferJobTests(MenuStart start) { this.start = start; }
 
-		static GameObject Path(GameObject root, string path)
+		static string SetPassword(List<string> windows, string pass, string repass)
 		{
-			Transform t = root.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform c = t.Find(name);
-				if (c == null) { c = new GameObject(name).transform; c.parent = t; }
-				t = c;
-			}
-			return t.gameObject;
+			GameObject.Find(Screen + "PaaaSetting/bar_Pass").GetComponent<UIInput>().value = pass;
+			GameObject.Find(Screen + "PaaaSetting/bar_Repass").GetComponent<UIInput>().value = repass;
+			int opened = windows.Count;
+			StartJob.Click(Screen + "SetBtn");
+			Assert.True(PlayerStart.RunUntil(() => windows.Count > opened), "no window");
+			string w = windows.Last();
+			StartJob.ConfirmWindow();
+			return w;
 		}
 
 		[Fact]
 		public void IssueOnMenuAndRedeemOnTitle()
 		{
-			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			Assert.True(MenuJobTests.AtHome(), "not home");
 			List<string> windows = StartJob.WatchWindows();
-			StartJob.TapStart();
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "level " + Application.loadedLevelName);
-			string id = Boot.GetAccountID(false);
-			Account account = StartJob.ServerAccount(start.server, id);
-
-			// Issue: the screen shows the account's transfer ID; mismatching passwords are refused, matching ones are set.
-			GameObject menu = new GameObject("MenuPanel");
-			Path(menu, "MenuBg/BtnReturnFrame/ReturnBtn").AddComponent<BoxCollider>();
-			GameObject screen = new GameObject("MenuModelTransfer2");
-			UILabel idLabel = Path(screen, "Transfer/AcountID/IDLbl").AddComponent<UILabel>();
-			UIInput pass = Path(screen, "Transfer/PaaaSetting/bar_Pass").AddComponent<UIInput>();
-			UIInput repass = Path(screen, "Transfer/PaaaSetting/bar_Repass").AddComponent<UIInput>();
-			Path(screen, "Transfer/SetBtn");
-			GameObject configured = Path(screen, "Transfer/Configured");
-			configured.SetActive(false);
-			MenuModelTransfer2 transfer = screen.AddComponent<MenuModelTransfer2>();
-			transfer.Show();
-			Assert.True(PlayerStart.RunUntil(() => !string.IsNullOrEmpty(idLabel.text)), "no transfer ID shown");
-			string transferId = idLabel.text;
+			Account account = start.Account();
+			StartJob.Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu");
+			StartJob.Click("MenuPanel/m_homeMain/SubMenuListBase/Btn12_pass");
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.MODEL_TRANSFER && PlayerStart.Shown(Screen + "AcountID/IDLbl")
+				&& GameObject.Find(Screen + "AcountID/IDLbl").GetComponent<UILabel>().text != ""), "no transfer screen: " + MenuJobTests.Controller().Step);
+			string transferId = GameObject.Find(Screen + "AcountID/IDLbl").GetComponent<UILabel>().text;
 			Assert.Equal(account.TransferId, transferId);
-			pass.value = "secret12";
-			repass.value = "secret13";
-			transfer.OnSetBtnClick(null);
-			Assert.Equal("TransferPasswordDiffer", windows.Last());
-			StartJob.ConfirmWindow();
-			repass.value = "secret12";
-			transfer.OnSetBtnClick(null);
-			Assert.True(PlayerStart.RunUntil(() => windows.Last() == "TransferPasswordSuccess"), "last window " + windows.Last());
-			StartJob.ConfirmWindow();
-			Assert.True(configured.activeSelf);
+			Assert.False(PlayerStart.Shown(Screen + "Configured"));
+			Assert.Equal("TransferPasswordDiffer", SetPassword(windows, "secret12", "secret13"));
+			Assert.Equal("TransferPasswordLengthError", SetPassword(windows, "abc12", "abc12"));
+			Assert.Equal("TransferPasswordLengthError", SetPassword(windows, "abcdefghijklm", "abcdefghijklm"));
+			Assert.Null(account.TransferPassword);
+			Assert.Equal("TransferPasswordSuccess", SetPassword(windows, "secret12", "secret12"));
+			Assert.True(PlayerStart.Shown(Screen + "Configured"));
 			Assert.Equal(Utility.makeMD5("secret12"), account.TransferPassword);
 
 			// Redeem on a new device: no account there yet.
@@ -305,6 +291,7 @@ namespace ARPG.Tests
 			StartJob.Click("Root/AccountTransfer2/Transfer/DecideBtn");
 			Assert.True(PlayerStart.RunUntil(() => MonoSingleton<CommonWindow>.GetInstance().GetActive()), "no error window");
 			Assert.Equal(new[] { "NetErr" }, windows.Skip(opened).ToArray());
+			Assert.Contains("password is wrong", MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
 			StartJob.ConfirmWindow();
 			Assert.True(string.IsNullOrEmpty(Boot.GetAccountID(false)));
 
@@ -312,34 +299,116 @@ namespace ARPG.Tests
 			StartJob.Click("Root/AccountTransfer2/Transfer/DecideBtn");
 			Assert.True(PlayerStart.RunUntil(() => windows.Last() == "TakeoverSuccess"), "last window " + windows.Last());
 			StartJob.ConfirmWindow();
-			Assert.Equal(id, Boot.GetAccountID(false));
+			Assert.Equal(start.account, Boot.GetAccountID(false));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(StartJob.TitleAct + "Touch Screen")), "no Title after the reboot");
-			Assert.Equal(new[] { id }, start.server.Endpoints.AccountIds().ToArray());
+			Assert.Equal(new[] { start.account }, start.server.Endpoints.AccountIds().ToArray());
 			try { System.IO.Directory.Delete(otherDevice, true); } catch (System.IO.IOException) { }
 		}
 	}
 
-	// J6: the character list shows the player's actor and an open create slot; picking the actor goes through the
-	// old-spec call (set_current_actor), which this build only answers with the old-spec dialog; return goes to the Menu.
-	public class CharaSelectionJobTests : IClassFixture<FreshStart>
+	// J5 edit: the house's character-edit button first refuses while an equip set holds gender-limited gear, naming the
+	// set. With unrestricted gear it asks with the money shown and opens CharaCreation in edit mode with the actor's look
+	// and name; the final confirmation pays chara_edit_flora on the server and returns to the Menu. A second edit with too
+	// little money left is refused.
+	public class CharaEditJobTests : IClassFixture<MenuStart>
+	{
+		const string Pages = "UI Root (2D)/Camera/MenuPanel/CharaCreationMain/";
+		readonly MenuStart start;
+
+		public CharaEditJobTests(MenuStart start) { this.start = start; }
+
+		static string TapEdit(List<string> windows)
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			StartJob.Click("MenuPanel/m_homeMain/FacilityBtnBase/BtnHouse/HouseIcon");
+			StartJob.Click("MenuPanel/m_homeMain/SubMenuHouseBase/BtnCharaEdit");
+			return windows.Last();
+		}
+
+		static void OpenEdit(List<string> windows)
+		{
+			Assert.Equal("CharaCreationRetryConfirm", TapEdit(windows));
+			StartJob.ConfirmWindow();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "CharaCreation" && PlayerStart.Shown(Pages + "01Intro/ConfirmBtn")), "no edit: " + Application.loadedLevelName);
+			Assert.True(CharaCreationMain.isEditMode);
+			StartJob.Click(Pages + "01Intro/ConfirmBtn");
+			StartJob.Click(Pages + "02Gender/ConfirmBtn");
+			StartJob.Click(Pages + "03Face/ConfirmBtn");
+			StartJob.Click(Pages + "04HairStyle/Wrapper/HairStyle/Op1");
+			StartJob.Click(Pages + "04HairStyle/ConfirmBtn");
+		}
+
+		// The account's cards on the server, as equip_limit says (this client reads 0 as male only, -1 as none), loaded again
+		// by the client once the home is up (the home's set-up reads the equipped weapon).
+		void GenderLimit(int equipLimit)
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			lock (start.server.Endpoints) foreach (System.Text.Json.Nodes.JsonObject c in start.Account().Cards.Values) c["equip_limit"] = equipLimit;
+			MonoSingleton<RequestManager>.GetInstance().RequestCardStock(true);
+			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()));
+		}
+
+		[Fact]
+		public void GearAndShortMoneyRefusedPaidEditSaved()
+		{
+			List<string> windows = StartJob.WatchWindows();
+			Account acc = start.Account();
+			GenderLimit(0);
+			Assert.Equal("CharaCreationRetryConfFailed", TapEdit(windows));
+			Assert.Contains("1", MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
+			StartJob.ConfirmWindow();
+			Assert.Equal("Menu", Application.loadedLevelName);
+
+			GenderLimit(-1);
+			acc.Money = 600;
+			int hair = (int)acc.Actors[0]["hair_style"];
+			OpenEdit(windows);
+			UIInputLostFocusSubmit input = GameObject.Find(Pages + "05Name/Wrapper/Name/InputWrapper").GetComponent<UIInputLostFocusSubmit>();
+			Assert.Equal("Tester", input.value);
+			input.value = "Renamed";
+			StartJob.Click(Pages + "05Name/ConfirmBtn");
+			StartJob.Click(Pages + "05Name/FinalConfirmBtn");
+			Assert.Equal("CharaCreationRetryFinishConf", windows.Last());
+			StartJob.ConfirmWindow();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu"), "level " + Application.loadedLevelName);
+			Assert.Equal(100, acc.Money);
+			Assert.Equal("Renamed", (string)Assert.Single(acc.Actors)["name"]);
+			Assert.NotEqual(hair, (int)acc.Actors[0]["hair_style"]);
+
+			// 100 left: the edit screen opens, but its final step refuses for the money, before any call.
+			OpenEdit(windows);
+			Assert.Equal(100, Singleton<UserStatus>.GetInstance().playerState.money);
+			StartJob.Click(Pages + "05Name/ConfirmBtn");
+			StartJob.Click(Pages + "05Name/FinalConfirmBtn");
+			Assert.Equal("CmnErrShortMoney", windows.Last());
+			StartJob.ConfirmWindow();
+			Assert.Equal(100, acc.Money);
+			Assert.Equal("CharaCreation", Application.loadedLevelName);
+		}
+	}
+
+	// J6: from the Menu's sub-menu (character select), the character list shows the player's actor and an open create
+	// slot; picking the actor goes through the old-spec call (set_current_actor), which this build only answers with the
+	// old-spec dialog; return goes back to the Menu.
+	public class CharaSelectionJobTests : IClassFixture<MenuStart>
 	{
 		const string List = "UI Root (2D)/Camera/MenuPanel/CharaSelectionMain/";
-		readonly PlayerStart start;
+		readonly MenuStart start;
 
-		public CharaSelectionJobTests(FreshStart fresh) { start = fresh.start; }
+		public CharaSelectionJobTests(MenuStart start) { this.start = start; }
 
 		[Fact]
 		public void ListShowsTheActorAndPickingItUsesTheOldSpecCall()
 		{
-			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			Assert.True(MenuJobTests.AtHome(), "not home");
 			List<string> windows = StartJob.WatchWindows();
-			string name = CharaCreationJobTests.CreateCharacter(windows);
-			Application.LoadLevel("CharaSelection");
-			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(List + "CharaSlot0/CharaWrapper/NameWrapper/Lbl")), "no actor slot");
-			Assert.Equal(name, GameObject.Find(List + "CharaSlot0/CharaWrapper/NameWrapper/Lbl").GetComponent<UILabel>().text);
+			StartJob.Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu");
+			StartJob.Click("MenuPanel/m_homeMain/SubMenuListBase/Btn1_charaSel");
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(List + "CharaSlot0/CharaWrapper/NameWrapper/Lbl")
+				&& GameObject.Find(List + "CharaSlot0/CharaWrapper/NameWrapper/Lbl").GetComponent<UILabel>().text == "Tester"), "no actor slot: " + Application.loadedLevelName);
 			Assert.True(PlayerStart.Shown(List + "CharaSlot1/CreateNew"));
 			StartJob.Click(List + "CharaSlot0");
-			Assert.Equal(name, GameObject.Find(List + "ActorDetail/Wrapper/CharacterStatus/NameField/Text").GetComponent<UILabel>().text);
+			Assert.Equal("Tester", GameObject.Find(List + "ActorDetail/Wrapper/CharacterStatus/NameField/Text").GetComponent<UILabel>().text);
 			StartJob.Click(List + "ActorDetail/Wrapper/ConfirmBtn");
 			Assert.Equal("", windows.Last());
 			Assert.EndsWith("/set_current_actor", MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());

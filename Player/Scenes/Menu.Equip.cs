@@ -1,0 +1,40 @@
+using UnityEngine;
+
+// The Menu scene's equipment (J10) and warehouse (J11) data: the home's house button and its sub menu, the buttons inside
+// the equipment and warehouse panels and the rows their lists clone.
+public static partial class SceneTable
+{
+	static partial void MenuEquip(MenuController controller)
+	{
+		MenuHomeMain home = controller.m_homeMain;
+		// Home: the house button opens its sub menu (equipment / warehouse / sell items / close).
+		EquipButton(Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.EQUIP + "/Open/Btn"), home, "PressOpenSubMenuHouse");
+		EquipButton(Child(home.SubMenuHouseBase, "BtnEquip"), home, "SetSelEquip");
+		EquipButton(Child(home.SubMenuHouseBase, "BtnWarehouse"), home, "SetSelWarehouse");
+		EquipButton(Child(home.SubMenuHouseBase, "BtnSell"), home, "SetSelItem");
+		EquipButton(Child(home.SubMenuHouseBase, "BtnClose"), home, "PressCloseSubMenuHouse");
+		// Equipment: one button per card slot of the set in use (opens the card picker for that type); the change window's OK / cancel.
+		MenuEquipMain equip = controller.m_equipMain;
+		foreach (string slot in new[] { "Weapon", "Armor", "Helmet", "Amulet", "Ring" }) EquipButton(Child(equip.gameObject, "Slots/" + slot), equip, "Open" + slot + "Sel");
+		EquipButton(Child(equip.gameObject, "Slots/Item"), equip, "OpenItemSel");
+		equip.m_equipChange.gameObject.SetActive(false);
+		// The card and item pickers start hidden; each finds its list by name (GameObject.Find("CardListPos")) when first shown.
+		foreach (MonoBehaviour picker in new MonoBehaviour[] { equip.m_selArms, equip.m_selItem })
+		{
+			Child(picker.gameObject, "CardListPos/CardList");
+			picker.gameObject.SetActive(false);
+		}
+		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/OkBtn"), equip.m_selArms, "SelectCardCommit");
+		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/CancelBtn"), equip.m_equipChange, "SetEnd");
+		// Item list: the row prefab's icon carries its grey-scale material (ItemObjHolder sets _GreyScale on it).
+		ItemOverall items = controller.m_warehouseMain.m_ItemOverall;
+		Child(items.mItemPrefab, "ItemIconM").GetComponent<UITexture>().material = new Material(Shader.Find("Unlit/Transparent Colored Grey"));
+	}
+
+	// A button (UIButton with a collider) whose click calls target.method.
+	static void EquipButton(GameObject go, MonoBehaviour target, string method)
+	{
+		go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+		go.GetComponent<BoxCollider>();
+	}
+}

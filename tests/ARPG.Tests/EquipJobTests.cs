@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// J10 (equipment) and J11 (warehouse) from the home screen's house button, on the Menu of MenuStart.
+	public class EquipJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public EquipJobTests(MenuStart start) { this.start = start; }
+
+		static void Click(string path) { GameObject go = GameObject.Find(path); Assert.True(go != null, "no " + path); UICamera.Click(go); EngineHost.RunFrame(); }
+		static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o); }
+		static bool Idle() { return !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting(); }
+		// Runs until done, answering each common window that opens with its OK (as the player taps through them).
+		static bool Answering(Func<bool> done)
+		{
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			return PlayerStart.RunUntil(() => { if (w.GetActive() && Time.frameCount % 10 == 0) w.OnClickBtn1(); return done(); });
+		}
+
+		// A new card of master std_id in the account's box (as a draw or a present would give it; the client then reads its box anew).
+		long GiveCard(int std)
+		{
+			long id;
+			lock (start.server.Endpoints) id = (long)((JsonObject)typeof(Endpoints).GetMethod("AddCard", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(start.server.Endpoints, new object[] { start.Account(), std }))["id"];
+			Reload();
+			return id;
+		}
+
+		static void Reload()
+		{
+			Assert.True(PlayerStart.RunUntil(Idle));
+			MonoSingleton<RequestManager>.GetInstance().RequestCardStock(true);
+			Assert.True(PlayerStart.RunUntil(() => Idle() && Singleton<UserStatus>.GetInstance().cardStock != null));
+		}
+
+		// Home -> house button -> one of its sub menu buttons; runs until the controller shows that step, idle.
+		static void OpenHouse(string button, MenuController.STEP step, System.Action atHome = null)
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			if (atHome != null) atHome();
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.EQUIP + "/Open/Btn");
+			EngineHost.RunFrames(15);
+			Click("MenuPanel/m_homeMain/SubMenuHouseBase/" + button);
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == step && Idle()), "not at " + step + ": " + MenuJobTests.Controller().Step);
+			EngineHost.RunFrames(30);
+		}
+
+		List<long> SheetCards(int index) { lock (start.server.Endpoints) return start.Account().EquipSets[0]["sheet"][index]["eq"].AsArray().Select(x => (long)x).ToList(); }
+
+		// J10: the weapon slot lists the weapons; a new sword picked and confirmed in the change window replaces the old one,
+		// and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword, not the old one.
+		[Fact]
+		public void J10_EquipNewWeaponSavesTheSet()
+		{
+			long sword = 0, old = SheetCards(0).First();
+			OpenHouse("BtnEquip", MenuController.STEP.EQUIP, () => sword = GiveCard(300002));
+			MenuEquipMain equip = MenuJobTests.Controller().m_equipMain;
+			Click("MenuPanel/m_equipMain/Slots/Weapon");
+			EngineHost.RunFrames(30);
+			List<CardDetail> shown = Field<List<CardDetail>>(equip.m_selArms, "mFilteredDObjs");
+			int row = shown.FindIndex(d => d.mCardData != null && d.mCardData.id == sword);
+			Assert.True(row >= 0, "sword not listed: " + string.Join(",", shown.Select(d => d.mId)));
+			UICamera.Click(Field<CardObjHolder[]>(equip.m_selArms, "mVObjs")[row].mGo);
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn")), "no change window");
+			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
+			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
+			MenuJobTests.Controller().SetReturn();
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
+			Assert.Contains(sword, SheetCards(0));
+			Assert.DoesNotContain(old, SheetCards(0));
+		}
+
+		// J11: the warehouse lists the box; two cards tapped, "sell" and the double confirmation sell them (CardSell: gone from
+		// the box, their prices added); "expand" with its confirmation raises the box size by sv_def's step.
+		[Fact]
+		public void J11_WarehouseSellsCardsAndExpands()
+		{
+			long a = 0, b = 0;
+			OpenHouse("BtnWarehouse", MenuController.STEP.WAREHOUSE, () => { a = GiveCard(300002); b = GiveCard(370001); });
+			EquipmentOverall overall = UnityEngine.Object.FindObjectOfType<EquipmentOverall>();
+			object view = typeof(EquipmentOverall).GetField("mItemSelectView", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Account acc = start.Account();
+			int money = acc.Money, size = acc.WareHouseSize;
+			foreach (long id in new[] { a, b })
+			{
+				int row = Field<List<CardDetail>>(view, "mFilteredDObjs").FindIndex(d => d.mCardData != null && d.mCardData.id == id);
+				Assert.True(row >= 0, "card not listed: " + string.Join(",", Field<List<CardDetail>>(view, "mFilteredDObjs").Select(d => d.mCardData == null ? 0 : d.mCardData.stdId)) + " " + Field<List<CardDetail>>(view, "mDObjs").Count + " " + Singleton<UserStatus>.GetInstance().cardStock.Count + " " + overall.gameObject.activeInHierarchy);
+				UICamera.Click(Field<CardObjHolder[]>(view, "mVObjs")[row].mGo);
+				EngineHost.RunFrame();
+			}
+			UICamera.Click(overall.transform.Find("SelectItem/ConfirmBtn").gameObject);
+			EngineHost.RunFrames(20);
+			UICamera.Click(overall.transform.Find("DoubleConfirm/WindowWrapper/DoubleConfirmBtn").gameObject);
+			Assert.True(PlayerStart.RunUntil(() => !acc.Cards.ContainsKey(a) && Idle()), "not sold");
+			Assert.False(acc.Cards.ContainsKey(b));
+			Assert.Equal(money + 80 + 70, acc.Money);
+			Assert.Equal(acc.Money, Singleton<UserStatus>.GetInstance().playerState.money);
+			Assert.True(Answering(() => !MonoSingleton<CommonWindow>.GetInstance().GetActive()), "the report stays up");
+			EngineHost.RunFrames(30);
+			UICamera.Click(overall.transform.Find("SelectItem/ExpandingBtn").gameObject);
+			Assert.True(Answering(() => acc.WareHouseSize == size + 10 && Idle()), "not expanded");
+			Assert.Equal(size + 10, Singleton<UserStatus>.GetInstance().playerState.wareHouseSize);
+		}
+
+		// J11: the item list (the house's "sell"); an item tapped opens the sell window (count 1 by its seek bar), its OK and the
+		// common window's OK sell it (ItemSell): one fewer on the server and in the client's stock, its price added.
+		[Fact]
+		public void J11_ItemSellSellsTheChosenItem()
+		{
+			Account acc = start.Account();
+			OpenHouse("BtnSell", MenuController.STEP.ITEM, () =>
+			{
+				lock (start.server.Endpoints) acc.Items[100001] = 5;
+				MonoSingleton<RequestManager>.GetInstance().RequestItemStock(true);
+				Assert.True(PlayerStart.RunUntil(() => Idle() && Singleton<UserStatus>.GetInstance().itemStock != null));
+			});
+			int money = acc.Money, idx = Singleton<UserStatus>.GetInstance().itemStock.Keys.ToList().IndexOf(100001);
+			SelBaseCardTarget row = UnityEngine.Object.FindObjectsOfType<SelBaseCardTarget>().FirstOrDefault(t => t.gameObject.activeInHierarchy && Field<int>(t, "m_id") == idx);
+			Assert.True(row != null, "item not listed");
+			UICamera.Click(row.gameObject);
+			ItemOverall overall = UnityEngine.Object.FindObjectOfType<ItemOverall>();
+			Assert.True(PlayerStart.RunUntil(() => overall.transform.Find("DoubleConfirm").gameObject.activeInHierarchy), "no sell window");
+			EngineHost.RunFrames(30);
+			UICamera.Click(overall.transform.Find("DoubleConfirm/ConfirmBtn").gameObject);
+			Assert.True(Answering(() => acc.Items[100001] == 4 && Idle()), "not sold");
+			Assert.Equal(money + 6, acc.Money);
+			Assert.Equal(4, Singleton<UserStatus>.GetInstance().itemStock[100001].num);
+			Assert.Equal(acc.Money, Singleton<UserStatus>.GetInstance().playerState.money);
+		}
+
+		// J10: a card held down in the warehouse shows its detail; its lock button locks it (CardLock) and, tapped again, unlocks it.
+		// An equipped card is not picked for sale in the warehouse (the client's check); the server refuses to sell a locked card.
+		[Fact]
+		public void J10_LockUnlockCardAndNeitherLockedNorEquippedCardsAreSold()
+		{
+			long card = 0, equipped = 0;
+			OpenHouse("BtnWarehouse", MenuController.STEP.WAREHOUSE, () =>
+			{
+				card = GiveCard(390001); equipped = GiveCard(370001);
+				start.Call("DeckEdit", "sid", "0", "ids", "0," + string.Join(",", SheetCards(0).Select((x, i) => i == 1 ? equipped : x)));
+				Reload();
+			});
+			Account acc = start.Account();
+			object view = typeof(EquipmentOverall).GetField("mItemSelectView", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Func<long, GameObject> row = id => Field<CardObjHolder[]>(view, "mVObjs")[Field<List<CardDetail>>(view, "mFilteredDObjs").FindIndex(d => d.mCardData != null && d.mCardData.id == id)].mGo;
+			Func<bool> locked = () => { lock (start.server.Endpoints) return (int)acc.Cards[card]["is_lock"] != 0; };
+			GameObject lockBtn = null;
+			foreach (bool want in new[] { true, false })
+			{
+				row(card).SendMessage("OnPress", true);
+				EngineHost.RunFrames(40);
+				row(card).SendMessage("OnPress", false);
+				Assert.True(PlayerStart.RunUntil(() => (lockBtn = GameObject.Find("LockBtn")) != null && lockBtn.activeInHierarchy), "no lock button");
+				EngineHost.RunFrames(20);
+				UICamera.Click(lockBtn);
+				Assert.True(PlayerStart.RunUntil(() => locked() == want && Idle()), "lock not " + want);
+				Assert.Equal(want, Singleton<UserStatus>.GetInstance().GetCard(card).isLock);
+				if (!want) break;
+				UICamera.Click(lockBtn.transform.parent.Find("CloseBtn").gameObject);
+				Assert.True(PlayerStart.RunUntil(() => !lockBtn.activeInHierarchy), "detail not closed");
+				EngineHost.RunFrames(10);
+				// The equipped card is not picked for sale (a locked one only after the list refreshes its rows: see the report).
+				UICamera.Click(row(equipped)); EngineHost.RunFrames(5);
+				Assert.Empty(Field<List<CardData>>(view, "mBaseCardsData"));
+				Assert.True(Answering(() => !MonoSingleton<CommonWindow>.GetInstance().GetActive()), "the reason stays up");
+				Assert.Equal(502, Assert.Throws<GameError>(() => start.Call("CardSell", "card_ids", card.ToString())).Code);
+				Assert.True(acc.Cards.ContainsKey(card));
+			}
+		}
+
+		// J10 set switch: with two sets on the server, the set switch's arrow (UserStatus.SwitchToNextEqSet, as EqSetSwitch does) and its
+		// order (RequestOrderEquip without sheets, a lone -1) change only the set in use; the battle then takes the second set's weapon.
+		// A full order sends every sheet in a row, which the server splits back into the same sheets.
+		[Fact]
+		public void J10_EquipSetSwitchChangesOnlyTheSetInUse()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			long sword = GiveCard(300002);
+			List<long> first = SheetCards(0).Take(3).ToList();
+			start.Call("DeckEdit", "sid", "0", "ids", "0," + string.Join(",", first) + ",0,0,0,0,0,1," + sword + "," + string.Join(",", first.Skip(1)) + ",0,0,200001,0,0");
+			Reload();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			Assert.Equal(2, us.actorEquiped.sheet.Count);
+			us.SwitchToNextEqSet();
+			MonoSingleton<RequestManager>.GetInstance().RequestOrderEquip(us.actorEquiped.now, null, us.GetEquipActorParam().actorScore, true);
+			Assert.True(PlayerStart.RunUntil(Idle));
+			Account acc = start.Account();
+			Assert.Equal(1, (int)acc.EquipSets[0]["now"]);
+			Assert.Equal(new long[] { sword }.Concat(first.Skip(1)).Concat(new long[] { 0, 0 }), SheetCards(1));
+			Assert.Equal(200001, (int)acc.EquipSets[0]["sheet"][1]["it"][0]);
+			Assert.Equal(300002, (int)start.Call("UserEquipList", "user_ids", acc.UserId.ToString())["equip_param"][0]["w_std_id"]);
+			// A full order of both sheets comes back as the same sheets.
+			MonoSingleton<RequestManager>.GetInstance().RequestOrderEquip(0, us.actorEquiped.sheet, us.GetEquipActorParam().actorScore, true);
+			Assert.True(PlayerStart.RunUntil(Idle));
+			Assert.Equal(0, (int)acc.EquipSets[0]["now"]);
+			Assert.Equal(us.actorEquiped.sheet[1].eq, SheetCards(1));
+			Assert.Equal(us.actorEquiped.sheet[0].eq, SheetCards(0));
+			us.SwitchToPrevEqSet();
+		}
+	}
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// J12-J14 from the home screen (MenuStart): the Gacha scene, the exchange shops and the CP purchase page.
+	public class ShopJobTests : IClassFixture<MenuStart>
+	{
+		const string Gacha = "UI Root (2D)/Camera/MenuPanel/MenuGachaMain/";
+		readonly MenuStart start;
+		public ShopJobTests(MenuStart start) { this.start = start; }
+
+		static MenuGachaMain GachaMain() { return UnityEngine.Object.FindObjectOfType<MenuGachaMain>(); }
+
+		// Opens the Gacha scene from home and waits for its banner list.
+		static bool OpenGacha()
+		{
+			if (Application.loadedLevelName != "Gacha")
+			{
+				if (!MenuJobTests.AtHome() || !HomeReady()) return false;
+				MenuJobTests.Controller().m_homeMain.SetSelGacha(0);
+			}
+			return PlayerStart.RunUntil(() => Application.loadedLevelName == "Gacha" && GachaMain() != null && GachaMain().step == MenuGachaMain.Step.BannerList
+				&& GachaMain().machineState == MonoBhvEx.MachineState.Activated && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting());
+		}
+
+		// The home takes a choice once its opening is over; a tutorial window shown first is tapped away.
+		internal static bool HomeReady()
+		{
+			MenuHomeMain home = MenuJobTests.Controller().m_homeMain;
+			System.Reflection.FieldInfo ready = typeof(MenuHomeMain).GetField("m_isReadyHome", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			return PlayerStart.RunUntil(() =>
+			{
+				if (home.m_tutorial.isOpen) UICamera.Click(home.m_tutorial.transform.Find("TutorialWindow/Bg/BtnFrame").gameObject);
+				return (bool)ready.GetValue(home);
+			});
+		}
+
+		static void Tab(int i) { UICamera.Click(GameObject.Find(Gacha + "GachaTop_New/CmnBase/TabList").transform.GetChild(i + 1).gameObject); EngineHost.RunFrames(3); }
+
+		// Taps the shown banner's draw button, confirms, and waits until the result window is up; taps it away.
+		static void Draw()
+		{
+			UICamera.Click(GachaMain().transform.Find("GachaTop_New/BannerWrapper").GetComponentsInChildren<Transform>().First(t => t.name == "SubmitBtn" && t.gameObject.activeInHierarchy).gameObject);
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
+			w.OnClickBtn1();
+			Assert.True(PlayerStart.RunUntil(() => GachaMain().step == MenuGachaMain.Step.GachaAnim), "no result: " + GachaMain().step);
+			// the show is skipped and its result window closed, as a player taps through it
+			const string Result = "UI Root (2D)/Camera/MenuPanel/GachaResult/";
+			Assert.True(PlayerStart.RunUntil(() =>
+			{
+				foreach (string b in new[] { Result + "SkipButton", Result + "04_ResultWindow/WindowBg/NextButton" })
+					if (PlayerStart.Shown(b)) { UICamera.Click(GameObject.Find(b)); EngineHost.RunFrames(5); }
+				return GachaMain().step == MenuGachaMain.Step.BannerList;
+			}), "not back: " + GachaMain().step);
+		}
+
+		// J12: the line-up lists the banner's cards; a single and a ten-card draw each pay the banner's price and bring
+		// their cards into the card list.
+		[Fact]
+		public void J12_GachaLineUpSingleAndMultiDraw()
+		{
+			Assert.True(OpenGacha(), "no banner list: " + Application.loadedLevelName + " " + (GachaMain() == null ? "" : GachaMain().step.ToString()));
+			Account acc = start.Account();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			acc.GachaPoint = us.playerState.gachaPoint = 100;   // the shop test may have spent some
+			UICamera.Click(GameObject.Find(Gacha + "GachaTop_New/gachalineup"));
+			Assert.True(PlayerStart.RunUntil(() => GachaMain().step == MenuGachaMain.Step.GachaLineUp));
+			Assert.Equal(new[] { 10001, 10101, 20001, 20101 }, us.gachaLineUps.Select(c => c.stdId).ToArray());
+			GachaMain().CloseLineUp();
+			int cards = acc.Cards.Count, points = acc.GachaPoint;
+			Draw();
+			Assert.Equal(cards + 1, acc.Cards.Count);
+			Assert.Equal(points - 10, acc.GachaPoint);
+			Tab(1);
+			Draw();
+			Assert.Equal(cards + 11, acc.Cards.Count);
+			Assert.Equal(points - 100, acc.GachaPoint);
+			Assert.Equal(acc.Cards.Count, us.cardStock.Count);
+		}
+
+		// J12/J14: a banner dearer than the player's stones is refused with the shortfall window (no draw is sent), whose OK
+		// opens the CP page with the server's pack; tapping its buy button brings no stones (the purchase is not completed).
+		[Fact]
+		public void J14_TooFewStonesOfferTheCpPageWhosePurchaseGrantsNothing()
+		{
+			Assert.True(OpenGacha(), "no banner list");
+			Account acc = start.Account();
+			acc.Cp = 3; Singleton<UserStatus>.GetInstance().playerState.cp = 3;
+			int cards = acc.Cards.Count;
+			List<string> windows = StartJob.WatchWindows();
+			Tab(2);
+			UICamera.Click(GachaMain().transform.Find("GachaTop_New/BannerWrapper").GetComponentsInChildren<Transform>().First(t => t.name == "SubmitBtn" && t.gameObject.activeInHierarchy).gameObject);
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
+			Assert.Equal("GachaErrShortCp", windows.Last());
+			w.OnClickBtn1();
+			const string Page = "UI Root (2D)/Camera/SystemPanel/CpPurchase";
+			EventListener buy = null;
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Page) && (buy = GameObject.Find(Page).GetComponentsInChildren<EventListener>().FirstOrDefault(l => l.name == "BuyBtn")) != null
+				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
+			Assert.Equal("3", GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
+			buy.SendMessage("OnClick");
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive() && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no answer to the purchase");
+			Assert.Equal(cards, acc.Cards.Count);
+			Assert.Equal(3, acc.Cp);
+			Assert.Equal(3, Singleton<UserStatus>.GetInstance().playerState.cp);
+			w.OnClickBtn1();
+			UICamera.Click(GameObject.Find(Page + "/BtnReturnFrame"));
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Page)), "CP page not closed");
+		}
+
+		static MenuShop Shop() { return MenuJobTests.Controller().m_menuShop; }
+
+		// Taps the good titled so in the open shop and buys it; the confirmation is tapped away.
+		static void Buy(string title)
+		{
+			Assert.True(PlayerStart.RunUntil(() => Shop().m_list.isVisible && Shop().m_list.machineState == MonoBhvEx.MachineState.Activated), "no list: " + MenuJobTests.Controller().Mode + " " + Shop().m_list.machineState);
+			MenuShopCursor row = Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>().First(c => c.m_labelTitle.text == title);
+			UICamera.Click(row.gameObject);
+			Assert.True(PlayerStart.RunUntil(() => Shop().m_info.machineState == MonoBhvEx.MachineState.Activated), "no info");
+			UICamera.Click(GameObject.Find("MenuPanel/m_menuShop/m_info/MenuShopInfoFrame/BtnOk"));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
+			w.OnClickBtn1();
+			EngineHost.RunFrames(10);
+		}
+
+		// J13: the item shop sells for flora and for CP, the exchange for gacha points as often as the good allows (then it
+		// leaves the list); each buy pays its price and brings the goods.
+		[Fact]
+		public void J13_ShopsSellForEachCurrencyWithinTheirCounts()
+		{
+			if (Application.loadedLevelName == "Gacha") UnityEngine.Object.FindObjectOfType<GachaController>().SetReturn();   // back home, as the back button does
+			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home");
+			Account acc = start.Account();
+			acc.GachaPoint = Singleton<UserStatus>.GetInstance().playerState.gachaPoint = 100;   // the gacha test may have spent them
+			int money = acc.Money, cp = acc.Cp, points = acc.GachaPoint, potions = acc.Items[1001];
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenItemShop"));
+			Buy("Potion x3");
+			Buy("Hi-Potion");
+			Assert.Equal(money - 25, acc.Money);
+			Assert.Equal(cp - 5, acc.Cp);
+			Assert.Equal(potions + 3, acc.Items[1001]);
+			Assert.Equal(money - 25, Singleton<UserStatus>.GetInstance().playerState.money);
+			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home again");
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenExchange0"));
+			Buy("Iron Ore x5");
+			Buy("Iron Ore x5");
+			Assert.Equal(points - 40, acc.GachaPoint);
+			Assert.True(PlayerStart.RunUntil(() => Shop().m_list.isVisible));
+			Assert.DoesNotContain(Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>(), c => c.m_labelTitle.text == "Iron Ore x5");
+		}
+
+		// J14 from home: the home's CP button opens the page with the server's pack and the player's stones; the age check
+		// runs on it; its back button closes it (hiding the age check) and returns to home.
+		[Fact]
+		public void J14_HomeCpButtonOpensThePageRunsTheAgeCheckAndBackCloses()
+		{
+			if (Application.loadedLevelName == "Gacha") UnityEngine.Object.FindObjectOfType<GachaController>().SetReturn();
+			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home");
+			const string Page = "UI Root (2D)/Camera/SystemPanel/CpPurchase";
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenCpPurchase"));
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Page) && GameObject.Find(Page).GetComponentsInChildren<EventListener>().Any(l => l.name == "BuyBtn")
+				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
+			Assert.Equal(start.Account().Cp.ToString(), GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
+			// The age check (asked of the service, as nothing in the tree does): a first asking shows the date input on the page;
+			// its OK stores the date and the update's success is told.
+			List<string> windows = StartJob.WatchWindows();
+			CpPurchaseService.getAge();
+			string update = "MenuPanel/m_menuUserInfo/m_trAgeVerification/UpdateView";
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(update + "/OkBtn")), "no date input");
+			UICamera.Click(GameObject.Find(update + "/OkBtn"));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
+			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
+			w.OnClickBtn1();
+			EngineHost.RunFrames(15);
+			UICamera.Click(GameObject.Find(Page + "/BtnReturnFrame"));
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Page)), "CP page not closed");
+			Assert.Equal(MenuController.STEP.HOME_MAIN, MenuJobTests.Controller().Step);
+		}
+	}
+}

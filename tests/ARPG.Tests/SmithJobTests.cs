@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace ARPG.Tests
+{
+	// J8 (blacksmith) and J9 (workshops) on the Menu, driven by clicks on the home buttons and the panels, as the Player does.
+	public class SmithJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public SmithJobTests(MenuStart start) { this.start = start; }
+
+		const string Picker = "MenuPanel/m_selBaseCard/Anchor -Left/CardListPos/CardList/CardFrame";
+		const string Factory = "MenuPanel/MenuFactoryMain/";
+		static MenuController C() { return MenuJobTests.Controller(); }
+		static UserStatus Us() { return Singleton<UserStatus>.GetInstance(); }
+		static CommonWindow Window() { return MonoSingleton<CommonWindow>.GetInstance(); }
+		static void Click(string path) { UICamera.Click(GameObject.Find(path)); }
+
+		// Runs frames until done, tapping the tutorial window away whenever it is up.
+		static bool Until(Func<bool> done)
+		{
+			return PlayerStart.RunUntil(() =>
+			{
+				if (PlayerStart.Shown("MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame") && !C().m_tutorial.m_anim.isPlaying) Click("MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame");
+				return done();
+			});
+		}
+
+		// Taps path every half second until a common window is up.
+		static bool TapUntilWindow(string path) { return Until(() => { if (Time.frameCount % 15 == 0) Click(path); return Window().GetActive(); }); }
+
+		static string FactoryStep() { return typeof(MenuFactoryMain).GetField("m_step", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(C().m_factoryMain).ToString(); }
+
+		// Gives the account a card of the master data (the server stand-in's own AddCard); the client reads its card list anew.
+		long AddCard(int std)
+		{
+			lock (start.server.Endpoints) return (long)((System.Text.Json.Nodes.JsonObject)typeof(Endpoints).GetMethod("AddCard", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(start.server.Endpoints, new object[] { start.Account(), std }))["id"];
+		}
+
+		// J8: train from the home's blacksmith menu: the base card alone is refused (no decide button, the material picker's
+		// confirm stays down until a card is picked); two same-attribute materials give the exp the picker announced
+		// ((60 + 0) x 1.5 each = 180: level 1 -> 2 with 80 left), cost the grow table's price per material, and are used up.
+		[Fact]
+		public void J08_TrainWithMaterialsLevelsTheCardAndRefusesNone()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			long baseId = AddCard(300101), mat1 = AddCard(300101), mat2 = AddCard(300101);
+			Us().cardStock = null;
+			int money = start.Account().Money;
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.TRAIN + "/Open/Btn");
+			EngineHost.RunFrames(20);
+			Click("MenuPanel/m_homeMain/SubMenuBsBase/BtnTrain");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_INIT_CARD && PlayerStart.Shown("MenuPanel/m_selBaseCard") && Us().cardStock != null), "no card picker: " + C().Step);
+			EngineHost.RunFrames(30);
+			Func<long, string> frame = id => Picker + Us().cardStock.FindIndex(c => c.id == id);
+			Click(frame(baseId));
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_TRAIN && PlayerStart.Shown("MenuPanel/m_trainSel/MenuMatListFrameS/MatList")), "no train screen: " + C().Step);
+			EngineHost.RunFrames(30);
+			Assert.False(PlayerStart.Shown("MenuPanel/m_trainSel/MenuBtnDecide"));
+			Click("MenuPanel/m_trainSel/MenuMatListFrameS/MatList/MatFrame1/MatIconS");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_MATS && PlayerStart.Shown("MenuPanel/m_selBaseCard")), "no material picker: " + C().Step);
+			EngineHost.RunFrames(30);
+			Assert.Equal(-370f, GameObject.Find("MenuPanel/m_selBaseCard/ConfirmBtn").transform.localPosition.y);
+			Click(frame(mat1));
+			Click(frame(mat2));
+			EngineHost.RunFrames(10);
+			Assert.Equal("180", GameObject.Find("MenuPanel/m_selBaseCard/ExpGained/Val").GetComponent<UILabel>().text);
+			Click("MenuPanel/m_selBaseCard/ConfirmBtn");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_TRAIN && PlayerStart.Shown("MenuPanel/m_trainSel/MenuBtnDecide")), "no decide: " + C().Step);
+			Click("MenuPanel/m_trainSel/MenuBtnDecide");
+			Assert.True(Until(() => PlayerStart.Shown("MenuPanel/m_trainMain/m_goTapScreen")), "no result: " + C().Step);
+			Click("MenuPanel/m_trainMain/m_goTapScreen");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_TRAIN && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "not back: " + C().Step);
+			System.Text.Json.Nodes.JsonObject card = start.Account().Cards[baseId];
+			Assert.Equal(2, (int)card["level"]);
+			Assert.Equal(80, (int)card["exp"]);
+			Assert.False(start.Account().Cards.ContainsKey(mat1) || start.Account().Cards.ContainsKey(mat2));
+			Assert.Equal(money - 2 * 10, start.Account().Money);
+			Assert.Equal(start.Account().Money, Us().playerState.money);
+			Assert.Equal(2, Us().cardStock.First(c => c.id == baseId).level);
+			Assert.DoesNotContain(Us().cardStock, c => c.id == mat1);
+			// The train screen's home button leaves the blacksmith.
+			EngineHost.RunFrames(30);
+			Click("MenuPanel/m_trainSel/HomeBtn");
+			Assert.True(Until(() => C().Step == MenuController.STEP.HOME_MAIN), "not home: " + C().Step);
+		}
+
+		// J8: evolve from the blacksmith menu: the card's recipe (money, two Iron Ore) raises its stage and sets the next stage's stats.
+		[Fact]
+		public void J08_EvolveUsesTheRecipeAndRaisesTheStage()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			long id = AddCard(300101);
+			lock (start.server.Endpoints) start.Account().Items[100001] = 2;
+			Us().cardStock = null; Us().itemStock = null;
+			int money = start.Account().Money;
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.TRAIN + "/Open/Btn");
+			EngineHost.RunFrames(20);
+			Click("MenuPanel/m_homeMain/SubMenuBsBase/BtnEvo");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_INIT_CARD && C().Mode == MenuController.MODE.EVOLUTION && PlayerStart.Shown("MenuPanel/m_selBaseCard") && Us().cardStock != null), "no card picker: " + C().Step);
+			EngineHost.RunFrames(30);
+			Click(Picker + Us().cardStock.FindIndex(c => c.id == id));
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_EVO && PlayerStart.Shown("MenuPanel/m_evoSel/MenuBtnDecide")), "no evolve screen: " + C().Step);
+			EngineHost.RunFrames(30);
+			Click("MenuPanel/m_evoSel/MenuBtnDecide");
+			Assert.True(Until(() => C().Step == MenuController.STEP.EVOLUTION_ANIME && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no result: " + C().Step);
+			EngineHost.RunFrames(10);
+			Click("MenuPanel/m_evoMain/TapScreen");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_EVO), "not back: " + C().Step);
+			System.Text.Json.Nodes.JsonObject card = start.Account().Cards[id];
+			Assert.Equal(1, (int)card["evo"]);
+			Assert.Equal(30, (int)card["phisical_attack"]);
+			Assert.Equal(0, start.Account().Items[100001]);
+			Assert.Equal(money - 100, start.Account().Money);
+			CardData cd = Us().cardStock.First(c => c.id == id);
+			Assert.Equal(1, cd.evo);
+			Assert.Equal(30, cd.phisicalAttack);
+			Assert.Equal(start.Account().Money, Us().playerState.money);
+		}
+
+		// J9: the pharmacy from home: a potion is started from its materials and money, cancelled, started again, finished at
+		// once with the fairy (for stones) and received into the inventory, on the server and in the client.
+		[Fact]
+		public void J09_PharmacyCraftCancelThenFinishAndReceive()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			lock (start.server.Endpoints) start.Account().Items[100002] = 5;
+			Us().itemStock = null;
+			Account acc = start.Account();
+			int potions = acc.Items[1001], money = acc.Money, cp = acc.Cp;
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DRUG + "/Open/Btn");
+			Func<bool> start1 = () =>
+			{
+				if (!Until(() => FactoryStep() == "ITEM_SEL" && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting())) return false;
+				EngineHost.RunFrames(30);
+				Click(Factory + "m_itemList/ItemList/m_itemPrefab(Clone)");
+				if (!Until(() => FactoryStep() == "ITEM_DETAIL")) return false;
+				EngineHost.RunFrames(30);
+				Click(Factory + "m_detail/MenuItemProducingFrame/ConfirmBtn");
+				return Until(() => FactoryStep() == "ITEM_PRODUCTION");
+			};
+			Assert.True(Until(() => C().Step == MenuController.STEP.FACTORY) && start1(), "not started: " + C().Step + " " + FactoryStep());
+			Assert.Equal(1001, (int)acc.Craft[0]["std_id"]);
+			Assert.Equal(4, acc.Items[100002]);
+			Assert.Equal(money - 5, acc.Money);
+			// While it is being made, the production button asks to cancel.
+			Assert.True(TapUntilWindow(Factory + "m_create/m_btnDecide"), "no cancel question");
+			Window().OnClickBtn1();
+			Assert.True(Until(() => FactoryStep() == "ITEM_SEL"), "not cancelled: " + FactoryStep());
+			Assert.Equal(0, (int)acc.Craft[0]["create_num"]);
+			Assert.True(start1(), "not started again: " + FactoryStep());
+			// The fairy button offers to finish now for stones (no fairy item held); then the button receives it.
+			Assert.True(TapUntilWindow(Factory + "m_btnFairy"), "no fairy question");
+			Window().OnClickBtn1();
+			Assert.True(Until(() => acc.Cp < cp && FactoryStep() == "ITEM_PRODUCTION"), "not finished: " + FactoryStep());
+			Assert.True(TapUntilWindow(Factory + "m_create/m_btnDecide"), "no receive");
+			Window().OnClickBtn1();
+			Assert.True(Until(() => FactoryStep() == "ITEM_SEL"), "not received: " + FactoryStep());
+			Assert.Equal(potions + 1, acc.Items[1001]);
+			Assert.Equal(cp - 2, acc.Cp);
+			Assert.Equal(3, acc.Items[100002]);
+			Assert.Equal(potions + 1, Us().ItemNum(1001));
+			Assert.Equal(0, (int)acc.Craft[0]["create_num"]);
+		}
+
+		// J9 rule: a recipe whose materials are short is refused by the detail page (an error window, no order sent).
+		[Fact]
+		public void J09_MagicWithShortMaterialsIsRefused()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			lock (start.server.Endpoints) start.Account().Items.Remove(100001);
+			Us().itemStock = null;
+			int money = start.Account().Money;
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.MAGIC + "/Open/Btn");
+			Assert.True(Until(() => C().Step == MenuController.STEP.FACTORY && FactoryStep() == "ITEM_SEL" && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no magic list: " + C().Step);
+			EngineHost.RunFrames(30);
+			Click(Factory + "m_itemList/ItemList/m_itemPrefab(Clone)");
+			Assert.True(Until(() => FactoryStep() == "ITEM_DETAIL"));
+			EngineHost.RunFrames(30);
+			Click(Factory + "m_detail/MenuItemProducingFrame/ConfirmBtn");
+			Assert.True(Until(() => Window().GetActive()), "no refusal");
+			EngineHost.RunFrames(30);
+			Assert.Equal("ITEM_DETAIL", FactoryStep());
+			Assert.False(start.Account().Craft.ContainsKey(1) && (int)(start.Account().Craft[1]["create_num"] ?? 0) > 0);
+			Assert.Equal(money, start.Account().Money);
+			Window().OnClickBtn1();
+		}
+	}
+}
