@@ -11,7 +11,7 @@ using UnityEngine;
 /// story at once. At the end: back to the story archive (m_backToStorySel) or the menu
 /// (m_backToMenu); otherwise the story's place in the game decides: before a dungeon the battle,
 /// the first introduction the character creation, the second one the gacha (tutorial), after a
-/// dungeon the menu. The flags are cleared once used.
+/// dungeon the menu. Before a dungeon, the run is matched first (the tutorial's dungeon fetched and set up). The flags are cleared once used.
 /// </summary>
 public class AdvController : MonoBehaviour {
 	public static int m_dungeonId = 0;
@@ -19,7 +19,7 @@ public class AdvController : MonoBehaviour {
 	public static bool m_backToMenu = false;
 	public static bool m_backToStorySel = false;
 
-	private enum STEP { WAIT_SKEY, REQUEST, PLAY, END }
+	private enum STEP { WAIT_SKEY, REQUEST, PLAY, END, DUNGEON, MATCHING }
 
 	private STEP m_step = STEP.WAIT_SKEY;
 	private List<AdvData.Data> m_rows;
@@ -97,6 +97,24 @@ public class AdvController : MonoBehaviour {
 			break;
 		case STEP.END:
 			Leave();
+			break;
+		case STEP.DUNGEON:
+			// The tutorial's first dungeon, which no caller sets up: a solo run of it, as MenuCommonTutorial sets one.
+			if (!MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()) {
+				ActionSettings.clearInviteDatas();
+				ActionSettings.clearCpuDatas();
+				ActionSettings.matchingType = Matching.ConnectType.SINGLE;
+				ActionSettings.ticketId = 0;
+				ActionSettings.setDungeon(UserStatus.getInstance().playerDungeon);
+				ActionSettings.setUserList(null);
+				MenuMatching.Create(SceneName.Adventure.ToString());
+				m_step = STEP.MATCHING;
+			}
+			break;
+		case STEP.MATCHING:
+			if (MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()) {
+				MenuMatching.SetActionScene();
+			}
 			break;
 		}
 	}
@@ -179,7 +197,17 @@ public class AdvController : MonoBehaviour {
 			next = SceneName.Menu.ToString();
 		} else {
 			switch (m_advType) {
-			case AdvData.TYPE.BEFORE_DUNGEON: next = SceneName.ActionMain.ToString(); break;
+			case AdvData.TYPE.BEFORE_DUNGEON:
+				// The callers skip matching for a dungeon with a story before it: the run is matched here, then the battle loads.
+				Quest.Dungeon d = ActionSettings.getDungeon();
+				if (d == null || d.stdId != m_dungeonId) {
+					MonoSingleton<RequestManager>.GetInstance().RequestPlayerDungeon(m_dungeonId);
+					m_step = STEP.DUNGEON;
+				} else {
+					MenuMatching.Create(SceneName.Adventure.ToString());
+					m_step = STEP.MATCHING;
+				}
+				return;
 			case AdvData.TYPE.INTRO:
 				CharaCreationMain.isEditMode = false;
 				next = SceneName.CharaCreation.ToString();

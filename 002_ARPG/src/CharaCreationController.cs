@@ -33,6 +33,9 @@ public class CharaCreationController : MonoBehaviour {
 		mGoConnect.SetActive(false);
 		mCharaCreationMain = root.BrutalFind("MenuPanel/CharaCreationMain").GetComponent<CharaCreationMain>();
 		mCharaCreationMain.mCharacterController = this;
+		// A new player comes here from the first story without the player state: the creation's answer adds the new actor's
+		// gear to the card stock, which reads the warehouse size from it.
+		if (Singleton<UserStatus>.GetInstance().playerState == null) MonoSingleton<RequestManager>.GetInstance().RequestPlayerState(false, true);
 		// The pages read the face and hair lists as they wake, so they stay inactive until the lists are in.
 		MonoSingleton<RequestManager>.GetInstance().RequestCharaPartsId(() => mCharaCreationMain.gameObject.SetActive(true));
 	}

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Root controller of the "MeetingRoom" scene (the lobby after a battle): on start it hands its
-/// transform to the ActionMain that survived the scene change, and Finish leaves for the menu.
+/// transform to the ActionMain that survived the scene change and gives the meeting HUD's Exit
+/// button (Action2D.Button.MeetingExit, which nothing else handles) to Finish, which leaves for the menu.
 /// </summary>
 public class MeetingRoom : MonoBehaviour
 {
@@ -10,6 +11,7 @@ public class MeetingRoom : MonoBehaviour
 	{
 		ActionMain main = ActionMain.getInstance ();
 		if (main != null) {
+			Action2D.get ().setButtonDownEvent (Action2D.Button.MeetingExit, n => Finish ());
 			main.startMeetingRoom (transform);
 		}
 	}

@@ -66,6 +66,8 @@ public static partial class SceneTable
 			a2d.attack.GetComponent<Action2DButton>().id = Action2D.Button.Attack;
 			a2d.skill1.GetComponent<Action2DButton>().id = Action2D.Button.Skill1;
 			a2d.skill2.GetComponent<Action2DButton>().id = Action2D.Button.Skill2;
+			// the meeting room's Exit button (Action2D.startMeetingRoom greys it until the exit delay)
+			part("Meeting_Image/TopRight/Exit").GetComponent<Action2DButton>().id = Action2D.Button.MeetingExit;
 			foreach (GameObject b in new[] { a2d.skill1, a2d.skill2 }) b.GetComponent<Action2DSkillButton>();
 			a2d.map.GetComponent<Action2DMap>().gate = part("Panel/Map/Gate");
 			// the HUD parts' own inspector references (blank children named after their fields): the continue window's item

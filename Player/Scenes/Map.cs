@@ -27,6 +27,12 @@ public static partial class SceneTable
 		map.m_mapEvent = Child(panel, "MapEvent", false).AddComponent<MapEvent>();
 		map.m_totalInfo = Child(panel, "MenuTotalInfo", false).AddComponent<MenuTotalInfo>();
 		Child(panel, "EventWebview", false);
+		// The side button of the special world (MapBg/Side/BtnSp) switches the map to its event areas.
+		map.m_goSideDunSp = Child(map.m_mapBg.gameObject, "Side/BtnSp");
+		map.m_goSideDunSp.GetComponent<UIButton>().onClick.Add(new EventDelegate(map, "SetWorldSp"));
+		// The event screen's ranking and reward lists (rows InfiniteScrollView can measure).
+		GameObject eventRank = Child(map.m_mapEvent.gameObject, "EventRank");
+		ScrollRows(ScrollRows(eventRank, "EventRankList", "RankListFrame"), "EventRewardList", "RewardListFrame");
 		// The equipment-set confirmation: each of its 5 gear slots has attribute up/down arrows that it poses by their clip.
 		GameObject eqSet = Child(panel, "EqSetSwitch", false);
 		for (int i = 0; i < 5; i++)

@@ -38,6 +38,27 @@ public static partial class SceneTable
 		// Evolution: the decide button, and a tap on the result screen closes it.
 		SmithButton(Child(controller.m_evoSel.gameObject, "MenuBtnDecide"), controller.m_evoSel, "SetDecide");
 		SmithButton(Child(controller.m_evoMain.gameObject, "TapScreen"), controller.m_evoMain, "OnClickResult");
+		// Add-on: the selection screen's target card (re-pick), material slot (pick) and decide; the add-on screen's two card frames
+		// (each its own, with CardData.ADDON_SLOT_MAX slot buttons) and its decide and cancel buttons.
+		MenuAddonSel addonSel = controller.m_addonSel;
+		SmithButton(Child(addonSel.gameObject, "BaseCard"), addonSel, "SelBaseCard");
+		SmithButton(Child(addonSel.gameObject, "MatCard"), addonSel, "SelMatCard");
+		SmithButton(Child(addonSel.gameObject, "MenuBtnDecide"), addonSel, "SetDecide");
+		MenuAddonMain addonMain = controller.m_addonMain;
+		addonMain.m_matFrame = Child(addonMain.gameObject, "m_matFrame").GetComponent<MenuAddonFrameCard>();
+		foreach (MenuAddonFrameCard frame in new[] { addonMain.m_baseFrame, addonMain.m_matFrame })
+		{
+			frame.m_addons = new MenuAddonAddon[CardData.ADDON_SLOT_MAX];
+			for (int i = 0; i < frame.m_addons.Length; i++)
+			{
+				GameObject slot = Child(frame.gameObject, "Addon" + i);
+				frame.m_addons[i] = slot.AddComponent<MenuAddonAddon>();
+				WireFields(frame.m_addons[i], slot, new Dictionary<Type, Component>(), 0);
+				SmithButton(frame.m_addons[i].m_baseBtn.gameObject, frame.m_addons[i], "OnClickTarget");
+			}
+		}
+		SmithButton(Child(addonMain.gameObject, "BtnDecide"), addonMain, "SetDecide");
+		SmithButton(Child(addonMain.gameObject, "BtnCancel"), addonMain, "SetCancel");
 		// Workshops (the panel named as its class, which MenuFactoryCreate looks up): the production frame's button (cancel while
 		// making, receive when done) and the fairy button (finish now); the detail page's two frames (item production, factory upgrade) with their own parts.
 		MenuFactoryMain factory = controller.m_factoryMain;

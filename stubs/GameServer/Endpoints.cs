@@ -14,9 +14,14 @@ namespace GameServer
 		JsonArray items, cards, gacha, missions, craft;
 		JsonObject start, shop, loginBonus, quest, baseData;
 		JsonObject adv;   // the story scripts (data/adv.json)
+		JsonObject events;   // the ranking events (data/event.json)
 		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
+		// the locked reward boxes of each user's last cleared run (item std ids), which OpenLockedTresureBox opens one at a time
+		Dictionary<int, List<int>> lockedBoxes = new Dictionary<int, List<int>>();
+		// the typed chat of the battle rooms (MeetingFreeChat), by room id
+		Dictionary<long, List<JsonObject>> roomChats = new Dictionary<long, List<JsonObject>>();
 		Dictionary<string, int> trades = new Dictionary<string, int>();
 		long nextId = 1000;
 		int nextUser = 100001;
@@ -32,6 +37,7 @@ namespace GameServer
 			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
 			adv = load("adv.json").AsObject();
+			events = load("event.json").AsObject();
 		}
 
 		public IEnumerable<string> AccountIds() { return accounts.Keys.ToList(); }
@@ -227,8 +233,11 @@ namespace GameServer
 					["weapon_stdid"] = 10001, ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
 				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
 				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
+				// The first actor gets the account's starting gear as card rewards (the client, still at tutorial step 2 or below,
+				// rebuilds its card stock from them: the tutorial gacha shows the equipped weapon among them).
+				JsonArray gear = a.EquipSets.Count == 0 ? Arr(a.Cards.Values.Select(c => (JsonNode)new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) })) : new JsonArray();
 				if (a.EquipSets.Count == 0) a.EquipSets.Add(Clone(equip));
-				return name == "RegistActor" ? new JsonObject { ["new_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip } }
+				return name == "RegistActor" ? new JsonObject { ["new_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip, ["reward"] = gear } }
 					: new JsonObject { ["edit_actor"] = new JsonObject { ["actor"] = Clone(actor), ["equip"] = equip, ["money"] = a.Money } };
 			}
 			case "ActorList": return new JsonObject { ["actor_list"] = Arr(a.Actors.Select(x => (JsonNode)new JsonObject { ["id"] = (long)x["id"], ["weapon_stdid"] = (int)x["weapon_stdid"], ["name"] = (string)x["name"] })) };
@@ -322,9 +331,27 @@ namespace GameServer
 					["recipe"] = Clone(rec), ["money"] = a.Money, ["nextData"] = Clone(c["next_data"]) } };
 			}
 			case "CardAddon": {
-				CardOf(a, L(f, "card_id")); CardOf(a, L(f, "mat_card_id"));
-				Pay(a, "money", 50); a.Cards.Remove(L(f, "mat_card_id"));
-				return new JsonObject { ["is_success"] = 1, ["money"] = a.Money };
+				// The material's add-on (addons[mat_slot_idx]) goes into the card's slot_idx (replaced, or added past the end; evo + 1 slots) for its
+				// switch type's price, vib_stone_num add-on stones giving that type's stoneN success rate; the material is used up and its rare spirit
+				// given back (as RequestOrderAddon counts it).
+				long id = L(f, "card_id"), mid = L(f, "mat_card_id");
+				JsonObject c = CardOf(a, id), m = CardOf(a, mid);
+				JsonArray tag = c["addons"] as JsonArray ?? new JsonArray(), mat = m["addons"] as JsonArray;
+				int slot = I(f, "slot_idx"), ms = I(f, "mat_slot_idx"), stones = Math.Max(0, Math.Min(5, I(f, "vib_stone_num")));
+				if (id == mid || mat == null || ms < 0 || ms >= mat.Count || slot < 0 || slot > tag.Count || slot > (int)(c["evo"] ?? 0)) throw new GameError(504, "This add-on cannot be moved.");
+				int std = (int)mat[ms];
+				JsonNode sw = baseData["equip_addon_switch_type_list"].AsArray().First(x => (int)x["id"] == (int)baseData["equip_addon_list"].AsArray().First(d => (int)d["std_id"] == std)["_switch"]);
+				Pay(a, "money", (int)sw["price"]);
+				// stones not held are paid in CP (CpImmediate 30, as the client charges them)
+				int held; a.Items.TryGetValue(203002, out held); held = Math.Min(held, stones);
+				Pay(a, "cp", (stones - held) * CpCost(30)); for (int i = 0; i < held; i++) UseItem(a, 203002);
+				bool ok = Random.Shared.Next(100) < (int)sw["stone" + stones];
+				if (ok && slot < tag.Count) tag[slot] = std; else if (ok) tag.Add(std);
+				if (tag.Parent == null) c["addons"] = tag;
+				int rs, spirit = (int)(m["rare_spirit"] ?? 0); a.Items.TryGetValue(203008, out rs);
+				if (spirit > 0) a.Items[203008] = rs + spirit;
+				a.Cards.Remove(mid);
+				return new JsonObject { ["is_success"] = ok ? 1 : 0, ["money"] = a.Money, ["cutinType"] = 0 };
 			}
 			case "ItemSell": {
 				int std = I(f, "item_id"), n = I(f, "sell_count"), have;
@@ -528,10 +555,44 @@ namespace GameServer
 					money = (int)d["clear_money"]; exp = (int)d["clear_exp"];
 					int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); a.DungeonClears[(int)d["dungeon_id"]] = c + 1;
 					a.ClearedMissions.Add(2);
-					foreach (JsonNode drop in d["drop"].AsArray()) GiveItem(a, (int)drop, 1);
+					// each drop is a reward box of the result screen (kind 0 = drop), new when the player had none of it
+					foreach (JsonNode drop in d["drop"].AsArray()) {
+						JsonObject rw = ItemReward((int)drop, 1); int had; a.Items.TryGetValue((int)drop, out had); rw["is_new"] = had > 0 ? 0 : 1;
+						GiveItem(a, (int)drop, 1);
+						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 0, ["sp_icon"] = 0, ["sp_title"] = "", ["reward_base"] = rw });
+					}
+					// and each "locked" item a locked box (its content hidden) that waits for OpenLockedTresureBox
+					lockedBoxes[a.UserId] = d["locked"] == null ? new List<int>() : d["locked"].AsArray().Select(x => (int)x).ToList();
+					foreach (int l in lockedBoxes[a.UserId])
+						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 1, ["sp_icon"] = 0, ["sp_title"] = "Locked box", ["reward_base"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 1 } });
 				}
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
-				return new JsonObject { ["end_data"] = new JsonObject { ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint } };
+				return new JsonObject { ["end_data"] = new JsonObject { ["reward_box_list"] = boxes, ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint } };
+			}
+			// the first locked box of the last cleared run, opened with CP (consume_type 0, the box key's CP price), a box key (1), or by force
+			// (2: free, but the lock holds one time in two and the box is lost); cost_item_id/cost_value: what was spent and how much is left
+			case "OpenLockedTresureBox": {
+				List<int> locked; if (!lockedBoxes.TryGetValue(a.UserId, out locked) || locked.Count == 0) throw new GameError(1104, "There is no locked box.");
+				int type = I(f, "consume_type"), cost = 0, left = 0;
+				if (type == 0) { Pay(a, "cp", CpCost(90)); cost = 10001; left = a.Cp; }
+				else if (type == 1) { UseItem(a, 203009); cost = 203009; a.Items.TryGetValue(203009, out left); }
+				else if (type != 2) throw new GameError(1104, "This box cannot be opened that way.");
+				int std = locked[0]; locked.RemoveAt(0);
+				if (type == 2 && Random.Shared.Next(2) == 0) return new JsonObject { ["value"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 0 }, ["cost_item_id"] = 0, ["cost_value"] = 0 };
+				JsonObject rw = ItemReward(std, 1); int had; a.Items.TryGetValue(std, out had); rw["is_new"] = had > 0 ? 0 : 1;
+				GiveItem(a, std, 1);
+				return new JsonObject { ["value"] = rw, ["cost_item_id"] = cost, ["cost_value"] = left };
+			}
+			// typed chat in a battle or meeting room (room_id: the matching room), logged with its sender before the client sends it to
+			// the room; room 0 is the profile message (RequestMessageSetting)
+			case "MeetingFreeChat": {
+				string msg = S(f, "message").Trim();
+				if (msg.Length == 0 || msg.Length > 100) throw new GameError(1103, "The message cannot be sent.");
+				long room = L(f, "room_id");
+				if (room == 0) { a.Comment = msg; return null; }
+				List<JsonObject> log; if (!roomChats.TryGetValue(room, out log)) roomChats[room] = log = new List<JsonObject>();
+				log.Add(new JsonObject { ["user_id"] = a.UserId, ["message"] = msg, ["time"] = Now() });
+				return null;
 			}
 			// FittingRoom's outfit of a user: the look of the current actor, and the card model ids (card_model_list, keyed by card
 			// std_id) of the first weapon, armour and helm card of the equipment sheet in use; 0 = none.
@@ -560,6 +621,22 @@ namespace GameServer
 				return new JsonObject { ["room_id"] = a.MatchingRoom, ["dungeon_id"] = r.Item1, ["is_open"] = 1, ["actor_name"] = a.Name, ["quest_name"] = d == null ? "" : (string)d["title"], ["user_id"] = (long)a.UserId, ["reload_time"] = 10 };
 			}
 			case "MatchingKeepAlive": case "MatchingUpdateCurrentStatus": case "MatchingUpdateRoom": return new JsonObject { ["interval"] = 10 };
+			// ---- ranking events (data/event.json): the current event, its ranking (players with points, by points then user id;
+			// a point is clear_point for each clear of a dungeon of the event's area), a player's points, rank and next reward tier
+			// (the tier just above the player's, the top one for the first, the last for a player without points) and all tiers.
+			case "EventRankingData": { JsonObject e = Event(0); return new JsonObject { ["event_data"] = new JsonObject(new[] { "event_id", "event_std_id", "open_date", "close_date", "start_time", "end_time", "dist_time", "event_icon" }.Select(k => KeyValuePair.Create(k, Clone(e[k])))) }; }
+			case "EventRankingList": { JsonObject e = Event(I(f, "event_id")); return new JsonObject { ["rank_list"] = Arr(Ranking(e).Skip(I(f, "offset")).Take(I(f, "count")).Select(r => (JsonNode)new JsonObject { ["ranking"] = r.Item1, ["uid"] = r.Item2.UserId, ["name"] = r.Item2.Name, ["point"] = r.Item3,
+				["icon"] = SheetCards(r.Item2).Where(c => (int)c["type"] == 0).Select(c => (int)c["std_id"]).FirstOrDefault() })) }; }
+			case "EventRankingUserData": {
+				JsonObject e = Event(I(f, "event_id")); Account u = ByUser(L(f, "user_id")) ?? a;
+				var me = Ranking(e).FirstOrDefault(r => r.Item2 == u);
+				List<JsonNode> tiers = Rewards(e).GroupBy(r => (int)r["reward_range_top"]).OrderBy(g => g.Key).Select(g => g.First()).ToList();
+				int rank = me == null ? 0 : me.Item1, at = me == null ? tiers.Count : tiers.FindIndex(t => rank >= (int)t["reward_range_top"] && ((int)t["reward_range_bottom"] == 0 || rank <= (int)t["reward_range_bottom"]));
+				JsonNode next = tiers[Math.Max(0, (at < 0 ? tiers.Count : at) - 1)];
+				return new JsonObject { ["user_data"] = new JsonObject { ["event_id"] = (int)e["event_id"], ["uid"] = u.UserId, ["std_id"] = (int)e["event_std_id"], ["point"] = Points(e, u), ["rank"] = rank,
+					["next_reward"] = Arr(Rewards(e).Where(r => (int)r["reward_range_top"] == (int)next["reward_range_top"])) } };
+			}
+			case "EventRankingRewardData": return new JsonObject { ["reward_data"] = Arr(Rewards(Event(I(f, "event_id")))) };
 			// ---- misc
 			// type as GameData.ItemBase.Type (1 card, 2 item); the other parts stay absent, as ItemBase takes the first one present.
 			case "BaseInfo": return new JsonObject { ["info_list"] = Arr(Ls(f, "std_ids").Select(s => (JsonNode)(CardMaster((int)s) != null ? new JsonObject { ["type"] = 1, ["card"] = Clone(CardMaster((int)s)), ["item"] = null, ["status"] = null } : new JsonObject { ["type"] = 2, ["item"] = ItemData((int)s, 0), ["card"] = null, ["status"] = null }))) };
@@ -704,7 +781,9 @@ namespace GameServer
 		IEnumerable<string> BattleParts()
 		{
 			return baseData["enemy_list"].AsArray().Select(e => (string)e["data"] + ".prefab")
-				.Concat(baseData["stage_model_list"].AsArray().Where(m => (string)m["minimap"] != "").Select(m => "Action2D/" + (string)m["minimap"] + ".png"));
+				.Concat(baseData["stage_model_list"].AsArray().Where(m => (string)m["minimap"] != "").Select(m => "Action2D/" + (string)m["minimap"] + ".png"))
+				// and the effects (effect_list file, "Effect/<file>.prefab"): the gimmicks' effects (a boss's death effect ends its stage when loaded)
+				.Concat(baseData["effect_list"].AsArray().Select(e => "Effect/" + (string)e["file"] + ".prefab"));
 		}
 
 		// A dungeon's stages as the matching room carries them: the stage model (GetBaseData stage_model_list), one order (index 1, where a stage starts) of
@@ -717,10 +796,28 @@ namespace GameServer
 				JsonArray objs = new JsonArray(); int i = 0;
 				foreach (JsonNode e in st["enemies"].AsArray())
 					objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 0, ["pos"] = new JsonObject { ["x"] = 2.0 * i++, ["y"] = 0.0, ["z"] = 3.0 }, ["lv1"] = 10000, ["lv2"] = 10000, ["lv3"] = 10000, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = (int)e, ["__ef"] = 0, ["__emra"] = 0 });
-				stages.Add(new JsonObject { ["stage_id"] = n++, ["model"] = Clone(m["model"]), ["minimap"] = Clone(m["minimap"]), ["start"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 0.0 }, ["angle"] = 0, ["light_probes"] = Clone(m["light_probes"]), ["env_sound"] = Clone(m["env_sound"]), ["order"] = new JsonArray { new JsonObject { ["index"] = 1, ["obj"] = objs } } });
+				JsonArray orders = new JsonArray { new JsonObject { ["index"] = 1, ["obj"] = objs } };
+				// "cleared": the gimmicks of order 2 (type, lv1, effect id), which a zero-enemy watch (type 7) started with order 1 (an entry of
+				// its own; the client joins entries by index) opens once the stage's enemies are all dead; e.g. a boss's death effect
+				// (type 12, lv1 1 = BossType.End), after which the run warps on (past the last stage: cleared)
+				Func<int, int, int, int, JsonNode> gimmick = (type, target, lv1, ef) => new JsonObject { ["local_id"] = local++, ["target"] = target, ["type"] = type, ["pos"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 3.0 },
+					["lv1"] = lv1, ["lv2"] = 0, ["lv3"] = 0, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = 0, ["__ef"] = ef, ["__emra"] = 0 };
+				if (st["cleared"] != null) {
+					orders.Add(new JsonObject { ["index"] = 1, ["obj"] = new JsonArray { gimmick(7, 2, 0, 0) } });
+					orders.Add(new JsonObject { ["index"] = 2, ["obj"] = Arr(st["cleared"].AsArray().Select(g => gimmick((int)g["type"], 0, (int?)g["lv1"] ?? 0, (int?)g["effect"] ?? 0))) });
+				}
+				stages.Add(new JsonObject { ["stage_id"] = n++, ["model"] = Clone(m["model"]), ["minimap"] = Clone(m["minimap"]), ["start"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 0.0 }, ["angle"] = 0, ["light_probes"] = Clone(m["light_probes"]), ["env_sound"] = Clone(m["env_sound"]), ["order"] = orders });
 			}
 			return stages;
 		}
+		JsonObject Event(int id) { JsonObject e = events["events"].AsArray().Select(x => x.AsObject()).FirstOrDefault(x => id == 0 || (int)x["event_id"] == id); if (e == null) throw new GameError(1401, "This event is over."); return e; }
+		int Points(JsonObject e, Account u) { return Dungeons().Where(d => (int)d["area_id"] == (int)e["area_id"]).Sum(d => { int c; u.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); return c; }) * (int)e["clear_point"]; }
+		List<Tuple<int, Account, int>> Ranking(JsonObject e)
+		{
+			return accounts.Values.Select(u => Tuple.Create(u, Points(e, u))).Where(t => t.Item2 > 0).OrderByDescending(t => t.Item2).ThenBy(t => t.Item1.UserId).Select((t, i) => Tuple.Create(i + 1, t.Item1, t.Item2)).ToList();
+		}
+		// the event's reward rows with their item names (items.json)
+		IEnumerable<JsonNode> Rewards(JsonObject e) { return e["rewards"].AsArray().Select(r => { JsonObject o = (JsonObject)Clone(r); o["event_id"] = (int)e["event_id"]; JsonObject m = ItemMaster((int)r["reward_id"]); o["reward_name"] = m == null ? "" : (string)m["name"]; return (JsonNode)o; }); }
 		IEnumerable<JsonObject> Dungeons() { return quest["dungeons"].AsArray().Select(d => d.AsObject()); }
 		JsonObject Dungeon(int id) { JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == id); if (d == null) throw new GameError(1102, "This dungeon is closed."); return d; }
 		JsonNode DungeonView(Account a, JsonObject d)

@@ -48,6 +48,14 @@ namespace ARPG.Tests
 			ActionEnemy enemy = null;
 			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(p, "mGimmicReady"), 3000), "no enemy");
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
+			Kill(enemy);
+			Assert.Equal(0, Field<int>(enemy, "m_HP"));
+			Assert.True(RunUntil(() => main.getEnemies().Count == 0, 300), "the dead enemy stayed");
+		}
+
+		// presses the HUD's attack button until the enemy's hp is gone
+		void Kill(ActionEnemy enemy)
+		{
 			GameObject button = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == Action2D.Button.Attack).gameObject;
 			for (int i = 0; i < 20 && Field<int>(enemy, "m_HP") > 0; i++)
 			{
@@ -56,12 +64,83 @@ namespace ARPG.Tests
 				button.SendMessage("OnPress", false);
 				RunUntil(() => Field<int>(enemy, "m_HP") <= 0, 30);
 			}
-			Assert.Equal(0, Field<int>(enemy, "m_HP"));
-			Assert.True(RunUntil(() => main.getEnemies().Count == 0, 300), "the dead enemy stayed");
 		}
 
-		// J30's time limit: a solo run whose room time (60 s) runs out ends failed; ActionMain.endDungeon sends QuestEnd with
-		// result 4 (time over) and no clear, so the server grants nothing and closes the run, and the game returns to the Menu.
+		GameServer.Account Account()
+		{
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			lock (host.Endpoints) return Field<System.Collections.Generic.Dictionary<string, GameServer.Account>>(host.Endpoints, "accounts").Values.Single();
+		}
+
+		static void Click(Transform t) { t.gameObject.SendMessage("OnClick"); }
+
+		// back in the Menu, idle and its background loaded (a bundle load cut off by the test's end stays pending for the next test in
+		// this process)
+		static bool AtMenu()
+		{
+			MenuController m = UnityEngine.Object.FindObjectOfType<MenuController>();
+			return m != null && m.m_menuBg.GetIsReceivedAssets() && !RequestManager.GetInstance().GetIsRequesting();
+		}
+
+		// J30 → J31 by play: dungeon 10101's stage ends (its "cleared" gimmick, a boss's death effect) once its slime is killed, the run
+		// warps past its last stage and clears (QuestEnd result 1: the dungeon's money, exp and drop granted), and the Result scene opens;
+		// the status screen's Next, then the reward screen shows the drop and opens the locked box with CP (OpenLockedTresureBox), its Open
+		// button ends it, and the flow leaves Result for the meeting room (J32), whose Exit button returns to the Menu.
+		[Fact]
+		public void SoloRunClearedByKillingTheEnemyShowsTheResultAndRewardsThenTheMeetingRoom()
+		{
+			Call("NewPlayer");
+			Call("StartSolo", 1, 101);
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			GameServer.Account account = Account();
+			int money = account.Money, ore = account.Items[2001];
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			ActionMain main = ActionMain.getInstance();
+			ActionEnemy enemy = null;
+			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
+			Kill(enemy);
+			Assert.True(RunUntil(() => main.isCleared(), 600), "not cleared");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
+			Assert.Equal(money + 100, account.Money);
+			Assert.Equal(1, account.DungeonClears[10101]);
+			Assert.Equal(ore + 1, account.Items[2001]);
+			// Boot finished, as a start from the Boot scene leaves it (the result screen waits for it)
+			FieldInfo mode = typeof(Boot).GetField("mMode", BindingFlags.NonPublic | BindingFlags.Static);
+			mode.SetValue(null, Enum.Parse(mode.FieldType, "END"));
+			FieldInfo step = typeof(ResultController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance);
+			Func<string> now = () => { ResultController rc = UnityEngine.Object.FindObjectOfType<ResultController>(); return rc == null ? "" : step.GetValue(rc).ToString(); };
+			Assert.True(RunUntil(() => now() == "RESULT_STATUS", 1200), "step " + now());
+			Transform panel = GameObject.Find("ResultPanel").transform;
+			for (int i = 0; i < 10 && now() == "RESULT_STATUS"; i++) { EngineHost.RunFrames(60); Click(panel.Find("ResultStatusMain/ResultFrame/NextButton")); }
+			Assert.True(RunUntil(() => now() == "RESULT_REWARD", 300), "step " + now());
+			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
+			// the drop's box is revealed in the list, then the locked box (10101's "locked": a Hi-Potion) asks to be opened: with CP (3)
+			Assert.True(RunUntil(() => reward.GetLockedGo.activeSelf, 600), "no locked box");
+			Assert.True(reward.ItemList.transform.Find("RewardItemFrame0/ItemIcon").GetComponent<TweenScale>().enabled);
+			int cp = account.Cp;
+			Click(reward.GetLockedGo.transform.Find("UseKeyButton"));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(RunUntil(() => w.GetActive(), 60), "no CP question");
+			w.OnClickBtn1();
+			Assert.True(RunUntil(() => account.Items.ContainsKey(1002) && !RequestManager.GetInstance().GetIsRequesting(), 300), "not opened");
+			Assert.Equal(cp - 3, account.Cp);
+			// its OK, then the new item's pop-up, closed as they come; the Open button ends the rewards
+			Transform[] close = { reward.GetLockedGo.transform.Find("OkButton"), reward.GetItemGo.transform.Find("Button") };
+			Assert.True(RunUntil(() => { foreach (Transform b in close) if (b.gameObject.activeInHierarchy) Click(b); return reward.OpenButton.activeInHierarchy; }, 900), "no open button");
+			Assert.Equal(new[] { 2001, 1002 }, Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.stdId));
+			Click(reward.OpenButton.transform);
+			// J32: the meeting room (ActionMain kept, its HUD in meeting mode), whose Exit button ends the run for the Menu
+			Assert.True(RunUntil(() => main.Meeting && Action2D.get().meeting.activeInHierarchy, 1200), "step " + now() + " in " + Application.loadedLevelName);
+			GameObject exit = Action2D.get().meeting.transform.Find("TopRight/Exit").gameObject;
+			exit.SendMessage("OnPress", true);
+			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
+			Assert.Null(ActionMain.getInstance());
+		}
+
+		// J30's time limit: a solo run (dungeon 20101, without a clearing gimmick) whose room time (60 s) runs out ends failed;
+		// ActionMain.endDungeon sends QuestEnd with result 4 (time over) and no clear, so the server grants nothing and closes the run,
+		// and the game returns to the Menu.
 		[Fact]
 		public void SoloRunOutOfTimeEndsFailedWithoutRewardAndReturnsToTheMenu()
 		{
@@ -71,23 +150,22 @@ namespace ARPG.Tests
 			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
 				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
 			RequestManager.GetInstance().RequestPlayerBasic(true);
-			Call("StartSolo", 1, 101);
+			Call("StartSolo", 2, 201);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
-			GameServer.Account account = null;
-			lock (host.Endpoints) account = host.Endpoints.AccountIds().Select(id => typeof(GameServer.Endpoints).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Endpoints) as System.Collections.Generic.Dictionary<string, GameServer.Account>).First().Values.Single();
+			GameServer.Account account = Account();
 			int money = account.Money;
-			Assert.Equal(10101, account.CurrentDungeon);
+			Assert.Equal(20101, account.CurrentDungeon);
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			Assert.True(RunUntil(() => ActionMain.getInstance().isTimeup(), 2100), "no time-up");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "Menu" && !RequestManager.GetInstance().GetIsRequesting(), 600), "still in " + Application.loadedLevelName);
+			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);
 		}
 	}
 
 	// J31 from the Menu (MenuStart: a player past the tutorial, Boot finished): the run's end as ActionMain.clear sends it (QuestEnd,
-	// result 1), then the Result scene as ActionMain.endDungeon opens it (the stand-in's stages have no warp gimmick to clear by play).
+	// result 1), then the Result scene as ActionMain.endDungeon opens it (the same reached by play: BattleJobTests' cleared run).
 	public class ResultJobTests : IClassFixture<MenuStart>
 	{
 		readonly MenuStart menu;

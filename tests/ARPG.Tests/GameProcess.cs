@@ -8,7 +8,7 @@ namespace ARPG.Tests
 {
 	// A fresh start of the game inside the one test process: the engine, and the game's once-per-process
 	// statics that a real restart would clear (the server layer's per-server registries, which keep a destroyed
-	// control's key; Boot's init and debug-boot flags; the common window's texts; the battle's loaded prefabs; the session cookies and key; the saved-data singletons).
+	// control's key; Boot's init and debug-boot flags; the common window's texts; the battle's loaded prefabs; the textures loaded or waited for; the session cookies and key; the saved-data singletons).
 	public static class GameProcess
 	{
 		const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
@@ -16,6 +16,9 @@ namespace ARPG.Tests
 		public static void Restart(string dataDir)
 		{
 			ARPG.Action.ResourceManager.Destroy();
+			// A texture load still pending when the engine goes keeps its name in the waiting list, and a new load of it would wait forever.
+			TextureAssetCallBack.ClearCache();
+			((IDictionary)typeof(TextureAssetCallBack).GetField("mWait", Statics).GetValue(null)).Clear();
 			EngineHost.Reset();
 			if (dataDir != null) EngineHost.DataPath = dataDir;
 			foreach (Type t in new[] { typeof(ServerWebAccessControl), typeof(ServerWebAccessManager) })

@@ -98,7 +98,9 @@ namespace ARPG.Tests
 				return false;
 			});
 			EngineHost.RunFrames(30);
-			return ok && PlayerStart.RunUntil(() => !ArpgExtensions.isSetReturnDisabled);
+			ok = ok && PlayerStart.RunUntil(() => !ArpgExtensions.isSetReturnDisabled);
+			Assert.True(ok, "not home: " + Application.loadedLevelName + " " + (Controller() == null ? "" : Controller().Step + " window " + MonoSingleton<CommonWindow>.GetInstance().GetActive() + " req " + MonoSingleton<RequestManager>.GetInstance().GetIsRequesting() + " bg " + Controller().m_menuBg.GetIsReceivedAssets() + " text " + Singleton<TextResourceManager>.GetInstance().isReady + " cw " + MonoSingleton<CommonWindow>.GetInstance().isReady));
+			return ok;
 		}
 
 

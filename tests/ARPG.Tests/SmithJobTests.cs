@@ -122,6 +122,57 @@ namespace ARPG.Tests
 			Assert.Equal(start.Account().Money, Us().playerState.money);
 		}
 
+		// J8: add-on from the blacksmith menu: target card, then the material slot; a material with no add-on is refused with its reason,
+		// one with an add-on is taken; a slot on each card and decide move the add-on for its switch price and use the material up.
+		[Fact]
+		public void J08_AddonMovesTheMaterialsAddonToTheCard()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			long baseId = AddCard(300101), plain = AddCard(300101), matId = AddCard(300102);
+			// As MenuController.UpdateCardListBroadcasting(true) does when cards come in: the stock is read anew and the picker rebuilt.
+			Us().cardStock = null; C().m_selBaseCard.InitAndResetSelection();
+			int money = start.Account().Money;
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.TRAIN + "/Open/Btn");
+			EngineHost.RunFrames(20);
+			Click("MenuPanel/m_homeMain/SubMenuBsBase/BtnAddon");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_INIT_CARD && C().Mode == MenuController.MODE.ADDON && PlayerStart.Shown("MenuPanel/m_selBaseCard") && Us().cardStock != null), "no card picker: " + C().Step);
+			EngineHost.RunFrames(30);
+			Func<long, string> frame = id => Picker + Us().cardStock.FindIndex(c => c.id == id);
+			Click(frame(baseId));
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_ADDON && PlayerStart.Shown("MenuPanel/m_addonSel")), "no add-on screen: " + C().Step);
+			Assert.False(PlayerStart.Shown("MenuPanel/m_addonSel/MenuBtnDecide"));
+			EngineHost.RunFrames(30);
+			Click("MenuPanel/m_addonSel/MatCard");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_MATS && PlayerStart.Shown("MenuPanel/m_selBaseCard")), "no material picker: " + C().Step);
+			EngineHost.RunFrames(30);
+			Click(frame(plain));
+			Assert.True(Until(() => Window().GetActive()), "no refusal");
+			Assert.Equal("This card has no add-on to move.", Window().GetBodyStr());
+			Window().OnClickBtn1();
+			EngineHost.RunFrames(30);
+			Assert.False(EngineHost.QuitRequested);
+			Assert.Equal(MenuController.STEP.SEL_MATS, C().Step);
+			Click(frame(matId));
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_ADDON && PlayerStart.Shown("MenuPanel/m_addonSel/MenuBtnDecide")), "no decide: " + C().Step);
+			EngineHost.RunFrames(30);
+			Click("MenuPanel/m_addonSel/MenuBtnDecide");
+			Assert.True(Until(() => C().Step == MenuController.STEP.ADDON_ANIME && PlayerStart.Shown("MenuPanel/m_addonMain")), "no add-on main: " + C().Step);
+			Click("MenuPanel/m_addonMain/m_matFrame/Addon0/m_baseBtn");
+			Click("MenuPanel/m_addonMain/m_baseFrame/Addon0/m_baseBtn");
+			// decide is ignored while another request is out, so it is tapped again until the screen closes
+			Assert.True(Until(() =>
+			{
+				if (Time.frameCount % 15 == 0 && PlayerStart.Shown("MenuPanel/m_addonMain")) Click("MenuPanel/m_addonMain/BtnDecide");
+				return C().Step == MenuController.STEP.SEL_ADDON && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting();
+			}), "not back: " + C().Step);
+			Assert.Equal(1, (int)start.Account().Cards[baseId]["addons"][0]);
+			Assert.False(start.Account().Cards.ContainsKey(matId));
+			Assert.Equal(money - 30, start.Account().Money);
+			Assert.Equal(CardData.ADDON.PhysicAtk, Us().cardStock.First(c => c.id == baseId).addon[0].type);
+			Assert.DoesNotContain(Us().cardStock, c => c.id == matId);
+			Assert.Equal(start.Account().Money, Us().playerState.money);
+		}
+
 		// J9: the pharmacy from home: a potion is started from its materials and money, cancelled, started again, finished at
 		// once with the fairy (for stones) and received into the inventory, on the server and in the client.
 		[Fact]

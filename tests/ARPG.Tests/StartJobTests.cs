@@ -115,6 +115,52 @@ namespace ARPG.Tests
 		}
 	}
 
+	// J2/J5 tutorial: a new player goes on from the character creation through the second story to the tutorial gacha,
+	// whose scripted draw shows the new actor's equipped weapon; tapped through, it writes step 3 and opens the first
+	// dungeon's story.
+	public class TutorialJobTests : IClassFixture<FreshStart>
+	{
+		readonly PlayerStart start;
+
+		public TutorialJobTests(FreshStart fresh) { start = fresh.start; }
+
+		[Fact]
+		public void CreationStoryTutorialGachaToFirstDungeonBattle()
+		{
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			CharaCreationJobTests.CreateCharacter();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure" && PlayerStart.Shown("AdvController/SkipBtn")), "no story");
+			StartJob.Click("AdvController/SkipBtn");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Gacha"), "level " + Application.loadedLevelName);
+			// The tutorial windows and the show are tapped through, as a player does.
+			const string Tut = "UI Root (2D)/Camera/Action2DTutorial", Result = "UI Root (2D)/Camera/MenuPanel/GachaResult/";
+			List<string> tips = new List<string>();
+			Assert.True(PlayerStart.RunUntil(() =>
+			{
+				if (PlayerStart.Shown(Tut)) { tips.Add(GameObject.Find(Tut + "/Title").GetComponent<UILabel>().text); StartJob.Click(Tut); }
+				foreach (string b in new[] { Result + "SkipButton", Result + "04_ResultWindow/WindowBg/NextButton" })
+					if (PlayerStart.Shown(b)) StartJob.Click(b);
+				return Application.loadedLevelName != "Gacha";
+			}), "still on Gacha");
+			// The server's tips 10 and 11: one window before the draw, one after the result.
+			Assert.Equal(new[] { "Your first summon", "Your weapon" }, tips.ToArray());
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			CardData drawn = Assert.Single(Assert.Single(us.gachaResult.getBox).card);
+			Assert.Equal(CardData.TYPE.WEAPON, drawn.type);
+			Assert.Contains(drawn.id, us.actorEquiped.sheet[us.actorEquiped.sid].eq);
+			Assert.Equal("Adventure", Application.loadedLevelName);
+			Assert.Equal(AdvData.TYPE.BEFORE_DUNGEON, AdvController.m_advType);
+			Assert.Equal(10101, AdvController.m_dungeonId);
+			Account a = StartJob.ServerAccount(start.server, Boot.GetAccountID(false));
+			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 3), "tutorial step " + a.TutorialStep);
+			// The dungeon's story skipped, its solo run is set up and matched, and the battle loads.
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("AdvController/SkipBtn")), "no dungeon story");
+			StartJob.Click("AdvController/SkipBtn");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName);
+			Assert.Equal(10101, ActionSettings.getDungeon().stdId);
+		}
+	}
+
 	// J1: a server in maintenance (HTTP 503 to the first call, CommonGetUrl) sends the boot to the Title's maintenance
 	// screen; its page button opens the maintenance page in the web view (J3).
 	public class MaintenanceJobTests : IDisposable
