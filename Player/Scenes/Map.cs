@@ -27,9 +27,13 @@ public static partial class SceneTable
 		map.m_mapEvent = Child(panel, "MapEvent", false).AddComponent<MapEvent>();
 		map.m_totalInfo = Child(panel, "MenuTotalInfo", false).AddComponent<MenuTotalInfo>();
 		Child(panel, "EventWebview", false);
-		// The side button of the special world (MapBg/Side/BtnSp) switches the map to its event areas.
+		// The side buttons (MapBg/Side/Btn*) switch the map's world: single, co-op (99), special (98, its event areas), join (1000).
+		map.m_goSideDunSingle = Child(map.m_mapBg.gameObject, "Side/BtnSingle");
+		map.m_goSideDunMulti = Child(map.m_mapBg.gameObject, "Side/BtnMulti");
 		map.m_goSideDunSp = Child(map.m_mapBg.gameObject, "Side/BtnSp");
-		map.m_goSideDunSp.GetComponent<UIButton>().onClick.Add(new EventDelegate(map, "SetWorldSp"));
+		map.m_goSideDunJoin = Child(map.m_mapBg.gameObject, "Side/BtnJoin");
+		foreach (GameObject b in new[] { map.m_goSideDunSingle, map.m_goSideDunMulti, map.m_goSideDunSp, map.m_goSideDunJoin })
+			b.GetComponent<UIButton>().onClick.Add(new EventDelegate(map, "SetWorld" + b.name.Substring(3)));
 		// The event screen's ranking and reward lists (rows InfiniteScrollView can measure).
 		GameObject eventRank = Child(map.m_mapEvent.gameObject, "EventRank");
 		ScrollRows(ScrollRows(eventRank, "EventRankList", "RankListFrame"), "EventRewardList", "RewardListFrame");

@@ -18,6 +18,8 @@ namespace GameServer
 		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
+		// the rooms made open (MatchingCreateRoom is_open 1), which others may find or join from their join list, with their creation time (ms)
+		Dictionary<long, long> openRooms = new Dictionary<long, long>();
 		// the locked reward boxes of each user's last cleared run (item std ids), which OpenLockedTresureBox opens one at a time
 		Dictionary<int, List<int>> lockedBoxes = new Dictionary<int, List<int>>();
 		// the typed chat of the battle rooms (MeetingFreeChat), by room id
@@ -612,9 +614,12 @@ namespace GameServer
 				Func<string, double> sp = k => w == null || w[k] == null ? 1.0 : (double)w[k];
 				return new JsonObject { ["weapon_base_id"] = w == null ? 0 : (int)w["std_id"], ["atk_speed"] = sp("attack_speed"), ["move_speed"] = sp("move_speed") };
 			}
-			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0, ["stage"] = RoomStages(Dungeon(I(f, "dungeon_id"))) } }; }
-			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
-			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
+			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; if (I(f, "is_open") == 1) openRooms[id] = NowMs(); return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0, ["stage"] = RoomStages(Dungeon(I(f, "dungeon_id"))) } }; }
+			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => openRooms.ContainsKey(r.Key) && r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
+			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); openRooms.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
+			// the join list: the friends' open rooms (ticket = room id)
+			case "QuestDungeonJoin": return new JsonObject { ["dungeon_join_data_list"] = Arr(matchingRooms.Where(r => openRooms.ContainsKey(r.Key) && a.Friends.Contains(r.Value.Item2)).Select(r => { Account o = ByUser(r.Value.Item2); JsonObject d = Dungeon(r.Value.Item1);
+				return (JsonNode)new JsonObject { ["state"] = 1, ["actor_name"] = o.Name, ["ticket_id"] = r.Key, ["create_time"] = openRooms[r.Key], ["dungeon"] = DungeonView(a, d), ["bonus"] = new JsonObject(), ["friend_state"] = 3, ["stp"] = (int)d["stp"] }; })) };
 			case "MatchingFindCurrentStatus": {
 				Tuple<int, int> r; if (!matchingRooms.TryGetValue(a.MatchingRoom, out r)) return new JsonObject { ["reload_time"] = 10 };
 				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == r.Item1);
@@ -759,7 +764,9 @@ namespace GameServer
 				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
-				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" })));
+				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" }))
+				// and the asset-bundle samples' texture folder (Sample1 loads a, b and c.png from it)
+				.Concat(new[] { "a", "b", "c" }.Select(f => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/EzfulAssetBundle/Samples/Textures/", ["file"] = f, ["ext"] = "png", ["lang"] = "All" })));
 		}
 
 		// The character parts FittingRoom loads under Equip/ (blank bundles): its shadow model (ch_shadow), the card models' meshes, textures and animation sets,
@@ -802,6 +809,8 @@ namespace GameServer
 				// (type 12, lv1 1 = BossType.End), after which the run warps on (past the last stage: cleared)
 				Func<int, int, int, int, JsonNode> gimmick = (type, target, lv1, ef) => new JsonObject { ["local_id"] = local++, ["target"] = target, ["type"] = type, ["pos"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 3.0 },
 					["lv1"] = lv1, ["lv2"] = 0, ["lv3"] = 0, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = 0, ["__ef"] = ef, ["__emra"] = 0 };
+				// "tutorial": a tutorial window (type 13, lv1 = its tips' page, no cursor, nothing chained) opened as the stage starts
+				if (st["tutorial"] != null) orders.Add(new JsonObject { ["index"] = 1, ["obj"] = new JsonArray { gimmick(13, 0, (int)st["tutorial"], 0) } });
 				if (st["cleared"] != null) {
 					orders.Add(new JsonObject { ["index"] = 1, ["obj"] = new JsonArray { gimmick(7, 2, 0, 0) } });
 					orders.Add(new JsonObject { ["index"] = 2, ["obj"] = Arr(st["cleared"].AsArray().Select(g => gimmick((int)g["type"], 0, (int?)g["lv1"] ?? 0, (int?)g["effect"] ?? 0))) });

@@ -162,5 +162,26 @@ namespace ARPG.Tests
 			Assert.True(MonoSingleton<RequestManager>.GetInstance().GetIsEnableMasterData());
 			Assert.Equal(new[] { "Tester" }, Singleton<UserStatus>.GetInstance().playerActorList.Select(a => a.name).ToArray());
 		}
+
+		// J35: the asset-bundle sample reads the bundle list from the server, then its "Load" button fetches the sample folder's
+		// bundles and takes its three textures from them, and "Release" unloads them.
+		[Fact]
+		public void AssetBundleSampleLoadsAFolderAndReleasesIt()
+		{
+			StartServer();
+			SceneTable.RegisterDebugScene("Sample1");
+			Application.LoadLevel("Sample1");
+			Sample1 sample = null;
+			Assert.True(PlayerStart.RunUntil(() => (sample = UnityEngine.Object.FindObjectOfType<Sample1>()) != null && Field(sample, "isEnable")), "no list");
+			GuiClick(Screen.width - 128, 64);
+			Assert.True(PlayerStart.RunUntil(() => Field(sample, "textureC") != null), "textures not loaded");
+			Assert.NotNull(Field(sample, "textureA"));
+			const string a = "Assets/EzfulAssetBundle/Samples/Textures/a.png";
+			Assert.NotNull(EzfulAssetBundle.Manager.Load(a));
+			GuiClick(Screen.width - 128, 192);
+			Assert.Null(EzfulAssetBundle.Manager.Load(a));
+		}
+
+		static dynamic Field(object o, string name) { return o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o); }
 	}
 }
