@@ -117,7 +117,7 @@ namespace ARPG.Tests
 
 	// J2/J5 tutorial: a new player goes on from the character creation through the second story to the tutorial gacha,
 	// whose scripted draw shows the new actor's equipped weapon; tapped through, it writes step 3 and opens the first
-	// dungeon's story, then its tutorial battle (step 4 on the clear), the result and the meeting room to the Menu's home.
+	// dungeon's story, whose end sets up that dungeon's solo run.
 	public class TutorialJobTests : IClassFixture<FreshStart>
 	{
 		readonly PlayerStart start;
@@ -125,7 +125,7 @@ namespace ARPG.Tests
 		public TutorialJobTests(FreshStart fresh) { start = fresh.start; }
 
 		[Fact]
-		public void CreationStoryTutorialGachaFirstBattleAndResultToTheMenu()
+		public void CreationStoryTutorialGachaToTheFirstDungeonsRun()
 		{
 			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
 			CharaCreationJobTests.CreateCharacter();
@@ -153,42 +153,11 @@ namespace ARPG.Tests
 			Assert.Equal(10101, AdvController.m_dungeonId);
 			Account a = StartJob.ServerAccount(start.server, Boot.GetAccountID(false));
 			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 3), "tutorial step " + a.TutorialStep);
-			// The dungeon's story skipped, its solo run is set up and matched, and the battle loads.
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("AdvController/SkipBtn")), "no dungeon story");
 			StartJob.Click("AdvController/SkipBtn");
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName);
-			Assert.Equal(10101, ActionSettings.getDungeon().stdId);
-			// The stage's tutorial gimmick opens the attack tips (server tips 4), tapped away; the slime dies, the run clears and writes step 4.
-			Assert.True(PlayerStart.RunUntil(() => ActionMain.hasStarted() && Action2D.get().tutorial.isOpen), "no battle tutorial");
-			Assert.True(ActionMain.getInstance().isTutorial());
-			GameObject tut = Action2D.get().tutorial.gameObject;
-			Assert.Equal("Attack", tut.transform.Find("Title").GetComponent<UILabel>().text);
-			UICamera.Click(tut);
-			Assert.False(Action2D.get().tutorial.isOpen);
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Result"), "still in " + Application.loadedLevelName);
-			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 4), "tutorial step " + a.TutorialStep);
-			// The result and reward screens and the meeting room, tapped through to the Menu.
-			Transform panel = GameObject.Find("ResultPanel").transform;
-			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
-			string[] taps = { "ResultStatusMain/ResultFrame/NextButton", "ResultRewardMain/" + reward.GetLockedGo.name + "/OkButton", "ResultRewardMain/" + reward.GetItemGo.name + "/Button", "ResultRewardMain/" + reward.OpenButton.name };
-			int frame = 0; bool forced = false;
-			Assert.True(PlayerStart.RunUntil(() =>
-			{
-				// the locked box is opened by force, once (free; the stand-in's lock holds one time in two)
-				if (!forced && reward != null && reward.GetLockedGo.activeInHierarchy) { forced = true; UICamera.Click(reward.GetLockedGo.transform.Find("OpenWzForceButton").gameObject); }
-				if (Application.loadedLevelName == "Result" && ++frame % 30 == 0)
-					foreach (string b in taps) { Transform t = panel == null ? null : panel.Find(b); if (t != null && t.gameObject.activeInHierarchy) UICamera.Click(t.gameObject); }
-				if (ActionMain.getInstance() != null && ActionMain.getInstance().Meeting && Action2D.get().meeting.activeInHierarchy)
-					Action2D.get().meeting.transform.Find("TopRight/Exit").gameObject.SendMessage("OnPress", true);
-				return Application.loadedLevelName == "Menu";
-			}), "still in " + Application.loadedLevelName);
-			// The home checks its tutorial (MenuCommonTutorial.Open(HOME)) at step 4; the stand-in has no sequence tutorial rows
-			// (GetBaseData seq_tutorial_list), so no window opens and the Menu's tutorial steps 4..15 stop here.
-			MenuHomeMain home = null;
-			FieldInfo checkedTut = typeof(MenuHomeMain).GetField("m_isExecTutorial", BindingFlags.NonPublic | BindingFlags.Instance);
-			Assert.True(PlayerStart.RunUntil(() => (home = UnityEngine.Object.FindObjectOfType<MenuHomeMain>()) != null && (bool)checkedTut.GetValue(home)), "home tutorial not checked");
-			Assert.False(home.m_tutorial.isOpen);
-			Assert.Equal(4, a.TutorialStep);
+			// The dungeon's story skipped, AdvController sets up the tutorial dungeon's solo run and matches it (the battle, its
+			// tutorial window, the result and the meeting room are run by BattleJobTests).
+			Assert.True(PlayerStart.RunUntil(() => ActionSettings.getDungeon() != null && ActionSettings.getDungeon().stdId == 10101 && ActionSettings.matchingType == Matching.ConnectType.SINGLE), "no tutorial run set up");
 		}
 	}
 
