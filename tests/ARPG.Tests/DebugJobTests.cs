@@ -30,19 +30,6 @@ namespace ARPG.Tests
 			try { Directory.Delete(dataDir, true); } catch (IOException) { }
 		}
 
-		// The server stand-in on a free loopback port, the game pointed at it.
-		void StartServer()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			server = GameServerHost.Start(port);
-			Boot.ip_addr = server.BaseUrl + "socialsv/";
-			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
-			PlatformLogin.Install();
-		}
-
 		static AudioSource[] Sounds(string clip)
 		{
 			return SoundManager.GetInstance().GetComponentsInChildren<AudioSource>().Where(a => a.clip != null && a.clip.name == clip).ToArray();
@@ -64,7 +51,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void SoundTestButtonsPlayMusicAndSoundsAndStopStopsThem()
 		{
-			StartServer();
+			server = GameProcess.StartServer();
 			Application.LoadLevel("Boot");
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown("Root/SoundDebug")), "no Title");
 			Assert.True(PlayerStart.RunUntil(() => Sounds("bgm_title01").Any(a => a.isPlaying)), "no title music");
@@ -149,7 +136,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void BootDebugHarnessBootsLogsInAndLoadsTheActors()
 		{
-			StartServer();
+			server = GameProcess.StartServer();
 			// An account made earlier on this device, with its character.
 			string id = (string)server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "debug-device" }, null)["account_id"];
 			server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Tester", ["gender"] = "1" }, id);
@@ -168,7 +155,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void AssetBundleSampleLoadsAFolderAndReleasesIt()
 		{
-			StartServer();
+			server = GameProcess.StartServer();
 			SceneTable.RegisterDebugScene("Sample1");
 			Application.LoadLevel("Sample1");
 			Sample1 sample = null;

@@ -13,6 +13,20 @@ namespace ARPG.Tests
 	{
 		const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
 
+		// The server stand-in on a free loopback port, the game pointed at it, and the sign-in stand-in installed, as the Player does.
+		public static GameServer.GameServerHost StartServer()
+		{
+			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			GameServer.GameServerHost server = GameServer.GameServerHost.Start(port);
+			Boot.ip_addr = server.BaseUrl + "socialsv/";
+			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
+			PlatformLogin.Install();
+			return server;
+		}
+
 		public static void Restart(string dataDir)
 		{
 			ARPG.Action.ResourceManager.Destroy();

@@ -27,14 +27,7 @@ namespace ARPG.Tests
 		public PlayerStart()
 		{
 			GameProcess.Restart(dataDir);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			server = GameServerHost.Start(port);
-			Boot.ip_addr = server.BaseUrl + "socialsv/";
-			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
-			PlatformLogin.Install();
+			server = GameProcess.StartServer();
 			SceneTable.Register();
 			Application.LoadLevel("Boot");
 			reachedTitle = RunUntil(() => Application.loadedLevelName == "Title" && Shown(StartButton));

@@ -22,14 +22,7 @@ namespace ARPG.Tests
 		public SocialJobTests()
 		{
 			GameProcess.Restart(dataDir);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			server = GameServerHost.Start(port);
-			Boot.ip_addr = server.BaseUrl + "socialsv/";
-			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
-			PlatformLogin.Install();
+			server = GameProcess.StartServer();
 			SceneTable.Register();
 			Application.LoadLevel("Boot");
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown(PlayerStart.StartButton)), "no Title");
