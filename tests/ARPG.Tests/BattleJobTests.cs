@@ -24,14 +24,7 @@ namespace ARPG.Tests
 
 		bool RunUntil(Func<bool> done, int frames) { return (bool)Call("RunUntil", done, frames); }
 
-		static T Field<T>(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null) return (T)f.GetValue(o);
-			}
-			throw new MissingFieldException(name);
-		}
+		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
 		// J30: the battle starts by itself once ready (the loading screen), the attack button's combo turns the weapon's hit box
 		// on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage rule until it dies.

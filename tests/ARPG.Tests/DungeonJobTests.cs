@@ -136,7 +136,7 @@ namespace ARPG.Tests
 			Assert.Equal(stamina - d.stp, Stamina());
 		}
 
-		static T Field<T>(object o, string name)
+		internal static T Field<T>(object o, string name)
 		{
 			for (Type t = o.GetType(); t != null; t = t.BaseType) {
 				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
