@@ -144,6 +144,8 @@ public static partial class SceneTable
 		foreach (string[] row in table) if (row[0] == className) return;
 		Register(className, className, new[] { className }, 0);
 		EngineHost.RegisterScene(className, "UI Root (2D)");
+		// Boot's handshake names the asset-bundle server; the debug scenes start without it, so they get the Player's server.
+		AssetbundleLoader2.setUrl(new Uri(Boot.ip_addr).Authority);
 		// The other objects and inspector values of the viewer scenes (Player/Scenes/DebugScenes.cs).
 		foreach (string[] root in DebugSceneRoots(className)) Register(className, root[0], root, 1);
 		EngineHost.RegisterSceneSetup(className, r => DebugScene(className, r));

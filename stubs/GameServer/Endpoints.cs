@@ -763,6 +763,8 @@ namespace GameServer
 				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
 				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));
+			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera)
+			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab" });
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
 				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" }))
 				// and the asset-bundle samples' texture folder (Sample1 loads a, b and c.png from it)

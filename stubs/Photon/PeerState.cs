@@ -4,6 +4,7 @@ public enum PeerState
 	PeerCreated,
 	ConnectingToMasterserver,
 	ConnectedToMaster,
+	JoinedLobby,
 	Joined,
 	Disconnected
 }

@@ -1,6 +1,7 @@
 // Stand-in for PhotonNetwork (Photon PUN classic): offline mode as PUN has it (local rooms, RPCs and Instantiate run locally, callbacks
-// sent by name to every active MonoBehaviour's GameObject). Online play needs the game's Photon server, which is not rebuilt:
-// ConnectUsingSettings fails on the next frame as an unreachable server does.
+// sent by name to every active MonoBehaviour's GameObject). The game's Photon server is not rebuilt: ConnectUsingSettings reaches, on
+// the next frame, a plain stand-in in this process that no other player reaches. Its lobby holds no other rooms, so joining a room by
+// name fails, and a room made there holds this player alone, as master client.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -46,8 +47,8 @@ public static class PhotonNetwork
 	public static bool isMasterClient { get { return isOffline || (currentRoom != null && currentRoom.players.Count > 0 && currentRoom.players[0] == localPlayer); } }
 	public static bool isNonMasterClientInRoom { get { return !isMasterClient && currentRoom != null; } }
 
-	// Connects to the Photon cloud/master server with the project's settings. There is none here: the attempt fails on the next frame
-	// with OnFailedToConnectToPhoton(DisconnectCause.ExceptionOnConnect), followed by OnDisconnectedFromPhoton.
+	// Connects with the project's settings; on the next frame the client is on the master server and, as PUN joins the lobby by
+	// default, in the lobby: OnConnectedToPhoton, then OnJoinedLobby.
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
 		if (peerState != PeerState.PeerCreated && peerState != PeerState.Disconnected)
@@ -62,18 +63,17 @@ public static class PhotonNetwork
 			Debug.LogWarning("ConnectUsingSettings() disabled the offline mode. No longer offline.");
 		}
 		peerState = PeerState.ConnectingToMasterserver;
-		Handler().Schedule(FailConnect);
+		Handler().Schedule(Connected);
 		return true;
 	}
 
-	static void FailConnect()
+	static void Connected()
 	{
 		if (peerState != PeerState.ConnectingToMasterserver) return;
-		Debug.LogWarning("Photon connect failed (" + protocol + "): the game server cannot be reached.");
-		peerState = PeerState.Disconnected;
-		SendMonoMessage("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
-		peerState = PeerState.PeerCreated;
-		SendMonoMessage("OnDisconnectedFromPhoton");
+		Debug.Log("Photon connected (" + protocol + ") to the local stand-in.");
+		peerState = PeerState.JoinedLobby;
+		SendMonoMessage("OnConnectedToPhoton");
+		SendMonoMessage("OnJoinedLobby");
 	}
 
 	// Selects UDP or TCP for the next connection (a fresh peer, so the state is PeerCreated again).
@@ -84,7 +84,7 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	// In offline mode this leaves the local room, ends offline mode and calls OnDisconnectedFromPhoton at once.
+	// Leaves the room and calls OnDisconnectedFromPhoton at once; in offline mode it also ends offline mode.
 	public static void Disconnect()
 	{
 		if (isOffline)
@@ -96,6 +96,7 @@ public static class PhotonNetwork
 			return;
 		}
 		if (peerState == PeerState.PeerCreated || peerState == PeerState.Disconnected) return;
+		LeaveLocalRoom();
 		peerState = PeerState.PeerCreated;
 		SendMonoMessage("OnDisconnectedFromPhoton");
 	}
@@ -110,7 +111,9 @@ public static class PhotonNetwork
 	public static bool JoinRoom(string roomName)
 	{
 		if (!CanEnterRoom("JoinRoom")) return false;
-		EnterLocalRoom(roomName, null);
+		// Offline, PUN makes the room; online, no room but this client's own could exist, and this client is not in one.
+		if (isOffline) EnterLocalRoom(roomName, null);
+		else Handler().Schedule(() => SendMonoMessage("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" }));
 		return true;
 	}
 
@@ -123,7 +126,7 @@ public static class PhotonNetwork
 
 	static bool CanEnterRoom(string operation)
 	{
-		if (!isOffline)
+		if (!isOffline && peerState != PeerState.JoinedLobby)
 		{
 			Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
 			return false;
@@ -136,10 +139,11 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	// An offline room is made on the spot, with the local player (actor 1) as its master client.
+	// A room is made on the spot, with the local player (actor 1) as its master client.
 	static void EnterLocalRoom(string roomName, RoomOptions options)
 	{
 		currentRoom = new Room(roomName, options);
+		if (!isOffline) peerState = PeerState.Joined;
 		localPlayer.ChangeID(1);
 		currentRoom.players.Add(localPlayer);
 		SendMonoMessage("OnCreatedRoom");
@@ -148,6 +152,7 @@ public static class PhotonNetwork
 
 	static void LeaveLocalRoom()
 	{
+		if (peerState == PeerState.Joined) peerState = PeerState.JoinedLobby;
 		currentRoom = null;
 		localPlayer.ChangeID(-1);
 	}
@@ -211,7 +216,7 @@ public static class PhotonNetwork
 
 	static double time { get { return Time.time; } }
 
-	// RPC delivery: in a room, All/AllBuffered/MasterClient run the method here (the local player is the master client of an offline
+	// RPC delivery: in a room, All/AllBuffered/MasterClient run the method here (the local player is the master client of its
 	// room); Others/OthersBuffered go to the other players, of whom there are none.
 	internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
 	{
@@ -234,7 +239,7 @@ public static class PhotonNetwork
 
 	static bool CanSendRpc(string methodName)
 	{
-		if (!isOffline)
+		if (!isOffline && peerState != PeerState.Joined && peerState != PeerState.JoinedLobby)
 		{
 			Debug.LogError("Cannot send messages when not connected. Either connect to Photon OR use offline mode!");
 			return false;

@@ -1,4 +1,4 @@
-// Stand-in for Room (Photon PUN classic): the room the client is in (PhotonNetwork.room). Offline rooms are local and hold the local player only.
+// Stand-in for Room (Photon PUN classic): the room the client is in (PhotonNetwork.room). Rooms are local and hold the local player only.
 using System.Collections.Generic;
 
 public class Room

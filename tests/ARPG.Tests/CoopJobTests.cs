@@ -6,10 +6,10 @@ using Xunit;
 
 namespace ARPG.Tests
 {
-	// J28 as one player runs it with the offline Photon stand-in: from the home, the co-op button opens the Map on the multi
-	// world (99), whose area banner, dungeon list, co-op detail and equipment-set confirmation start an open room (MenuMatching,
-	// Matching.connectSearch). An open room needs the game's Photon server (connectSearch leaves offline mode first), which is
-	// not rebuilt: the run ends in the matching's network error dialog.
+	// J28 as one player runs it with the Photon stand-in: from the home, the co-op button opens the Map on the multi world (99),
+	// whose area banner, dungeon list, co-op detail and equipment-set confirmation start an open room (MenuMatching,
+	// Matching.connectSearch). The stand-in's lobby has no room to join, so the matching makes one, which holds this player; the
+	// other players' places go to CPU ghosts from the helper list.
 	public class CoopJobTests : IClassFixture<MenuStart>
 	{
 		readonly MenuStart start;
@@ -19,9 +19,15 @@ namespace ARPG.Tests
 		static string Step(MapController map) { return typeof(MapController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map).ToString(); }
 
 		[Fact]
-		public void J28_OpenCoopRunFromHomeThroughTheMultiWorldEndsInTheNetworkErrorWithoutAPhotonServer()
+		public void J28_OpenCoopRunFromHomeThroughTheMultiWorldStartsInARoomOfThePlayerAndACpuGhost()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
+			// another player with a character, whom the helper list offers as a CPU ghost
+			lock (start.server.Endpoints)
+			{
+				string ally = (string)start.server.Endpoints.Handle("RegistAccount", new System.Collections.Generic.Dictionary<string, string> { ["uuid"] = "ally" }, null)["account_id"];
+				start.server.Endpoints.Handle("RegistActor", new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Ally", ["gender"] = "1" }, ally);
+			}
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_MULTI + "/Open/Btn"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
 			MapController map = null;
@@ -41,19 +47,17 @@ namespace ARPG.Tests
 			UICamera.Click(map.m_dungeonInfoMulti.transform.Find("BtnDecideMulti").gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Step(map) == "EQ_SET_SWITCH"), "map step " + Step(map));
 			EngineHost.RunFrames(30);
-			System.Collections.Generic.List<string> windows = StartJob.WatchWindows();
 			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn"));
-			// a first try plays the dungeon's story, whose end starts the open room's matching; without the game's Photon server the
-			// connection fails and MenuMatching shows the network error, whose OK goes back to the Menu
-			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure" && w.GetActive()), "level " + Application.loadedLevelName + ", matching " + MenuMatching.GetState() + " " + MenuMatching.GetError());
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName + ", matching " + MenuMatching.GetState() + " " + MenuMatching.GetError());
+			Assert.True(PlayerStart.RunUntil(() => ActionMain.hasStarted()), "the battle did not start");
+			// an online room of the stand-in's, named by the server's matching key and room, with this player alone as its master
+			Assert.False(PhotonNetwork.offlineMode);
+			Assert.StartsWith("local", PhotonNetwork.room.name);
+			Assert.Equal(1, PhotonNetwork.room.playerCount);
+			Assert.True(PhotonNetwork.isMasterClient);
+			Assert.Equal(new[] { "Tester", "Ally" }, ActionMain.getInstance().getPlayers().Select(p => p.PlayerName).ToArray());
 			Assert.Equal(Matching.ConnectType.OPEN, ActionSettings.matchingType);
 			Assert.Equal(990101, ActionSettings.getDungeon().stdId);
-			Assert.Equal(Matching.ERROR.DONT_CONNECT_NETWORK, MenuMatching.GetError());
-			Assert.Equal("MenuMatchingErrorDontConnectNetwork", windows.Last());
-			Assert.Equal(MenuMatching.STATE.DISCONNECT, MenuMatching.GetState());
-			w.OnClickBtn1();
-			Assert.True(MenuJobTests.AtHome(), "not home");
 		}
 	}
 }

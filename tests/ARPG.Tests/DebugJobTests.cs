@@ -169,6 +169,19 @@ namespace ARPG.Tests
 			Assert.Null(EzfulAssetBundle.Manager.Load(a));
 		}
 
+		// J35: the bundle tester, started without Boot, loads its model through the game's loader from the Player's server and
+		// spawns it once.
+		[Fact]
+		public void AssetBundleTesterLoadsItsModelFromTheServerAndSpawnsIt()
+		{
+			server = GameProcess.StartServer();
+			SceneTable.RegisterDebugScene("AssetBundleTester");
+			Application.LoadLevel("AssetBundleTester");
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find("CubeTest(Clone)") != null), "no model");
+			EngineHost.RunFrames(10);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == "CubeTest(Clone)"));
+		}
+
 		static dynamic Field(object o, string name) { return o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o); }
 	}
 }
