@@ -131,6 +131,54 @@ namespace ARPG.Tests
 			Assert.Null(ActionMain.getInstance());
 		}
 
+		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; a CPU ghost
+		// from the helper list takes a place) cleared by play shows the result on the multiplayer status panel, then the meeting room,
+		// where the code seats the players and leaves the ghosts out.
+		[Fact]
+		public void OpenRunWithACpuGhostClearedShowsTheMultiplayerResultThenTheMeetingRoom()
+		{
+			Call("NewPlayer");
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			lock (host.Endpoints)
+			{
+				string ally = (string)host.Endpoints.Handle("RegistAccount", new System.Collections.Generic.Dictionary<string, string> { ["uuid"] = "ally" }, null)["account_id"];
+				host.Endpoints.Handle("RegistActor", new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Ally", ["gender"] = "1" }, ally);
+			}
+			RequestManager rm = RequestManager.GetInstance();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			rm.RequestPlayerDungeons(99, 9901, 0);
+			rm.RequestPlayerGhosts(0, 0, 0, true);
+			Assert.True(RunUntil(() => !rm.GetIsRequesting(), 600), "no dungeons");
+			// MapController._SetSeqAction for an open run: the ghosts as CPU players
+			ActionSettings.setDungeon(us.playerDungeons[9901].Values.First());
+			ActionSettings.matchingType = Matching.ConnectType.OPEN;
+			ActionSettings.clearInviteDatas();
+			ActionSettings.setCpuDatas(us.playerGhosts);
+			ActionSettings.setUserList(us.playerGhosts.Select(g => g.id).ToList());
+			MenuMatching.Create("Map");
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState() + " " + MenuMatching.GetError());
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			ActionMain main = ActionMain.getInstance();
+			Assert.Equal(new[] { "Ann", "Ally" }, main.getPlayers().Select(p => p.PlayerName).ToArray());
+			Assert.True(RunUntil(() => main.getEnemies().Count > 0 && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
+			lock (host.Endpoints) Assert.Equal(1, Field<System.Collections.Generic.Dictionary<string, GameServer.Account>>(host.Endpoints, "accounts").Values.Single(x => x.Name == "Ann").DungeonClears[990101]);
+			FieldInfo mode = typeof(Boot).GetField("mMode", BindingFlags.NonPublic | BindingFlags.Static);
+			mode.SetValue(null, Enum.Parse(mode.FieldType, "END"));
+			FieldInfo step = typeof(ResultController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance);
+			Func<string> now = () => { ResultController rc = UnityEngine.Object.FindObjectOfType<ResultController>(); return rc == null ? "" : step.GetValue(rc).ToString(); };
+			Assert.True(RunUntil(() => now() == "RESULT_STATUS", 1200), "step " + now());
+			Transform panel = GameObject.Find("ResultPanel").transform;
+			for (int i = 0; i < 10 && now() == "RESULT_STATUS"; i++) { EngineHost.RunFrames(60); Click(panel.Find("ResultStatusMainMulti/ResultFrame/NextButton")); }
+			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
+			Assert.True(RunUntil(() => { if (reward.GetItemGo.activeInHierarchy) Click(reward.GetItemGo.transform.Find("Button")); return reward.OpenButton.activeInHierarchy; }, 900), "step " + now());
+			Click(reward.OpenButton.transform);
+			Assert.True(RunUntil(() => main.Meeting && Action2D.get().meeting.activeInHierarchy, 1200), "step " + now() + " in " + Application.loadedLevelName);
+			Assert.Equal(new[] { "Ann" }, main.getMeetingPlayers().Select(p => p.PlayerName).ToArray());
+		}
+
 		// J30's time limit: a solo run (dungeon 20101, without a clearing gimmick) whose room time (60 s) runs out ends failed;
 		// ActionMain.endDungeon sends QuestEnd with result 4 (time over) and no clear, so the server grants nothing and closes the run,
 		// and the game returns to the Menu.
