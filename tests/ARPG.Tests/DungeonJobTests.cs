@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Text.Json.Nodes;
@@ -27,10 +26,7 @@ namespace ARPG.Tests
 			GameProcess.Restart(dataDir);
 			NetworkContext.authUser = string.Empty;
 			NetworkContext.timeoutMsec = 30000;
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = GameProcess.FreePort();
 			host = GameServerHost.Start(port);
 			SceneTable.Register();
 			// as the Boot scene leaves it (scene controllers call Boot.Init() and would otherwise debug-boot, resetting the session)

@@ -8,19 +8,25 @@ namespace ARPG.Tests
 {
 	// A fresh start of the game inside the one test process: the engine, and the game's once-per-process
 	// statics that a real restart would clear (the server layer's per-server registries, which keep a destroyed
-	// control's key; Boot's init and debug-boot flags; the common window's texts; the battle's loaded prefabs; the textures loaded or waited for; the session cookies and key; the saved-data singletons).
+	// control's key; Boot's init and debug-boot flags; the common window's texts; the battle's loaded prefabs; the textures loaded or waited for; the session cookies and key; the saved-data singletons; the last run's battle settings).
 	public static class GameProcess
 	{
 		const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
 
-		// The server stand-in on a free loopback port, the game pointed at it, and the sign-in stand-in installed, as the Player does.
-		public static GameServer.GameServerHost StartServer()
+		// A loopback port that no one listens on now.
+		public static int FreePort()
 		{
 			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			GameServer.GameServerHost server = GameServer.GameServerHost.Start(port);
+			return port;
+		}
+
+		// The server stand-in on a free loopback port, the game pointed at it, and the sign-in stand-in installed, as the Player does.
+		public static GameServer.GameServerHost StartServer()
+		{
+			GameServer.GameServerHost server = GameServer.GameServerHost.Start(FreePort());
 			Boot.ip_addr = server.BaseUrl + "socialsv/";
 			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
 			PlatformLogin.Install();
@@ -50,6 +56,10 @@ namespace ARPG.Tests
 			ServerParamsUtil.EncryptKey = string.Empty;
 			Singleton<UserStatus>.Reset();
 			Singleton<LocalSaveData>.Reset();
+			// the last run's battle settings: a new process has no dungeon set, and an earlier test's CPU players would join the next run
+			typeof(ActionSettings).GetField("dungeon", Statics).SetValue(null, null);
+			ActionSettings.clearCpuDatas();
+			ActionSettings.clearInviteDatas();
 		}
 	}
 }

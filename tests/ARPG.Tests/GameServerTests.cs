@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using GameServer;
@@ -30,10 +29,7 @@ namespace ARPG.Tests
 			NetworkContext.authUser = string.Empty;
 			NetworkContext.timeoutMsec = 30000;
 
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = GameProcess.FreePort();
 			host = GameServerHost.Start(port);
 
 			new GameObject("ServerCommObject").AddComponent<ServerComm>();

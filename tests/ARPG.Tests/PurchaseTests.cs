@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using GameServer;
@@ -102,10 +101,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void ServerRefusingThePurchaseGrantsNoCp()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = GameProcess.FreePort();
 			host = GameServerHost.Start(port);
 			Connect(host.BaseUrl);
 			bool registered = false;

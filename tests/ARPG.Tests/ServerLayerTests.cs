@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -25,10 +24,7 @@ namespace ARPG.Tests
 
 		public LoopbackServer()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = GameProcess.FreePort();
 			Root = "http://127.0.0.1:" + port + "/";
 			listener.Prefixes.Add(Root);
 			listener.Start();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using GameServer;
@@ -117,15 +116,27 @@ namespace ARPG.Tests
 
 	// J2/J5 tutorial: a new player goes on from the character creation through the second story to the tutorial gacha,
 	// whose scripted draw shows the new actor's equipped weapon; tapped through, it writes step 3 and opens the first
-	// dungeon's story, whose end sets up that dungeon's solo run.
+	// dungeon's story, then its tutorial battle, whose tips window opens; the clear writes step 4 and opens the result.
 	public class TutorialJobTests : IClassFixture<FreshStart>
 	{
+		static string BattleState()
+		{
+			ActionMain m = ActionMain.getInstance();
+			if (m == null) return "no ActionMain, level " + Application.loadedLevelName;
+			Func<string, object> f = n => typeof(ActionMain).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m);
+			System.Collections.IList players = (System.Collections.IList)f("players");
+			return "started " + ActionMain.hasStarted() + " ready " + f("ready") + " status " + f("status") + " stageLoading " + f("mStageLoading") + " player " + (f("player_scr") != null)
+				+ " players " + (players == null ? "-" : players.Count + " loading " + string.Join(",", players.Cast<ActionPlayer>().Select(p => p == null ? "null" : p.isLoading().ToString())))
+				+ " boss " + f("loading_boss_appear") + " requesting " + RequestManager.GetInstance().GetIsRequesting() + " tut " + (Action2D.get() == null ? "-" : Action2D.get().tutorial.isOpen.ToString())
+				+ " photon " + PhotonNetwork.connectionStateDetailed + " offline " + PhotonNetwork.offlineMode + " room " + (PhotonNetwork.room == null ? "-" : PhotonNetwork.room.name);
+		}
+
 		readonly PlayerStart start;
 
 		public TutorialJobTests(FreshStart fresh) { start = fresh.start; }
 
 		[Fact]
-		public void CreationStoryTutorialGachaToTheFirstDungeonsRun()
+		public void CreationStoryTutorialGachaToTheFirstBattlesClear()
 		{
 			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
 			CharaCreationJobTests.CreateCharacter();
@@ -155,9 +166,18 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 3), "tutorial step " + a.TutorialStep);
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("AdvController/SkipBtn")), "no dungeon story");
 			StartJob.Click("AdvController/SkipBtn");
-			// The dungeon's story skipped, AdvController sets up the tutorial dungeon's solo run and matches it (the battle, its
-			// tutorial window, the result and the meeting room are run by BattleJobTests).
-			Assert.True(PlayerStart.RunUntil(() => ActionSettings.getDungeon() != null && ActionSettings.getDungeon().stdId == 10101 && ActionSettings.matchingType == Matching.ConnectType.SINGLE), "no tutorial run set up");
+			// The dungeon's story skipped, its solo run is set up and matched, and the battle loads.
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName + ", matching " + MenuMatching.GetState());
+			Assert.Equal(10101, ActionSettings.getDungeon().stdId);
+			// The stage's tutorial gimmick opens the attack tips (server tips 4), tapped away; the slime dies, the run clears and writes step 4.
+			Assert.True(PlayerStart.RunUntil(() => ActionMain.hasStarted() && Action2D.get().tutorial.isOpen), "no battle tutorial: " + BattleState());
+			Assert.True(ActionMain.getInstance().isTutorial());
+			GameObject tut = Action2D.get().tutorial.gameObject;
+			Assert.Equal("Attack", tut.transform.Find("Title").GetComponent<UILabel>().text);
+			UICamera.Click(tut);
+			Assert.False(Action2D.get().tutorial.isOpen);
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Result"), "still in " + Application.loadedLevelName);
+			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 4), "tutorial step " + a.TutorialStep);
 		}
 	}
 
@@ -172,10 +192,7 @@ namespace ARPG.Tests
 		{
 			// Restart also clears the common-window texts: without them yet, the boot's maintenance answer reboots straight into the Title.
 			GameProcess.Restart(dataDir);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = GameProcess.FreePort();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
 			new Thread(() =>
