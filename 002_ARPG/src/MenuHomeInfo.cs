@@ -4,7 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Info strip of the home / map / friend headers: shows the current home banner and passes a tap on
 /// it to clickBannerCb (the owner's ClickBanner). While postponedPopup is set (map steps from the
-/// equipment-set switch on) Show is held back and done once the flag clears.
+/// equipment-set switch on) Show is held back and done once the flag clears, and so is the home call:
+/// otherwise the strip polls for one (RequestPlayerHomePopup keeps its own pace) and opens the HomeCall
+/// popup of its screen for a call that has not been answered or refused (action NO).
 /// </summary>
 public class MenuHomeInfo : MonoBhvEx
 {
@@ -17,6 +19,7 @@ public class MenuHomeInfo : MonoBhvEx
 	private UITexture mBannerTex;
 	private GameData.HomeBanner mBanner;
 	private bool mShowPending;
+	private MenuHomeCall mHomeCall;
 
 	protected override void OnInit()
 	{
@@ -46,7 +49,18 @@ public class MenuHomeInfo : MonoBhvEx
 
 	private void Update()
 	{
-		if (mShowPending && !postponedPopup) Show();
+		if (postponedPopup) return;
+		if (mShowPending) Show();
+		MonoSingleton<RequestManager>.GetInstance().RequestPlayerHomePopup();
+		PlayerData.HomePopup popup = Singleton<UserStatus>.GetInstance().playerHomePopup;
+		if (popup == null || popup.action == PlayerData.HomePopup.ACT.NO) return;
+		if (mHomeCall == null)
+		{
+			MenuHomeCall[] calls = transform.root.GetComponentsInChildren<MenuHomeCall>(true);
+			if (calls.Length == 0) return;
+			mHomeCall = calls[0];
+		}
+		if (!mHomeCall.isOpen) mHomeCall.SetOpen(popup);
 	}
 
 	/// <summary>Banner tap.</summary>

@@ -21,6 +21,7 @@ public static partial class SceneTable
 		AddCommonWindowUnder(uiRoot.transform.Find("Camera").gameObject);   // the confirm windows of requests and removals
 		controller.m_homeInfo.Init();   // the header's info strip is shown by the controller without initialising it
 		controller.m_homeCall.gameObject.SetActive(false);   // the co-op call window opens when a call comes
+		HomeCall(controller.m_homeCall);
 		// the friend counter opens by scaling up from a flat line (leaving waits until it is flat again)
 		TweenScale count = Child(panel, "FriendNum").GetComponent<TweenScale>();
 		count.from = new Vector3(1f, 0f, 1f);

@@ -15,7 +15,7 @@ public static partial class SceneTable
 		map.m_mapBg = Array.Find(roots, r => r.name == "MapBg").GetComponent<MapBg>();
 		map.m_mapBg.transform.parent = panel.transform;
 		map.m_HomeInfo = Child(map.m_mapBg.gameObject, "Head/HomeInfo").AddComponent<MenuHomeInfo>();
-		Child(panel, "HomeCall", false).AddComponent<MenuHomeCall>();
+		HomeCall(Child(panel, "HomeCall", false).AddComponent<MenuHomeCall>());
 		map.m_areaSel = Child(panel, "MapAreaSel").AddComponent<MapAreaSel>();
 		map.m_boostSel = Child(panel, "MapBoostSel", false).AddComponent<MapBoostSel>();
 		map.m_dungeonSel = Child(panel, "MapDungeonSel", false).AddComponent<MapDungeonSel>();
@@ -37,11 +37,7 @@ public static partial class SceneTable
 		// The event screen's ranking and reward lists (rows InfiniteScrollView can measure).
 		GameObject eventRank = Child(map.m_mapEvent.gameObject, "EventRank");
 		ScrollRows(ScrollRows(eventRank, "EventRankList", "RankListFrame"), "EventRewardList", "RewardListFrame");
-		// The equipment-set confirmation: each of its 5 gear slots has attribute up/down arrows that it poses by their clip.
-		GameObject eqSet = Child(panel, "EqSetSwitch", false);
-		for (int i = 0; i < 5; i++)
-			foreach (string arrow in new[] { "AttrUp", "AttrDown" })
-				Child(eqSet, "Wrapper/CardBase/Equip/Eq" + i + "/" + arrow).GetComponent<Animation>().clip = new AnimationClip { name = "EqSetAttrArrow", length = 0.5f };
+		EqSetArrows(Child(panel, "EqSetSwitch", false));
 		// The dungeon list is a plain object (not a blank scene placeholder): its rows tell a list from a category by the
 		// component their owner has, and a placeholder would make one up on asking.
 		GameObject listGo = new GameObject("m_list");

@@ -62,6 +62,7 @@ public static partial class SceneTable
 			home.m_balloonTextureList.Add(Child(home.gameObject, "Balloons/Balloon" + i + "/Tex").GetComponent<UITexture>());
 			home.m_balloonLabelList.Add(Child(home.gameObject, "Balloons/Balloon" + i + "/Label").GetComponent<UILabel>());
 		}
+		HomeCall(Child(home.gameObject, "HomeCall", false).AddComponent<MenuHomeCall>());
 		// The list rows that the scrolling lists clone (each a widget).
 		Child(controller.m_menuLineInvitation.gameObject, "FriendListPos/FriendList/LineFriendListFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "ItemList/PresentItemFrame").AddComponent<UIWidget>();
@@ -93,6 +94,24 @@ public static partial class SceneTable
 	static partial void MenuSocial(MenuController controller);
 	static partial void MenuAccount(MenuController controller);
 	static partial void MenuDungeon(MenuController controller);
+
+	// A screen's co-op call popup (MenuHomeCall, opened by the home info strip when a call comes): its parts, and its OK and
+	// refuse buttons.
+	static void HomeCall(MenuHomeCall call)
+	{
+		WireFields(call, call.gameObject, new Dictionary<Type, Component>(), 0);
+		EqSetArrows(Child(call.gameObject, "EqSetSwitch", false));
+		Child(call.gameObject, "Window/BtnOk").GetComponent<UIButton>().onClick.Add(new EventDelegate(call, "OnClickOk"));
+		Child(call.gameObject, "Window/BtnNg").GetComponent<UIButton>().onClick.Add(new EventDelegate(call, "OnClickNg"));
+	}
+
+	// An equipment-set confirmation (EqSetSwitch): each of its 5 gear slots has attribute up/down arrows that it poses by their clip.
+	static void EqSetArrows(GameObject eqSet)
+	{
+		for (int i = 0; i < 5; i++)
+			foreach (string arrow in new[] { "AttrUp", "AttrDown" })
+				Child(eqSet, "Wrapper/CardBase/Equip/Eq" + i + "/" + arrow).GetComponent<Animation>().clip = new AnimationClip { name = "EqSetAttrArrow", length = 0.5f };
+	}
 
 	// Fills the null inspector fields of a scene component: GameObject/Transform fields get a child of `under`
 	// named after the field; component fields of the game's own classes get one shared object per class (a panel

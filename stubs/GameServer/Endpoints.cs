@@ -20,6 +20,8 @@ namespace GameServer
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
 		// the rooms made open (MatchingCreateRoom is_open 1), which others may find or join from their join list, with their creation time (ms)
 		Dictionary<long, long> openRooms = new Dictionary<long, long>();
+		// the players each room's master invites (MatchingUpdateRoom invite_ids), whom the room calls at home
+		Dictionary<long, List<long>> roomInvites = new Dictionary<long, List<long>>();
 		// the locked reward boxes of each user's last cleared run (item std ids), which OpenLockedTresureBox opens one at a time
 		Dictionary<int, List<int>> lockedBoxes = new Dictionary<int, List<int>>();
 		// the typed chat of the battle rooms (MeetingFreeChat), by room id
@@ -616,16 +618,24 @@ namespace GameServer
 			}
 			case "MatchingCreateRoom": { long id = nextId++; matchingRooms[id] = Tuple.Create(I(f, "dungeon_id"), a.UserId); a.MatchingRoom = id; if (I(f, "is_open") == 1) openRooms[id] = NowMs(); return new JsonObject { ["room"] = new JsonObject { ["room_id"] = id, ["time"] = 60, ["hp"] = 1.0, ["atk"] = 1.0, ["def"] = 1.0, ["stage"] = RoomStages(Dungeon(I(f, "dungeon_id"))) } }; }
 			case "MatchingFindRoom": return new JsonObject { ["room_ids"] = Arr(matchingRooms.Where(r => openRooms.ContainsKey(r.Key) && r.Value.Item1 == I(f, "dungeon_id") && r.Value.Item2 != a.UserId).Select(r => (JsonNode)r.Key)) };
-			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); openRooms.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
+			case "MatchingDeleteCurrentStatus": matchingRooms.Remove(a.MatchingRoom); openRooms.Remove(a.MatchingRoom); roomInvites.Remove(a.MatchingRoom); a.MatchingRoom = 0; return null;
 			// the join list: the friends' open rooms (ticket = room id)
 			case "QuestDungeonJoin": return new JsonObject { ["dungeon_join_data_list"] = Arr(matchingRooms.Where(r => openRooms.ContainsKey(r.Key) && a.Friends.Contains(r.Value.Item2)).Select(r => { Account o = ByUser(r.Value.Item2); JsonObject d = Dungeon(r.Value.Item1);
 				return (JsonNode)new JsonObject { ["state"] = 1, ["actor_name"] = o.Name, ["ticket_id"] = r.Key, ["create_time"] = openRooms[r.Key], ["dungeon"] = DungeonView(a, d), ["bonus"] = new JsonObject(), ["friend_state"] = 3, ["stp"] = (int)d["stp"] }; })) };
+			// the home call: another player's room that invites this player (a ticket), else a friend's open room (to join)
 			case "MatchingFindCurrentStatus": {
-				Tuple<int, int> r; if (!matchingRooms.TryGetValue(a.MatchingRoom, out r)) return new JsonObject { ["reload_time"] = 10 };
+				List<long> inv;
+				long id = matchingRooms.Keys.FirstOrDefault(k => roomInvites.TryGetValue(k, out inv) && inv.Contains(a.UserId) && matchingRooms[k].Item2 != a.UserId);
+				bool open = id == 0;
+				if (open) id = matchingRooms.Keys.FirstOrDefault(k => openRooms.ContainsKey(k) && a.Friends.Contains(matchingRooms[k].Item2));
+				if (id == 0) return new JsonObject { ["reload_time"] = 10 };
+				Tuple<int, int> r = matchingRooms[id]; Account o = ByUser(r.Item2);
 				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == r.Item1);
-				return new JsonObject { ["room_id"] = a.MatchingRoom, ["dungeon_id"] = r.Item1, ["is_open"] = 1, ["actor_name"] = a.Name, ["quest_name"] = d == null ? "" : (string)d["title"], ["user_id"] = (long)a.UserId, ["reload_time"] = 10 };
+				return new JsonObject { ["room_id"] = id, ["dungeon_id"] = r.Item1, ["is_open"] = open ? 1 : 0, ["actor_name"] = o.Name, ["quest_name"] = d == null ? "" : (string)d["title"], ["user_id"] = (long)o.UserId, ["reload_time"] = 10,
+					["bonus"] = new JsonObject { ["flora"] = null, ["exp"] = null, ["comp"] = null, ["drop_r"] = null, ["drop_sr"] = null, ["drop_ssr"] = null } };
 			}
-			case "MatchingKeepAlive": case "MatchingUpdateCurrentStatus": case "MatchingUpdateRoom": return new JsonObject { ["interval"] = 10 };
+			case "MatchingUpdateRoom": roomInvites[L(f, "room_id")] = Ls(f, "invite_ids"); return new JsonObject { ["interval"] = 10 };
+			case "MatchingKeepAlive": case "MatchingUpdateCurrentStatus": return new JsonObject { ["interval"] = 10 };
 			// ---- ranking events (data/event.json): the current event, its ranking (players with points, by points then user id;
 			// a point is clear_point for each clear of a dungeon of the event's area), a player's points, rank and next reward tier
 			// (the tier just above the player's, the top one for the first, the last for a player without points) and all tiers.

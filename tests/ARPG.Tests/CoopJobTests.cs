@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -58,6 +59,50 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { "Tester", "Ally" }, ActionMain.getInstance().getPlayers().Select(p => p.PlayerName).ToArray());
 			Assert.Equal(Matching.ConnectType.OPEN, ActionSettings.matchingType);
 			Assert.Equal(990101, ActionSettings.getDungeon().stdId);
+		}
+	}
+
+	// J28's call: a friend's closed room invites this player (the friend's client reports the invitee, MatchingUpdateRoom); the
+	// home polls for calls (MatchingFindCurrentStatus) and opens the call popup with the friend and the quest; its OK, then the
+	// equipment-set confirmation, answer with the room's ticket. The friend's Photon room is not in this process, so joining it
+	// fails and the matching shows the code's room-not-found error, whose OK leaves the Menu at home.
+	public class HomeCallJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public HomeCallJobTests(MenuStart start) { this.start = start; }
+
+		[Fact]
+		public void J28_AFriendsInvitationOpensTheCallPopupWhoseAnswerEndsInRoomNotFound()
+		{
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			long room;
+			lock (start.server.Endpoints)
+			{
+				Dictionary<string, string> none = new Dictionary<string, string>();
+				string friend = (string)start.server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "friend" }, null)["account_id"];
+				start.server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Caller", ["gender"] = "1" }, friend);
+				room = (long)start.server.Endpoints.Handle("MatchingCreateRoom", new Dictionary<string, string> { ["dungeon_id"] = "990101", ["is_open"] = "0" }, friend)["room"]["room_id"];
+				start.server.Endpoints.Handle("MatchingUpdateRoom", new Dictionary<string, string> { ["room_id"] = room.ToString(), ["invite_ids"] = start.Account().UserId.ToString() }, friend);
+			}
+			MenuHomeCall call = GameObject.Find("MenuPanel/m_homeMain").transform.Find("HomeCall").GetComponent<MenuHomeCall>();
+			Assert.True(PlayerStart.RunUntil(() => call.isOpen && call.gameObject.activeInHierarchy && call.m_questNameLabel.text != ""), "no call");
+			Assert.Equal("Raid Hollow", call.m_questNameLabel.text);
+			Assert.True(call.m_goTitleInvite.activeSelf);
+			List<string> windows = StartJob.WatchWindows();
+			UICamera.Click(call.transform.Find("Window/BtnOk").gameObject);
+			EngineHost.RunFrames(30);
+			UICamera.Click(call.transform.Find("EqSetSwitch/Wrapper/SubmitBtn").gameObject);
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no window, matching " + MenuMatching.GetState() + " " + MenuMatching.GetError());
+			Assert.Equal(Matching.ConnectType.TICKET, ActionSettings.matchingType);
+			Assert.Equal(room, ActionSettings.ticketId);
+			Assert.Equal(Matching.ERROR.DONT_FIND_ROOM, MenuMatching.GetError());
+			Assert.Equal("MenuMatchingErrorDontFindRoom", windows.Last());
+			w.OnClickBtn1();
+			// the reloaded Menu does not call again for the answered ticket
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			EngineHost.RunFrames(30);
+			Assert.False(GameObject.Find("MenuPanel/m_homeMain").transform.Find("HomeCall").GetComponent<MenuHomeCall>().isOpen);
 		}
 	}
 }
