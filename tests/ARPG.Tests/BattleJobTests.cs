@@ -67,6 +67,20 @@ namespace ARPG.Tests
 
 		static void Click(Transform t) { t.gameObject.SendMessage("OnClick"); }
 
+		// The Result scene with Boot finished, as a start from the Boot scene leaves it (the result screen waits for it): its status
+		// panel's Next tapped until the status screen ends. Returns ResultController's step, read at each call.
+		Func<string> ThroughResultStatus(string statusPanel)
+		{
+			FieldInfo mode = typeof(Boot).GetField("mMode", BindingFlags.NonPublic | BindingFlags.Static);
+			mode.SetValue(null, Enum.Parse(mode.FieldType, "END"));
+			FieldInfo step = typeof(ResultController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance);
+			Func<string> now = () => { ResultController rc = UnityEngine.Object.FindObjectOfType<ResultController>(); return rc == null ? "" : step.GetValue(rc).ToString(); };
+			Assert.True(RunUntil(() => now() == "RESULT_STATUS", 1200), "step " + now());
+			Transform next = GameObject.Find("ResultPanel").transform.Find(statusPanel + "/ResultFrame/NextButton");
+			for (int i = 0; i < 10 && now() == "RESULT_STATUS"; i++) { EngineHost.RunFrames(60); Click(next); }
+			return now;
+		}
+
 		// back in the Menu, idle and its background loaded (a bundle load cut off by the test's end stays pending for the next test in
 		// this process)
 		static bool AtMenu()
@@ -98,14 +112,8 @@ namespace ARPG.Tests
 			Assert.Equal(money + 100, account.Money);
 			Assert.Equal(1, account.DungeonClears[10101]);
 			Assert.Equal(ore + 1, account.Items[2001]);
-			// Boot finished, as a start from the Boot scene leaves it (the result screen waits for it)
-			FieldInfo mode = typeof(Boot).GetField("mMode", BindingFlags.NonPublic | BindingFlags.Static);
-			mode.SetValue(null, Enum.Parse(mode.FieldType, "END"));
-			FieldInfo step = typeof(ResultController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance);
-			Func<string> now = () => { ResultController rc = UnityEngine.Object.FindObjectOfType<ResultController>(); return rc == null ? "" : step.GetValue(rc).ToString(); };
-			Assert.True(RunUntil(() => now() == "RESULT_STATUS", 1200), "step " + now());
+			Func<string> now = ThroughResultStatus("ResultStatusMain");
 			Transform panel = GameObject.Find("ResultPanel").transform;
-			for (int i = 0; i < 10 && now() == "RESULT_STATUS"; i++) { EngineHost.RunFrames(60); Click(panel.Find("ResultStatusMain/ResultFrame/NextButton")); }
 			Assert.True(RunUntil(() => now() == "RESULT_REWARD", 300), "step " + now());
 			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
 			// the drop's box is revealed in the list, then the locked box (10101's "locked": a Hi-Potion) asks to be opened: with CP (3)
@@ -139,11 +147,7 @@ namespace ARPG.Tests
 		{
 			Call("NewPlayer");
 			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
-			lock (host.Endpoints)
-			{
-				string ally = (string)host.Endpoints.Handle("RegistAccount", new System.Collections.Generic.Dictionary<string, string> { ["uuid"] = "ally" }, null)["account_id"];
-				host.Endpoints.Handle("RegistActor", new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Ally", ["gender"] = "1" }, ally);
-			}
+			GameProcess.OtherPlayer(host, "ally", "Ally");
 			RequestManager rm = RequestManager.GetInstance();
 			UserStatus us = Singleton<UserStatus>.GetInstance();
 			rm.RequestPlayerDungeons(99, 9901, 0);
@@ -165,13 +169,8 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
 			lock (host.Endpoints) Assert.Equal(1, Field<System.Collections.Generic.Dictionary<string, GameServer.Account>>(host.Endpoints, "accounts").Values.Single(x => x.Name == "Ann").DungeonClears[990101]);
-			FieldInfo mode = typeof(Boot).GetField("mMode", BindingFlags.NonPublic | BindingFlags.Static);
-			mode.SetValue(null, Enum.Parse(mode.FieldType, "END"));
-			FieldInfo step = typeof(ResultController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance);
-			Func<string> now = () => { ResultController rc = UnityEngine.Object.FindObjectOfType<ResultController>(); return rc == null ? "" : step.GetValue(rc).ToString(); };
-			Assert.True(RunUntil(() => now() == "RESULT_STATUS", 1200), "step " + now());
+			Func<string> now = ThroughResultStatus("ResultStatusMainMulti");
 			Transform panel = GameObject.Find("ResultPanel").transform;
-			for (int i = 0; i < 10 && now() == "RESULT_STATUS"; i++) { EngineHost.RunFrames(60); Click(panel.Find("ResultStatusMainMulti/ResultFrame/NextButton")); }
 			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
 			Assert.True(RunUntil(() => { if (reward.GetItemGo.activeInHierarchy) Click(reward.GetItemGo.transform.Find("Button")); return reward.OpenButton.activeInHierarchy; }, 900), "step " + now());
 			Click(reward.OpenButton.transform);

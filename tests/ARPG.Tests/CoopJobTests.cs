@@ -24,11 +24,7 @@ namespace ARPG.Tests
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			// another player with a character, whom the helper list offers as a CPU ghost
-			lock (start.server.Endpoints)
-			{
-				string ally = (string)start.server.Endpoints.Handle("RegistAccount", new System.Collections.Generic.Dictionary<string, string> { ["uuid"] = "ally" }, null)["account_id"];
-				start.server.Endpoints.Handle("RegistActor", new System.Collections.Generic.Dictionary<string, string> { ["name"] = "Ally", ["gender"] = "1" }, ally);
-			}
+			GameProcess.OtherPlayer(start.server, "ally", "Ally");
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_MULTI + "/Open/Btn"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
 			MapController map = null;
@@ -78,9 +74,7 @@ namespace ARPG.Tests
 			long room;
 			lock (start.server.Endpoints)
 			{
-				Dictionary<string, string> none = new Dictionary<string, string>();
-				string friend = (string)start.server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "friend" }, null)["account_id"];
-				start.server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Caller", ["gender"] = "1" }, friend);
+				string friend = GameProcess.OtherPlayer(start.server, "friend", "Caller");
 				room = (long)start.server.Endpoints.Handle("MatchingCreateRoom", new Dictionary<string, string> { ["dungeon_id"] = "990101", ["is_open"] = "0" }, friend)["room"]["room_id"];
 				start.server.Endpoints.Handle("MatchingUpdateRoom", new Dictionary<string, string> { ["room_id"] = room.ToString(), ["invite_ids"] = start.Account().UserId.ToString() }, friend);
 			}

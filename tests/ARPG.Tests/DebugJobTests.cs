@@ -137,8 +137,7 @@ namespace ARPG.Tests
 		{
 			server = GameProcess.StartServer();
 			// An account made earlier on this device, with its character.
-			string id = (string)server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "debug-device" }, null)["account_id"];
-			server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Tester", ["gender"] = "1" }, id);
+			string id = GameProcess.OtherPlayer(server, "debug-device", "Tester");
 			PlayerPrefs.SetString("ARPG_ACCOUNT_ID", id);
 
 			SceneTable.RegisterDebugScene("BootDebug");

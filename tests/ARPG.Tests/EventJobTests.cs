@@ -25,8 +25,7 @@ namespace ARPG.Tests
 			// a rival with two clears of the event's dungeon, the player with one (a clear is worth 10 points)
 			lock (start.server.Endpoints)
 			{
-				string rival = (string)start.server.Endpoints.Handle("RegistAccount", new Dictionary<string, string> { ["uuid"] = "rival" }, null)["account_id"];
-				start.server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { ["name"] = "Rival", ["gender"] = "1" }, rival);
+				string rival = GameProcess.OtherPlayer(start.server, "rival", "Rival");
 				foreach (string who in new[] { rival, rival, start.account })
 				{
 					start.server.Endpoints.Handle("QuestStart", new Dictionary<string, string> { ["ticket_id"] = "980101" }, who);

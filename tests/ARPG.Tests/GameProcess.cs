@@ -23,6 +23,17 @@ namespace ARPG.Tests
 			return port;
 		}
 
+		// Another player on the server stand-in: an account with a character of that name. Returns the account id.
+		public static string OtherPlayer(GameServer.GameServerHost server, string uuid, string name)
+		{
+			lock (server.Endpoints)
+			{
+				string id = (string)server.Endpoints.Handle("RegistAccount", new System.Collections.Generic.Dictionary<string, string> { ["uuid"] = uuid }, null)["account_id"];
+				server.Endpoints.Handle("RegistActor", new System.Collections.Generic.Dictionary<string, string> { ["name"] = name, ["gender"] = "1" }, id);
+				return id;
+			}
+		}
+
 		// The server stand-in on a free loopback port, the game pointed at it, and the sign-in stand-in installed, as the Player does.
 		public static GameServer.GameServerHost StartServer()
 		{
