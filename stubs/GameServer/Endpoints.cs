@@ -40,6 +40,8 @@ namespace GameServer
 			missions = load("missions.json").AsArray(); craft = load("craft.json").AsArray();
 			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
+			// GetBaseData's text_list and common_window_list (data/texts.json), with this server's address for "[server]" (its web pages)
+			foreach (KeyValuePair<string, JsonNode> kv in JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "texts.json")).Replace("[server]", host.BaseUrl)).AsObject().ToList()) baseData[kv.Key] = Clone(kv.Value);
 			adv = load("adv.json").AsObject();
 			events = load("event.json").AsObject();
 		}

@@ -75,6 +75,10 @@ namespace GameServer
 				string newAccount = Endpoints.ResolvedAccount;
 				if (newAccount != null) ctx.Response.AppendCookie(new Cookie("account_id", newAccount, "/"));
 				body = res.ToJsonString();
+			} else if (path.Length > 1 && path.EndsWith("/")) {
+				// The web views' pages (notices, help, the serial code page, ...): a plain blank page.
+				body = "<!DOCTYPE html><html><head><title>ARPG</title></head><body></body></html>";
+				contentType = "text/html; charset=utf-8";
 			} else {
 				// Asset bundles are served as blank placeholders: an empty list for list/json paths, empty bytes otherwise.
 				body = path.EndsWith("/AssetBundleList") ? Endpoints.AssetBundleList().ToJsonString() : (path.EndsWith(".json") || path.ToLowerInvariant().Contains("list")) ? "[]" : "";

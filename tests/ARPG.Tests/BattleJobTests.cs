@@ -123,6 +123,7 @@ namespace ARPG.Tests
 			Click(reward.GetLockedGo.transform.Find("UseKeyButton"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(RunUntil(() => w.GetActive(), 60), "no CP question");
+			Assert.True(w.is2BtnMode, "no No button");
 			w.OnClickBtn1();
 			Assert.True(RunUntil(() => account.Items.ContainsKey(1002) && !RequestManager.GetInstance().GetIsRequesting(), 300), "not opened");
 			Assert.Equal(cp - 3, account.Cp);

@@ -233,8 +233,6 @@ namespace ARPG.Tests
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			// another player with a character, whom the helper list offers as a CPU ghost
 			GameProcess.OtherPlayer(start.server, "helper", "Helper");
-			// the helper rows' "last login" threshold, which GetBaseData's text list of the stand-in does not carry
-			TextResourceManager.initData(new System.Collections.Generic.List<TextResourceManager.Response> { new TextResourceManager.Response { n = "FriendGroupLastLoginNowSec", t = "300" } });
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
 			MapController map = null;

@@ -111,7 +111,8 @@ namespace ARPG.Tests
 		}
 
 		// J11: the item list (the house's "sell"); an item tapped opens the sell window (count 1 by its seek bar), its OK and the
-		// common window's OK sell it (ItemSell): one fewer on the server and in the client's stock, its price added.
+		// common window's OK sell it (ItemSell): one fewer on the server and in the client's stock, its price added, the report
+		// showing the money.
 		[Fact]
 		public void J11_ItemSellSellsTheChosenItem()
 		{
@@ -129,8 +130,11 @@ namespace ARPG.Tests
 			ItemOverall overall = UnityEngine.Object.FindObjectOfType<ItemOverall>();
 			Assert.True(PlayerStart.RunUntil(() => overall.transform.Find("DoubleConfirm").gameObject.activeInHierarchy), "no sell window");
 			EngineHost.RunFrames(30);
+			List<string> windows = StartJob.WatchWindows();
 			UICamera.Click(overall.transform.Find("DoubleConfirm/ConfirmBtn").gameObject);
-			Assert.True(Answering(() => acc.Items[100001] == 4 && Idle()), "not sold");
+			// the question answered, then the report (its rare-stone part cut out) with the money after the sale
+			Assert.True(Answering(() => windows.LastOrDefault() == "WarehouseCnfSell" && acc.Items[100001] == 4 && Idle()), "not sold: " + string.Join(",", windows));
+			Assert.Contains((money + 6).ToString(), MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
 			Assert.Equal(money + 6, acc.Money);
 			Assert.Equal(4, Singleton<UserStatus>.GetInstance().itemStock[100001].num);
 			Assert.Equal(acc.Money, Singleton<UserStatus>.GetInstance().playerState.money);

@@ -307,7 +307,10 @@ namespace ARPG.Tests
 			Assert.True(AtHome(), "not home after the invitations");
 			OpenFromMenuList("SubMenuListBase/BtnInviRequest", "SubMenuInviRequestBase/BtnSerialCode");
 			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.TOTAL_INFO && PlayerStart.Shown("MenuPanel/m_menuTotalInfo")), "no serial code page: " + Controller().Step);
-			Assert.Equal("serial/", WebGUI.url);
+			// the page at the server's own address (UrlSerialCode is a whole URL there), loaded: the status label is gone
+			Assert.Equal(start.server.BaseUrl + "serial/", WebGUI.url);
+			UILabel status = UnityEngine.Object.FindObjectOfType<MenuTotalInfo>().mStatusLabel;
+			Assert.True(PlayerStart.RunUntil(() => !status.gameObject.activeSelf), status.text);
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuTotalInfo/Header/BtnClose"));
 			Assert.True(AtHome(), "not home after the serial code page");
 		}

@@ -48,6 +48,7 @@ namespace ARPG.Tests
 			UICamera.Click(GachaMain().transform.Find("GachaTop_New/BannerWrapper").GetComponentsInChildren<Transform>().First(t => t.name == "SubmitBtn" && t.gameObject.activeInHierarchy).gameObject);
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
+			Assert.True(w.is2BtnMode, "no No button");
 			w.OnClickBtn1();
 			Assert.True(PlayerStart.RunUntil(() => GachaMain().step == MenuGachaMain.Step.GachaAnim), "no result: " + GachaMain().step);
 			// the show is skipped and its result window closed, as a player taps through it
@@ -129,6 +130,7 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
 			w.OnClickBtn1();
 			EngineHost.RunFrames(10);
+			Assert.False(EngineHost.QuitRequested);
 		}
 
 		// J13: the item shop sells for flora and for CP, the exchange for gacha points as often as the good allows (then it

@@ -226,6 +226,7 @@ namespace ARPG.Tests
 			lock (start.server.Endpoints) start.Account().Items.Remove(100001);
 			Us().itemStock = null;
 			int money = start.Account().Money;
+			List<string> windows = StartJob.WatchWindows();
 			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.MAGIC + "/Open/Btn");
 			Assert.True(Until(() => C().Step == MenuController.STEP.FACTORY && FactoryStep() == "ITEM_SEL" && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no magic list: " + C().Step);
 			EngineHost.RunFrames(30);
@@ -234,6 +235,7 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(30);
 			Click(Factory + "m_detail/MenuItemProducingFrame/ConfirmBtn");
 			Assert.True(Until(() => Window().GetActive()), "no refusal");
+			Assert.Equal("CmnErrShortMat", windows.Last());
 			EngineHost.RunFrames(30);
 			Assert.Equal("ITEM_DETAIL", FactoryStep());
 			Assert.False(start.Account().Craft.ContainsKey(1) && (int)(start.Account().Craft[1]["create_num"] ?? 0) > 0);

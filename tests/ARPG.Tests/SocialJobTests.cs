@@ -34,10 +34,6 @@ namespace ARPG.Tests
 			// the player's state, which the Menu asks for before the Friend screen opens from it
 			MonoSingleton<RequestManager>.GetInstance().RequestPlayerState(true);
 			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerState != null), "no player state");
-			// the texts the Friend screen reads, as GetBaseData's text list brings them (the stand-in's list has none of these)
-			TextResourceManager.initData(new List<TextResourceManager.Response> {
-				new TextResourceManager.Response { n = "FriendMessageNotFound", t = "No player found." },
-				new TextResourceManager.Response { n = "FriendGroupLastLoginNowSec", t = "300" } });
 		}
 
 		public void Dispose()
@@ -85,22 +81,24 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(5);
 		}
 
-		// A row's button (shown) on the page under `page` for the player named `name`, clicked; the confirm window answered yes.
+		// A row's button (shown) on the page under `page` for the player named `name`, clicked; the confirm window (a yes/no
+		// question) answered yes.
 		void RowButton(string page, string button, string name, bool confirm)
 		{
 			EventListener b = null;
 			Assert.True(PlayerStart.RunUntil(() => (b = GameObject.Find(Panel + page).GetComponentsInChildren<EventListener>().FirstOrDefault(l => l.name == button
 				&& l.gameObject.activeInHierarchy && l.mObj is PlayerData.Friend && ((PlayerData.Friend)l.mObj).name == name)) != null), "no " + button + " for " + name);
 			UICamera.Click(b.gameObject);
-			if (confirm) Confirm();
+			if (confirm) Confirm(true);
 			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "request did not end");
 			EngineHost.RunFrames(3);
 		}
 
-		static void Confirm()
+		static void Confirm(bool question = false)
 		{
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no window");
+			Assert.Equal(question, w.is2BtnMode);
 			w.OnClickBtn1();
 		}
 

@@ -31,11 +31,16 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(15);
 		}
 
-		// The names of the common windows opened from now on (CommonWindow logs each Open).
+		// The names of the common windows opened from now on (CommonWindow logs each Open); a named one that the server's data
+		// has no template for is marked so (CommonWindow logs that next; the code's unnamed windows set their own texts).
 		public static List<string> WatchWindows()
 		{
 			List<string> opened = new List<string>();
-			Application.RegisterLogCallback((c, s, t) => { if (c.Contains("CommonWindow.Open ")) opened.Add(c.Substring(c.IndexOf("CommonWindow.Open ") + 18).Trim()); });
+			Application.RegisterLogCallback((c, s, t) =>
+			{
+				if (c.Contains("CommonWindow.Open ")) opened.Add(c.Substring(c.IndexOf("CommonWindow.Open ") + 18).Trim());
+				else if (c.Contains("Can't find common window type") && opened.Count > 0 && opened[opened.Count - 1] != "") opened[opened.Count - 1] += " (no template)";
+			});
 			return opened;
 		}
 
@@ -103,6 +108,7 @@ namespace ARPG.Tests
 			Assert.Equal("CharaCreationNameEmpty", windows.Last());
 			Assert.False(PlayerStart.Shown(Pages + "05Name/FinalConfirmBtn"));
 			StartJob.ConfirmWindow();
+			Assert.False(EngineHost.QuitRequested);
 			// A suggested name for the gender, confirmed twice.
 			StartJob.Click(Pages + "05Name/Wrapper/BtnRefresh");
 			string name = GameObject.Find(Pages + "05Name/Wrapper/Name/InputWrapper").GetComponent<UIInputLostFocusSubmit>().value;
@@ -227,8 +233,8 @@ namespace ARPG.Tests
 		}
 	}
 
-	// J3: on the Title, the cache is wiped after two confirmations, the terms open in the browser, and the back key
-	// quits after the confirmation.
+	// J3: on the Title, the cache is wiped after two confirmations, the terms open in the browser, and the back key's
+	// question keeps the game on No and quits on Yes.
 	public class TitleUtilityJobTests : IClassFixture<FreshStart>
 	{
 		readonly PlayerStart start;
@@ -257,7 +263,10 @@ namespace ARPG.Tests
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.RunFrames(3);
 			Assert.Equal("ExitApp", windows.Last());
+			StartJob.Click("UI Root (2D)/Camera/SystemPanel/MenuCommonWindow/BtnLeft");
 			Assert.False(EngineHost.QuitRequested);
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.RunFrames(3);
 			StartJob.ConfirmWindow();
 			Assert.True(EngineHost.QuitRequested);
 		}
@@ -329,6 +338,9 @@ namespace ARPG.Tests
 				&& GameObject.Find(Screen + "AcountID/IDLbl").GetComponent<UILabel>().text != ""), "no transfer screen: " + MenuJobTests.Controller().Step);
 			string transferId = GameObject.Find(Screen + "AcountID/IDLbl").GetComponent<UILabel>().text;
 			Assert.Equal(account.TransferId, transferId);
+			StartJob.Click(Screen + "CopyBtn");
+			Assert.Equal("CopyTakeOver", windows.Last());
+			StartJob.ConfirmWindow();
 			Assert.False(PlayerStart.Shown(Screen + "Configured"));
 			Assert.Equal("TransferPasswordDiffer", SetPassword(windows, "secret12", "secret13"));
 			Assert.Equal("TransferPasswordLengthError", SetPassword(windows, "abc12", "abc12"));
