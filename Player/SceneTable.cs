@@ -30,7 +30,7 @@ public static partial class SceneTable
 		new[] { "Result", "ResultPanel" },
 		new[] { "MeetingRoom", "MeetingRoom", "MeetingRoom" },
 		new[] { "RootPhotonView", "RootPhotonView", "PhotonView" },
-		// the stage model scenes (GetBaseData stage_model_list) that ActionMain opens by name after their bundle: art only
+		// the stage model scenes (GetBaseData stage_model_list) that ActionMain opens by name after their bundle: a plain ground
 		new[] { "MeadowStage", "MeadowStage" },
 		new[] { "ForestStage", "ForestStage" },
 		new[] { "SoundDebug", "DebugSoundPlayerController", "DebugSoundPlayerController" },
@@ -59,6 +59,8 @@ public static partial class SceneTable
 		EngineHost.RegisterSceneSetup("MeetingRoom", r => MeetingRoom(r));
 		EngineHost.RegisterSceneSetup("RootPhotonView", r => RootPhotonView(r));
 		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
+		// The stage model scenes' ground (Player/Scenes/Stages.cs).
+		foreach (string[] row in table) if (row[0].EndsWith("Stage")) EngineHost.RegisterSceneSetup(row[0], Stage);
 	}
 
 	static partial void CharaCreation(GameObject[] roots);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.CapsuleCollider (Unity engine, not available here): capsule centre, radius, height and axis; Raycast hits the capsule.
+// Stand-in for UnityEngine.CapsuleCollider (Unity engine, not available here): capsule centre, radius, height and axis; Raycast and the Physics queries hit the capsule.
 namespace UnityEngine
 {
 	public class CapsuleCollider : Collider
@@ -37,45 +37,23 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+		internal override bool Intersect(Ray ray, float radius, out float t, out Vector3 normal)
 		{
-			t = 0f; normal = Vector3.zero;
-			Transform tr = transform;
-			if (tr == null) return false;
+			normal = Vector3.zero;
 			Vector3 a, b; float r;
-			Segment(tr, out a, out b, out r);
-			Vector3 o = ray.origin, d = ray.direction;
-			float best = float.PositiveInfinity;
-			Vector3 ab = b - a;
-			float len2 = ab.sqrMagnitude;
-			// side of the cylinder
-			if (len2 > 1e-12f)
-			{
-				Vector3 ao = o - a;
-				float abd = Vector3.Dot(ab, d), abao = Vector3.Dot(ab, ao);
-				Vector3 dp = d - ab * (abd / len2), op = ao - ab * (abao / len2);
-				float qa = Vector3.Dot(dp, dp), qb = 2f * Vector3.Dot(dp, op), qc = Vector3.Dot(op, op) - r * r;
-				if (qa > 1e-12f)
-				{
-					float disc = qb * qb - 4f * qa * qc;
-					if (disc >= 0f)
-					{
-						float tc = (-qb - Mathf.Sqrt(disc)) / (2f * qa);
-						if (tc < 0f && qc <= 0f) tc = 0f;
-						float k = (abao + tc * abd) / len2;
-						if (tc >= 0f && k >= 0f && k <= 1f) best = tc;
-					}
-				}
-			}
-			float ts;
-			if (RaySphere(o, d, a, r, out ts) && ts < best) best = ts;
-			if (RaySphere(o, d, b, r, out ts) && ts < best) best = ts;
-			if (float.IsPositiveInfinity(best)) return false;
-			t = best;
+			Segment(transform, out a, out b, out r);
+			if (!RayCapsule(ray.origin, ray.direction, a, b, r + radius, out t)) return false;
 			Vector3 p = ray.GetPoint(t);
-			float u = len2 > 1e-12f ? Mathf.Clamp01(Vector3.Dot(p - a, ab) / len2) : 0f;
-			normal = (p - (a + ab * u)).normalized;
+			normal = (p - ClosestOnSegment(p, a, b)).normalized;
 			return true;
+		}
+
+		internal override Vector3 ClosestPoint(Vector3 p)
+		{
+			Vector3 a, b; float r;
+			Segment(transform, out a, out b, out r);
+			Vector3 s = ClosestOnSegment(p, a, b);
+			return (p - s).sqrMagnitude <= r * r ? p : s + (p - s).normalized * r;
 		}
 	}
 }

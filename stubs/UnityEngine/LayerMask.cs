@@ -6,11 +6,11 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		// Unity's built-in layers, plus the two the game looks up by name (their numbers live in the
-		// missing project settings; 12 and 13 are free user layers chosen here).
+		// missing project settings; these are the ones the game's own list, ARPG.Action.Layer.ID, gives them).
 		static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>
 		{
 			{ 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" },
-			{ 12, "EnemyCollision" }, { 13, "EnemyBoxCollision" },
+			{ 17, "EnemyCollision" }, { 18, "EnemyBoxCollision" },
 		};
 
 		int m_Mask;

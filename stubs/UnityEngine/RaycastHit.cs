@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RaycastHit (Unity engine, not available here): result of a physics query (there is no physics scene here).
+// Stand-in for UnityEngine.RaycastHit (Unity engine, not available here): result of a physics query.
 namespace UnityEngine
 {
 	public struct RaycastHit

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SphereCollider (Unity engine, not available here): sphere centre and radius; Raycast hits the sphere.
+// Stand-in for UnityEngine.SphereCollider (Unity engine, not available here): sphere centre and radius; Raycast and the Physics queries hit the sphere.
 namespace UnityEngine
 {
 	public class SphereCollider : Collider
@@ -19,15 +19,20 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+		internal override bool Intersect(Ray ray, float radius, out float t, out Vector3 normal)
 		{
-			t = 0f; normal = Vector3.zero;
-			Transform tr = transform;
-			if (tr == null) return false;
-			Vector3 c = tr.TransformPoint(center);
-			if (!RaySphere(ray.origin, ray.direction, c, WorldRadius(tr), out t)) return false;
+			normal = Vector3.zero;
+			Vector3 c = transform.TransformPoint(center);
+			if (!RaySphere(ray.origin, ray.direction, c, WorldRadius(transform) + radius, out t)) return false;
 			normal = (ray.GetPoint(t) - c).normalized;
 			return true;
+		}
+
+		internal override Vector3 ClosestPoint(Vector3 p)
+		{
+			Vector3 c = transform.TransformPoint(center);
+			float r = WorldRadius(transform);
+			return (p - c).sqrMagnitude <= r * r ? p : c + (p - c).normalized * r;
 		}
 	}
 }

@@ -27,7 +27,8 @@ namespace ARPG.Tests
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
 		// J30: the battle starts by itself once ready (the loading screen), the attack button's combo turns the weapon's hit box
-		// on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage rule until it dies.
+		// on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage rule until it dies. Left
+		// alone for 8 s it stays alive on the stage's ground (an enemy whose ground ray misses six times dies).
 		[Fact]
 		public void SoloBattleStartsOnceReadyAndTheAttackButtonKillsTheStageEnemy()
 		{
@@ -40,7 +41,10 @@ namespace ARPG.Tests
 			ActionPlayer p = main.getActionPlayer();
 			ActionEnemy enemy = null;
 			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(p, "mGimmicReady"), 3000), "no enemy");
+			EngineHost.RunFrames(240);
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
+			Assert.Contains(enemy, main.getEnemies());
+			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
 			Kill(enemy);
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));
 			Assert.True(RunUntil(() => main.getEnemies().Count == 0, 300), "the dead enemy stayed");
@@ -198,6 +202,8 @@ namespace ARPG.Tests
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			Assert.True(RunUntil(() => ActionMain.getInstance().isTimeup(), 2100), "no time-up");
+			// its goblin, left alone on the ForestStage ground, is still there
+			Assert.NotEmpty(ActionMain.getInstance().getEnemies());
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);

@@ -169,14 +169,21 @@ namespace ARPG.Tests
 			// The dungeon's story skipped, its solo run is set up and matched, and the battle loads.
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName + ", matching " + MenuMatching.GetState());
 			Assert.Equal(10101, ActionSettings.getDungeon().stdId);
-			// The stage's tutorial gimmick opens the attack tips (server tips 4), tapped away; the slime dies, the run clears and writes step 4.
+			// The stage's tutorial gimmick opens the attack tips (server tips 4), tapped away; the HUD's attack button, as they say, kills
+			// the slime (left alone it stays), the run clears and writes step 4.
 			Assert.True(PlayerStart.RunUntil(() => ActionMain.hasStarted() && Action2D.get().tutorial.isOpen), "no battle tutorial: " + BattleState());
 			Assert.True(ActionMain.getInstance().isTutorial());
 			GameObject tut = Action2D.get().tutorial.gameObject;
 			Assert.Equal("Attack", tut.transform.Find("Title").GetComponent<UILabel>().text);
 			UICamera.Click(tut);
 			Assert.False(Action2D.get().tutorial.isOpen);
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Result"), "still in " + Application.loadedLevelName);
+			ActionEnemy slime = ActionMain.getInstance().getEnemies().Single();
+			EngineHost.RunFrames(240);
+			Assert.Contains(slime, ActionMain.getInstance().getEnemies());
+			GameObject attack = tut.transform.parent.Find("Panel/Buttons/Attack").gameObject;
+			int frame = 0;
+			Assert.True(PlayerStart.RunUntil(() => { if (frame++ % 30 == 0 && DungeonJobTests.Field<int>(slime, "m_HP") > 0) UICamera.Click(attack); return Application.loadedLevelName == "Result"; }), "still in " + Application.loadedLevelName);
+			Assert.Equal(0, DungeonJobTests.Field<int>(slime, "m_HP"));
 			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 4), "tutorial step " + a.TutorialStep);
 		}
 	}
