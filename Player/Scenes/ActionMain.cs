@@ -49,6 +49,7 @@ public static partial class SceneTable
 			System.Func<string, GameObject> part = path => hud.transform.Find("Camera/" + path).gameObject;
 			System.Func<string, int, GameObject[]> parts = (path, n) => Enumerable.Range(1, n).Select(i => part(path + i)).ToArray();
 			a2d.cam = hud.transform.Find("Camera").GetComponent<Camera>();
+			hud.transform.Find("Camera").GetComponent<UICamera>();   // NGUI's event camera: touches on no widget go to Action2D (its fall-through)
 			a2d.panel = part("Panel"); a2d.meeting = part("Meeting_Image"); a2d.player = parts("Panel/Players/Player", 4);
 			a2d.cont = part("Continue"); a2d.clr = part("Clear"); a2d.critical = part("Critical"); part("Critical/Text");
 			a2d.bosswarning = part("BossWarning"); a2d.gateopen = part("GateOpen"); a2d.damaged = part("Damaged"); part("Damaged/Flash");

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera (NGUI, not available here): delivers input to UI objects by SendMessage (OnPress, OnClick, OnDrag, OnSelect...). Nothing is ray-cast: mouse events go to fallThrough, and the host clicks an object with Click(go).
+// Stand-in for NGUI's UICamera (NGUI, not available here): delivers input to UI objects by SendMessage (OnPress, OnClick, OnDrag, OnSelect...). Nothing is ray-cast: mouse events go to the object the host names as under the pointer (hoveredObject) or else to fallThrough, and the host clicks an object with Click(go).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,6 +22,8 @@ public class UICamera : MonoBehaviour
 	public static MouseOrTouch currentTouch;
 	public static Vector2 lastTouchPosition = Vector2.zero;
 	public static GameObject fallThrough;
+	// The object under the pointer, named by the host (nothing is ray-cast); null when the pointer is over no widget.
+	public static GameObject hoveredObject;
 	public float mouseDragThreshold = 4f;
 
 	public static Camera mainCamera
@@ -80,14 +82,15 @@ public class UICamera : MonoBehaviour
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
-	// Mouse button 0 from the host's input, delivered to fallThrough as press, drag and click.
+	// Mouse button 0 from the host's input, delivered to the object under the pointer (or fallThrough) as press, drag and click.
 	void Update()
 	{
 		if (list.Count == 0 || list[0] != this) return;
 		Vector2 pos = Input.mousePosition;
 		if (Input.GetMouseButtonDown(0))
 		{
-			mMouse = new MouseOrTouch { pos = pos, lastPos = pos, current = fallThrough, pressed = fallThrough };
+			GameObject hit = hoveredObject != null ? hoveredObject : fallThrough;
+			mMouse = new MouseOrTouch { pos = pos, lastPos = pos, current = hit, pressed = hit };
 			lastTouchPosition = pos;
 			currentTouch = mMouse;
 			Notify(mMouse.pressed, "OnPress", true);

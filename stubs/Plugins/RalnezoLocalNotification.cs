@@ -1,5 +1,6 @@
 // Stand-in for RalnezoLocalNotification (native local-notification plug-in, origin unknown): keeps the notifications the game
 // schedules, each due `delay` milliseconds after it was set; a notification counts as pending until it is due or ClearSetting drops it.
+// Each one set and each clearing is printed (a device would list them among its notifications).
 using System;
 using System.Collections.Generic;
 
@@ -20,11 +21,16 @@ public static class RalnezoLocalNotification
 		}
 	}
 
-	public static void ClearSetting() { scheduled.Clear(); }
+	public static void ClearSetting()
+	{
+		Console.WriteLine("local notifications cleared (" + pending.Count + " pending)");
+		scheduled.Clear();
+	}
 
 	public static void SetMessage(int id, int delay, string title, string message, int requestId, int notificationId)
 	{
 		scheduled.Add(new KeyValuePair<DateTime, object[]>(DateTime.Now.AddMilliseconds(delay), new object[] { id, title, message, requestId, notificationId }));
+		Console.WriteLine("local notification " + id + " in " + delay / 1000 + " s: " + title + ": " + (message ?? "").Replace("\n", "\\n"));
 	}
 
 	// Whether a notification with this id and message is still pending.

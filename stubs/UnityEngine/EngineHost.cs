@@ -57,6 +57,7 @@ namespace UnityEngine
 						Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
 				}
 				CallAll("LateUpdate");
+				GUI.BeginFrame();
 				CallAll("OnGUI");
 				foreach (Coroutine co in coroutines.ToArray())
 					if (!co.done && !co.owner.destroyed && Ready(co, true)) Step(co);
@@ -118,7 +119,27 @@ namespace UnityEngine
 		public static void RegisterAssetSetup(string namePrefix, Action<GameObject> setup) { assetSetups[namePrefix] = setup; }
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
+		// Held down from the next frame until let go (Ctrl or Shift held during a drag).
+		public static void HoldKey(KeyCode key, bool hold) { Input.Hold(key, hold); }
+		// Text typed in the next frame (Input.inputString), as a keyboard gives it.
+		public static void TypeText(string text) { Input.Type(text); }
 		public static void SetMouse(Vector3 pos, bool button0) { Input.SetMouse(pos, button0); }
+		// What OnGUI drew in the last frame: labels, buttons and text fields (with the point to give the mouse), textures.
+		public static IList<string> GuiDrawn { get { return GUI.drawn.AsReadOnly(); } }
+
+		// The app sent to the background (false) or brought back (true), as the Unity player tells every script of the active
+		// objects: leaving, OnApplicationFocus(false) then OnApplicationPause(true); coming back, OnApplicationPause(false) then
+		// OnApplicationFocus(true).
+		public static void SetAppForeground(bool foreground)
+		{
+			foreach (string message in foreground ? new[] { "OnApplicationPause", "OnApplicationFocus" } : new[] { "OnApplicationFocus", "OnApplicationPause" })
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+				{
+					if (mb.destroyed || !mb.awoken || !mb.gameObject.activeInHierarchy) continue;
+					object result;
+					CallMethod(mb, message, message == "OnApplicationPause" ? !foreground : foreground, true, out result);
+				}
+		}
 
 		static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 		public static Type FindType(string className)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Input (Unity engine, not available here): keys and mouse as fed by EngineHost.PressKey/SetMouse; no touches, no joysticks.
+// Stand-in for UnityEngine.Input (Unity engine, not available here): keys, typed text and mouse as fed by EngineHost.PressKey/HoldKey/TypeText/SetMouse;
+// the held left button is also the one finger on the screen (Input.touches), as on a phone; no joysticks.
 using System;
 using System.Collections.Generic;
 
@@ -8,22 +9,29 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();   // pressed for this frame
 		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();     // released this frame
-		static Vector3 mousePos;
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();   // held down until the host lets go
+		static string typed = "";
+		static Vector3 mousePos, mouseDelta;
 		static bool mouseHeld, mouseDown, mouseUp;
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get { return mousePos; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static Touch[] touches { get { return mouseHeld || mouseUp ? new[] { GetTouch(0) } : new Touch[0]; } }
+		public static int touchCount { get { return mouseHeld || mouseUp ? 1 : 0; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index != 0 || touchCount == 0) throw new ArgumentException("Index out of bounds.");
+			TouchPhase phase = mouseDown ? TouchPhase.Began : mouseUp ? TouchPhase.Ended : mouseDelta != Vector3.zero ? TouchPhase.Moved : TouchPhase.Stationary;
+			return new Touch { fingerId = 0, position = mousePos, deltaPosition = mouseDelta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
+		}
 		public static string[] GetJoystickNames() { return new string[0]; }
 
-		// The characters typed this frame (letters, digits, space, "\n" for Return, "\b" for Backspace).
+		// The characters typed this frame (letters, digits, space, "\n" for Return, "\b" for Backspace; and the host's typed text).
 		public static string inputString
 		{
 			get
 			{
-				System.Text.StringBuilder sb = new System.Text.StringBuilder();
+				System.Text.StringBuilder sb = new System.Text.StringBuilder(typed);
 				foreach (KeyCode k in down)
 				{
 					if (k >= KeyCode.A && k <= KeyCode.Z) sb.Append((char)('a' + (k - KeyCode.A)));
@@ -36,7 +44,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool GetKey(KeyCode key) { return down.Contains(key) || (key == KeyCode.Mouse0 && mouseHeld); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key) || held.Contains(key) || (key == KeyCode.Mouse0 && mouseHeld); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key) || (key == KeyCode.Mouse0 && mouseDown); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key) || (key == KeyCode.Mouse0 && mouseUp); }
 		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
@@ -46,7 +54,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool anyKey { get { return down.Count > 0 || mouseHeld; } }
+		public static bool anyKey { get { return down.Count > 0 || held.Count > 0 || mouseHeld; } }
 		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown; } }
 
 		// Unity's default input manager: the two movement axes from arrows/WASD and a few buttons; other names are not set up here.
@@ -92,8 +100,16 @@ namespace UnityEngine
 		}
 
 		internal static void Press(KeyCode key) { down.Add(key); }
+		// Held from the next frame (pressed in it) until let go (released in the frame after).
+		internal static void Hold(KeyCode key, bool hold)
+		{
+			if (hold && held.Add(key)) down.Add(key);
+			else if (!hold && held.Remove(key)) up.Add(key);
+		}
+		internal static void Type(string text) { typed += text; }
 		internal static void SetMouse(Vector3 pos, bool button0)
 		{
+			mouseDelta = button0 && !mouseHeld ? Vector3.zero : pos - mousePos;
 			mousePos = pos;
 			if (button0 && !mouseHeld) mouseDown = true;
 			if (!button0 && mouseHeld) mouseUp = true;
@@ -103,14 +119,19 @@ namespace UnityEngine
 		{
 			up.Clear();
 			up.UnionWith(down);
+			up.ExceptWith(held);
 			down.Clear();
+			typed = "";
+			mouseDelta = Vector3.zero;
 			mouseDown = mouseUp = false;
 		}
 		internal static void ResetAll()
 		{
 			down.Clear();
 			up.Clear();
-			mousePos = Vector3.zero;
+			held.Clear();
+			typed = "";
+			mousePos = mouseDelta = Vector3.zero;
 			mouseHeld = mouseDown = mouseUp = false;
 		}
 	}

@@ -40,6 +40,14 @@ namespace ARPG.Tests
 			ActionPlayer p = main.getActionPlayer();
 			ActionEnemy enemy = null;
 			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(p, "mGimmicReady"), 3000), "no enemy");
+			// a drag on the screen's left half is the on-screen stick (VirtualKey2): the player turns to walk to the camera's right
+			Vector3 right = Quaternion.Euler(0f, ActionCamera.getInstance().transform.rotation.eulerAngles.y, 0f) * Vector3.right;
+			Program.Run("drag 200 300 300 300 20");
+			Assert.True(Vector3.Dot(p.transform.forward, right) > 0.9f, "the player faces " + p.transform.forward + ", not " + right);
+			// one on the right half falls through NGUI to Action2D, which turns the camera round the player
+			Vector3 cam = ActionCamera.getInstance().transform.position;
+			Program.Run("drag 900 300 1100 300 10");
+			Assert.True((ActionCamera.getInstance().transform.position - cam).magnitude > 1f, "the camera stayed at " + cam);
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Kill(enemy);
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));

@@ -57,24 +57,25 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("Root/SoundDebug"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "SoundDebug" && GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot") != null
 				&& GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot").transform.childCount > 0), "no sound test");
-			Func<string, GameObject> button = label => GameObject.Find("DebugSoundPlayerController/Panel/BgmRoot").GetComponentsInChildren<UILabel>().Concat(GameObject.Find("DebugSoundPlayerController/Panel/SeActionRoot").GetComponentsInChildren<UILabel>())
-				.First(l => l.text == label).transform.parent.gameObject;
-
-			UICamera.Click(button("bgm_adv_normal01"));
+			// The rows share their prefab's name: the Player's click picks the n-th (bgm_adv_normal01 is the music list's 7th).
+			Program.Run("click BgmRoot/PlayButton(Clone)#7");
 			Assert.True(PlayerStart.RunUntil(() => Sounds("bgm_adv_normal01").Any(a => a.isPlaying)), "music not playing");
 			AudioSource bgm = Sounds("bgm_adv_normal01").Single(a => a.isPlaying);
 			Assert.Equal(SoundManager.KEY_BGM, bgm.gameObject.name);
 			Assert.True(bgm.loop);
 
-			UICamera.Click(button("act_avoiding01"));
+			Program.Run("click SeActionRoot/PlayButton(Clone)#1");
 			AudioSource se = Assert.Single(Sounds("act_avoiding01"));
 			Assert.True(se.isPlaying);
 			Assert.Equal(SoundManager.KEY_SE, se.gameObject.name);
 			Assert.False(bgm.isPlaying);
 
-			UICamera.Click(button("bgm_adv_battle01"));
+			Program.Run("click BgmRoot/PlayButton(Clone)#6");
 			Assert.True(PlayerStart.RunUntil(() => Sounds("bgm_adv_battle01").Any(a => a.isPlaying)), "music not playing");
-			UICamera.Click(GameObject.Find("DebugSoundPlayerController/Panel/Stop"));
+			// A mistyped path reaches nothing and makes nothing.
+			Program.Run("click DebugSoundPlayerController/Panel/Stopp");
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Stopp");
+			Program.Run("click DebugSoundPlayerController/Panel/Stop");
 			Assert.False(se.isPlaying);
 			Assert.DoesNotContain(SoundManager.GetInstance().GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
 		}
@@ -103,6 +104,24 @@ namespace ARPG.Tests
 
 			GuiClick(850f, 20f);	// past the last model back to the first
 			Assert.True(first.activeSelf);
+		}
+
+		// J34: the effect file name typed into EffectViewer2's OnGUI field (a press on the field focuses it), shown on the screen, and
+		// PLAY loads that effect from the Player's server.
+		[Fact]
+		public void EffectViewer2PlaysTheTypedFileName()
+		{
+			server = GameProcess.StartServer();
+			ARPG.Action.ResourceManager.Destroy();
+			SceneTable.RegisterDebugScene("EffectViewer2");
+			Application.LoadLevel("EffectViewer2");
+			EngineHost.RunFrames(2);
+			GuiClick(980f, 40f);
+			Program.Run("type eff_water01");
+			Assert.Contains("text field \"eff_water01\"", Program.Screen());
+			GuiClick(980f, 60f);	// PLAY
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find("eff_water01") != null), "no effect");
+			ARPG.Action.ResourceManager.Destroy();
 		}
 
 		[Fact]

@@ -235,8 +235,9 @@ namespace ARPG.Tests
 			Assert.True(slider != null && slider.activeInHierarchy, "no sound setting");
 			UIWidget fg = slider.GetComponent<UISlider>().foregroundWidget;
 			Vector3[] c = fg.localCorners;
-			UICamera.lastTouchPosition = UICamera.mainCamera.WorldToScreenPoint(fg.transform.TransformPoint(Vector3.Lerp(c[0], c[2], 0.6f)));
-			UICamera.Click(slider);
+			Func<float, Vector3> at = f => UICamera.mainCamera.WorldToScreenPoint(fg.transform.TransformPoint(Vector3.Lerp(c[0], c[2], f)));
+			// the finger pressed on the slider at 20 % and dragged to 60 %
+			Program.Run(FormattableString.Invariant($"drag {at(0.2f).x} {at(0.2f).y} {at(0.6f).x} {at(0.6f).y} 10 {Home}SubMenuSoundSettingBase/SliderBGM"));
 			EngineHost.RunFrames(30);
 			Assert.InRange(SoundManager.GetInstance().GetVolume(SoundManager.VOL_BGM), 0.59f, 0.61f);
 			Assert.InRange(int.Parse(slider.GetComponent<SliderIntValue>().label.text), 59, 60);
@@ -259,12 +260,10 @@ namespace ARPG.Tests
 			MonoSingleton<RequestManager>.GetInstance().RequestPlayerState(true);
 			Assert.True(Idle());
 			Assert.Equal(10, Singleton<UserStatus>.GetInstance().playerState.stpNow);
-			GameObject notifier = GameObject.Find("LocalNotification");
-			DateTime before = DateTime.Now;
-			notifier.SendMessage("OnApplicationPause", true);
+			EngineHost.SetAppForeground(false);
 			object[] n = RalnezoLocalNotification.pending.Single(x => (int)x[0] == CommonLocalNotification.StpNotyId);
 			Assert.Equal(new object[] { "Stamina full", "Your stamina is full again." }, new[] { n[1], n[2] });
-			notifier.SendMessage("OnApplicationPause", false);
+			EngineHost.SetAppForeground(true);
 			Assert.Empty(RalnezoLocalNotification.pending);
 			Assert.True(AtHome(), "not home after the settings");
 		}
