@@ -42,6 +42,16 @@ namespace ARPG.Tests
 			ActionEnemy enemy = null;
 			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(p, "mGimmicReady"), 3000), "no enemy");
 			EngineHost.RunFrames(240);
+			// a drag on the screen's left half is the on-screen stick (VirtualKey2): the player turns to walk to the camera's right
+			Vector3 right = Quaternion.Euler(0f, ActionCamera.getInstance().transform.rotation.eulerAngles.y, 0f) * Vector3.right;
+			Vector3 from = p.transform.position;
+			Program.Run("drag 200 300 300 300 20");
+			Assert.True(Vector3.Dot(p.transform.forward, right) > 0.9f, "the player faces " + p.transform.forward + ", not " + right);
+			Assert.True(Vector3.Dot(p.transform.position - from, right) > 0.5f, "the player stayed at " + from);
+			// one on the right half falls through NGUI to Action2D, which turns the camera round the player
+			Vector3 cam = ActionCamera.getInstance().transform.position;
+			Program.Run("drag 900 300 1100 300 10");
+			Assert.True((ActionCamera.getInstance().transform.position - cam).magnitude > 1f, "the camera stayed at " + cam);
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
