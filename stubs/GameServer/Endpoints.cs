@@ -15,6 +15,7 @@ namespace GameServer
 		JsonObject start, shop, loginBonus, quest, baseData;
 		JsonObject adv;   // the story scripts (data/adv.json)
 		JsonObject events;   // the ranking events (data/event.json)
+		JsonObject home;   // the home's banners (data/home.json)
 		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
@@ -42,6 +43,7 @@ namespace GameServer
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
 			adv = load("adv.json").AsObject();
 			events = load("event.json").AsObject();
+			home = load("home.json").AsObject();
 		}
 
 		public IEnumerable<string> AccountIds() { return accounts.Keys.ToList(); }
@@ -225,16 +227,20 @@ namespace GameServer
 			case "TutorialLoad": return new JsonObject { ["flags"] = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["val"] = p.Value })) };
 			case "TutorialSave": a.TutorialFlags[I(f, "tag")] = I(f, "val"); return null;
 			case "TutorialStep": a.TutorialStep = I(f, "step"); return null;
-			case "Home":
-				return new JsonObject { ["state"] = State(a), ["home_badge_data"] = new JsonObject { ["nb_present"] = a.Presents.Count, ["is_mission"] = missions.Count(m => !a.ReceivedMissions.Contains((int)m["id"])) > 0 ? 1 : 0,
+			// The home's banners (home.json: file, rotation time, GameData.BANNER_ACTION and its value), shown from a day ago to a day ahead (ms).
+			case "Home": {
+				JsonObject st = State(a);
+				st["banner"] = Arr(home["banners"].AsArray().Select(b => { JsonObject o = (JsonObject)Clone(b); o["from"] = (Now() - 86400) * 1000; o["to"] = (Now() + 86400) * 1000; return (JsonNode)o; }));
+				return new JsonObject { ["state"] = st, ["home_badge_data"] = new JsonObject { ["nb_present"] = a.Presents.Count, ["is_mission"] = missions.Count(m => !a.ReceivedMissions.Contains((int)m["id"])) > 0 ? 1 : 0,
 					["is_frined"] = accounts.Values.Count(x => x.OffersSent.Contains(a.UserId)) > 0 ? 1 : 0 }, ["server_time"] = NowMs(), ["server_speed"] = 1 };
+			}
 			case "CardList": return new JsonObject { ["card"] = Arr(a.Cards.Values.Select(Clone)), ["equiped"] = Clone(a.EquipSets) };
 			case "ItemList": return new JsonObject { ["list"] = Arr(a.Items.Where(p => p.Value > 0).Select(p => (JsonNode)ItemData(p.Key, p.Value))) };
 			case "RegistActor": case "EditActor": {
 				// An edit costs the server's chara_edit_flora (the client takes the same sum off its own money).
 				if (name == "EditActor") Pay(a, "money", (int)baseData["sv_def"]["chara_edit_flora"]);
 				JsonObject actor = new JsonObject { ["id"] = a.Actors.Count == 0 || name == "RegistActor" ? nextId++ : a.CurrentActor, ["user_id"] = a.UserId, ["name"] = S(f, "name"), ["gender"] = I(f, "gender"),
-					["weapon_stdid"] = 10001, ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
+					["weapon_stdid"] = (int)start["cards"][0], ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
 				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
 				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
 				// The first actor gets the account's starting gear as card rewards (the client, still at tutorial step 2 or below,
@@ -419,11 +425,13 @@ namespace GameServer
 				}
 				return new JsonObject { ["gacha_result"] = new JsonObject { ["effect"] = 1, ["reward_list"] = rw } };
 			}
-			// One shop per list/buy pair (GameData.eTradeShopType: 0 normal, 1 ring change, 2 event change, 3 event reward); each good is
-			// paid in its pay_std_id (flora, CP, gacha points or an item) and can be bought trade_max times: the list gives the rest.
+			// One shop per list/buy pair (GameData.eTradeShopType: 0 normal, 1 ring change, 2 event change, 3 event reward), each with its
+			// own title and currency (shop.json shops); each good is paid in its pay_std_id (flora, CP, gacha points or an item) and can
+			// be bought trade_max times: the list gives the rest. A good that is a card (cards.json) comes as a new card.
 			case "NormalShopList": case "RingChangeShopList": case "EventChangeShopList": case "EventRewardList": {
 				int type = ShopType(name);
-				return new JsonObject { ["shop_data"] = new JsonObject { ["title"] = (string)shop["title"], ["pay_name"] = (string)shop["pay_name"], ["pay_std_id"] = (int)shop["pay_std_id"],
+				JsonNode sh = shop["shops"].AsArray().First(x => (int)x["type"] == type);
+				return new JsonObject { ["shop_data"] = new JsonObject { ["title"] = (string)sh["title"], ["pay_name"] = (string)sh["pay_name"], ["pay_std_id"] = (int)sh["pay_std_id"],
 					["item_data_list"] = Arr(shop["goods"].AsArray().Where(gd => (int)gd["shop"] == type && Traded(a, gd) < (int)gd["trade_max"]).Select(gd => { JsonObject o = (JsonObject)Clone(gd); o["has_num"] = Has(a, (int)gd["pay_std_id"]); o["trade_max"] = (int)gd["trade_max"] - Traded(a, gd);
 						o["start_time"] = (Now() - 86400) * 1000; o["end_time"] = (Now() + 86400) * 1000; o["item_info_list"] = new JsonArray(new JsonObject { ["std_id"] = (int)gd["item_std_id"], ["num"] = (int)gd["item_num"] }); o.Remove("item_std_id"); o.Remove("item_num"); o.Remove("shop"); return (JsonNode)o; })) } };
 			}
@@ -437,9 +445,11 @@ namespace GameServer
 				int pay = (int)gd["pay_std_id"], price = (int)gd["pay_num"];
 				if (pay == 10000) Pay(a, "money", price); else if (pay == 10001) Pay(a, "cp", price); else if (pay == 10003) Pay(a, "gacha_point", price);
 				else { if (Has(a, pay) < price) throw new GameError(60904, "You do not have enough to exchange."); a.Items[pay] -= price; }
-				GiveItem(a, (int)gd["item_std_id"], (int)gd["item_num"]);
+				JsonObject rw;
+				if (CardMaster((int)gd["item_std_id"]) != null) { JsonObject c = AddCard(a, (int)gd["item_std_id"]); rw = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) }; }
+				else { GiveItem(a, (int)gd["item_std_id"], (int)gd["item_num"]); rw = ItemReward((int)gd["item_std_id"], (int)gd["item_num"]); }
 				trades[a.Id + ":" + uid] = traded + 1;
-				return new JsonObject { ["reward_data_list"] = new JsonArray(ItemReward((int)gd["item_std_id"], (int)gd["item_num"])) };
+				return new JsonObject { ["reward_data_list"] = new JsonArray(rw) };
 			}
 			// ---- craft
 			case "CraftItemList": return new JsonObject { ["itemdat"] = Arr(craft.Where(c => (int)c["type"] == I(f, "type")).Select(Clone)) };
@@ -770,6 +780,8 @@ namespace GameServer
 			navi = navi.Concat("act_jingle_clear01 act_jingle_get01 act_jingle_lvup01 act_jingle_open01 act_jingle_over01 bgm_adv_battle01 bgm_adv_normal01 bgm_adv_normal02 bgm_adv_normal03 bgm_adv_normal04 bgm_adv_normal05 bgm_adv_normal06 bgm_adv_sad01 bgm_adv_sad02 bgm_map01 bgm_menu01 bgm_stage_result01 bgm_title01 eff_facility_blacksmith01 eff_facility_drug01 eff_facility_fire01 eff_facility_magic01 eff_facility_materia01 voice_tamahana_happy_01 voice_tamahana_happy_02 voice_tamahana_happy_03 voice_tamahana_question_01 voice_tamahana_question_02 voice_tamahana_question_03 voice_tamahana_question_04 voice_tamahana_question_05 voice_tamahana_surprise_01 voice_tamahana_surprise_02 voice_tamahana_surprise_03"
 				.Split(' ').Concat(cards.Select(c => "voice_get_" + (int)c["std_id"])).Select(s => "Sound/" + s + ".aif")
 				.Concat("boss01 boss02 dark01 event01 event02 event03 event04 event05 fire01 holy01 neutral01 special01 storm01 water01".Split(' ').Select(s => "Sound/bgm_stage_" + s + ".prefab"))
+				// the home's banners (home.json file, "Map/<file>.png" as the home info strip loads them)
+				.Concat(home["banners"].AsArray().Select(b => "Map/" + (string)b["file"] + ".png"))
 				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
 				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));

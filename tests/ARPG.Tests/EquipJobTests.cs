@@ -55,8 +55,9 @@ namespace ARPG.Tests
 
 		List<long> SheetCards(int index) { lock (start.server.Endpoints) return start.Account().EquipSets[0]["sheet"][index]["eq"].AsArray().Select(x => (long)x).ToList(); }
 
-		// J10: the weapon slot lists the weapons; a new sword picked and confirmed in the change window replaces the old one,
-		// and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword, not the old one.
+		// J10: the weapon slot lists the weapons (the starting sword among them); a new sword picked and confirmed in the change
+		// window replaces the old one, and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword,
+		// not the old one.
 		[Fact]
 		public void J10_EquipNewWeaponSavesTheSet()
 		{
@@ -68,6 +69,7 @@ namespace ARPG.Tests
 			List<CardDetail> shown = Field<List<CardDetail>>(equip.m_selArms, "mFilteredDObjs");
 			int row = shown.FindIndex(d => d.mCardData != null && d.mCardData.id == sword);
 			Assert.True(row >= 0, "sword not listed: " + string.Join(",", shown.Select(d => d.mId)));
+			Assert.Contains(shown, d => d.mCardData != null && d.mCardData.id == old);
 			UICamera.Click(Field<CardObjHolder[]>(equip.m_selArms, "mVObjs")[row].mGo);
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn")), "no change window");
 			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
@@ -78,8 +80,9 @@ namespace ARPG.Tests
 			Assert.DoesNotContain(old, SheetCards(0));
 		}
 
-		// J11: the warehouse lists the box; two cards tapped, "sell" and the double confirmation sell them (CardSell: gone from
-		// the box, their prices added); "expand" with its confirmation raises the box size by sv_def's step.
+		// J11: the warehouse lists the whole box (the starting gear too); two cards tapped, "sell" and the double confirmation
+		// sell them (CardSell: gone from the box, their prices added); "expand" with its confirmation raises the box size by
+		// sv_def's step.
 		[Fact]
 		public void J11_WarehouseSellsCardsAndExpands()
 		{
@@ -89,6 +92,7 @@ namespace ARPG.Tests
 			object view = typeof(EquipmentOverall).GetField("mItemSelectView", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			Account acc = start.Account();
 			int money = acc.Money, size = acc.WareHouseSize;
+			Assert.Equal(acc.Cards.Keys.OrderBy(x => x), Field<List<CardDetail>>(view, "mFilteredDObjs").Where(d => d.mCardData != null).Select(d => d.mCardData.id).OrderBy(x => x));
 			foreach (long id in new[] { a, b })
 			{
 				int row = Field<List<CardDetail>>(view, "mFilteredDObjs").FindIndex(d => d.mCardData != null && d.mCardData.id == id);

@@ -17,7 +17,7 @@ namespace ARPG.Tests
 		public readonly GameServerHost server;
 		readonly string dataDir = Path.Combine(Path.GetTempPath(), "arpg-menu-" + Guid.NewGuid().ToString("N"));
 		public readonly string account;
-		public readonly bool reachedMenu, bonusShown, bonusPresent, noticeShown, home, noticeDueAgain;
+		public readonly bool reachedMenu, bonusShown, bonusPresent, noticeShown, home, noticeDueAgain, bannerShown;
 		public readonly int loginDaysAtBonus;
 		public readonly string headerName, headerMoney, moneyAtHome;
 
@@ -44,6 +44,7 @@ namespace ARPG.Tests
 			noticeShown = PlayerStart.RunUntil(() => c().Step == MenuController.STEP.TOTAL_INFO && PlayerStart.Shown("MenuPanel/m_menuTotalInfo"));
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuTotalInfo/Header/BtnClose"));
 			home = PlayerStart.RunUntil(() => c().Step == MenuController.STEP.HOME_MAIN && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()) && !PlayerStart.Shown("MenuPanel/m_menuTotalInfo");
+			bannerShown = PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_homeMain/m_MenuInfo/Info"));
 			headerName = GameObject.Find("MenuPanel/m_menuBg/Head/Name").GetComponent<UILabel>().text;
 			headerMoney = GameObject.Find("MenuPanel/m_menuBg/Head/Money").GetComponent<UILabel>().text;
 			moneyAtHome = Account().Money.ToString();
@@ -112,7 +113,8 @@ namespace ARPG.Tests
 		}
 
 		// J7: the first entry of the day (driven by the fixture): the login bonus calendar with the day's bonus sent to the present box,
-		// tapped away; the day's notice, closed; then home with the header filled, and the notice not due again today.
+		// tapped away; the day's notice, closed; then home with the header filled and the first banner up, and the notice not
+		// due again today.
 		[Fact]
 		public void J07_DailyEntryFlowGrantsBonusShowsNoticeOnceThenHome()
 		{
@@ -124,6 +126,7 @@ namespace ARPG.Tests
 			Assert.True(start.home, "not home after the notice");
 			Assert.Equal("Tester", start.headerName);
 			Assert.Equal(start.moneyAtHome, start.headerMoney);
+			Assert.True(start.bannerShown, "no banner");
 			Assert.False(start.noticeDueAgain);
 		}
 

@@ -71,7 +71,7 @@ namespace ARPG.Tests
 			acc.GachaPoint = us.playerState.gachaPoint = 100;   // the shop test may have spent some
 			UICamera.Click(GameObject.Find(Gacha + "GachaTop_New/gachalineup"));
 			Assert.True(PlayerStart.RunUntil(() => GachaMain().step == MenuGachaMain.Step.GachaLineUp));
-			Assert.Equal(new[] { 10001, 10101, 20001, 20101 }, us.gachaLineUps.Select(c => c.stdId).ToArray());
+			Assert.Equal(new[] { 300001, 320001, 370002, 360001 }, us.gachaLineUps.Select(c => c.stdId).ToArray());
 			GachaMain().CloseLineUp();
 			int cards = acc.Cards.Count, points = acc.GachaPoint;
 			Draw();
@@ -132,7 +132,8 @@ namespace ARPG.Tests
 		}
 
 		// J13: the item shop sells for flora and for CP, the exchange for gacha points as often as the good allows (then it
-		// leaves the list); each buy pays its price and brings the goods.
+		// leaves the list); each buy pays its price and brings the goods, a card (the add-on blade) into the card list. The
+		// exchange shows its own title and currency.
 		[Fact]
 		public void J13_ShopsSellForEachCurrencyWithinTheirCounts()
 		{
@@ -152,9 +153,14 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenExchange0"));
 			Buy("Iron Ore x5");
 			Buy("Iron Ore x5");
-			Assert.Equal(points - 40, acc.GachaPoint);
+			Buy("Jeweled Blade");
+			Assert.Equal(points - 70, acc.GachaPoint);
 			Assert.True(PlayerStart.RunUntil(() => Shop().m_list.isVisible));
 			Assert.DoesNotContain(Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>(), c => c.m_labelTitle.text == "Iron Ore x5");
+			Assert.Equal("Exchange", Shop().m_title.text);
+			Assert.True(PlayerStart.RunUntil(() => Shop().m_remainStock.text == acc.GachaPoint.ToString()), "stock shown: " + Shop().m_remainStock.text);
+			Assert.Contains(acc.Cards.Values, c => (int)c["std_id"] == 300102);
+			Assert.Contains(Singleton<UserStatus>.GetInstance().cardStock, c => c.stdId == 300102);
 		}
 
 		// J14 from home: the home's CP button opens the page with the server's pack and the player's stones; the age check

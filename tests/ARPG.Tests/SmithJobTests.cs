@@ -122,13 +122,14 @@ namespace ARPG.Tests
 			Assert.Equal(start.Account().Money, Us().playerState.money);
 		}
 
-		// J8: add-on from the blacksmith menu: target card, then the material slot; a material with no add-on is refused with its reason,
-		// one with an add-on is taken; a slot on each card and decide move the add-on for its switch price and use the material up.
+		// J8: add-on from the blacksmith menu: target card (the starting sword), then the material slot; a material with no add-on
+		// is refused with its reason, one with an add-on is taken; a slot on each card and decide move the add-on for its switch
+		// price and use the material up.
 		[Fact]
 		public void J08_AddonMovesTheMaterialsAddonToTheCard()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			long baseId = AddCard(300101), plain = AddCard(300101), matId = AddCard(300102);
+			long baseId = start.Account().Cards.Where(c => (int)c.Value["type"] == 0).Min(c => c.Key), plain = AddCard(300101), matId = AddCard(300102);
 			// As MenuController.UpdateCardListBroadcasting(true) does when cards come in: the stock is read anew and the picker rebuilt.
 			Us().cardStock = null; C().m_selBaseCard.InitAndResetSelection();
 			int money = start.Account().Money;
