@@ -16,6 +16,8 @@ namespace GameServer
 		JsonObject adv;   // the story scripts (data/adv.json)
 		JsonObject events;   // the ranking events (data/event.json)
 		Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		// the CPU helpers (data/helpers.json) by their user id: accounts of their own that no one logs in to, with a character and its cards
+		Dictionary<long, Account> npcs = new Dictionary<long, Account>();
 		Dictionary<long, JsonObject> chatRooms = new Dictionary<long, JsonObject>();
 		Dictionary<long, Tuple<int, int>> matchingRooms = new Dictionary<long, Tuple<int, int>>();
 		// the rooms made open (MatchingCreateRoom is_open 1), which others may find or join from their join list, with their creation time (ms)
@@ -42,6 +44,16 @@ namespace GameServer
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
 			adv = load("adv.json").AsObject();
 			events = load("event.json").AsObject();
+			foreach (JsonNode h in load("helpers.json").AsArray()) {
+				Account n = new Account { Id = "npc" + (int)h["id"], UserId = (int)h["id"], Name = (string)h["name"], Level = (int)h["level"], Comment = (string)h["message"] };
+				JsonObject actor = new JsonObject { ["id"] = nextId++, ["user_id"] = n.UserId, ["name"] = n.Name };
+				foreach (string k in new[] { "gender", "hair_style", "hair_color", "face_style", "skin_color", "eye_color" }) actor[k] = (int)h[k];
+				foreach (JsonNode c in h["cards"].AsArray()) AddCard(n, (int)c);
+				actor["weapon_stdid"] = (int)h["cards"][0];
+				n.Actors.Add(actor); n.CurrentActor = (long)actor["id"];
+				n.EquipSets.Add(new JsonObject { ["actor_id"] = n.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(n.Cards.Keys.Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) });
+				npcs[n.UserId] = n;
+			}
 		}
 
 		public IEnumerable<string> AccountIds() { return accounts.Keys.ToList(); }
@@ -151,6 +163,8 @@ namespace GameServer
 		static int FriendStat(Account a, Account x) { return a.Friends.Contains(x.UserId) ? 3 : a.OffersSent.Contains(x.UserId) ? 2 : x.OffersSent.Contains(a.UserId) ? 1 : 0; }
 
 		Account ByUser(long userId) { return accounts.Values.FirstOrDefault(x => x.UserId == userId); }
+		// the user a request names: a CPU helper's id when it says is_npc (the client's flag for a helper of FRIEND_STAT.NPC)
+		Account ByUser(long userId, bool npc) { Account n; return npc ? (npcs.TryGetValue(userId, out n) ? n : null) : ByUser(userId); }
 
 		JsonObject Factory(Account a, int type)
 		{
@@ -430,7 +444,7 @@ namespace GameServer
 			case "NormalShopBuy": case "RingChangeShopBuy": case "EventChangeShopBuy": case "EventRewardGet": {
 				int uid = name.StartsWith("Event") ? I(f, "item_id") : I(f, "trade_id");
 				JsonNode gd = shop["goods"].AsArray().FirstOrDefault(x => (int)x["uniq_id"] == uid && (int)x["shop"] == ShopType(name));
-				// 60901/60903 are the codes the shop's buy handler answers by reloading the shop (RequestOrderBuyNormalShop)
+				// 60901/60903 are the codes the shop's buy handler answers by reloading the shop (RequestOrderBuyNormalShop; the other shops': ErrorAnswer)
 				if (gd == null) throw new GameError(60901, "This item is no longer on sale.");
 				int traded = Traded(a, gd);
 				if (traded >= (int)gd["trade_max"]) throw new GameError(60903, "You cannot buy any more of this.");
@@ -511,8 +525,13 @@ namespace GameServer
 				}
 				return new JsonObject { ["datas"] = d };
 			}
-			// the helpers a solo run may take along as CPU ghosts: the other players who have a character
-			case "HelperList": return new JsonObject { ["player_ghost"] = new JsonObject { ["players"] = Arr(accounts.Values.Where(x => x != a && x.Actors.Count > 0).Take(10).Select(x => (JsonNode)Friend(x, FriendStat(a, x)))), ["ghost_pt_msg"] = "" } };
+			// the helpers a solo run may take along as CPU ghosts: the other players who have a character, and while they are fewer than
+			// the CPU helpers, as many of those (stat 4 = FRIEND_STAT.NPC: the client asks for their detail, model and equipment with is_npc)
+			case "HelperList": {
+				List<JsonNode> rows = accounts.Values.Where(x => x != a && x.Actors.Count > 0).Take(10).Select(x => (JsonNode)Friend(x, FriendStat(a, x))).ToList();
+				rows.AddRange(npcs.Values.Skip(rows.Count).Select(x => (JsonNode)Friend(x, 4)));
+				return new JsonObject { ["player_ghost"] = new JsonObject { ["players"] = Arr(rows), ["ghost_pt_msg"] = "" } };
+			}
 			case "HelperBuddiesList": return new JsonObject { ["friend_list"] = Arr(a.Friends.Select(x => ByUser(x)).Where(x => x != null).Select(x => (JsonNode)Friend(x, 3))) };
 			// ---- chat
 			case "ChatEntry": return new JsonObject { ["key"] = a.Id, ["room_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)r.Key.ToString())) };
@@ -601,7 +620,7 @@ namespace GameServer
 			// FittingRoom's outfit of a user: the look of the current actor, and the card model ids (card_model_list, keyed by card
 			// std_id) of the first weapon, armour and helm card of the equipment sheet in use; 0 = none.
 			case "ActorModel": {
-				Account u = ByUser(L(f, "user_id")) ?? a;
+				Account u = ByUser(L(f, "user_id"), I(f, "is_npc") != 0) ?? a;
 				JsonObject c = u.Actors.FirstOrDefault(x => (long)x["id"] == u.CurrentActor);
 				List<JsonObject> eq = SheetCards(u);
 				Func<int, int> model = t => eq.Where(e => (int)e["type"] == t).Select(e => (int)e["std_id"]).FirstOrDefault();
@@ -609,10 +628,10 @@ namespace GameServer
 				return new JsonObject { ["gender"] = look("gender"), ["skin"] = look("skin_color"), ["face"] = look("face_style"), ["eye"] = look("eye_color"), ["hair"] = look("hair_style"),
 					["hair_color"] = look("hair_color"), ["weapon"] = model(0), ["armor"] = model(1), ["helm"] = model(2) };
 			}
-			case "UserEquipList": return new JsonObject { ["equip_param"] = Arr(Ls(f, "user_ids").Select(ByUser).Where(u => u != null).Select(ActionEquip)) };
+			case "UserEquipList": { List<long> npc = Ls(f, "is_npc"); return new JsonObject { ["equip_param"] = Arr(Ls(f, "user_ids").Select((id, i) => ByUser(id, i < npc.Count && npc[i] != 0)).Where(u => u != null).Select(ActionEquip)) }; }
 			// A battle player's weapon icon and speeds: those of the first weapon card of the sheet in use (1 without a weapon).
 			case "DeckEquiped": {
-				JsonObject w = SheetCards(ByUser(L(f, "user_id")) ?? a).FirstOrDefault(c => (int)c["type"] == 0);
+				JsonObject w = SheetCards(ByUser(L(f, "user_id"), I(f, "is_npc") != 0) ?? a).FirstOrDefault(c => (int)c["type"] == 0);
 				Func<string, double> sp = k => w == null || w[k] == null ? 1.0 : (double)w[k];
 				return new JsonObject { ["weapon_base_id"] = w == null ? 0 : (int)w["std_id"], ["atk_speed"] = sp("attack_speed"), ["move_speed"] = sp("move_speed") };
 			}
@@ -704,18 +723,39 @@ namespace GameServer
 				return new JsonObject { ["is_success"] = 1, ["invitation_number"] = a.LineInvited.Count, ["is_reward"] = tier == null ? 0 : 1, ["is_already"] = 0 };
 			}
 			case "UserDetail": {
-				Account o = ByUser(L(f, "user_id")) ?? a;
+				Account o = ByUser(L(f, "user_id"), I(f, "is_npc") != 0) ?? a;
 				// the status of the equipment sheet in use (as the battle's, ActionEquip), its weapon, armour and helm cards; the login time in ms
 				JsonNode st = ActionEquip(o);
 				List<JsonObject> eq = o.EquipSets.Count == 0 || o.EquipSets[0]["sheet"].AsArray().Count == 0 ? new List<JsonObject>() : o.EquipSets[0]["sheet"][Math.Max(0, Math.Min((int)o.EquipSets[0]["now"], o.EquipSets[0]["sheet"].AsArray().Count - 1))]["eq"].AsArray().Select(id => o.Cards.TryGetValue((long)id, out JsonObject c) ? c : null).Where(c => c != null).ToList();
 				Func<int, JsonNode> card = t => Clone(eq.FirstOrDefault(c => (int)c["type"] == t));
 				int atk = (int)(double)st["atk"], matk = (int)(double)st["matk"], def = (int)(double)st["def"], mdef = (int)(double)st["mdef"];
-				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = o.UserId, ["lastLoginTime"] = NowMs(), ["actorName"] = o.Name,
+				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = npcs.ContainsValue(o) ? -1 : o.UserId, ["lastLoginTime"] = NowMs(), ["actorName"] = o.Name,
 					["baseHp"] = (int)st["hp"], ["actorPhysicAtk"] = atk, ["actorMagicAtk"] = matk, ["actorPhysicDef"] = def, ["actorMagicDef"] = mdef, ["actorScore"] = atk + matk + def + mdef + (int)st["hp"],
-					["actorStat"] = o == a ? 5 : FriendStat(a, o), ["weapon"] = card(0) ?? new JsonObject(), ["armor_body"] = card(1), ["armor_head"] = card(2) };
+					["actorStat"] = o == a ? 5 : npcs.ContainsValue(o) ? 4 : FriendStat(a, o), ["weapon"] = card(0) ?? new JsonObject(), ["armor_body"] = card(1), ["armor_head"] = card(2) };
 			}
 			}
 			return null;
+		}
+
+		// An error answer in the form that the client's failure branch of the call takes (RequestManager: res_code, exception state).
+		// After an alert (state 1: the window "NetErr") the branches of the calls below leave their screen waiting for good: on the request
+		// check that they keep on an error they have no case for (MenuEvoMain on RequestOrderEvo's), or on the result that never comes (the
+		// Result scene on QuestEnd's); their errors are fatal (state 2: the window "NetErr2Title", then the reboot, which clears the checks).
+		// The gacha's, the shops' and the run start's branches have codes of their own, whose window gives the screen back (the gacha's
+		// failure callback, the shop reloaded, MenuMatching's way back to the Menu): each of their errors takes one.
+		static readonly HashSet<string> Fatal = new HashSet<string> { "CardEvolve", "CardCompose", "CardLock", "UserRecoverAp", "MissionComplete", "PresentRecv", "OpenLockedTresureBox", "QuestDungeonStdId", "QuestEnd", "ChatAddMember", "ChatExit", "Chat" };
+		public GameError ErrorAnswer(string name, GameError e)
+		{
+			if (e.State != 1) return e;
+			if (name == "GachaExec") return new GameError(30204, e.Message);
+			if (name == "QuestStart") return new GameError(501, e.Message);
+			if (name.EndsWith("ShopBuy") || name == "EventRewardGet") {
+				// by shop (eTradeShopType): the code for an item no longer on sale, and the one for any other refusal
+				int[] codes = new[] { new[] { 60901, 60903 }, new[] { 61001, 61003 }, new[] { 953, 954 }, new[] { 953, 957 } }[ShopType(name)];
+				return new GameError(e.Code == 60901 ? codes[0] : codes[1], e.Message);
+			}
+			if (Fatal.Contains(name)) e.State = 2;
+			return e;
 		}
 
 		static int ShopType(string name) { return name.StartsWith("Normal") ? 0 : name.StartsWith("RingChange") ? 1 : name.StartsWith("EventChange") ? 2 : 3; }
@@ -737,7 +777,7 @@ namespace GameServer
 			return eq;
 		}
 
-		// A player's battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
+		// A player's (or a CPU helper's, is_npc 1) battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
 		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list;
 		// neutral rates (no shield or critical, attribute multipliers 1, damage divisors c3/c4 1).
 		JsonNode ActionEquip(Account u)
@@ -747,7 +787,7 @@ namespace GameServer
 			JsonObject w = eq.FirstOrDefault(c => (int)c["type"] == 0);
 			JsonNode rank = baseData["player_rank_list"].AsArray().LastOrDefault(r => (int)r["rank"] <= u.Level);
 			JsonArray ones() { return new JsonArray(1.0, 1.0, 1.0, 1.0, 1.0, 1.0, 1.0); }
-			return new JsonObject { ["user_id"] = u.UserId, ["is_npc"] = 0, ["hp"] = rank == null ? 100 : (int)rank["hp"],
+			return new JsonObject { ["user_id"] = u.UserId, ["is_npc"] = npcs.ContainsValue(u) ? 1 : 0, ["hp"] = rank == null ? 100 : (int)rank["hp"],
 				["atk"] = sum("phisical_attack"), ["matk"] = sum("magical_attack"), ["def"] = sum("phisical_defence"), ["mdef"] = sum("magical_defence"),
 				["pr_atk"] = ones(), ["pr_def"] = ones(), ["critical"] = 0.0, ["critical_val"] = 1.0, ["shield"] = 0.0, ["c3"] = 1.0, ["c4"] = 1.0,
 				["skill"] = Arr(baseData["skill_list"].AsArray().Select(x => (JsonNode)(int)x["id"])),

@@ -97,7 +97,8 @@ namespace GameServer
 			JsonObject fields;
 			try {
 				fields = Endpoints.Handle(name, form, accountId);
-			} catch (GameError e) {
+			} catch (GameError error) {
+				GameError e = Endpoints.ErrorAnswer(name, error);
 				return new JsonObject { ["__type"] = type, ["res_code"] = e.Code, ["exception"] = new JsonObject { ["state"] = e.State, ["message"] = e.Message } };
 			}
 			JsonObject body = (JsonObject)Complete(fields ?? new JsonObject(), resp, 0);

@@ -26,13 +26,14 @@ namespace ARPG.Tests
 
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
-		// J30: the battle starts by itself once ready (the loading screen), the attack button's combo turns the weapon's hit box
-		// on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage rule until it dies.
+		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the attack button's
+		// combo turns the weapon's hit box on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage
+		// rule until it dies; once its enemies are gone the run clears by its clearing gimmick.
 		[Fact]
-		public void SoloBattleStartsOnceReadyAndTheAttackButtonKillsTheStageEnemy()
+		public void EventDungeonBattleStartsOnceReadyTheAttackButtonKillsItsEnemiesAndTheRunClears()
 		{
 			Call("NewPlayer");
-			Call("StartSolo", 1, 101);
+			Call("StartSolo", 98, 9801);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
@@ -43,7 +44,8 @@ namespace ARPG.Tests
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Kill(enemy);
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));
-			Assert.True(RunUntil(() => main.getEnemies().Count == 0, 300), "the dead enemy stayed");
+			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy), 300), "the dead enemy stayed");
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
 		}
 
 		// presses the HUD's attack button until the enemy's hp is gone
@@ -139,15 +141,14 @@ namespace ARPG.Tests
 			Assert.Null(ActionMain.getInstance());
 		}
 
-		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; a CPU ghost
-		// from the helper list takes a place) cleared by play shows the result on the multiplayer status panel, then the meeting room,
-		// where the code seats the players and leaves the ghosts out.
+		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; the CPU
+		// helpers of the helper list take the other places, each with its rank's HP in its HUD slot) cleared by play shows the result on
+		// the multiplayer status panel, then the meeting room, where the code seats the players and leaves the ghosts out.
 		[Fact]
 		public void OpenRunWithACpuGhostClearedShowsTheMultiplayerResultThenTheMeetingRoom()
 		{
 			Call("NewPlayer");
 			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
-			GameProcess.OtherPlayer(host, "ally", "Ally");
 			RequestManager rm = RequestManager.GetInstance();
 			UserStatus us = Singleton<UserStatus>.GetInstance();
 			rm.RequestPlayerDungeons(99, 9901, 0);
@@ -164,7 +165,9 @@ namespace ARPG.Tests
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			ActionMain main = ActionMain.getInstance();
-			Assert.Equal(new[] { "Ann", "Ally" }, main.getPlayers().Select(p => p.PlayerName).ToArray());
+			Assert.Equal(new[] { "Ann", "Rowan", "Ayla", "Bren" }, main.getPlayers().Select(p => p.PlayerName).ToArray());
+			UILabel hp = GameObject.Find("Players/Player2/HP/Label").GetComponent<UILabel>();
+			Assert.True(RunUntil(() => hp.text == "120/120", 300), "HUD HP " + hp.text);
 			Assert.True(RunUntil(() => main.getEnemies().Count > 0 && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
@@ -178,7 +181,7 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { "Ann" }, main.getMeetingPlayers().Select(p => p.PlayerName).ToArray());
 		}
 
-		// J30's time limit: a solo run (dungeon 20101, without a clearing gimmick) whose room time (60 s) runs out ends failed;
+		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
 		// ActionMain.endDungeon sends QuestEnd with result 4 (time over) and no clear, so the server grants nothing and closes the run,
 		// and the game returns to the Menu.
 		[Fact]
@@ -190,6 +193,9 @@ namespace ARPG.Tests
 			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
 				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
 			RequestManager.GetInstance().RequestPlayerBasic(true);
+			// until a stage has ground (issue 28) its enemies fall and die within seconds, and the run would clear by its clearing
+			// gimmick: this server's Ash Road has none
+			lock (host.Endpoints) Field<System.Text.Json.Nodes.JsonObject>(host.Endpoints, "quest")["dungeons"].AsArray().Single(d => (int)d["dungeon_id"] == 20101)["stages"][0].AsObject().Remove("cleared");
 			Call("StartSolo", 2, 201);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			GameServer.Account account = Account();

@@ -10,7 +10,7 @@ namespace ARPG.Tests
 	// J28 as one player runs it with the Photon stand-in: from the home, the co-op button opens the Map on the multi world (99),
 	// whose area banner, dungeon list, co-op detail and equipment-set confirmation start an open room (MenuMatching,
 	// Matching.connectSearch). The stand-in's lobby has no room to join, so the matching makes one, which holds this player; the
-	// other players' places go to CPU ghosts from the helper list.
+	// other players' places go to CPU ghosts from the helper list (a player alone on the server: the CPU helpers).
 	public class CoopJobTests : IClassFixture<MenuStart>
 	{
 		readonly MenuStart start;
@@ -23,8 +23,6 @@ namespace ARPG.Tests
 		public void J28_OpenCoopRunFromHomeThroughTheMultiWorldStartsInARoomOfThePlayerAndACpuGhost()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			// another player with a character, whom the helper list offers as a CPU ghost
-			GameProcess.OtherPlayer(start.server, "ally", "Ally");
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_MULTI + "/Open/Btn"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
 			MapController map = null;
@@ -52,7 +50,8 @@ namespace ARPG.Tests
 			Assert.StartsWith("local", PhotonNetwork.room.name);
 			Assert.Equal(1, PhotonNetwork.room.playerCount);
 			Assert.True(PhotonNetwork.isMasterClient);
-			Assert.Equal(new[] { "Tester", "Ally" }, ActionMain.getInstance().getPlayers().Select(p => p.PlayerName).ToArray());
+			Assert.Equal("Tester", ActionMain.getInstance().getPlayers()[0].PlayerName);
+			Assert.Equal(new[] { "Ayla", "Bren", "Rowan" }, ActionMain.getInstance().getPlayers().Skip(1).Select(p => p.PlayerName).OrderBy(n => n).ToArray());
 			Assert.Equal(Matching.ConnectType.OPEN, ActionSettings.matchingType);
 			Assert.Equal(990101, ActionSettings.getDungeon().stdId);
 		}

@@ -148,6 +148,26 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { "Tester" }, Singleton<UserStatus>.GetInstance().playerActorList.Select(a => a.name).ToArray());
 		}
 
+		// J34: the effect viewer, once the boot harness beside it has the master data, names the effect of its id and plays it: its "+"
+		// steps through the ids 0 to EffectParam.size - 1 and back to 0.
+		[Fact]
+		public void EffectViewerStepsThroughEveryEffect()
+		{
+			server = GameProcess.StartServer();
+			PlayerPrefs.SetString("ARPG_ACCOUNT_ID", GameProcess.OtherPlayer(server, "debug-device", "Tester"));
+			SceneTable.RegisterDebugScene("EffectViewer");
+			Application.LoadLevel("EffectViewer");
+			EffectViewer viewer = null;
+			Assert.True(PlayerStart.RunUntil(() => (viewer = UnityEngine.Object.FindObjectOfType<EffectViewer>()) != null && !Field(viewer, "loading")), "no effect table");
+			int size = ARPG.Action.EffectParam.size;
+			Assert.True(size > 1);
+			for (int i = 1; i <= size; i++)
+			{
+				GuiClick(430f, 20f);	// "+"
+				Assert.Equal(i % size, (int)Field(viewer, "id"));
+			}
+		}
+
 		// J35: the asset-bundle sample reads the bundle list from the server, then its "Load" button fetches the sample folder's
 		// bundles and takes its three textures from them, and "Release" unloads them.
 		[Fact]

@@ -218,7 +218,8 @@ namespace ARPG.Tests
 	}
 
 	// J27 as the Player runs it: from the Menu's home, the dungeon button opens the Map scene, whose world map, area, dungeon
-	// list and detail, helper pick (HelperList) and equipment-set confirmation lead to the start of the run.
+	// list and detail, helper pick (HelperList: a player alone on the server is offered the CPU helpers) and equipment-set
+	// confirmation lead to the start of the run.
 	public class MapJobTests : IClassFixture<MenuStart>
 	{
 		readonly MenuStart start;
@@ -231,8 +232,6 @@ namespace ARPG.Tests
 		public void J27_SoloDungeonFromHomeThroughMapWithHelperStartsTheRun()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			// another player with a character, whom the helper list offers as a CPU ghost
-			GameProcess.OtherPlayer(start.server, "helper", "Helper");
 			// the helper rows' "last login" threshold, which GetBaseData's text list of the stand-in does not carry
 			TextResourceManager.initData(new System.Collections.Generic.List<TextResourceManager.Response> { new TextResourceManager.Response { n = "FriendGroupLastLoginNowSec", t = "300" } });
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
@@ -275,7 +274,9 @@ namespace ARPG.Tests
 			Assert.Equal((int)first["dungeon_id"], AdvController.m_dungeonId);
 			Assert.Equal(Matching.ConnectType.SINGLE, ActionSettings.matchingType);
 			Assert.Equal((int)first["dungeon_id"], ActionSettings.getDungeon().stdId);
-			Assert.Equal("Helper", Assert.Single(ActionSettings.getCpuDatas()).name);
+			PlayerData.Friend helper = Assert.Single(ActionSettings.getCpuDatas());
+			Assert.Equal("Rowan", helper.name);
+			Assert.Equal(PlayerData.FRIEND_STAT.NPC, helper.stat);
 		}
 	}
 }

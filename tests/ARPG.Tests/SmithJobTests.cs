@@ -90,6 +90,8 @@ namespace ARPG.Tests
 		}
 
 		// J8: evolve from the blacksmith menu: the card's recipe (money, two Iron Ore) raises its stage and sets the next stage's stats.
+		// Evolving again without the ore is refused by the server as RequestOrderEvo's failure branch takes it: the error window with
+		// the server's message, whose button reboots to the title (the branch keeps its request check), and the player comes back home.
 		[Fact]
 		public void J08_EvolveUsesTheRecipeAndRaisesTheStage()
 		{
@@ -120,6 +122,17 @@ namespace ARPG.Tests
 			Assert.Equal(1, cd.evo);
 			Assert.Equal(30, cd.phisicalAttack);
 			Assert.Equal(start.Account().Money, Us().playerState.money);
+			EngineHost.RunFrames(30);
+			Click("MenuPanel/m_evoSel/MenuBtnDecide");
+			Assert.True(Until(() => Window().GetActive()), "no refusal: " + C().Step);
+			Assert.Equal("Not enough materials.", GameObject.Find("MenuCommonWindow/BodyStr").GetComponent<UILabel>().text);
+			Window().OnClickBtn1();
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown("Root/TitleAct/Touch Screen")), "no title: " + Application.loadedLevelName);
+			Click("Root/TitleAct/Touch Screen");
+			Assert.True(PlayerStart.RunUntil(() => C() != null && C().Step == MenuController.STEP.TOTAL_INFO && PlayerStart.Shown("MenuPanel/m_menuTotalInfo")), "no menu: " + Application.loadedLevelName);
+			Click("MenuPanel/m_menuTotalInfo/Header/BtnClose");
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			Assert.Equal(1, (int)start.Account().Cards[id]["evo"]);
 		}
 
 		// J8: add-on from the blacksmith menu: target card, then the material slot; a material with no add-on is refused with its reason,
