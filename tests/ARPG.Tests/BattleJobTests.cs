@@ -26,14 +26,15 @@ namespace ARPG.Tests
 
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
-		// J30: the battle starts by itself once ready (the loading screen), the attack button's combo turns the weapon's hit box
-		// on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage rule until it dies. Left
-		// alone for 8 s it stays alive on the stage's ground (an enemy whose ground ray misses six times dies).
+		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the attack button's
+		// combo turns the weapon's hit box on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage
+		// rule until it dies; left alone for 8 s it stays alive on the stage's ground (an enemy whose ground ray misses six times
+		// dies); once its enemies are gone the run clears by its clearing gimmick.
 		[Fact]
-		public void SoloBattleStartsOnceReadyAndTheAttackButtonKillsTheStageEnemy()
+		public void EventDungeonBattleStartsOnceReadyTheAttackButtonKillsItsEnemiesAndTheRunClears()
 		{
 			Call("NewPlayer");
-			Call("StartSolo", 1, 101);
+			Call("StartSolo", 98, 9801);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
@@ -57,7 +58,8 @@ namespace ARPG.Tests
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
 			Kill(enemy);
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));
-			Assert.True(RunUntil(() => main.getEnemies().Count == 0, 300), "the dead enemy stayed");
+			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy), 300), "the dead enemy stayed");
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
 		}
 
 		// presses the HUD's attack button until the enemy's hp is gone
@@ -154,15 +156,14 @@ namespace ARPG.Tests
 			Assert.Null(ActionMain.getInstance());
 		}
 
-		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; a CPU ghost
-		// from the helper list takes a place) cleared by play shows the result on the multiplayer status panel, then the meeting room,
-		// where the code seats the players and leaves the ghosts out.
+		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; the CPU
+		// helpers of the helper list take the other places, each with its rank's HP in its HUD slot) cleared by play shows the result on
+		// the multiplayer status panel, then the meeting room, where the code seats the players and leaves the ghosts out.
 		[Fact]
 		public void OpenRunWithACpuGhostClearedShowsTheMultiplayerResultThenTheMeetingRoom()
 		{
 			Call("NewPlayer");
 			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
-			GameProcess.OtherPlayer(host, "ally", "Ally");
 			RequestManager rm = RequestManager.GetInstance();
 			UserStatus us = Singleton<UserStatus>.GetInstance();
 			rm.RequestPlayerDungeons(99, 9901, 0);
@@ -179,7 +180,9 @@ namespace ARPG.Tests
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			ActionMain main = ActionMain.getInstance();
-			Assert.Equal(new[] { "Ann", "Ally" }, main.getPlayers().Select(p => p.PlayerName).ToArray());
+			Assert.Equal(new[] { "Ann", "Rowan", "Ayla", "Bren" }, main.getPlayers().Select(p => p.PlayerName).ToArray());
+			UILabel hp = GameObject.Find("Players/Player2/HP/Label").GetComponent<UILabel>();
+			Assert.True(RunUntil(() => hp.text == "120/120", 300), "HUD HP " + hp.text);
 			Assert.True(RunUntil(() => main.getEnemies().Count > 0 && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
@@ -193,7 +196,7 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { "Ann" }, main.getMeetingPlayers().Select(p => p.PlayerName).ToArray());
 		}
 
-		// J30's time limit: a solo run (dungeon 20101, without a clearing gimmick) whose room time (60 s) runs out ends failed;
+		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
 		// ActionMain.endDungeon sends QuestEnd with result 4 (time over) and no clear, so the server grants nothing and closes the run,
 		// and the game returns to the Menu.
 		[Fact]
