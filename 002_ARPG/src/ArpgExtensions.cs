@@ -302,9 +302,9 @@ public static class ArpgExtensions {
 		return IsInvalidChar(addedChar) ? '\0' : addedChar;
 	}
 
-	/// <summary>Makes the input call cb (only) when Enter submits it.</summary>
+	/// <summary>Makes the input call cb (only) when Enter submits it; a list dropped by the caller (set to null) is made anew.</summary>
 	public static void EnterToSubmitCb(this UIInput input, EventDelegate.Callback cb) {
-		input.onSubmit.Clear();
+		input.onSubmit = new System.Collections.Generic.List<EventDelegate>();
 		EventDelegate.Add(input.onSubmit, cb);
 	}
 

@@ -92,9 +92,10 @@ public class FriendGroupSelect : MonoBhvEx
 
 	/// <summary>
 	/// Takes the room list just received. Where the list itself is on screen (grpRmUpdated) the rows
-	/// are rebuilt. The room being chatted in is replaced by its new entry and the chat view's title
-	/// follows it; false is returned when that room is no longer in the list. hasRooms false means
-	/// the list is empty.
+	/// are rebuilt. The current room is looked up in a rebuilt list only: there it is replaced by its
+	/// new entry and the chat view's title follows it. False (not found there) makes the caller fetch
+	/// the room's posts, which is how an open chat room (the list not on screen) is refreshed at each
+	/// reload. hasRooms false means the list is empty.
 	/// </summary>
 	public bool UpdateList(Action<int> clickCb, FriendGroupChatMain.ChattingView chattingView, bool hasRooms, bool grpRmUpdated)
 	{
@@ -110,7 +111,7 @@ public class FriendGroupSelect : MonoBhvEx
 		{
 			return true;
 		}
-		if (rooms != null)
+		if (grpRmUpdated && rooms != null)
 		{
 			for (int i = 0; i < rooms.Count; i++)
 			{

@@ -227,6 +227,9 @@ public class FriendList : MonoBhvEx
 					list.Add(new FrndListDataObj { mFriendData = friends[i] });
 				}
 			}
+			// The page's counter (and the controller's counts, which its guide and "no entries" message read) follow the list.
+			fndController.CountViewFriendList();
+			fndController.UpdateFriendNum(stat);
 		}
 		mInfiniteSv.SetDataObjs(list.ToArray(), 0, int.MaxValue, ExternalSetup);
 		mInfiniteSv.Activate(immediate, 0);

@@ -146,6 +146,11 @@ namespace ARPG.Tests
 			int bobUser = UserId(bob), carolUser = UserId(carol), meUser = UserId(me);
 			Call("FriendOffer", carol, "ids", meUser.ToString());
 			OpenFriends();
+			// the counters are counted as the scene opens: no friend yet ("0/max" and the "no entries" message), Carol's request
+			Assert.Equal("0/" + Singleton<UserStatus>.GetInstance().playerState.friendMax, Label(Panel + "FriendNum/FriendNumLabel"));
+			Assert.True(PlayerStart.Shown(NoMessage));
+			Tab("ApprovalBtn", FriendController.STEP.APPROVAL);
+			Assert.True(PlayerStart.RunUntil(() => Label(Panel + "FriendNum/FriendNumLabel") == "1" && !PlayerStart.Shown(NoMessage)), "approval count " + Label(Panel + "FriendNum/FriendNumLabel"));
 
 			Tab("SearchBtn", FriendController.STEP.SEARCH_INPUT);
 			Search(bobUser.ToString());
@@ -166,8 +171,9 @@ namespace ARPG.Tests
 			Assert.DoesNotContain(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
 		}
 
-		// J26: a friend's group room with the friend's message opens from the group chat page; a message typed and sent
-		// there reaches the room on the server.
+		// J26: a friend's group room with the friend's message opens from the group chat page; the open room shows the friend's
+		// next post at its reload; a message typed and sent there reaches the room on the server; back leaves the room, and the
+		// room entered again sends too.
 		[Fact]
 		public void GroupChatShowsTheRoomAndSendsAMessage()
 		{
@@ -186,13 +192,28 @@ namespace ARPG.Tests
 				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj is FriendGroupSelect.RoomDataObj && ((FriendGroupSelect.RoomDataObj)l.mObj).mRoom.title == "Tea")) != null), "no room row");
 			UICamera.Click(row.gameObject);
 			const string Chat = Panel + "GroupChatMain/GroupChat/";
-			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "GroupChatMain").GetComponentsInChildren<UILabel>()
-				.Any(l => l.gameObject.activeInHierarchy && l.text.Contains("hello from Carol"))), "no message from Carol");
+			Func<string, bool> shown = text => PlayerStart.RunUntil(() => GameObject.Find(Panel + "GroupChatMain").GetComponentsInChildren<UILabel>()
+				.Any(l => l.gameObject.activeInHierarchy && l.text.Contains(text)));
+			Assert.True(shown("hello from Carol"), "no message from Carol");
+			Call("Chat", carol, "thread_id", room.ToString(), "message", "still there?", "time", "0");
+			Assert.True(shown("still there?"), "the open room not refreshed");
 
-			GameObject.Find(Chat + "Input").GetComponent<UIInputLostFocusSubmit>().value = "hi Carol";
-			UICamera.Click(GameObject.Find(Chat + "SendBtn"));
-			Assert.True(PlayerStart.RunUntil(() => Call("Chat", carol, "thread_id", room.ToString(), "time", "0")["chat_record_list"].AsArray()
-				.Any(m => (string)m["comment"] == "hi Carol" && (int)m["user_id"] == meUser)), "message not on the server");
+			Action<string> send = text =>
+			{
+				GameObject.Find(Chat + "Input").GetComponent<UIInputLostFocusSubmit>().value = text;
+				UICamera.Click(GameObject.Find(Chat + "SendBtn"));
+				Assert.True(PlayerStart.RunUntil(() => Call("Chat", carol, "thread_id", room.ToString(), "time", "0")["chat_record_list"].AsArray()
+					.Any(m => (string)m["comment"] == text && (int)m["user_id"] == meUser)), text + ": message not on the server");
+			};
+			send("hi Carol");
+			GameObject back = GameObject.Find(Panel + "FriendBg/BtnReturnFrame/ReturnBtn");
+			int frame = 0;
+			Assert.True(PlayerStart.RunUntil(() => { if (++frame % 30 == 0) UICamera.Click(back); return Friends().step == FriendController.STEP.GROUPCHAT_GROUP; }), "room not left");
+			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated && row.gameObject.activeInHierarchy), "no room list");
+			UICamera.Click(row.gameObject);
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_CHATTING) && shown("hi Carol"), "room not entered again");
+			EngineHost.RunFrames(90);   // a send is taken 3 s after the last one
+			send("bye");
 		}
 	}
 
