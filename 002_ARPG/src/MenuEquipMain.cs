@@ -94,7 +94,8 @@ public class MenuEquipMain : MonoBhvEx
 		for (int i = 0; i < slots.Count; i++)
 		{
 			CardData c = slots[i] == 0 ? null : us.GetCard(slots[i]);
-			if (c != null && (c.id == mPendingCard.id || (mPendingEquip && c.type == mPendingCard.type)))
+			// Equipping replaces the card of that type; the picker's "remove" entry (RemoveEqCardData) clears the slot of its type.
+			if (c != null && (c.id == mPendingCard.id || ((mPendingEquip || mPendingCard.stdId == CardObjHolder.RemoveEqedCardId) && c.type == mPendingCard.type)))
 			{
 				slots[i] = 0;
 			}

@@ -55,7 +55,8 @@ namespace ARPG.Tests
 
 		List<long> SheetCards(int index) { lock (start.server.Endpoints) return start.Account().EquipSets[0]["sheet"][index]["eq"].AsArray().Select(x => (long)x).ToList(); }
 
-		// J10: the weapon slot lists the weapons; a new sword picked and confirmed in the change window replaces the old one,
+		// J10: the weapon slot lists the weapons; its "remove" row takes the weapon off, and then "back" keeps the screen (a
+		// weapon, an armour and a helmet are needed); a new sword picked and confirmed in the change window fills the slot,
 		// and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword, not the old one.
 		[Fact]
 		public void J10_EquipNewWeaponSavesTheSet()
@@ -66,6 +67,14 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_equipMain/Slots/Weapon");
 			EngineHost.RunFrames(30);
 			List<CardDetail> shown = Field<List<CardDetail>>(equip.m_selArms, "mFilteredDObjs");
+			UICamera.Click(Field<CardObjHolder[]>(equip.m_selArms, "mVObjs")[shown.FindIndex(d => d.mId == CardObjHolder.RemoveEqedCardId)].mGo);
+			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
+			Assert.DoesNotContain(old, Singleton<UserStatus>.GetInstance().equipCardIds);
+			MenuJobTests.Controller().SetReturn();
+			EngineHost.RunFrames(30);
+			Assert.Equal(MenuController.STEP.EQUIP, MenuJobTests.Controller().Step);
+			Click("MenuPanel/m_equipMain/Slots/Weapon");
+			EngineHost.RunFrames(30);
 			int row = shown.FindIndex(d => d.mCardData != null && d.mCardData.id == sword);
 			Assert.True(row >= 0, "sword not listed: " + string.Join(",", shown.Select(d => d.mId)));
 			UICamera.Click(Field<CardObjHolder[]>(equip.m_selArms, "mVObjs")[row].mGo);
