@@ -191,6 +191,8 @@ public class MenuHomeMain : MonoBhvEx {
     private void SetBeginAnim()
     {
         Dorbetor.Log.i("MenuHomeMain SetBeginAnim");
+        // A content tapped before the opening ran has already started the close (SetEnd); it is left to finish.
+        if (m_isDecide) return;
         // Re-enables return handling that SetEndAnim blocked.
         ArpgExtensions.disableSetReturn = false;
         // Cancels a close still pending from an earlier SetEndAnim, so it cannot deactivate the

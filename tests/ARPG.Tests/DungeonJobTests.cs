@@ -235,6 +235,13 @@ namespace ARPG.Tests
 			GameProcess.OtherPlayer(start.server, "helper", "Helper");
 			// the helper rows' "last login" threshold, which GetBaseData's text list of the stand-in does not carry
 			TextResourceManager.initData(new System.Collections.Generic.List<TextResourceManager.Response> { new TextResourceManager.Response { n = "FriendGroupLastLoginNowSec", t = "300" } });
+			// the item shop opened and left: the dungeon button is tapped as the home opens again, before its opening has run
+			MenuController menu = MenuJobTests.Controller();
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenItemShop"));
+			Assert.True(PlayerStart.RunUntil(() => menu.Step == MenuController.STEP.ITEM_SHOP), "no shop");
+			int frame = 0;
+			Assert.True(PlayerStart.RunUntil(() => { if (++frame % 30 == 0) menu.SetReturn(); return menu.Step == MenuController.STEP.HOME_MAIN && menu.m_homeMain.gameObject.activeSelf; }), "not back home");
+			Assert.False(Field<bool>(menu.m_homeMain, "m_isBeginHome"));
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
 			MapController map = null;
