@@ -96,11 +96,17 @@ public partial class CpPurchaseMain
 	{
 		partial class Item
 		{
-			// 購入ボタン: the server opens the purchase, the store takes the payment; CP is only ever
-			// what the server reports afterwards (Galletec refresh).
+			// 購入ボタン: the purchase plug-in checks the buyer first, then the server opens the purchase and the store
+			// takes the payment; CP is only ever what the server reports afterwards (Galletec refresh).
 			private void PurchaseBtnClicked( GameObject go )
 			{
 				if( isClick || !mCpPurchaseMain.isPurchaseReady() )
+				{
+					return;
+				}
+				// 購入できるか: the plug-in's answers come back through CpPurchaseService to the page (OnFindAgeLimitRequest asks
+				// for the age first; OnCouldBuyPaymentFailed refuses a purchase, e.g. over a minor's limit)
+				if( !Purchase.couldBuyPayment( mProductData.price ) )
 				{
 					return;
 				}

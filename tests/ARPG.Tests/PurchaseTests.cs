@@ -125,6 +125,7 @@ namespace ARPG.Tests
 			SSvCpProduct product = new SSvCpProduct { product_id = "cp_100", item_name = "100 CP", price = 120, add_cp_buy = 100 };
 			list.GetType().GetMethod("AddItem").Invoke(list, new object[] { 0, 0, product,
 				Delegate.CreateDelegate(typeof(RequestManager.RequestCb), page, "ShowBuyLoading"), page });
+			CpPurchaseService.setAge(1990, 1);   // the buyer's age, as the page's date input stores it
 			BuyButton(page).SendMessage("OnClick");
 			Wait();
 			EngineHost.RunFrames(3);
@@ -146,14 +147,14 @@ namespace ARPG.Tests
 		[Fact]
 		public void StoreCancelsThePaymentSoNoCpRefreshIsAsked()
 		{
-			// A server that lists one CP product and opens its purchase (the stand-in refuses every purchase start, so the store's
-			// answer is reached only through these two scripted answers); every other call gets an empty answer of its kind.
+			// A server that lists one CP product (of 6000) and opens its purchase (the stand-in refuses every purchase start, so the
+			// store's answer is reached only through these two scripted answers); every other call gets an empty answer of its kind.
 			loopback = new LoopbackServer();
 			loopback.Answer = (n, req) => {
 				string name = req.Url.AbsolutePath.Substring(req.Url.AbsolutePath.LastIndexOf('/') + 1).Replace(".do", "");
 				if (name == "IapCpProductList")
 					return Tuple.Create(200, "{\"__type\":\"IapCpProductList\",\"res_code\":0,\"product_list\":[{\"product_id\":\"cp_100\","
-						+ "\"item_name\":\"100 CP\",\"price\":120,\"add_cp_buy\":100,\"add_cp_free\":0,\"group_id\":1,\"prizepack_present_list\":[]}]}");
+						+ "\"item_name\":\"100 CP\",\"price\":6000,\"add_cp_buy\":100,\"add_cp_free\":0,\"group_id\":1,\"prizepack_present_list\":[]}]}");
 				if (name == "GalletecPurchaseStart")
 					return Tuple.Create(200, "{\"__type\":\"GalletecPurchaseStart\",\"res_code\":0,\"uniq_id\":\"u-1\"}");
 				if (name == "GetBaseData")  // the page's navigator (fairy) data
@@ -167,6 +168,13 @@ namespace ARPG.Tests
 			UILabel cpLabel = page.transform.Find("CurrCp/Lbl").GetComponent<UILabel>();
 			Assert.Equal("300", cpLabel.text);
 
+			// The purchase plug-in's check comes first: a buyer of 14 is refused (over the month's limit for that age), so the
+			// server is not asked; an adult's purchase goes on.
+			CpPurchaseService.setAge(DateTime.Now.Year - 14, 1);
+			BuyButton(page).SendMessage("OnClick");
+			Wait();
+			lock (loopback.Requests) Assert.DoesNotContain(loopback.Requests, r => r.Url.AbsolutePath.EndsWith("GalletecPurchaseStart.do"));
+			CpPurchaseService.setAge(DateTime.Now.Year - 30, 1);
 			BuyButton(page).SendMessage("OnClick");
 			Wait();
 			EngineHost.RunFrames(3);

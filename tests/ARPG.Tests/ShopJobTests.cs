@@ -85,7 +85,9 @@ namespace ARPG.Tests
 		}
 
 		// J12/J14: a banner dearer than the player's stones is refused with the shortfall window (no draw is sent), whose OK
-		// opens the CP page with the server's pack; tapping its buy button brings no stones (the purchase is not completed).
+		// opens the CP page with the server's pack; its buy button first asks for the age (the purchase plug-in's check before
+		// a purchase: the date input, whose OK stores it and tells its success), then brings no stones (the purchase is not
+		// completed).
 		[Fact]
 		public void J14_TooFewStonesOfferTheCpPageWhosePurchaseGrantsNothing()
 		{
@@ -105,6 +107,14 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Page) && (buy = GameObject.Find(Page).GetComponentsInChildren<EventListener>().FirstOrDefault(l => l.name == "BuyBtn")) != null
 				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
 			Assert.Equal("3", GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
+			buy.SendMessage("OnClick");
+			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.transform.Find("m_trAgeVerification/UpdateView/OkBtn").gameObject;
+			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy), "no date input");
+			UICamera.Click(ok);
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
+			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
+			w.OnClickBtn1();
+			EngineHost.RunFrames(15);
 			buy.SendMessage("OnClick");
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive() && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no answer to the purchase");
 			Assert.Equal(cards, acc.Cards.Count);
@@ -157,10 +167,10 @@ namespace ARPG.Tests
 			Assert.DoesNotContain(Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>(), c => c.m_labelTitle.text == "Iron Ore x5");
 		}
 
-		// J14 from home: the home's CP button opens the page with the server's pack and the player's stones; the age check
-		// runs on it; its back button closes it (hiding the age check) and returns to home.
+		// J14 from home: the home's CP button opens the page with the server's pack and the player's stones; its back button
+		// closes it and returns to home.
 		[Fact]
-		public void J14_HomeCpButtonOpensThePageRunsTheAgeCheckAndBackCloses()
+		public void J14_HomeCpButtonOpensThePageAndBackCloses()
 		{
 			if (Application.loadedLevelName == "Gacha") UnityEngine.Object.FindObjectOfType<GachaController>().SetReturn();
 			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home");
@@ -169,18 +179,6 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Page) && GameObject.Find(Page).GetComponentsInChildren<EventListener>().Any(l => l.name == "BuyBtn")
 				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
 			Assert.Equal(start.Account().Cp.ToString(), GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
-			// The age check (asked of the service, as nothing in the tree does): a first asking shows the date input on the page;
-			// its OK stores the date and the update's success is told.
-			List<string> windows = StartJob.WatchWindows();
-			CpPurchaseService.getAge();
-			string update = "MenuPanel/m_menuUserInfo/m_trAgeVerification/UpdateView";
-			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(update + "/OkBtn")), "no date input");
-			UICamera.Click(GameObject.Find(update + "/OkBtn"));
-			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
-			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
-			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
-			w.OnClickBtn1();
-			EngineHost.RunFrames(15);
 			UICamera.Click(GameObject.Find(Page + "/BtnReturnFrame"));
 			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Page)), "CP page not closed");
 			Assert.Equal(MenuController.STEP.HOME_MAIN, MenuJobTests.Controller().Step);
