@@ -218,12 +218,13 @@ namespace ARPG.Tests
 			Assert.Equal(0, (int)acc.Craft[0]["create_num"]);
 		}
 
-		// J9 rule: a recipe whose materials are short is refused by the detail page (an error window, no order sent).
+		// J9 rule: a recipe whose materials are short is refused by the detail page (an error window, no order sent); the page
+		// counts the workshop's product (a magic stone, an item) among the items held.
 		[Fact]
 		public void J09_MagicWithShortMaterialsIsRefused()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			lock (start.server.Endpoints) start.Account().Items.Remove(100001);
+			lock (start.server.Endpoints) { start.Account().Items.Remove(100001); start.Account().Items[201001] = 2; }
 			Us().itemStock = null;
 			int money = start.Account().Money;
 			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.MAGIC + "/Open/Btn");
@@ -232,6 +233,7 @@ namespace ARPG.Tests
 			Click(Factory + "m_itemList/ItemList/m_itemPrefab(Clone)");
 			Assert.True(Until(() => FactoryStep() == "ITEM_DETAIL"));
 			EngineHost.RunFrames(30);
+			Assert.Equal("2", GameObject.Find(Factory + "m_detail/MenuItemProducingFrame/ItemHolding/Value").GetComponent<UILabel>().text);
 			Click(Factory + "m_detail/MenuItemProducingFrame/ConfirmBtn");
 			Assert.True(Until(() => Window().GetActive()), "no refusal");
 			EngineHost.RunFrames(30);
