@@ -45,6 +45,7 @@ public class BootDebug : Base {
                 break;
             case STEP.REQ_PLAYER:
                 reqman.RequestPlayerActors(false, true);
+                reqman.RequestCurrentActor(false, true);
                 break;
             case STEP.FINISH:
 				Dorbetor.Log.i("Finish :" + Singleton<UserStatus>.GetInstance().playerActor.name );

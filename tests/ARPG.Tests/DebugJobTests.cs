@@ -142,10 +142,11 @@ namespace ARPG.Tests
 
 			SceneTable.RegisterDebugScene("BootDebug");
 			Application.LoadLevel("BootDebug");
-			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerActorList != null), "no actor list loaded");
+			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerActor != null), "no current actor loaded");
 			Assert.True(Boot.isFinishedBoot());
 			Assert.True(MonoSingleton<RequestManager>.GetInstance().GetIsEnableMasterData());
 			Assert.Equal(new[] { "Tester" }, Singleton<UserStatus>.GetInstance().playerActorList.Select(a => a.name).ToArray());
+			Assert.Equal("Tester", Singleton<UserStatus>.GetInstance().playerActor.name);   // what its FINISH step logs
 		}
 
 		// J35: the asset-bundle sample reads the bundle list from the server, then its "Load" button fetches the sample folder's
