@@ -161,10 +161,11 @@ namespace ARPG.Tests
 
 			SceneTable.RegisterDebugScene("BootDebug");
 			Application.LoadLevel("BootDebug");
-			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerActorList != null), "no actor list loaded");
+			Assert.True(PlayerStart.RunUntil(() => Singleton<UserStatus>.GetInstance().playerActor != null), "no current actor loaded");
 			Assert.True(Boot.isFinishedBoot());
 			Assert.True(MonoSingleton<RequestManager>.GetInstance().GetIsEnableMasterData());
 			Assert.Equal(new[] { "Tester" }, Singleton<UserStatus>.GetInstance().playerActorList.Select(a => a.name).ToArray());
+			Assert.Equal("Tester", Singleton<UserStatus>.GetInstance().playerActor.name);   // what its FINISH step logs
 		}
 
 		// J34: the effect viewer, once the boot harness beside it has the master data, names the effect of its id and plays it: its "+"

@@ -232,6 +232,15 @@ namespace ARPG.Tests
 		public void J27_SoloDungeonFromHomeThroughMapWithHelperStartsTheRun()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
+			// the item shop opened and left: the dungeon button is tapped as the home opens again, before its opening has run (its
+			// background is loaded again, as after the texture cache was let go)
+			MenuController menu = MenuJobTests.Controller();
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenItemShop"));
+			Assert.True(PlayerStart.RunUntil(() => menu.Step == MenuController.STEP.ITEM_SHOP), "no shop");
+			TextureAssetCallBack.ClearCache();
+			int frame = 0;
+			Assert.True(PlayerStart.RunUntil(() => { if (++frame % 30 == 0) menu.SetReturn(); return menu.Step == MenuController.STEP.HOME_MAIN && menu.m_homeMain.gameObject.activeSelf; }), "not back home");
+			Assert.False(Field<bool>(menu.m_homeMain, "m_isBeginHome"));
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Map"), "no map: " + Application.loadedLevelName);
 			MapController map = null;
