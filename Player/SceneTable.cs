@@ -44,6 +44,7 @@ public static partial class SceneTable
 		// Every UI scene has the NGUI root that the controllers look their panels up under.
 		foreach (string scene in new[] { "Boot", "Title", "Menu", "Map", "Friend", "Gacha", "CharaSelection", "CharaCreation", "StorySel", "Adventure", "ActionMain", "Result", "MeetingRoom", "SoundDebug", "Credit" })
 			EngineHost.RegisterScene(scene, "UI Root (2D)");
+		EngineHost.RegisterSceneSetup("Boot", BootScene);
 		EngineHost.RegisterSceneSetup("Title", Title);
 		// The other scenes' data, each in its own file under Player/Scenes/.
 		EngineHost.RegisterSceneSetup("CharaCreation", r => CharaCreation(r));
@@ -74,6 +75,12 @@ public static partial class SceneTable
 	static partial void MeetingRoom(GameObject[] roots);
 	static partial void RootPhotonView(GameObject[] roots);
 	static partial void SoundDebug(GameObject[] roots);
+
+	// The Boot scene's common window (the retry window of a failed connection).
+	static void BootScene(GameObject[] roots)
+	{
+		AddCommonWindowUnder(Array.Find(roots, r => r.name == "UI Root (2D)").transform.Find("Camera").gameObject);
+	}
 
 	// The Title scene's objects that its scripts reach through their inspector fields, and the start buttons' target.
 	static void Title(GameObject[] roots)

@@ -304,8 +304,7 @@ public static class ArpgExtensions {
 
 	/// <summary>Makes the input call cb (only) when Enter submits it.</summary>
 	public static void EnterToSubmitCb(this UIInput input, EventDelegate.Callback cb) {
-		input.onSubmit.Clear();
-		EventDelegate.Add(input.onSubmit, cb);
+		input.onSubmit = new System.Collections.Generic.List<EventDelegate> { new EventDelegate(cb) };
 	}
 
 	/// <summary>Drops the input's focus and refreshes its label (the default text shows when empty).</summary>

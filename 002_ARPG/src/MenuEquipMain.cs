@@ -45,6 +45,35 @@ public class MenuEquipMain : MonoBhvEx
 		mMachineState = MachineState.Activated;
 		mViewSub = false;
 		if (mMenuBg != null) mMenuBg.OpenBtnReturn(false);
+		ShowSlots();
+	}
+
+	/// <summary>Slot buttons by CardData.TYPE (weapon to ring).</summary>
+	private static readonly string[] SLOT_NAMES = { "Weapon", "Armor", "Helmet", "Amulet", "Ring" };
+
+	/// <summary>Shows on each slot button the card of its type in the set (name and picture), and the set's items on the item slot.</summary>
+	private void ShowSlots()
+	{
+		UserStatus us = Singleton<UserStatus>.GetInstance();
+		if (us.actorEquiped == null) return;
+		CardData[] byType = new CardData[SLOT_NAMES.Length];
+		foreach (long id in CurrentSlots)
+		{
+			CardData c = us.GetCard(id);
+			if (c != null && (int)c.type < byType.Length) byType[(int)c.type] = c;
+		}
+		for (int i = 0; i < SLOT_NAMES.Length; i++)
+		{
+			Transform slot = transform.BrutalFind("Slots/" + SLOT_NAMES[i], true);
+			slot.BrutalFind("Name", true).GetSafeComponent<UILabel>().text = byType[i] != null ? byType[i].name : string.Empty;
+			UITexture icon = slot.BrutalFind("Icon", true).GetSafeComponent<UITexture>();
+			if (byType[i] != null) new TextureAssetCallBack(ref icon, byType[i].fileIconS, null);
+			else icon.mainTexture = null;
+		}
+		System.Text.StringBuilder items = new System.Text.StringBuilder();
+		foreach (int std in us.equipItemIds)
+			if (std != 0 && us.itemStock != null && us.itemStock.ContainsKey(std)) items.Append(items.Length > 0 ? "\n" : "").Append(us.itemStock[std].name);
+		transform.BrutalFind("Slots/Item/Name", true).GetSafeComponent<UILabel>().text = items.ToString();
 	}
 
 	public void InitAndResetSelection()
@@ -107,6 +136,7 @@ public class MenuEquipMain : MonoBhvEx
 		if (m_equipChange != null) m_equipChange.SetEnd();
 		mPendingCard = null;
 		mIsChanged = true;
+		ShowSlots();
 	}
 
 	public void ChangeEquipItemSlot(ItemData item)
@@ -117,6 +147,7 @@ public class MenuEquipMain : MonoBhvEx
 			int free = items.IndexOf(0);
 			if (free < 0) items.Add(item.stdId); else items[free] = item.stdId;
 			mIsChanged = true;
+			ShowSlots();
 		}
 		if (m_selItem != null) m_selItem.SetEnd();
 	}

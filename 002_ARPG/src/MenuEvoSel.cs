@@ -16,6 +16,11 @@ public class MenuEvoSel : MonoBhvEx
 	private MenuBtnDecide m_btnDecide;
 	private MenuTrainSel.BlackSmith2HomeBtn mBlackSmith2HomeBtn;
 	private ProceduralTweenAlpha mTweenAlpha;
+	private UITexture mCardTex;
+	private UILabel mName;
+	private UILabel mEvo;
+	private UILabel mPrice;
+	private UILabel mMats;
 
 	public MenuController menuController { set { mMenuController = value; } }
 
@@ -29,6 +34,32 @@ public class MenuEvoSel : MonoBhvEx
 		m_btnDecide = transform.Find("MenuBtnDecide").GetSafeComponent<MenuBtnDecide>();
 		mBlackSmith2HomeBtn = new MenuTrainSel.BlackSmith2HomeBtn(transform.BrutalFind("HomeBtn", true), new VoidDelegate(mMenuController.BlackSmith2Home));
 		mTweenAlpha = new ProceduralTweenAlpha(0f, 1f, gameObject.AddComponent<UIWidget>());
+		// The card to evolve (picture, name, stage) and its recipe (cost, materials).
+		Transform info = transform.BrutalFind("EvoInfo", true);
+		mCardTex = info.BrutalFind("CardIcon", true).GetSafeComponent<UITexture>();
+		mName = info.BrutalFind("Name", true).GetSafeComponent<UILabel>();
+		mEvo = info.BrutalFind("Evo", true).GetSafeComponent<UILabel>();
+		mPrice = info.BrutalFind("Price", true).GetSafeComponent<UILabel>();
+		mMats = info.BrutalFind("Mats", true).GetSafeComponent<UILabel>();
+	}
+
+	/// <summary>Shows the card and what its evolution costs: the money, and each material as held / needed.</summary>
+	private void SetData()
+	{
+		if (cardData == null) return;
+		new TextureAssetCallBack(ref mCardTex, cardData.fileIconM, null);
+		mName.text = cardData.name;
+		mEvo.text = cardData.evo + "/" + cardData.evoMax;
+		mPrice.text = cardData.recipe != null ? cardData.recipe.price.ToString() : string.Empty;
+		System.Text.StringBuilder mats = new System.Text.StringBuilder();
+		UserStatus us = Singleton<UserStatus>.GetInstance();
+		for (int i = 0; cardData.recipe != null && i < cardData.recipe.matIds.Count; i++)
+		{
+			int id = cardData.recipe.matIds[i];
+			string name = us.itemStock.ContainsKey(id) ? us.itemStock[id].name : id.ToString();
+			mats.Append(i > 0 ? "\n" : "").Append(name).Append(' ').Append(us.ItemNum(id)).Append('/').Append(cardData.recipe.matNums[i]);
+		}
+		mMats.text = mats.ToString();
 	}
 
 	public void SetBegin()
@@ -37,6 +68,7 @@ public class MenuEvoSel : MonoBhvEx
 		mMachineState = MachineState.Activating;
 		m_isDecide = false;
 		gameObject.SetActive(true);
+		SetData();
 		// A card already at evoMax cannot evolve, so the decide button stays hidden.
 		m_btnDecide.gameObject.SetActive(cardData != null && cardData.evo < cardData.evoMax);
 		Singleton<LocalSaveData>.GetInstance().SetSeqTutFlag(GameData.SEQ_TUTORIAL_FLAG.SHOW_EVO);

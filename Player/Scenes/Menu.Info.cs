@@ -31,20 +31,30 @@ public static partial class SceneTable
 		cam.gameObject.GetComponent<UICamera>();
 		// The local notification object (kept across scenes once made) that schedules notifications when the app leaves the foreground.
 		if (GameObject.Find("LocalNotification") == null) new GameObject("LocalNotification").AddComponent<CommonLocalNotification>();
-		// Sound settings: the three sliders (each with its value label), the close button.
+		// Sound settings: the three sliders (each with its value label, which a change of the slider writes), the close button. A
+		// slider's own value in the scene is 0, so the saved volume that the panel puts in when it opens shows in the label.
 		MenuHomeSoundSetting sound = home.SubMenuSoundSettingBase.GetComponent<MenuHomeSoundSetting>();
 		foreach (string s in new[] { "SliderBGM", "SliderSE", "SliderVOICE" })
 		{
 			GameObject go = Child(home.SubMenuSoundSettingBase, s);
-			go.GetComponent<SliderIntValue>().label = Child(go, "Value").GetComponent<UILabel>();
+			SliderIntValue value = go.GetComponent<SliderIntValue>();
+			value.label = Child(go, "Value").GetComponent<UILabel>();
 			UISlider slider = go.GetComponent<UISlider>();
 			slider.foregroundWidget = Child(go, "Foreground").GetComponent<UISprite>();
+			slider.value = 0f;
+			slider.onChange.Add(new EventDelegate(value, "OnSliderChange"));
 			typeof(MenuHomeSoundSetting).GetField(s).SetValue(sound, slider);
 		}
 		InfoButton(Child(home.SubMenuSoundSettingBase, "BtnClose"), home, "PressCloseSubMenuSoundSetting");
 		home.SubMenuSoundSettingBase.SetActive(false);
-		// Push and control settings: their close buttons; the control setting's buttons (button / flick control) with their check marks.
+		// Push and control settings: their close buttons; each push switch's on and off parts with their labels; the control setting's
+		// buttons (button / flick control) with their check marks.
 		InfoButton(Child(home.SubMenuPushSettingBase.gameObject, "BtnClose"), home, "PressCloseSubMenuPushSetting");
+		foreach (string t in new[] { "BtnAll", "BtnCompFactory", "BtnBeginDungeon", "BtnInvitation", "BtnStaminaFull", "BtnInfomation" })
+		{
+			Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle/On/Lbl").GetComponent<UILabel>().text = "ON";
+			Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle/Off/Lbl").GetComponent<UILabel>().text = "OFF";
+		}
 		foreach (string t in new[] { "VirtualKeyAuto", "Swipe" }) Child(home.SubMenuControlSettingBase.gameObject, t + "/Check").AddComponent<UIWidget>();
 		InfoButton(Child(home.SubMenuControlSettingBase.gameObject, "BtnClose"), home, "PressCloseSubMenuControlSetting");
 		// The bundle pre-download window: gauge with its progress label, start and close buttons.
@@ -65,19 +75,80 @@ public static partial class SceneTable
 		Child(info.gameObject, "Title/Lbl2").GetComponent<UILabel>();
 		foreach (string p in new[] { "Top", "EmailRegister", "TransactionHistory", "Copyright" }) Child(info.gameObject, p).GetComponent<UIWidget>();
 		Child(info.gameObject, "TransactionHistory/Info").GetComponent<UILabel>();
-		// The age page's month and year rows (cloned per number): two and four digit sprites.
-		foreach (GameObject num in new[] { info.m_MonthNumObj, info.m_YearNumObj })
-		{
-			UserInfoNum digits = num.AddComponent<UserInfoNum>();
-			digits.m_uiSprite = new UISprite[num == info.m_MonthNumObj ? 2 : 4];
-			for (int i = 0; i < digits.m_uiSprite.Length; i++) digits.m_uiSprite[i] = Child(num, "Digit" + i).GetComponent<UISprite>();
-			num.SetActive(false);
-		}
 		InfoListener(Child(info.gameObject, "Top/BtnHistory"), go => info.TransactionHistoryBtnCb(go));
 		InfoListener(Child(info.gameObject, "Top/BtnAge"), go => info.AgeVerificationBtnCb(go));
 		InfoListener(Child(info.gameObject, "Top/BtnLicense"), go => info.CopyrightBtnCb(go));
 		InfoButton(Child(info.gameObject, "Top/BtnFAQ"), info, "OnClickFAQBtn");
 		InfoButton(Child(info.gameObject, "Top/BtnContact"), info, "OnClickContactUsBtn");
+		// Home: the present box and mission (the tavern's content) buttons, a closed tavern's notice; in the menu list the login bonus
+		// calendar, the notices and the credits.
+		EventDelegate.Add(Child(home.gameObject, "RightAnchor/BoxBtnBase/BtnPresent").GetComponent<UIButton>().onClick, new EventDelegate(home, "PressOpenPresentBox"));
+		string bar = "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR;
+		EventDelegate.Add(Child(home.gameObject, bar + "/Open/Btn").GetComponent<UIButton>().onClick, new EventDelegate(home, "PressOpenMission"));
+		InfoButton(Child(home.gameObject, bar + "/Closed/Icon"), home, "PressOpenMissionClosed");
+		InfoButton(Child(home.SubMenuListBase, "BtnLoginBonus"), home, "PressOpenChkLoginBonus");
+		InfoButton(Child(home.SubMenuListBase, "Btn9_info"), home, "PressOpenSubVariousInfoSel");
+		InfoButton(Child(home.SubMenuListBase, "BtnCredit"), home, "PressOpenSubMenuCredit");
+		// The present box's navigator shows its lines in its balloon.
+		MenuFairyBalloon(Child(controller.m_menuPresentBox.gameObject, "MenuFairy"));
+		// User info's licence page: a label of 20 lines (400 high, 20 point) turned over by a tap, and its page number.
+		UILabel content = Child(info.gameObject, "Copyright/Content").GetComponent<UILabel>();
+		content.height = 400;
+		content.fontSize = 20;
+		content.gameObject.AddComponent<BoxCollider>();
+		Child(info.gameObject, "Copyright/PageNo").GetComponent<UILabel>();
+		// The contact page (the top page's buttons give way to it): the account ID, and the copy and web buttons.
+		UnityEngine.Object.Destroy(info.mTopObj);
+		info.mTopObj = Child(info.gameObject, "Top");
+		info.mContactUsObj.SetActive(false);
+		info.mContactUsIdLbl.transform.parent = info.mContactUsObj.transform;
+		InfoButton(Child(info.mContactUsObj, "BtnCopy"), info, "OnClickContactUsCopy");
+		InfoButton(Child(info.mContactUsObj, "BtnWeb"), info, "OnClickContactUsGoWeb");
+		// The age page's date view holds the month and year wheels: vertical scroll views that the code snaps to its 60-high rows;
+		// a drag on a row turns its wheel. The rows are prefabs (not in the scene), cloned per number.
+		GameObject update = Child(info.m_trAgeVerification.gameObject, "UpdateView");
+		foreach (Transform wheel in new[] { info.m_trMonthBg, info.m_trYearBgObj })
+		{
+			wheel.parent = update.transform;
+			UIScrollView scroll = wheel.GetComponent<UIScrollView>();
+			scroll.movement = UIScrollView.Movement.Vertical;
+			scroll.dragEffect = UIScrollView.DragEffect.None;
+			scroll.restrictWithinPanel = false;
+		}
+		UnityEngine.Object.Destroy(info.m_MonthNumObj);
+		UnityEngine.Object.Destroy(info.m_YearNumObj);
+		info.m_MonthNumObj = AgeRow("Menu/UserInfoMonthNum", 2);
+		info.m_YearNumObj = AgeRow("Menu/UserInfoYearNum", 4);
+	}
+
+	// The profile (MenuCommonUserStatus under the camera's system panel, hidden until shown): the character view turns its target,
+	// and the comment is a text field shown through its label, selected by a tap.
+	static void UserStatusPanel(GameObject camera)
+	{
+		GameObject profile = Child(camera, "SystemPanel/MenuCommonUserStatus", false);
+		GameObject actor = Child(profile, "Wrapper/CharacterStatus/ActorBase");
+		actor.AddComponent<MenuModelView>().TargetModel = Child(actor, "Target").transform;
+		GameObject comment = Child(profile, "Wrapper/PlayerStatus/UserComment");
+		comment.AddComponent<UIInputLostFocusSubmit>().label = Child(comment, "Text").GetComponent<UILabel>();
+		comment.AddComponent<BoxCollider>();
+	}
+
+	// A row of the age wheels: its digit sprites, and a collider that passes drags on to the wheel.
+	static GameObject AgeRow(string prefab, int digits)
+	{
+		GameObject row = (GameObject)Resources.Load(prefab);
+		UserInfoNum num = row.GetComponent<UserInfoNum>();
+		num.m_uiSprite = new UISprite[digits];
+		for (int i = 0; i < digits; i++) num.m_uiSprite[i] = row.transform.Find("Digit" + i).GetComponent<UISprite>();
+		row.GetComponent<BoxCollider>();
+		row.GetComponent<UIDragScrollView>();
+		return row;
+	}
+
+	// A navigator (MenuFairy) with its balloon (MenuCharaBalloon), which its lines go to.
+	static void MenuFairyBalloon(GameObject fairy)
+	{
+		fairy.GetComponent<MenuFairy>().m_balloon = Child(fairy, "MenuCharaBalloon").GetComponent<MenuCharaBalloon>();
 	}
 
 	// A button (UIButton with a collider) whose click calls target.method.

@@ -31,6 +31,7 @@ public static partial class SceneTable
 		GameObject ui = all.FindLast(g => g != null && g.name == "UI Root (2D)" && g.transform.parent == null);
 		CpPurchaseMain page = CpPurchasePage(Child(ui, "Camera"));
 		page.m_menuUserInfo = controller.m_menuUserInfo;
+		MenuFairyBalloon(Child(page.gameObject, "MenuFairy"));
 		// The home buttons: item shop, the three exchanges (MenuHomeSubExchange's sub-menu), CP purchase and the Gacha.
 		MenuHomeMain home = controller.m_homeMain;
 		foreach (string press in new[] { "PressOpenItemShop", "PressOpenExchange0", "PressOpenExchange1", "PressOpenExchange2", "PressOpenCpPurchase" })

@@ -35,6 +35,13 @@ public static partial class SceneTable
 		MenuTrainMain trainMain = controller.m_trainMain;
 		for (int i = 0; i < GameData.TRAIN_MAT_MAX; i++) trainMain.m_matTexList.Add(new MenuTrainMain.TexAsset { tex = Child(trainMain.gameObject, "Mats/Mat" + i).GetComponent<UITexture>() });
 		SmithButton(trainMain.m_goTapScreen, trainMain, "SetEnd");
+		// The result window: the level-up values sit in the train status part and the evolution values in the evo status part, which
+		// the window shows one of; the comment is the window's own.
+		MenuTrainResultWindow result = trainMain.m_resultWindow;
+		foreach (UILabel l in new[] { result.m_labelTrainLvUp, result.m_labelTrainPhysicTitle, result.m_labelTrainPhysicVal, result.m_labelTrainMagicTitle, result.m_labelTrainMagicVal })
+			l.transform.parent = result.m_trainStatus.transform;
+		foreach (UILabel l in new[] { result.m_labelEvoLvTitle, result.m_labelEvoLvVal, result.m_labelEvoPhysicTitle, result.m_labelEvoPhysicVal, result.m_labelEvoMagicTitle, result.m_labelEvoMagicVal, result.m_labelEvoAddonTitle, result.m_labelEvoAddonVal })
+			l.transform.parent = result.m_evoStatus.transform;
 		// Evolution: the decide button, and a tap on the result screen closes it.
 		SmithButton(Child(controller.m_evoSel.gameObject, "MenuBtnDecide"), controller.m_evoSel, "SetDecide");
 		SmithButton(Child(controller.m_evoMain.gameObject, "TapScreen"), controller.m_evoMain, "OnClickResult");

@@ -15,6 +15,7 @@ public static partial class SceneTable
 		GameObject uiRoot = Array.Find(roots, r => r.name == "UI Root (2D)");
 		Child(uiRoot, "Camera/SystemPanel/Indicator/IndConnect", false);
 		AddCommonWindowUnder(Child(uiRoot, "Camera"));
+		UserStatusPanel(Child(uiRoot, "Camera"));
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 		shared[typeof(MenuController)] = controller;
 		WireFields(controller, panel, shared, 0);
@@ -42,7 +43,7 @@ public static partial class SceneTable
 		{
 			string name = "Contents/Content" + i;
 			home.m_openContentList.Add(Child(home.gameObject, name + "/Open"));
-			home.m_closedContentList.Add(Child(home.gameObject, name + "/Closed", false));
+			home.m_closedContentList.Add(Child(home.gameObject, name + "/Closed"));   // shown until its content opens
 			home.m_appearContentList.Add(Child(home.gameObject, name + "/Appear", false));
 			home.m_contentBtnAnimList.Add(Child(home.gameObject, name + "/Open/Btn").GetComponent<Animation>());
 			home.m_contentClosedAnimList.Add(Child(home.gameObject, name + "/Closed/Icon").GetComponent<Animation>());
@@ -75,6 +76,7 @@ public static partial class SceneTable
 		Child(row.gameObject, "m_goTime", false);
 		row.m_goFrameNorm.AddComponent<UIWidget>();
 		row.m_colorSet = new MenuMissionCursor.ColorSet { m_rootWgt = Child(row.gameObject, "Root").AddComponent<UIWidget>(), m_rootBtn = row.gameObject.AddComponent<UIButton>(), m_achieveBarFrmWgt = Child(row.gameObject, "AchieveBarFrm").AddComponent<UIWidget>() };
+		row.m_trAchieveGage.parent = row.m_colorSet.m_achieveBarFrmWgt.transform;   // the gauge in its bar, which a new mission hides
 		missionList.m_prefab.SetActive(false);
 		// The mission info's "cleared" stamp animation.
 		controller.m_menuMission.m_info.m_goClear.AddComponent<Animation>().clip = new AnimationClip { name = "MissionClear", length = 0.5f };

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources (Unity engine, not available here): the project's Resources folder is not here, so Load hands out
-// blank placeholder assets named after the path's last segment (a GameObject template, or an empty instance of the asked-for asset type).
+// blank placeholder assets named after the path's last segment (a GameObject template, or an empty instance of the asked-for asset type);
+// a text resource that the host gives as a file (Resources/<path>.txt beside the program) loads as its TextAsset.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -20,7 +21,11 @@ namespace UnityEngine
 			string key = (type == typeof(Object) ? typeof(GameObject) : type).FullName + "|" + path;
 			Object found;
 			if (cache.TryGetValue(key, out found) && found != null) return found;
-			found = MakeAsset(path.Substring(path.LastIndexOf('/') + 1), type);
+			// A text resource that is there (Resources/<path>.txt beside the program) loads as a TextAsset.
+			string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+			if ((type == typeof(Object) || type == typeof(TextAsset)) && System.IO.File.Exists(file))
+				found = new TextAsset(System.IO.File.ReadAllText(file)) { name = path.Substring(path.LastIndexOf('/') + 1) };
+			else found = MakeAsset(path.Substring(path.LastIndexOf('/') + 1), type);
 			if (found != null) cache[key] = found;
 			return found;
 		}

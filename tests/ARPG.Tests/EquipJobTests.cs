@@ -55,8 +55,8 @@ namespace ARPG.Tests
 
 		List<long> SheetCards(int index) { lock (start.server.Endpoints) return start.Account().EquipSets[0]["sheet"][index]["eq"].AsArray().Select(x => (long)x).ToList(); }
 
-		// J10: the weapon slot lists the weapons; a new sword picked and confirmed in the change window replaces the old one,
-		// and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword, not the old one.
+		// J10: the weapon slot lists the weapons; a new sword picked and confirmed in the change window replaces the old one on the
+		// slot, and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword, not the old one.
 		[Fact]
 		public void J10_EquipNewWeaponSavesTheSet()
 		{
@@ -72,6 +72,7 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn")), "no change window");
 			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
 			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
+			Assert.Equal(Singleton<UserStatus>.GetInstance().GetCard(sword).name, GameObject.Find("MenuPanel/m_equipMain/Slots/Weapon/Name").GetComponent<UILabel>().text);
 			MenuJobTests.Controller().SetReturn();
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
 			Assert.Contains(sword, SheetCards(0));

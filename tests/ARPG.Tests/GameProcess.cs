@@ -34,10 +34,10 @@ namespace ARPG.Tests
 			}
 		}
 
-		// The server stand-in on a free loopback port, the game pointed at it, and the sign-in stand-in installed, as the Player does.
-		public static GameServer.GameServerHost StartServer()
+		// The server stand-in on a loopback port (a free one by default), the game pointed at it, and the sign-in stand-in installed, as the Player does.
+		public static GameServer.GameServerHost StartServer(int port = 0)
 		{
-			GameServer.GameServerHost server = GameServer.GameServerHost.Start(FreePort());
+			GameServer.GameServerHost server = GameServer.GameServerHost.Start(port != 0 ? port : FreePort());
 			Boot.ip_addr = server.BaseUrl + "socialsv/";
 			EngineHost.PlainHttpServers.Add(new Uri(server.BaseUrl).Authority);
 			PlatformLogin.Install();

@@ -136,7 +136,7 @@ namespace ARPG.Tests
 			Assert.NotEmpty(acc.Presents);
 			Dictionary<int, int> expect = new Dictionary<int, int>(acc.Items);
 			foreach (var p in acc.Presents) { int n; expect.TryGetValue((int)p["item_stdid"], out n); expect[(int)p["item_stdid"]] = n + (int)p["item_num"]; }
-			Controller().m_homeMain.PressOpenPresentBox();
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/RightAnchor/BoxBtnBase/BtnPresent"));
 			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.PRESENT_BOX && Singleton<UserStatus>.GetInstance().mPresentDatas != null && PlayerStart.Shown("MenuPanel/m_menuPresentBox/AcceptAllBtn")), "present box not shown: " + Controller().Step + " " + Controller().Mode + " " + Controller().m_homeMain.GetSelectedMode());
 			Assert.Equal(acc.Presents.Count, Singleton<UserStatus>.GetInstance().mPresentDatas.Count);
 			PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting());
@@ -156,7 +156,7 @@ namespace ARPG.Tests
 		{
 			Assert.True(AtHome(), "not home");
 			Account acc = start.Account();
-			Controller().m_homeMain.PressOpenMission();
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR + "/Open/Btn"));
 			MenuMission mission = Controller().m_menuMission;
 			Func<List<MenuMissionCursor>> rows = () => Field<List<MenuMissionCursor>>(mission.m_list, "m_cursorList");
 			// The mission tutorial's pages are tapped away, as the player does.
@@ -181,7 +181,7 @@ namespace ARPG.Tests
 				if (acc.ReceivedMissions.Contains(uniq)) return step == "LIST";
 				if (Time.frameCount % 15 != 0 || MonoSingleton<RequestManager>.GetInstance().GetIsRequesting() || mission.m_tutorial.isOpen) return false;
 				List<PlayerData.Mission> ms = Field<List<PlayerData.Mission>>(mission, "mMissions");
-				if (step == "LIST") rows()[ms.FindIndex(m => m.uniq == uniq)].OnClick();
+				if (step == "LIST") UICamera.Click(rows()[ms.FindIndex(m => m.uniq == uniq)].gameObject);
 				else if (step == "INFO" && mission.m_info.gameObject.activeSelf) { seen.Add(mission.m_info.currMission != null ? mission.m_info.currMission.stat : GameData.MISSION_STAT.NO); mission.m_info.BtnClose(); }
 				return false;
 			});
@@ -209,17 +209,62 @@ namespace ARPG.Tests
 
 		static bool Idle() { return PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()); }
 
-		// J19: user info's stone history page shows the balances CpInfo answers for the account; "back" leaves the page, then the screen.
-		[Fact]
-		public void J19_UserInfoHistoryShowsTheAccountsStones()
+		// A drag on an object (press, one move of dy, release), as NGUI delivers it.
+		static void Drag(GameObject go, float dy)
 		{
+			UICamera.currentTouch = new UICamera.MouseOrTouch { delta = new Vector2(0f, dy), pressed = go, current = go };
+			UICamera.Notify(go, "OnPress", true);
+			UICamera.Notify(go, "OnDrag", new Vector2(0f, dy));
+			EngineHost.RunFrame();
+			UICamera.Notify(go, "OnPress", false);
+			UICamera.currentTouch = null;
+			EngineHost.RunFrames(5);
+		}
+
+		// J19: user info's licence pages turn by a tap until the last goes back to the top; the contact page's web button opens the
+		// support page; the age wheels turned by a drag (a year and two months on from the default) give that birth date; the stone
+		// history page shows the balances CpInfo answers for the account; "back" leaves the page, then the screen.
+		[Fact]
+		public void J19_UserInfoLicenceContactAgeAndHistory()
+		{
+			const string Info = "MenuPanel/m_menuUserInfo/";
 			Assert.True(AtHome(), "not home");
 			OpenFromMenuList("SubMenuListBase/BtnUserInfo");
-			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.USER_INFO && PlayerStart.Shown("MenuPanel/m_menuUserInfo/Top")), "no user info: " + Controller().Step);
-			Assert.Equal("User info", Label("MenuPanel/m_menuUserInfo/Title/Lbl1"));
-			UICamera.Click(GameObject.Find("MenuPanel/m_menuUserInfo/Top/BtnHistory"));
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.USER_INFO && PlayerStart.Shown(Info + "Top")), "no user info: " + Controller().Step);
+			Assert.Equal("User info", Label(Info + "Title/Lbl1"));
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Info + "Top/BtnLicense"));
+			Assert.True(PlayerStart.RunUntil(() => Label(Info + "Copyright/PageNo") == "頁面1/2"), "no licence page");
+			Assert.StartsWith("Licences\n", Label(Info + "Copyright/Content"));
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Info + "Copyright/Content"));
+			Assert.Equal("頁面2/2", Label(Info + "Copyright/PageNo"));
+			UICamera.Click(GameObject.Find(Info + "Copyright/Content"));
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Info + "Copyright") && PlayerStart.Shown(Info + "Top/BtnContact")), "not back from the licences");
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Info + "Top/BtnContact"));
+			UICamera.Click(GameObject.Find(Info + "mContactUsObj/BtnWeb"));
+			Assert.Contains("https://support.example/fortisiasupport", EngineHost.OpenedUrls);
+			Assert.True(PlayerStart.Shown(Info + "Top/BtnAge") && !PlayerStart.Shown(Info + "mContactUsObj"));
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Info + "Top/BtnAge"));
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Info + "m_trAgeVerification/InfoView/UpdateBtn"));
+			string wheels = Info + "m_trAgeVerification/UpdateView/";
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(wheels + "m_trYearBgObj/UserInfoYearNum(Clone)")), "no year wheel");
+			EngineHost.RunFrames(20);
+			Drag(GameObject.Find(wheels + "m_trYearBgObj/UserInfoYearNum(Clone)"), 60f);
+			Drag(GameObject.Find(wheels + "m_trMonthBg/UserInfoMonthNum(Clone)"), 120f);
+			UICamera.Click(GameObject.Find(wheels + "OkBtn"));
+			Func<string, int> birth = f => (int)typeof(Purchase).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			Assert.Equal(new[] { DateTime.Now.Year - 21, 3 }, new[] { birth("birthYear"), birth("birthMonth") });
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			if (w.GetActive()) w.OnClickBtn1();
+			Assert.True(PlayerStart.RunUntil(() => { if (Time.frameCount % 15 == 0) Controller().SetReturn(); return PlayerStart.Shown(Info + "Top/BtnHistory"); }), "not back from the age page");
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Info + "Top/BtnHistory"));
 			string expect = "Bought stones: 0\nFree stones: " + start.Account().Cp;
-			Assert.True(PlayerStart.RunUntil(() => Label("MenuPanel/m_menuUserInfo/TransactionHistory/Info") == expect), Label("MenuPanel/m_menuUserInfo/TransactionHistory/Info"));
+			Assert.True(PlayerStart.RunUntil(() => Label(Info + "TransactionHistory/Info") == expect), Label(Info + "TransactionHistory/Info"));
 			Assert.True(AtHome(), "not home after user info");
 		}
 
@@ -233,6 +278,7 @@ namespace ARPG.Tests
 			OpenFromMenuList("SubMenuListBase/BtnSoundSetting");
 			GameObject slider = GameObject.Find(Home + "SubMenuSoundSettingBase/SliderBGM");
 			Assert.True(slider != null && slider.activeInHierarchy, "no sound setting");
+			Assert.Equal("100", Label(Home + "SubMenuSoundSettingBase/SliderSE/Value"));   // the saved volume, shown on opening
 			UIWidget fg = slider.GetComponent<UISlider>().foregroundWidget;
 			Vector3[] c = fg.localCorners;
 			UICamera.lastTouchPosition = UICamera.mainCamera.WorldToScreenPoint(fg.transform.TransformPoint(Vector3.Lerp(c[0], c[2], 0.6f)));
@@ -312,7 +358,8 @@ namespace ARPG.Tests
 			Assert.True(AtHome(), "not home after the serial code page");
 		}
 
-		// J23: the own profile shows UserDetail's name, search id, level and the equipment's status (the login time read as ms); closed again.
+		// J23: the own profile shows UserDetail's name, search id, level and the equipment's status (the login time read as ms); its
+		// character turned and its comment edited; closed.
 		[Fact]
 		public void J23_OwnProfileShowsServerDetail()
 		{
@@ -328,9 +375,36 @@ namespace ARPG.Tests
 			Assert.NotEqual("0", Label(root + "CharacterStatus/AtkField/Text"));
 			Assert.InRange(Singleton<UserStatus>.GetInstance().playerDetail.lastLoginTime, TimeManager.now() - 60, TimeManager.now() + 1);
 			EngineHost.RunFrames(20);   // opened (its grow animation over)
+			GameObject actor = GameObject.Find(root + "CharacterStatus/ActorBase");   // a sideways drag turns the character
+			UICamera.Notify(actor, "OnDrag", new Vector2(30f, 0f));
+			Assert.NotEqual(Quaternion.identity, actor.transform.Find("Target").localRotation);
+			// The comment: its edit button selects it, typed keys go into it and Return ends the edit; closing sends it (UserRename).
+			UICamera.Click(GameObject.Find(root + "FriendActions/EditCommentBtn"));
+			foreach (KeyCode k in new[] { KeyCode.H, KeyCode.I, KeyCode.Return }) { EngineHost.PressKey(k); EngineHost.RunFrame(); }
+			Assert.Equal("hi", Label(root + "PlayerStatus/UserComment/Text"));
 			UICamera.Click(GameObject.Find(root + "CloseBtn"));
 			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<CommonUserStatus>.GetInstance().isActive), "profile still open");
+			Assert.True(Idle());
+			Assert.Equal("hi", start.Account().Comment);
+			OpenFromMenuList("SubMenuListBase/BtnUserStatus");   // opened again, it shows the comment
+			Assert.True(PlayerStart.RunUntil(() => MonoSingleton<CommonUserStatus>.GetInstance().isActive && Label(root + "PlayerStatus/UserComment/Text") == "hi"), "comment not shown again");
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(root + "CloseBtn"));
 			Assert.True(AtHome(), "not home after the profile");
+		}
+
+		// J14: the home's CP button opens the CP page, whose navigator says its line in its balloon; the return button closes it.
+		[Fact]
+		public void J14_CpPageFromHomeShowsItsNavigatorsLine()
+		{
+			const string Page = "UI Root (2D)/Camera/SystemPanel/CpPurchase";
+			Assert.True(AtHome(), "not home");
+			UICamera.Click(GameObject.Find(Home + "ShopButtons/PressOpenCpPurchase"));
+			Assert.True(PlayerStart.RunUntil(() => Label(Page + "/MenuFairy/MenuCharaBalloon/Label") == "Stones are sold here." && Idle()), "no navigator line");
+			EngineHost.RunFrames(20);
+			UICamera.Click(GameObject.Find(Page + "/BtnReturnFrame"));
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Page)), "CP page not closed");
+			Assert.True(AtHome(), "not home after the CP page");
 		}
 
 		// Stamina and the server clock: the client's clock follows the server's (ms); stamina spent comes back one point per

@@ -18,18 +18,30 @@ namespace ARPG.Tests
 	public sealed class PlayerStart : IDisposable
 	{
 		public const string StartButton = "Root/TitleAct/Title/TitlePanel/Btn_FirstStart";
+		public const string RetryButton = "UI Root (2D)/Camera/SystemPanel/MenuCommonWindow/BtnCenter";
 		public readonly GameServerHost server;
 		readonly string dataDir = Path.Combine(Path.GetTempPath(), "arpg-player-" + Guid.NewGuid().ToString("N"));
-		public readonly bool reachedTitle, bootFinished, titleController, touchScreenShown;
+		public readonly bool reachedTitle, bootFinished, titleController, touchScreenShown, retryShown;
 		public readonly string levelAtTitle, accountAtTitle;
 		public readonly int serverAccountsAtTitle;
 
-		public PlayerStart()
+		public PlayerStart() : this(false) { }
+
+		// serverLate: Boot first finds no server; its retry window is answered once the server is up (J1).
+		internal PlayerStart(bool serverLate)
 		{
 			GameProcess.Restart(dataDir);
-			server = GameProcess.StartServer();
+			int port = GameProcess.FreePort();
 			SceneTable.Register();
-			Application.LoadLevel("Boot");
+			if (serverLate)
+			{
+				Boot.ip_addr = "http://127.0.0.1:" + port + "/socialsv/";
+				Application.LoadLevel("Boot");
+				retryShown = RunUntil(() => MonoSingleton<CommonWindow>.GetInstance().GetActive());
+			}
+			server = GameProcess.StartServer(port);
+			if (serverLate) UICamera.Click(GameObject.Find(RetryButton));
+			else Application.LoadLevel("Boot");
 			reachedTitle = RunUntil(() => Application.loadedLevelName == "Title" && Shown(StartButton));
 			levelAtTitle = Application.loadedLevelName;
 			bootFinished = Boot.isFinishedBoot();
@@ -62,15 +74,24 @@ namespace ARPG.Tests
 		public static bool Shown(string path) { GameObject go = GameObject.Find(path); return go != null && go.activeInHierarchy; }
 	}
 
-	public class PlayerTests : IClassFixture<PlayerStart>
+	// J1's start: the server is down when Boot first calls it.
+	public sealed class LateServerStart : IDisposable
+	{
+		public readonly PlayerStart start = new PlayerStart(true);
+
+		public void Dispose() { start.Dispose(); }
+	}
+
+	public class PlayerTests : IClassFixture<LateServerStart>
 	{
 		readonly PlayerStart start;
 
-		public PlayerTests(PlayerStart start) { this.start = start; }
+		public PlayerTests(LateServerStart late) { start = late.start; }
 
 		[Fact]
 		public void BootHandshakeLoadsTitle()
 		{
+			Assert.True(start.retryShown, "no retry window while the server was down");
 			Assert.True(start.reachedTitle, "Title's start button did not show; level " + start.levelAtTitle);
 			Assert.True(start.bootFinished);
 			Assert.True(start.titleController);

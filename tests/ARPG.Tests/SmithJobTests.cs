@@ -89,7 +89,8 @@ namespace ARPG.Tests
 			Assert.True(Until(() => C().Step == MenuController.STEP.HOME_MAIN), "not home: " + C().Step);
 		}
 
-		// J8: evolve from the blacksmith menu: the card's recipe (money, two Iron Ore) raises its stage and sets the next stage's stats.
+		// J8: evolve from the blacksmith menu: the screen shows the card's recipe (money, two Copper Ore), which raises its stage and sets
+		// the next stage's stats.
 		[Fact]
 		public void J08_EvolveUsesTheRecipeAndRaisesTheStage()
 		{
@@ -106,6 +107,9 @@ namespace ARPG.Tests
 			Click(Picker + Us().cardStock.FindIndex(c => c.id == id));
 			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_EVO && PlayerStart.Shown("MenuPanel/m_evoSel/MenuBtnDecide")), "no evolve screen: " + C().Step);
 			EngineHost.RunFrames(30);
+			// The screen shows the card, its stage, the recipe's cost and its material as held / needed.
+			Func<string, string> label = p => GameObject.Find("MenuPanel/m_evoSel/EvoInfo/" + p).GetComponent<UILabel>().text;
+			Assert.Equal(new[] { "Bronze Blade", "0/2", "100", "Copper Ore 2/2" }, new[] { label("Name"), label("Evo"), label("Price"), label("Mats") });
 			Click("MenuPanel/m_evoSel/MenuBtnDecide");
 			Assert.True(Until(() => C().Step == MenuController.STEP.EVOLUTION_ANIME && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no result: " + C().Step);
 			EngineHost.RunFrames(10);
