@@ -82,6 +82,7 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn")), "no change window");
 			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
 			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
+			Assert.Equal(Singleton<UserStatus>.GetInstance().GetCard(sword).name, GameObject.Find("MenuPanel/m_equipMain/Slots/Weapon/Name").GetComponent<UILabel>().text);
 			MenuJobTests.Controller().SetReturn();
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
 			Assert.Contains(sword, SheetCards(0));
