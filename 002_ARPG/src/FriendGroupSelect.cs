@@ -4,9 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// The chat-room picker of the group chat page: a scrolling list of the player's chat rooms
-/// (UserStatus.mChatRooms), each row with the room's title, its member count and a mark for unread
-/// posts. Clicking a row hands the room's index to the callback given to Show / UpdateList. It
-/// fades in and out; the state moves Activating -> Activated and Deactivating -> Deactivated.
+/// (UserStatus.mChatRooms), each row with the room's title, its newest post (the room list's comment,
+/// which PostToChatRoom also sets) and a mark for unread posts. Clicking a row hands the room's index
+/// to the callback given to Show / UpdateList. It fades in and out; the state moves Activating ->
+/// Activated and Deactivating -> Deactivated.
 /// </summary>
 public class FriendGroupSelect : MonoBhvEx
 {
@@ -30,7 +31,7 @@ public class FriendGroupSelect : MonoBhvEx
 	public class RoomViewObj : IsvViewObj
 	{
 		private UILabel mTitleLbl;
-		private UILabel mMemberLbl;
+		private UILabel mCommentLbl;
 		private GameObject mNewGo;
 		public EventListener mFrameBtnListener;
 
@@ -38,7 +39,7 @@ public class FriendGroupSelect : MonoBhvEx
 			: base(tran, x, y)
 		{
 			mTitleLbl = tran.BrutalFind("LabelTitle").GetComponent<UILabel>();
-			mMemberLbl = tran.BrutalFind("LabelMember").GetComponent<UILabel>();
+			mCommentLbl = tran.BrutalFind("LabelComment").GetComponent<UILabel>();
 			mNewGo = tran.BrutalFind("New").gameObject;
 			mFrameBtnListener = EventListener.Get(tran.gameObject);
 		}
@@ -47,7 +48,7 @@ public class FriendGroupSelect : MonoBhvEx
 		{
 			RoomDataObj room = (RoomDataObj)dObj;
 			mTitleLbl.text = room.mRoom.title;
-			mMemberLbl.text = room.mRoom.members.Count.ToString();
+			mCommentLbl.text = room.mRoom.comment;
 			mNewGo.SetActive(room.mUnread);
 			mFrameBtnListener.mObj = room;
 		}

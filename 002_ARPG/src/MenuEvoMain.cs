@@ -53,10 +53,13 @@ public class MenuEvoMain : MonoBhvEx
 	{
 		if (mShowResult || MonoSingleton<RequestManager>.GetInstance().GetIsOrderRequesting()) return;
 		mShowResult = true;
-		// The order's result goes into the card (its stage and stats) and the money, as MenuTrainMain does for training.
+		// The order's result goes into the card (its stage and stats) and the money, as MenuTrainMain does for training; the
+		// recipe's materials are spent from the items, as the craft's order does (UpdateRecipeMaterial, before the card takes
+		// the next stage's recipe).
 		UserStatus us = Singleton<UserStatus>.GetInstance();
 		if (us.orderEvo != null && baseCard != null)
 		{
+			if (baseCard.recipe != null) us.UpdateRecipeMaterial(baseCard.recipe);
 			baseCard.UpdateFromEvoOrder(us.orderEvo);
 			us.playerState.money = us.orderEvo.money;
 			us.orderEvo = null;

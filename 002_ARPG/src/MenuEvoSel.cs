@@ -63,11 +63,23 @@ public class MenuEvoSel : MonoBhvEx
 		SetEnd();
 	}
 
-	/// <summary>Decide button: orders the evolution and hands over to MenuEvoMain.</summary>
+	/// <summary>
+	/// Decide button: orders the evolution and hands over to MenuEvoMain. As the craft and train
+	/// screens do, too few materials or too little money for the card's recipe opens its window and
+	/// sends nothing.
+	/// </summary>
 	public void SetDecide()
 	{
 		RequestManager rm = MonoSingleton<RequestManager>.GetInstance();
 		if (m_isDecide || rm.GetIsRequesting() || cardData == null || cardData.evoMax <= cardData.evo) return;
+		UserStatus us = Singleton<UserStatus>.GetInstance();
+		string shortWin = cardData.recipe == null ? null : !us.IsHaveRecipeMaterial(cardData.recipe) ? "CmnErrShortMat" : cardData.recipe.price > us.playerState.money ? "CmnErrShortMoney" : null;
+		if (shortWin != null)
+		{
+			MonoSingleton<CommonWindow>.GetInstance().Open(shortWin, null, null);
+			SoundManager.GetInstance().PlayOneShot("Sound/SeSystem/sys_touch_no01", 1f, 1f);
+			return;
+		}
 		rm.RequestOrderEvo(cardData, true);
 		mCardSelType = CardSelType.ProceedEvo;
 		m_isDecide = true;

@@ -99,7 +99,7 @@ namespace GameServer
 		void AddPresent(Account a, int std, int num, string desc)
 		{
 			JsonObject m = ItemMaster(std);
-			a.Presents.Add(new JsonObject { ["uid"] = nextId++, ["item_stdid"] = std, ["item_num"] = num, ["item_name"] = m == null ? "" : (string)m["name"], ["description"] = desc, ["time"] = Now(), ["type"] = 1 });
+			a.Presents.Add(new JsonObject { ["uid"] = nextId++, ["item_stdid"] = std, ["item_num"] = num, ["item_name"] = m == null ? "" : (string)m["name"], ["description"] = desc, ["time"] = NowMs(), ["type"] = 1 });
 		}
 
 		JsonObject ItemData(int std, int num)
@@ -156,12 +156,17 @@ namespace GameServer
 		JsonObject State(Account a)
 		{
 			return new JsonObject { ["level"] = a.Level, ["exp"] = a.Exp, ["stp_val"] = a.Stp, ["stp_time"] = (a.StpTime - a.Stp * StpHealSec()) * 1000, ["money"] = a.Money, ["cp"] = a.Cp, ["gacha_point"] = a.GachaPoint,
-				["ware_house_size"] = a.WareHouseSize, ["equip_max"] = a.EquipMax, ["friend_num"] = a.Friends.Count, ["friend_max"] = a.FriendMax, ["current_single_world_id"] = 1 };
+				["ware_house_size"] = a.WareHouseSize, ["equip_max"] = a.EquipMax, ["friend_num"] = a.Friends.Count, ["friend_max"] = a.FriendMax, ["current_single_world_id"] = 1,
+				["is_ev_change"] = EventShop(2), ["is_ev_reward"] = EventShop(3) };
 		}
+
+		// 1 while the data has an event (event.json) and goods in the shop of that eTradeShopType (2 event exchange, 3 event reward): the
+		// home's exchange menu (MenuHomeSubExchange) shows the event's entries then
+		int EventShop(int type) { return events["events"].AsArray().Count > 0 && shop["goods"].AsArray().Any(g => (int)g["shop"] == type) ? 1 : 0; }
 
 		JsonObject Friend(Account a, int stat)
 		{
-			return new JsonObject { ["id"] = a.UserId, ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = Now() };
+			return new JsonObject { ["id"] = a.UserId, ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = NowMs() };
 		}
 
 		static int FriendStat(Account a, Account x) { return a.Friends.Contains(x.UserId) ? 3 : a.OffersSent.Contains(x.UserId) ? 2 : x.OffersSent.Contains(a.UserId) ? 1 : 0; }
@@ -550,7 +555,7 @@ namespace GameServer
 			case "ChatGroupRoomCreate": {
 				long id = nextId++;
 				JsonArray members = new JsonArray(a.UserId); foreach (long m in Ls(f, "member_ids")) if (m != a.UserId) members.Add((int)m);
-				chatRooms[id] = new JsonObject { ["title"] = S(f, "title"), ["members"] = members, ["messages"] = new JsonArray(), ["time"] = Now() };
+				chatRooms[id] = new JsonObject { ["title"] = S(f, "title"), ["members"] = members, ["messages"] = new JsonArray() };
 				return new JsonObject { ["chat_thread"] = Thread(id) };
 			}
 			case "ChatGroupRoomList": return new JsonObject { ["chat_thread_list"] = Arr(chatRooms.Where(r => r.Value["members"].AsArray().Any(m => (int)m == a.UserId)).Select(r => (JsonNode)Thread(r.Key))) };
@@ -560,7 +565,7 @@ namespace GameServer
 			case "ChatExit": { JsonObject r = Room(L(f, "thread_id")); JsonNode me = r["members"].AsArray().FirstOrDefault(m => (int)m == a.UserId); if (me != null) r["members"].AsArray().Remove(me); return new JsonObject { ["is_success"] = 1 }; }
 			case "Chat": {
 				JsonObject r = Room(L(f, "thread_id"));
-				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = NowMs() }); r["time"] = Now(); }
+				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = NowMs() }); }
 				return new JsonObject { ["chat_record_list"] = Arr(r["messages"].AsArray().Where(m => (long)m["time"] >= L(f, "time")).Select(m => { JsonObject o = (JsonObject)Clone(m); o["isMine"] = (int)m["user_id"] == a.UserId ? 1 : 0; return (JsonNode)o; })) };
 			}
 			case "ChatNewMessage": {
@@ -776,7 +781,8 @@ namespace GameServer
 		static int Has(Account a, int std) { int n; return std == 10000 ? a.Money : std == 10001 ? a.Cp : std == 10003 ? a.GachaPoint : a.Items.TryGetValue(std, out n) ? n : 0; }
 		JsonObject CardOf(Account a, long id) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); return c; }
 		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }
-		JsonObject Thread(long id) { JsonObject r = chatRooms[id]; return new JsonObject { ["threadId"] = id, ["time"] = (long)r["time"], ["title"] = (string)r["title"], ["refreshInterval"] = 10.0 }; }
+		// a room-list entry (SSvChatThread): its newest post (comment) and that post's time in ms (0 while it has none), which the row shows
+		JsonObject Thread(long id) { JsonObject r = chatRooms[id]; JsonNode last = r["messages"].AsArray().LastOrDefault(); return new JsonObject { ["threadId"] = id, ["time"] = last == null ? 0 : (long)last["time"], ["title"] = (string)r["title"], ["comment"] = last == null ? "" : (string)last["comment"], ["refreshInterval"] = 10.0 }; }
 		// The cards of the equipment sheet in use (the first equipment set's sheet "now").
 		List<JsonObject> SheetCards(Account u)
 		{

@@ -116,7 +116,7 @@ namespace ARPG.Tests
 			Call("StartSolo", 1, 101);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			GameServer.Account account = Account();
-			int money = account.Money, ore = account.Items[2001];
+			int money = account.Money, ore = account.Items[100003];
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			ActionMain main = ActionMain.getInstance();
@@ -127,7 +127,7 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
 			Assert.Equal(money + 100, account.Money);
 			Assert.Equal(1, account.DungeonClears[10101]);
-			Assert.Equal(ore + 1, account.Items[2001]);
+			Assert.Equal(ore + 1, account.Items[100003]);
 			Func<string> now = ThroughResultStatus("ResultStatusMain");
 			Transform panel = GameObject.Find("ResultPanel").transform;
 			Assert.True(RunUntil(() => now() == "RESULT_REWARD", 300), "step " + now());
@@ -141,12 +141,12 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(() => w.GetActive(), 60), "no CP question");
 			Assert.True(w.is2BtnMode, "no No button");
 			w.OnClickBtn1();
-			Assert.True(RunUntil(() => account.Items.ContainsKey(1002) && !RequestManager.GetInstance().GetIsRequesting(), 300), "not opened");
+			Assert.True(RunUntil(() => account.Items.ContainsKey(200003) && !RequestManager.GetInstance().GetIsRequesting(), 300), "not opened");
 			Assert.Equal(cp - 3, account.Cp);
 			// its OK, then the new item's pop-up, closed as they come; the Open button ends the rewards
 			Transform[] close = { reward.GetLockedGo.transform.Find("OkButton"), reward.GetItemGo.transform.Find("Button") };
 			Assert.True(RunUntil(() => { foreach (Transform b in close) if (b.gameObject.activeInHierarchy) Click(b); return reward.OpenButton.activeInHierarchy; }, 900), "no open button");
-			Assert.Equal(new[] { 2001, 1002 }, Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.stdId));
+			Assert.Equal(new[] { 100003, 200003 }, Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.stdId));
 			Click(reward.OpenButton.transform);
 			// J32: the meeting room (ActionMain kept, its HUD in meeting mode), whose Exit button ends the run for the Menu
 			Assert.True(RunUntil(() => main.Meeting && Action2D.get().meeting.activeInHierarchy, 1200), "step " + now() + " in " + Application.loadedLevelName);

@@ -114,20 +114,20 @@ namespace ARPG.Tests
 			Assert.Equal(size + 10, Singleton<UserStatus>.GetInstance().playerState.wareHouseSize);
 		}
 
-		// J11: the item list (the house's "sell"); an item tapped opens the sell window (count 1 by its seek bar), its OK and the
-		// common window's OK sell it (ItemSell): one fewer on the server and in the client's stock, its price added, the report
-		// showing the money.
+		// J11: the item list (the house's "sell"); an item of the data (the potion) tapped opens the sell window (count 1 by its seek
+		// bar), its OK and the common window's OK sell it (ItemSell): one fewer on the server and in the client's stock (its own count,
+		// which takes only std ids in StdId's item range), its price added, the report showing the money.
 		[Fact]
 		public void J11_ItemSellSellsTheChosenItem()
 		{
 			Account acc = start.Account();
 			OpenHouse("BtnSell", MenuController.STEP.ITEM, () =>
 			{
-				lock (start.server.Endpoints) acc.Items[100001] = 5;
+				lock (start.server.Endpoints) acc.Items[200002] = 5;
 				MonoSingleton<RequestManager>.GetInstance().RequestItemStock(true);
 				Assert.True(PlayerStart.RunUntil(() => Idle() && Singleton<UserStatus>.GetInstance().itemStock != null));
 			});
-			int money = acc.Money, idx = Singleton<UserStatus>.GetInstance().itemStock.Keys.ToList().IndexOf(100001);
+			int money = acc.Money, idx = Singleton<UserStatus>.GetInstance().itemStock.Keys.ToList().IndexOf(200002);
 			SelBaseCardTarget row = UnityEngine.Object.FindObjectsOfType<SelBaseCardTarget>().FirstOrDefault(t => t.gameObject.activeInHierarchy && Field<int>(t, "m_id") == idx);
 			Assert.True(row != null, "item not listed");
 			UICamera.Click(row.gameObject);
@@ -137,10 +137,10 @@ namespace ARPG.Tests
 			List<string> windows = StartJob.WatchWindows();
 			UICamera.Click(overall.transform.Find("DoubleConfirm/ConfirmBtn").gameObject);
 			// the question answered, then the report (its rare-stone part cut out) with the money after the sale
-			Assert.True(Answering(() => windows.LastOrDefault() == "WarehouseCnfSell" && acc.Items[100001] == 4 && Idle()), "not sold: " + string.Join(",", windows));
-			Assert.Contains((money + 6).ToString(), MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
-			Assert.Equal(money + 6, acc.Money);
-			Assert.Equal(4, Singleton<UserStatus>.GetInstance().itemStock[100001].num);
+			Assert.True(Answering(() => windows.LastOrDefault() == "WarehouseCnfSell" && acc.Items[200002] == 4 && Idle()), "not sold: " + string.Join(",", windows));
+			Assert.Contains((money + 10).ToString(), MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
+			Assert.Equal(money + 10, acc.Money);
+			Assert.Equal(4, Singleton<UserStatus>.GetInstance().itemStock[200002].num);
 			Assert.Equal(acc.Money, Singleton<UserStatus>.GetInstance().playerState.money);
 		}
 

@@ -205,12 +205,12 @@ namespace ARPG.Tests
 			Assert.DoesNotContain(us.cardStock, c => c.id == card.id);
 			Assert.Equal(Money(), afterSale);   // the reply's total is the player's money
 
-			int potions = us.ItemNum(1001), before = us.playerState.money;
-			rm.RequestOrderSellItem(1001, 2);
+			int potions = us.ItemNum(200002), before = us.playerState.money;
+			rm.RequestOrderSellItem(200002, 2);
 			Wait();
 			rm.RequestItemStock(true);
 			Wait();
-			Assert.Equal(potions - 2, us.ItemNum(1001));
+			Assert.Equal(potions - 2, us.ItemNum(200002));
 			Assert.True(Money() > before);
 			Assert.Single(defaultErrors);
 		}
@@ -235,14 +235,14 @@ namespace ARPG.Tests
 		public void NormalShopBuyTakesMoneyAndGivesTheGoods()
 		{
 			NewPlayer("Eve");
-			int money = us.playerState.money, potions = us.ItemNum(1001);
+			int money = us.playerState.money, potions = us.ItemNum(200002);
 			rm.RequestOrderBuyNormalShop(1);
 			Wait(() => us.buyItemShop != null);
 			Assert.Single(us.buyItemShop);
 			Assert.Equal(money - 25, Money());
 			rm.RequestItemStock(true);
 			Wait();
-			Assert.Equal(potions + 3, us.ItemNum(1001));
+			Assert.Equal(potions + 3, us.ItemNum(200002));
 			Assert.Empty(defaultErrors);
 		}
 
@@ -252,9 +252,9 @@ namespace ARPG.Tests
 			NewPlayer("Fay");
 			rm.RequestGameFactoryItems(0, true);
 			Wait();
-			GameData.FactoryItem potion = us.gameFactoryItems[0].First(x => x.stdId == 1001);
-			int potions = us.ItemNum(1001);
-			rm.RequestOrderFactoryCreate(0, 1001, 1, potion.recipe);
+			GameData.FactoryItem potion = us.gameFactoryItems[0].First(x => x.stdId == 200002);
+			int potions = us.ItemNum(200002);
+			rm.RequestOrderFactoryCreate(0, 200002, 1, potion.recipe);
 			Wait();
 			Assert.Equal(1, us.playerFactories[0].createNum);
 
@@ -272,7 +272,7 @@ namespace ARPG.Tests
 			Assert.Equal(0, us.playerFactories[0].createNum);
 			rm.RequestItemStock(true);
 			Wait();
-			Assert.Equal(potions + 1, us.ItemNum(1001));
+			Assert.Equal(potions + 1, us.ItemNum(200002));
 		}
 
 		[Fact]

@@ -144,6 +144,10 @@ namespace ARPG.Tests
 			Assert.Equal(acc.Presents.Count, Singleton<UserStatus>.GetInstance().mPresentDatas.Count);
 			PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting());
 			EngineHost.RunFrames(40);
+			// each row's time since it was sent (the list's times in ms): minutes
+			List<string> added = GameObject.Find("MenuPanel/m_menuPresentBox").GetComponentsInChildren<UILabel>().Where(l => l.name == "TimeAdded" && l.gameObject.activeInHierarchy).Select(l => l.text).ToList();
+			Assert.NotEmpty(added);
+			Assert.All(added, t => Assert.EndsWith(" minutes ago", t));
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuPresentBox/AcceptAllBtn"));
 			Assert.True(ConfirmWindow(), "no confirmation");
 			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown("MenuPanel/m_menuPresentBox/AcceptAllBtn")));

@@ -143,13 +143,13 @@ namespace ARPG.Tests
 			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home");
 			Account acc = start.Account();
 			acc.GachaPoint = Singleton<UserStatus>.GetInstance().playerState.gachaPoint = 100;   // the gacha test may have spent them
-			int money = acc.Money, cp = acc.Cp, points = acc.GachaPoint, potions = acc.Items[1001];
+			int money = acc.Money, cp = acc.Cp, points = acc.GachaPoint, potions = acc.Items[200002];
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenItemShop"));
 			Buy("Potion x3");
 			Buy("Hi-Potion");
 			Assert.Equal(money - 25, acc.Money);
 			Assert.Equal(cp - 5, acc.Cp);
-			Assert.Equal(potions + 3, acc.Items[1001]);
+			Assert.Equal(potions + 3, acc.Items[200002]);
 			Assert.Equal(money - 25, Singleton<UserStatus>.GetInstance().playerState.money);
 			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home again");
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenExchange0"));

@@ -89,9 +89,9 @@ namespace ARPG.Tests
 			Assert.True(Until(() => C().Step == MenuController.STEP.HOME_MAIN), "not home: " + C().Step);
 		}
 
-		// J8: evolve from the blacksmith menu: the card's recipe (money, two Iron Ore) raises its stage and sets the next stage's stats.
-		// Evolving again without the ore is refused by the server as RequestOrderEvo's failure branch takes it: the error window with
-		// the server's message, whose button reboots to the title (the branch keeps its request check), and the player comes back home.
+		// J8: evolve from the blacksmith menu: the card's recipe (money, two Copper Ore) raises its stage and sets the next stage's stats.
+		// Evolving again without the ore is refused by the evolve screen itself, as the craft screen does: its "not enough materials"
+		// window, no order sent, and the screen stays until its home button.
 		[Fact]
 		public void J08_EvolveUsesTheRecipeAndRaisesTheStage()
 		{
@@ -125,13 +125,13 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(30);
 			Click("MenuPanel/m_evoSel/MenuBtnDecide");
 			Assert.True(Until(() => Window().GetActive()), "no refusal: " + C().Step);
-			Assert.Equal("Not enough materials.", GameObject.Find("MenuCommonWindow/BodyStr").GetComponent<UILabel>().text);
+			Assert.Equal("You do not have enough materials.", GameObject.Find("MenuCommonWindow/BodyStr").GetComponent<UILabel>().text);
+			Assert.False(MonoSingleton<RequestManager>.GetInstance().GetIsOrderRequesting());
 			Window().OnClickBtn1();
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Title" && PlayerStart.Shown("Root/TitleAct/Touch Screen")), "no title: " + Application.loadedLevelName);
-			Click("Root/TitleAct/Touch Screen");
-			Assert.True(PlayerStart.RunUntil(() => C() != null && C().Step == MenuController.STEP.TOTAL_INFO && PlayerStart.Shown("MenuPanel/m_menuTotalInfo")), "no menu: " + Application.loadedLevelName);
-			Click("MenuPanel/m_menuTotalInfo/Header/BtnClose");
-			Assert.True(MenuJobTests.AtHome(), "not home");
+			EngineHost.RunFrames(30);
+			Assert.Equal(MenuController.STEP.SEL_EVO, C().Step);
+			Click("MenuPanel/m_evoSel/HomeBtn");
+			Assert.True(Until(() => C().Step == MenuController.STEP.HOME_MAIN), "not home: " + C().Step);
 			Assert.Equal(1, (int)start.Account().Cards[id]["evo"]);
 		}
 
@@ -196,7 +196,7 @@ namespace ARPG.Tests
 			lock (start.server.Endpoints) start.Account().Items[100002] = 5;
 			Us().itemStock = null;
 			Account acc = start.Account();
-			int potions = acc.Items[1001], money = acc.Money, cp = acc.Cp;
+			int potions = acc.Items[200002], money = acc.Money, cp = acc.Cp;
 			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DRUG + "/Open/Btn");
 			Func<bool> start1 = () =>
 			{
@@ -209,7 +209,7 @@ namespace ARPG.Tests
 				return Until(() => FactoryStep() == "ITEM_PRODUCTION");
 			};
 			Assert.True(Until(() => C().Step == MenuController.STEP.FACTORY) && start1(), "not started: " + C().Step + " " + FactoryStep());
-			Assert.Equal(1001, (int)acc.Craft[0]["std_id"]);
+			Assert.Equal(200002, (int)acc.Craft[0]["std_id"]);
 			Assert.Equal(4, acc.Items[100002]);
 			Assert.Equal(money - 5, acc.Money);
 			// While it is being made, the production button asks to cancel.
@@ -225,10 +225,10 @@ namespace ARPG.Tests
 			Assert.True(TapUntilWindow(Factory + "m_create/m_btnDecide"), "no receive");
 			Window().OnClickBtn1();
 			Assert.True(Until(() => FactoryStep() == "ITEM_SEL"), "not received: " + FactoryStep());
-			Assert.Equal(potions + 1, acc.Items[1001]);
+			Assert.Equal(potions + 1, acc.Items[200002]);
 			Assert.Equal(cp - 2, acc.Cp);
 			Assert.Equal(3, acc.Items[100002]);
-			Assert.Equal(potions + 1, Us().ItemNum(1001));
+			Assert.Equal(potions + 1, Us().ItemNum(200002));
 			Assert.Equal(0, (int)acc.Craft[0]["create_num"]);
 		}
 

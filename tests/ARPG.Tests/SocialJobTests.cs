@@ -159,13 +159,15 @@ namespace ARPG.Tests
 			Assert.Contains(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
 
 			Tab("FriendListBtn", FriendController.STEP.FRIENDLIST);
+			// the row's last login (the list's time in ms): just now
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "FriendListMain").GetComponentsInChildren<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == "Online now")), "no last login");
 			RowButton("FriendListMain", "DeleteBtn", "Carol", true);
 			Assert.False(ServerFriends(carol).ContainsKey(meUser));
 			Assert.DoesNotContain(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
 		}
 
-		// J26: a friend's group room with the friend's message opens from the group chat page; a message typed and sent
-		// there reaches the room on the server.
+		// J26: a friend's group room, its row showing the friend's message as its newest post and the unread mark (the list's
+		// times in ms), opens from the group chat page; a message typed and sent there reaches the room on the server.
 		[Fact]
 		public void GroupChatShowsTheRoomAndSendsAMessage()
 		{
@@ -175,6 +177,8 @@ namespace ARPG.Tests
 			Call("FriendAccept", me, "ids", carolUser.ToString());
 			long room = (long)Call("ChatGroupRoomCreate", carol, "title", "Tea", "member_ids", meUser.ToString())["chat_thread"]["threadId"];
 			Call("Chat", carol, "thread_id", room.ToString(), "message", "hello from Carol", "time", "0");
+			// the player's saved read time of the chat (ms): a minute before Carol's post, so the room is unread
+			Singleton<LocalSaveData>.GetInstance().chatTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000;
 			OpenFriends();
 
 			Tab("GroupChatBtn", FriendController.STEP.GROUPCHAT_GROUP);
@@ -182,9 +186,11 @@ namespace ARPG.Tests
 			FriendGroupSelect rooms = GameObject.Find(Panel + "GroupChatMain").GetComponent<FriendGroupChatMain>().m_ChatRoomSel;
 			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated && (row = rooms.GetComponentsInChildren<EventListener>()
 				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj is FriendGroupSelect.RoomDataObj && ((FriendGroupSelect.RoomDataObj)l.mObj).mRoom.title == "Tea")) != null), "no room row");
+			Assert.Equal("hello from Carol", row.transform.Find("LabelComment").GetComponent<UILabel>().text);
+			Assert.True(row.transform.Find("New").gameObject.activeSelf, "no unread mark");
 			UICamera.Click(row.gameObject);
 			const string Chat = Panel + "GroupChatMain/GroupChat/";
-			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "GroupChatMain").GetComponentsInChildren<UILabel>()
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Chat + "MsgScroller").GetComponentsInChildren<UILabel>()
 				.Any(l => l.gameObject.activeInHierarchy && l.text.Contains("hello from Carol"))), "no message from Carol");
 
 			GameObject.Find(Chat + "Input").GetComponent<UIInputLostFocusSubmit>().value = "hi Carol";
