@@ -19,6 +19,7 @@ public static partial class SceneTable
 		GameObject uiRoot = Array.Find(roots, r => r.name == "UI Root (2D)");
 		Child(uiRoot, "Camera/Indicator/IndConnect");
 		AddCommonWindowUnder(uiRoot.transform.Find("Camera").gameObject);   // the confirm windows of requests and removals
+		CpPurchaseAgeCheck(CpPurchasePage(uiRoot.transform.Find("Camera").gameObject));   // the CP shop, when CP is short for more friend slots
 		controller.m_homeInfo.Init();   // the header's info strip is shown by the controller without initialising it
 		controller.m_homeCall.gameObject.SetActive(false);   // the co-op call window opens when a call comes
 		HomeCall(controller.m_homeCall);
@@ -45,6 +46,8 @@ public static partial class SceneTable
 			// each list page has its own player list; the search result its own list base and row
 			FieldInfo list = type.GetField("m_FriendList");
 			if (list != null) list.SetValue(c, ScrollRows(Child(t.gameObject, "m_FriendList"), "FriendListBase", "FriendListPos/FriendList/FriendListFrame").GetComponent<FriendList>());
+			// the slot count's expand button (a ticket, CP, or the CP shop when short)
+			if (c is FriendListMain) Child(t.gameObject, "FriendSlotExpandingBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "RequestFriendExpandingBtn"));
 			if (c is FriendSearchMain)
 			{
 				FriendSearchResult result = Child(t.gameObject, "m_SerchResult").GetComponent<FriendSearchResult>();
@@ -59,6 +62,8 @@ public static partial class SceneTable
 				SocialWire(input, input.gameObject, shared, 1);
 				result.m_FriendListBase = ScrollRows(result.gameObject, "FriendListBase", "FriendListPos/FriendList/FriendListFrame").transform.Find("FriendListBase").gameObject;
 				SocialWire(result, result.gameObject, shared, 1);
+				// the result's "search again" button goes back to the search fields
+				Child(result.gameObject, "ResearchBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnclickReserchBtn"));
 			}
 			if (c is FriendGroupChatMain)
 			{
@@ -66,6 +71,14 @@ public static partial class SceneTable
 				chat.m_ChatRoomSel = ScrollRows(Child(t.gameObject, "m_ChatRoomSel"), "GroupListBase", "GroupListPos/GroupList/GroupListFrame").GetComponent<FriendGroupSelect>();
 				chat.m_FriendSelect = ScrollRows(Child(t.gameObject, "m_FriendSelect"), "FriendListBase", "GroupFriendListFrame").GetComponent<FriendGroupFriendSelect>();
 				chat.m_FriendSelect.m_FriendListBase = chat.m_FriendSelect.transform.Find("FriendListBase").gameObject;
+				SocialWire(chat.m_FriendSelect, chat.m_FriendSelect.gameObject, shared, 1);   // its count label
+				// its list slides up from below the screen (its tween's from: hidden, to: shown)
+				TweenPosition slide = Child(chat.m_FriendSelect.gameObject, "FriendListBase/GroupFriendListPos").GetComponent<TweenPosition>();
+				slide.from = new Vector3(0f, -700f, 0f);
+				slide.to = Vector3.zero;
+				// the room list's new-group button (friends to invite are picked next) and the picker's submit button (the room name next)
+				Child(chat.m_ChatRoomSel.gameObject, "NewGroupBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(chat, "OnClickNewGroupBtn"));
+				Child(chat.m_FriendSelect.gameObject, "SubmitBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(chat, "OnClickSubmitBtn"));
 				ScrollRows(Child(t.gameObject, "GroupChatMemberslist"), "Bg/UserScroller", "ItemWrapper");
 				ScrollRows(Child(t.gameObject, "GroupChatParticipant"), "Bg/UserScroller", "ItemWrapper");
 				ScrollRows(Child(t.gameObject, "GroupChat"), "MsgScroller", "MsgMine/Bubble");

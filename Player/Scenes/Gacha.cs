@@ -37,10 +37,13 @@ public static partial class SceneTable
 		// The draw screen: its labels and tutorial window (inspector fields), the connect guard, the top with the tabs.
 		GameObject mainGo = Child(panel, "MenuGachaMain");
 		MenuGachaMain main = mainGo.AddComponent<MenuGachaMain>();
-		WireFields(main, mainGo, new Dictionary<Type, Component>(), 0);
+		// (the tutorial window's links to the Menu scene's panels stay empty here: made, they would start the Menu inside Gacha)
+		Dictionary<Type, Component> noMenu = new Dictionary<Type, Component>();
+		foreach (Type t in new[] { typeof(MenuHomeMain), typeof(MenuFactoryItemList), typeof(MenuSelBaseCard), typeof(MenuTrainSel), typeof(MenuAddonSel) }) noMenu[t] = null;
+		WireFields(main, mainGo, noMenu, 0);
 		main.m_goConnectGuard.SetActive(false);
 		MenuCommonTutorial tut = main.m_tutorial;
-		WireFields(tut, tut.gameObject, new Dictionary<Type, Component>(), 1);
+		WireFields(tut, tut.gameObject, noMenu, 1);
 		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })
 			tut.m_anim.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
 		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
@@ -64,12 +67,38 @@ public static partial class SceneTable
 		GameObject list = Child(lineUpGo, "CardListPos/CardList");
 		list.AddComponent<UIPanel>(); list.AddComponent<UIScrollView>();
 		Child(list, "CardFrameMiddle");
-		Child(lineUpGo, "CardSortFrame");
-		Child(lineUpGo, "MenuSortCondition").AddComponent<MenuSortCondition>();
+		// the sort bar opens its sort window (the list is sorted and filtered again when it closes)
+		Child(lineUpGo, "CardSortFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(lineUp, "SetSortType"));
+		// its sort window (found by name under the list, as the Menu's is under MenuPanel): the equipment and item roots
+		MenuSortCondition sort = Child(lineUpGo, "MenuSortCondition", false).AddComponent<MenuSortCondition>();
+		WireFields(sort, sort.gameObject, new Dictionary<Type, Component>(), 0);
 
 		// The CP purchase page (Camera/…Panel/CpPurchase), opened by the buy-CP button or a CP shortfall; its product list scrolls.
-		CpPurchaseMain page = CpPurchasePage(camera);
-		// The page's age check (CpPurchaseMain shows and hides it through a user info panel of its own here).
+		CpPurchaseAgeCheck(CpPurchasePage(camera));
+
+		// The result show's 2D part.
+		GameObject resultGo = Child(panel, "GachaResult");
+		Child(resultGo, "TransitionMask").AddComponent<UISprite>();
+		// a new weapon's show: its card (CardL) fades out for as long as the card's clip
+		Child(resultGo, "03_WeaponNew/CardL").GetComponent<Animation>().clip = new AnimationClip { name = "CardL", length = 0.5f };
+		resultGo.AddComponent<GachaResult>();
+	}
+
+	// The CP purchase page under a UI camera (hidden until CpPurchase shows it): its product list scrolls, its back button slides.
+	static CpPurchaseMain CpPurchasePage(GameObject camera)
+	{
+		GameObject cp = Child(camera, "SystemPanel/CpPurchase", false);
+		CpPurchaseMain page = cp.AddComponent<CpPurchaseMain>();
+		page.mScrollView = Child(cp, "Scroll").AddComponent<UIScrollView>();
+		Child(cp, "BtnReturnFrame").AddComponent<TweenPosition>();
+		// its navigator talks in the balloon that the page's fairy summoner shows (MenuFairy/MenuCharaBalloon)
+		Child(cp, "MenuFairy").GetComponent<MenuFairy>().m_balloon = Child(cp, "MenuFairy/MenuCharaBalloon").GetComponent<MenuCharaBalloon>();
+		return page;
+	}
+
+	// The page's age check in a scene without the Menu's user info (CpPurchaseMain shows and hides it through a user info panel of its own).
+	static void CpPurchaseAgeCheck(CpPurchaseMain page)
+	{
 		GameObject infoGo = Child(page.gameObject, "MenuUserInfo", false);
 		MenuUserInfo info = infoGo.AddComponent<MenuUserInfo>();
 		WireFields(info, infoGo, new Dictionary<Type, Component>(), 1);
@@ -82,20 +111,5 @@ public static partial class SceneTable
 			num.SetActive(false);
 		}
 		page.m_menuUserInfo = info;
-
-		// The result show's 2D part.
-		GameObject resultGo = Child(panel, "GachaResult");
-		Child(resultGo, "TransitionMask").AddComponent<UISprite>();
-		resultGo.AddComponent<GachaResult>();
-	}
-
-	// The CP purchase page under a UI camera (hidden until CpPurchase shows it): its product list scrolls, its back button slides.
-	static CpPurchaseMain CpPurchasePage(GameObject camera)
-	{
-		GameObject cp = Child(camera, "SystemPanel/CpPurchase", false);
-		CpPurchaseMain page = cp.AddComponent<CpPurchaseMain>();
-		page.mScrollView = Child(cp, "Scroll").AddComponent<UIScrollView>();
-		Child(cp, "BtnReturnFrame").AddComponent<TweenPosition>();
-		return page;
 	}
 }

@@ -71,8 +71,9 @@ namespace GameServer
 				string accountId = session != null ? session.Value : null;
 				Dictionary<string, string> form = DecodeForm(query, ref accountId);
 				JsonObject res;
-				lock (Endpoints) { res = Answer(name, form, accountId); }
-				string newAccount = Endpoints.ResolvedAccount;
+				string newAccount;
+				// (the session is read under the lock: a call answered meanwhile for another account would hand this client its cookie)
+				lock (Endpoints) { res = Answer(name, form, accountId); newAccount = Endpoints.ResolvedAccount; }
 				if (newAccount != null) ctx.Response.AppendCookie(new Cookie("account_id", newAccount, "/"));
 				body = res.ToJsonString();
 			} else {

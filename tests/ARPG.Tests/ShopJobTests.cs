@@ -72,6 +72,13 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find(Gacha + "GachaTop_New/gachalineup"));
 			Assert.True(PlayerStart.RunUntil(() => GachaMain().step == MenuGachaMain.Step.GachaLineUp));
 			Assert.Equal(new[] { 10001, 10101, 20001, 20101 }, us.gachaLineUps.Select(c => c.stdId).ToArray());
+			// its sort bar opens the list's sort window, whose close button shuts it (the list is sorted and filtered again)
+			const string Sort = Gacha + "MenuSelBaseCard/MenuSortCondition";
+			EngineHost.RunFrames(10);
+			UICamera.Click(GameObject.Find(Gacha + "MenuSelBaseCard/CardSortFrame"));
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Sort + "/m_trEquipRoot")), "no sort window");
+			UICamera.Click(GameObject.Find(Sort + "/m_trEquipRoot/CloseBtn"));
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Sort)), "sort window not closed");
 			GachaMain().CloseLineUp();
 			int cards = acc.Cards.Count, points = acc.GachaPoint;
 			Draw();

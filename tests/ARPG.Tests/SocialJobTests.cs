@@ -52,7 +52,7 @@ namespace ARPG.Tests
 		{
 			Dictionary<string, string> f = new Dictionary<string, string>();
 			for (int i = 0; i + 1 < kv.Length; i += 2) f[kv[i]] = kv[i + 1];
-			lock (server) return server.Endpoints.Handle(name, f, account);
+			lock (server.Endpoints) return server.Endpoints.Handle(name, f, account);
 		}
 
 		string NewPlayer(string name)
@@ -130,8 +130,9 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.Shown(NoMessage));
 			Assert.Contains("No player found.", Label(NoMessage + "/Label"));
 
-			GameObject.Find(Panel + "SearchMain").GetComponent<FriendSearchMain>().OnclickReserchBtn();
-			EngineHost.RunFrames(2);
+			UICamera.Click(GameObject.Find(Panel + "SearchMain/m_SerchResult/ResearchBtn"));
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.SEARCH_INPUT), "not back at the search fields");
+			EngineHost.RunFrames(3);
 			Search(bobUser.ToString());
 			Assert.Equal("Bob", Assert.Single(Singleton<UserStatus>.GetInstance().findFriends).name);
 			Assert.False(PlayerStart.Shown(NoMessage));
@@ -164,25 +165,49 @@ namespace ARPG.Tests
 			RowButton("FriendListMain", "DeleteBtn", "Carol", true);
 			Assert.False(ServerFriends(carol).ContainsKey(meUser));
 			Assert.DoesNotContain(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
+
+			// the slot count's expand button: paid with CP (asked, then told), five more slots on the server
+			int max = (int)Call("Home", me)["state"]["friend_max"];
+			UICamera.Click(GameObject.Find(Panel + "FriendListMain/FriendSlotExpandingBtn"));
+			Confirm();
+			Confirm();
+			Assert.Equal(max + 5, (int)Call("Home", me)["state"]["friend_max"]);
 		}
 
-		// J26: a friend's group room with the friend's message opens from the group chat page; a message typed and sent
-		// there reaches the room on the server.
+		// J26: a new group made on the group chat page (its button, the friend picked, submit, a name, OK) is created on the server
+		// with the friend; the friend's message shows in its room, and a message typed and sent there reaches the room on the server.
 		[Fact]
-		public void GroupChatShowsTheRoomAndSendsAMessage()
+		public void GroupChatMakesARoomShowsItAndSendsAMessage()
 		{
 			string carol = NewPlayer("Carol");
 			int carolUser = UserId(carol), meUser = UserId(me);
 			Call("FriendOffer", carol, "ids", meUser.ToString());
 			Call("FriendAccept", me, "ids", carolUser.ToString());
-			long room = (long)Call("ChatGroupRoomCreate", carol, "title", "Tea", "member_ids", meUser.ToString())["chat_thread"]["threadId"];
-			Call("Chat", carol, "thread_id", room.ToString(), "message", "hello from Carol", "time", "0");
 			OpenFriends();
 
 			Tab("GroupChatBtn", FriendController.STEP.GROUPCHAT_GROUP);
+			FriendGroupChatMain main = GameObject.Find(Panel + "GroupChatMain").GetComponent<FriendGroupChatMain>();
+			FriendGroupSelect rooms = main.m_ChatRoomSel;
+			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated), "no room list");
+			UICamera.Click(GameObject.Find(Panel + "GroupChatMain/m_ChatRoomSel/NewGroupBtn"));
+			EventListener pick = null;
+			Assert.True(PlayerStart.RunUntil(() => main.m_FriendSelect.machineState == MonoBhvEx.MachineState.Activated && (pick = main.m_FriendSelect.GetComponentsInChildren<EventListener>()
+				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj is FriendGroupFriendSelect.FrndListDataObj && ((FriendGroupFriendSelect.FrndListDataObj)l.mObj).mFriendData.name == "Carol")) != null), "no Carol to pick");
+			UICamera.Click(pick.gameObject);
+			UIButton submit = GameObject.Find(Panel + "GroupChatMain/m_FriendSelect/SubmitBtn").GetComponent<UIButton>();
+			Assert.True(PlayerStart.RunUntil(() => submit.gameObject.activeInHierarchy && submit.isEnabled), "no submit");
+			UICamera.Click(submit.gameObject);
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_ROOM_NAME), "no room name");
+			GameObject.Find(Panel + "RoomName/Wrapper/Name/InputWrapper").GetComponent<UIInput>().value = "Tea";
+			UICamera.Click(GameObject.Find(Panel + "RoomName/OKBtn"));
+			System.Text.Json.Nodes.JsonNode made = null;
+			Assert.True(PlayerStart.RunUntil(() => (made = Call("ChatGroupRoomList", carol)["chat_thread_list"].AsArray().FirstOrDefault(r => (string)r["title"] == "Tea")) != null), "no room on the server");
+			long room = (long)made["threadId"];
+			Call("Chat", carol, "thread_id", room.ToString(), "message", "hello from Carol", "time", "0");
+
+			// the room row, tapped once the room list has come back (it is reloaded after a room is made)
 			EventListener row = null;
-			FriendGroupSelect rooms = GameObject.Find(Panel + "GroupChatMain").GetComponent<FriendGroupChatMain>().m_ChatRoomSel;
-			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated && (row = rooms.GetComponentsInChildren<EventListener>()
+			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated && Singleton<UserStatus>.GetInstance().mChatRooms != null && (row = rooms.GetComponentsInChildren<EventListener>()
 				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj is FriendGroupSelect.RoomDataObj && ((FriendGroupSelect.RoomDataObj)l.mObj).mRoom.title == "Tea")) != null), "no room row");
 			UICamera.Click(row.gameObject);
 			const string Chat = Panel + "GroupChatMain/GroupChat/";

@@ -143,16 +143,18 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure" && PlayerStart.Shown("AdvController/SkipBtn")), "no story");
 			StartJob.Click("AdvController/SkipBtn");
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Gacha"), "level " + Application.loadedLevelName);
-			// The tutorial windows and the show are tapped through, as a player does.
+			// The tutorial windows and the show are tapped through, as a player does: skipped once the drawn (new) card shows.
 			const string Tut = "UI Root (2D)/Camera/Action2DTutorial", Result = "UI Root (2D)/Camera/MenuPanel/GachaResult/";
 			List<string> tips = new List<string>();
+			bool card = false;
 			Assert.True(PlayerStart.RunUntil(() =>
 			{
 				if (PlayerStart.Shown(Tut)) { tips.Add(GameObject.Find(Tut + "/Title").GetComponent<UILabel>().text); StartJob.Click(Tut); }
+				card |= PlayerStart.Shown(Result + "03_BaseCard_single/NEW");
 				foreach (string b in new[] { Result + "SkipButton", Result + "04_ResultWindow/WindowBg/NextButton" })
-					if (PlayerStart.Shown(b)) StartJob.Click(b);
+					if (PlayerStart.Shown(b) && (card || !b.EndsWith("SkipButton"))) StartJob.Click(b);
 				return Application.loadedLevelName != "Gacha";
-			}), "still on Gacha");
+			}), "still on Gacha, card shown: " + card);
 			// The server's tips 10 and 11: one window before the draw, one after the result.
 			Assert.Equal(new[] { "Your first summon", "Your weapon" }, tips.ToArray());
 			UserStatus us = Singleton<UserStatus>.GetInstance();
