@@ -11,8 +11,11 @@ public static partial class SceneTable
 	static partial void ActionMain(GameObject[] roots)
 	{
 		// The battle's loading screen (a scene object whose script is not in this tree): once ActionMain reports ready it
-		// fades out (1 s) and starts the action (nothing in the code calls ActionMain.start_action).
+		// fades out (1 s) and starts the action, once (nothing in the code calls ActionMain.start_action).
 		Array.Find(roots, r => r.name == "ActionMain").AddComponent<BattleLoadingScreen>();
+		// The battle's common window (the retire question, the continue and stamina windows) under the scene's UI root; the HUD holds
+		// one too (below), which CommonWindow finds once the stage scene has replaced this one.
+		AddCommonWindowUnder(Child(Array.Find(roots, r => r.name == "UI Root (2D)"), "Camera"));
 		Prefab<Camera>("Action/Main Camera");
 		Prefab<ActionCamera>("Action/Main Camera");
 		((GameObject)Resources.Load("Action/Main Camera", typeof(GameObject))).tag = "MainCamera";
@@ -60,6 +63,7 @@ public static partial class SceneTable
 			a2d.chat_window = part("ChatWindow"); a2d.chat_input = part("ChatWindow/Input"); a2d.moribund = part("Moribund");
 			a2d.center = part("Center").transform; a2d.state_info = part("Panel/StateInfo"); a2d.area_num = part("Panel/AreaNum");
 			a2d.m_goConnect = part("Connect");
+			AddCommonWindowUnder(part("Dialog"));   // (not Camera/SystemPanel: the Menu looks its own up by that path while the HUD still stands)
 			a2d.tutorial_button = new[] { "Attack", "Camera", "Items", "Escape" }.Select(b => part("Tutorial/" + b)).ToArray();
 			a2d.tutorial = part("Tutorial").GetComponent<Action2DTutorial>(); a2d.combo = part("Panel/ComboTiming").GetComponent<Action2DComboTiming>();
 			a2d.meeting_gachaP = Enumerable.Range(1, 4).Select(i => part("Meeting_Image/Bottom/Players/Player" + i + "/GetInfor")).ToArray();
@@ -84,11 +88,19 @@ public static partial class SceneTable
 				.Concat(a2d.boss.Select(b => b.GetComponent<Action2DBoss>())).Concat(new[] { ((GameObject)Resources.Load("Action/EnemyGauge", typeof(GameObject))).GetComponent<Action2DEnemyGauge>() }))
 				WireFields(c, c.gameObject, shared, 6);
 			a2d.chat_window.SetActive(false);
+			// the menu button (Action2D.openMenu looks for "MenuBtn") opens the pause menu (hidden until then), whose retire button asks
+			// to leave the run; the item slots use their items (ActionPlayer.buttonItem, on release), an empty one greyed with its name plate
+			// (the name's parent) hidden
+			Child(a2d.panel, "MenuBtn").GetComponent<Action2DButton>().id = Action2D.Button.Menu;
+			a2d.menu.SetActive(false);
+			a2d.menu.GetComponent<Action2DMenu>().stage = part("Menu/Stage").GetComponent<UILabel>();
+			a2d.retire.GetComponent<Action2DButton>().id = Action2D.Button.Retire;
 			foreach (GameObject it in a2d.items)
 			{
+				it.GetComponent<Action2DButton>().id = Action2D.Button.Item1 + Array.IndexOf(a2d.items, it);
 				Action2DItem item = it.GetComponent<Action2DItem>();
 				item.Icon = it.transform.Find("Icon").gameObject; item.Num = it.transform.Find("Badge/Num").gameObject; item.Empty = it.transform.Find("Empty").gameObject;
-				item.Name = it.transform.Find("Name").GetComponent<UILabel>(); item.Btn = it.GetComponent<UIButtonScale>(); item.BtnSpr = it.GetComponent<UISprite>();
+				item.Name = it.transform.Find("NameBase/Name").GetComponent<UILabel>(); item.Btn = it.GetComponent<UIButtonScale>(); item.BtnSpr = it.GetComponent<UISprite>();
 			}
 		}
 	}
@@ -96,11 +108,13 @@ public static partial class SceneTable
 	public class BattleLoadingScreen : MonoBehaviour
 	{
 		float shown;
+		bool started;
 		void Update()
 		{
 			global::ActionMain main = GetComponent<global::ActionMain>();
 			shown = main.isReady() ? shown + Time.deltaTime : 0f;
-			if (shown >= 1f && !global::ActionMain.hasStarted()) main.start_action();
+			// once: a run that has ended (ActionMain.finish) is not started again while its object waits to be destroyed
+			if (shown >= 1f && !started) { started = true; main.start_action(); }
 		}
 	}
 

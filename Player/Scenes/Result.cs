@@ -14,8 +14,9 @@ public static partial class SceneTable
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 		// the tutorial window's links to the Menu scene's panels stay empty here (made, they would start the Menu inside Result)
 		foreach (Type t in new[] { typeof(MenuHomeMain), typeof(MenuFactoryItemList), typeof(MenuSelBaseCard), typeof(MenuTrainSel), typeof(MenuAddonSel) }) shared[t] = null;
-		foreach (Component c in new Component[] { Child(panel, "ResultBg").GetComponent<ResultBg>(), Child(panel, "ResultStatusMain").GetComponent<ResultStatusMain>(),
-			Child(panel, "ResultStatusMainMulti").GetComponent<ResultStatusMain>(),
+		// (the two status panels start hidden: the one the run uses is shown by the controller, the other is never woken)
+		foreach (Component c in new Component[] { Child(panel, "ResultBg").GetComponent<ResultBg>(), Child(panel, "ResultStatusMain", false).GetComponent<ResultStatusMain>(),
+			Child(panel, "ResultStatusMainMulti", false).GetComponent<ResultStatusMain>(),
 			Child(panel, "ResultRewardMain").GetComponent<ResultRewardMain>(),
 			Child(panel, "ResultSubQuestReveal").GetComponent<ResultSubQuestReveal>(), Child(panel, "ResultRequestFriendship").GetComponent<ResultRequestFriendship>(),
 			ctrl.GetComponent<ResultController>() })
@@ -31,6 +32,9 @@ public static partial class SceneTable
 		// locked box's buttons open it by force or with a key (or CP) and its OK closes it
 		ResultRewardMain rw = panel.transform.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
 		rw.m_rewardItemFramePrefab.SetActive(false);
+		// its bonus rates show only with a bonus
+		rw.m_FloraBonusRate.SetActive(false);
+		rw.m_RewardBonusRate.SetActive(false);
 		Child(rw.m_rewardItemFramePrefab, "BoxIcon").AddComponent<TweenAlpha>();
 		Action<GameObject, string> button = (b, method) => b.GetComponent<UIButton>().onClick.Add(new EventDelegate(rw, method));
 		button(rw.OpenButton, "PressOpenButton");

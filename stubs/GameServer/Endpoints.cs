@@ -143,6 +143,17 @@ namespace GameServer
 				["ware_house_size"] = a.WareHouseSize, ["equip_max"] = a.EquipMax, ["friend_num"] = a.Friends.Count, ["friend_max"] = a.FriendMax, ["current_single_world_id"] = 1 };
 		}
 
+		// The result's level gauge (player_before/after_exp_per): the level * 100 plus the percent of the way to the next rank
+		// (player_rank_list exp: the exp a rank starts at); rest: the exp still wanted for it (0 at the last rank).
+		int LevelGauge(Account a, out int rest)
+		{
+			JsonArray ranks = baseData["player_rank_list"].AsArray();
+			JsonNode now = ranks.FirstOrDefault(r => (int)r["rank"] == a.Level), next = ranks.FirstOrDefault(r => (int)r["rank"] == a.Level + 1);
+			int from = now == null ? 0 : (int)now["exp"];
+			rest = next == null ? 0 : Math.Max(0, (int)next["exp"] - a.Exp);
+			return a.Level * 100 + (next == null ? 0 : Math.Clamp((a.Exp - from) * 100 / Math.Max(1, (int)next["exp"] - from), 0, 99));
+		}
+
 		JsonObject Friend(Account a, int stat)
 		{
 			return new JsonObject { ["id"] = a.UserId, ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = Now() };
@@ -570,8 +581,12 @@ namespace GameServer
 					foreach (int l in lockedBoxes[a.UserId])
 						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 1, ["sp_icon"] = 0, ["sp_title"] = "Locked box", ["reward_base"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 1 } });
 				}
+				int rest, gaugeBefore = LevelGauge(a, out rest);
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
-				return new JsonObject { ["end_data"] = new JsonObject { ["reward_box_list"] = boxes, ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint } };
+				// the exp gained raises the level past each rank it reaches; a run has no quest bonus (left out: the client's JSON reads a null as true)
+				while (baseData["player_rank_list"].AsArray().Any(r => (int)r["rank"] == a.Level + 1 && (int)r["exp"] <= a.Exp)) a.Level++;
+				return new JsonObject { ["end_data"] = new JsonObject { ["reward_box_list"] = boxes, ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint,
+					["player_before_exp_per"] = gaugeBefore, ["player_after_exp_per"] = LevelGauge(a, out rest), ["rest_player_exp"] = rest, ["bonus"] = null } };
 			}
 			// the first locked box of the last cleared run, opened with CP (consume_type 0, the box key's CP price), a box key (1), or by force
 			// (2: free, but the lock holds one time in two and the box is lost); cost_item_id/cost_value: what was spent and how much is left

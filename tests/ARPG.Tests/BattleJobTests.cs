@@ -97,6 +97,9 @@ namespace ARPG.Tests
 		public void SoloRunClearedByKillingTheEnemyShowsTheResultAndRewardsThenTheMeetingRoom()
 		{
 			Call("NewPlayer");
+			// (nothing on the way throws: the unused status panel, the HUD, the loading screen after the run)
+			System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception) thrown.Add(c + st); });
 			Call("StartSolo", 1, 101);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			GameServer.Account account = Account();
@@ -114,8 +117,13 @@ namespace ARPG.Tests
 			Assert.Equal(ore + 1, account.Items[2001]);
 			Func<string> now = ThroughResultStatus("ResultStatusMain");
 			Transform panel = GameObject.Find("ResultPanel").transform;
+			// the player's level (1) and the exp still wanted for level 2 (100 in the stand-in's rank table)
+			Transform level = panel.Find("ResultStatusMain/m_gainedExpTran/PlayerLevel");
+			Assert.Equal("1", level.Find("LvNum/Val/Lbl").GetComponent<UILabel>().text);
+			Assert.Equal((100 - account.Exp).ToString(), level.Find("RemainingWrapper/Val").GetComponent<UILabel>().text);
 			Assert.True(RunUntil(() => now() == "RESULT_REWARD", 300), "step " + now());
 			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
+			Assert.False(reward.m_FloraBonusRate.activeSelf);   // a run without a bonus
 			// the drop's box is revealed in the list, then the locked box (10101's "locked": a Hi-Potion) asks to be opened: with CP (3)
 			Assert.True(RunUntil(() => reward.GetLockedGo.activeSelf, 600), "no locked box");
 			Assert.True(reward.ItemList.transform.Find("RewardItemFrame0/ItemIcon").GetComponent<TweenScale>().enabled);
@@ -137,6 +145,7 @@ namespace ARPG.Tests
 			exit.SendMessage("OnPress", true);
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
 			Assert.Null(ActionMain.getInstance());
+			Assert.Empty(thrown);
 		}
 
 		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; a CPU ghost
@@ -199,6 +208,34 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			Assert.True(RunUntil(() => ActionMain.getInstance().isTimeup(), 2100), "no time-up");
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
+			Assert.Equal(0, account.CurrentDungeon);
+			Assert.Equal(money, account.Money);
+		}
+
+		// J30 past the tutorial: the HUD's menu button pauses the run in its menu, whose retire button asks to leave (DungeonExit);
+		// yes ends the run retired (QuestEnd result 2: nothing granted, the run closed) and returns to the Menu.
+		[Fact]
+		public void MenuRetireLeavesTheRunWithoutReward()
+		{
+			Call("NewPlayer");
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+			RequestManager.GetInstance().RequestPlayerBasic(true);
+			Call("StartSolo", 2, 201);
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			GameServer.Account account = Account();
+			int money = account.Money;
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			Func<Action2D.Button, GameObject> button = id => UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == id).gameObject;
+			UICamera.Click(button(Action2D.Button.Menu));
+			Assert.True(Action2D.get().isShowMenu() && ActionMain.getInstance().isPaused(), "no menu");
+			UICamera.Click(button(Action2D.Button.Retire));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
+			w.OnClickBtn1();
+			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);
 		}

@@ -78,6 +78,7 @@ namespace ARPG.Tests
 				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/RegistActor.do?name=Ann&gender=0").Result);
 			rm.RequestPlayerBasic(true);
 			rm.RequestCurrentActor(true);
+			rm.RequestSeqTutorial();
 			rm.RequestInitData();
 			Wait();
 			rm.RequestCardStock(true);
