@@ -40,6 +40,32 @@ public static partial class SceneTable
 				rope.poleR.transform.localPosition = new Vector3(4f, 0f, 0f);
 				rope.poleL = Child(root, "poleL");
 				break;
+			case "LinePositionIW":
+				// A line from its root to its point, 4 units apart (its texture tiles once per unit).
+				LinePositionIW iw = root.GetComponent<LinePositionIW>();
+				iw.m_root = LinePoint(root, "root", Vector3.zero);
+				iw.m_point = LinePoint(root, "point", new Vector3(4f, 0f, 0f));
+				break;
+			case "LinePositionTR":
+				// The same in world positions.
+				LinePositionTR tr = root.GetComponent<LinePositionTR>();
+				tr.m_root = LinePoint(root, "root", Vector3.zero);
+				tr.m_point = LinePoint(root, "point", new Vector3(4f, 0f, 0f));
+				break;
+			case "LinePosition3IW":
+				// Three rows (a, b, c) of four points a unit apart, on a line of 12 points.
+				LinePosition3IW three = root.GetComponent<LinePosition3IW>();
+				root.GetComponent<LineRenderer>().SetVertexCount(12);
+				for (int i = 0; i < 12; i++)
+				{
+					string name = "root_" + "abc"[i / 4] + (i % 4 + 1);
+					typeof(LinePosition3IW).GetField("m_" + name).SetValue(three, LinePoint(root, name, new Vector3(i % 4, i / 4, 0f)));
+				}
+				break;
+			case "TestStage":
+				// The stage scene to load, from its bundle beside the player's data (AssetBundles/TestStageAndroid2).
+				root.GetComponent<TestStage>().scene = "MeadowStage";
+				break;
 			case "TestAnimationPlayer":
 				Clips(root.GetComponent<Animation>(), "idle", "walk", "attack");
 				break;
@@ -58,6 +84,13 @@ public static partial class SceneTable
 				root.GetComponent<ActionViewerCamera>().dist = 5f;
 				break;
 		}
+	}
+
+	static GameObject LinePoint(GameObject parent, string name, Vector3 at)
+	{
+		GameObject p = Child(parent, name);
+		p.transform.localPosition = at;
+		return p;
 	}
 
 	static void Clips(Animation anim, params string[] names)

@@ -105,8 +105,9 @@ namespace ARPG.Tests
 			Assert.True(first.activeSelf);
 		}
 
+		// J34: the look-at effects turn toward their targets, and a line effect follows its points, every frame.
 		[Fact]
-		public void LookAtEffectsTurnTowardTheirTargetsEveryFrame()
+		public void LookAtAndLineEffectsFollowTheirTargetsEveryFrame()
 		{
 			SceneTable.RegisterDebugScene("cameraToLookAtTR");
 			Application.LoadLevel("cameraToLookAtTR");
@@ -130,6 +131,14 @@ namespace ARPG.Tests
 				Vector3 toward = (target.position - eye.position).normalized;
 				Assert.True(Vector3.Dot(eye.forward, toward) > 0.999f, eye.forward + " vs " + toward);
 			}
+
+			// a rope from its root to its point 4 units away tiles 4 times
+			SceneTable.RegisterDebugScene("LinePositionIW");
+			Application.LoadLevel("LinePositionIW");
+			EngineHost.RunFrames(2);
+			GameObject line = GameObject.Find("LinePositionIW");
+			Assert.Equal(new Vector3(4f, 0f, 0f), line.GetComponent<LineRenderer>().GetPosition(1));
+			Assert.Equal(4f, line.renderer.material.mainTextureScale.x, 4);
 		}
 
 		[Fact]
@@ -168,9 +177,9 @@ namespace ARPG.Tests
 		}
 
 		// J35: the bundle tester, started without Boot, loads its model through the game's loader from the Player's server and
-		// spawns it once.
+		// spawns it once; the stage harness loads its stage.
 		[Fact]
-		public void AssetBundleTesterLoadsItsModelFromTheServerAndSpawnsIt()
+		public void BundleTesterSpawnsItsModelAndStageHarnessLoadsItsStage()
 		{
 			server = GameProcess.StartServer();
 			SceneTable.RegisterDebugScene("AssetBundleTester");
@@ -178,6 +187,11 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => GameObject.Find("CubeTest(Clone)") != null), "no model");
 			EngineHost.RunFrames(10);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == "CubeTest(Clone)"));
+
+			// the stage harness loads its stage's bundle (beside the player's data), then the stage scene
+			SceneTable.RegisterDebugScene("TestStage");
+			Application.LoadLevel("TestStage");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "MeadowStage"), "no stage: " + Application.loadedLevelName);
 		}
 
 		static dynamic Field(object o, string name) { return o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o); }
