@@ -36,7 +36,10 @@ public static class Program
 				for (int n = words.Length > 1 ? int.Parse(words[1]) : 1; n > 0; n--) Frame();
 				break;
 			case "click":
-				GameObject go = words.Length > 1 ? GameObject.Find(words[1]) : null;
+				// PATH#N: the N-th shown object at PATH (list rows cloned from one prefab share their path), in screen order.
+				int hash = words.Length > 1 ? words[1].LastIndexOf('#') : -1, nth;
+				GameObject go = hash > 0 && int.TryParse(words[1].Substring(hash + 1), out nth) ? Nth(words[1].Substring(0, hash), nth)
+					: words.Length > 1 ? GameObject.Find(words[1]) : null;
 				if (go == null) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
 				else { UICamera.Click(go); Frame(); }
 				break;
@@ -79,6 +82,29 @@ public static class Program
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 			if (go.transform.parent == null && go.activeInHierarchy) Print(go.transform, 0, sb);
 		return sb.ToString();
+	}
+
+	static GameObject Nth(string path, int nth)
+	{
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+			if (go.transform.parent == null && go.activeInHierarchy)
+			{
+				GameObject found = Nth(go.transform, go.name, path, ref nth);
+				if (found != null) return found;
+			}
+		return null;
+	}
+
+	static GameObject Nth(Transform t, string at, string path, ref int nth)
+	{
+		if (at == path && --nth == 0) return t.gameObject;
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).gameObject.activeSelf)
+			{
+				GameObject found = Nth(t.GetChild(i), at + "/" + t.GetChild(i).name, path, ref nth);
+				if (found != null) return found;
+			}
+		return null;
 	}
 
 	// GetComponent would add a missing component on a placeholder; the screen only looks.

@@ -44,6 +44,9 @@ public static partial class SceneTable
 		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })
 			tut.m_anim.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
 		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
+		// The window's links to other scenes' panels (the home, the workshop list, the card pickers) are not in this scene.
+		foreach (Component other in new Component[] { tut.m_homeMain, tut.m_factoryItemList, tut.m_selBaseCard, tut.m_trainSel, tut.m_addonSel })
+			UnityEngine.Object.Destroy(other.gameObject);
 		GameObject top = Child(mainGo, "GachaTop_New");
 		top.AddComponent<UIPanel>();
 		Child(top, "CmnBase/TabList").AddComponent<UIScrollView>();

@@ -71,13 +71,19 @@ public static partial class SceneTable
 		MenuMissionList missionList = controller.m_menuMission.m_list;
 		MenuMissionCursor row = missionList.m_prefab.AddComponent<MenuMissionCursor>();
 		missionList.m_prefab.AddComponent<BoxCollider>();
+		// the achievement gauge sits in its bar (a new mission's row hides the gauge's parent)
+		row.m_trAchieveGage = Child(row.gameObject, "AchieveBarFrm/m_trAchieveGage").transform;
 		WireFields(row, row.gameObject, new Dictionary<Type, Component>(), 0);
 		Child(row.gameObject, "m_goTime", false);
 		row.m_goFrameNorm.AddComponent<UIWidget>();
 		row.m_colorSet = new MenuMissionCursor.ColorSet { m_rootWgt = Child(row.gameObject, "Root").AddComponent<UIWidget>(), m_rootBtn = row.gameObject.AddComponent<UIButton>(), m_achieveBarFrmWgt = Child(row.gameObject, "AchieveBarFrm").AddComponent<UIWidget>() };
 		missionList.m_prefab.SetActive(false);
+		// The tavern's home button (the content button of GameData.SEQ_TUTORIAL_CONTENT BAR) opens the missions.
+		Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR + "/Open/Btn").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressOpenMission"));
 		// The mission info's "cleared" stamp animation.
 		controller.m_menuMission.m_info.m_goClear.AddComponent<Animation>().clip = new AnimationClip { name = "MissionClear", length = 0.5f };
+		// Its button: OK / complete (a cleared mission's first tap stamps it, the next closes it).
+		controller.m_menuMission.m_info.m_goBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(controller.m_menuMission.m_info, "BtnClose"));
 		// The tutorial window (shared by the panels): its open/close animations and its OK button.
 		MenuCommonTutorial tut = controller.m_tutorial;
 		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })

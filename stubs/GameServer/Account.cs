@@ -26,7 +26,8 @@ namespace GameServer
 		public int LoginDays;
 		public DateTime LastBonusDay = DateTime.MinValue;
 		public HashSet<int> Friends = new HashSet<int>(), OffersSent = new HashSet<int>();
-		public SortedDictionary<int, int> TutorialFlags = new SortedDictionary<int, int>();
+		// the tutorial flags the client posts (TutorialSave): each (tag, value) pair, several values to a tag
+		public SortedSet<(int, int)> TutorialFlags = new SortedSet<(int, int)>();
 		public Dictionary<int, JsonObject> Craft = new Dictionary<int, JsonObject>();
 		public Dictionary<int, int> DungeonClears = new Dictionary<int, int>();
 		public int CurrentDungeon;

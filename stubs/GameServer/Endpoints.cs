@@ -218,12 +218,14 @@ namespace GameServer
 				return new JsonObject { ["limit_time"] = a.TransferLimit * 1000 };
 			case "CpInfo": return new JsonObject { ["buy"] = 0, ["free"] = a.Cp };
 			case "UserBasicData": {
-				JsonArray steps = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["step"] = p.Value }));
+				JsonArray steps = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Item1, ["step"] = p.Item2 }));
 				return new JsonObject { ["player_basic"] = new JsonObject { ["searchId"] = a.UserId.ToString(), ["tutorialSteps"] = steps, ["serverTime"] = (int)Now(),
-					["factory_chemist"] = Clone(Factory(a, 0)), ["factory_magic"] = Clone(Factory(a, 1)), ["tutorial_step"] = a.TutorialStep, ["key_mission_step"] = a.KeyMissionStep } };
+					["factory_chemist"] = Clone(Factory(a, 0)), ["factory_magic"] = Clone(Factory(a, 1)), ["tutorial_step"] = a.TutorialStep, ["key_mission_step"] = a.KeyMissionStep,
+					// the last single dungeon cleared (worlds below 90), which the client's tutorial reads as every lower id cleared
+					["clear_single_dungeon"] = a.DungeonClears.Keys.Where(id => Dungeons().Any(d => (int)d["dungeon_id"] == id && (int)d["world_id"] < 90)).DefaultIfEmpty(0).Max() } };
 			}
-			case "TutorialLoad": return new JsonObject { ["flags"] = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["val"] = p.Value })) };
-			case "TutorialSave": a.TutorialFlags[I(f, "tag")] = I(f, "val"); return null;
+			case "TutorialLoad": return new JsonObject { ["flags"] = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Item1, ["val"] = p.Item2 })) };
+			case "TutorialSave": a.TutorialFlags.Add((I(f, "tag"), I(f, "val"))); return null;
 			case "TutorialStep": a.TutorialStep = I(f, "step"); return null;
 			case "Home":
 				return new JsonObject { ["state"] = State(a), ["home_badge_data"] = new JsonObject { ["nb_present"] = a.Presents.Count, ["is_mission"] = missions.Count(m => !a.ReceivedMissions.Contains((int)m["id"])) > 0 ? 1 : 0,
@@ -264,11 +266,10 @@ namespace GameServer
 					["reward_stdid"] = name == "LoginBonus" && !granted ? 0 : (int)today["stdid"], ["reward_num"] = name == "LoginBonus" && !granted ? 0 : (int)today["num"] } };
 			}
 			case "MissionState": {
-				if (a.TutorialStep >= 4) a.ClearedMissions.Add(1);
-				if (a.Cards.Count >= 5) a.ClearedMissions.Add(3);
+				ClearMissions(a);
 				return new JsonObject { ["clear_mission"] = new JsonObject { ["ids"] = Arr(a.ClearedMissions.Where(i => !a.ReceivedMissions.Contains(i)).Select(i => (JsonNode)i)) } };
 			}
-			case "MissionList": return new JsonObject { ["list"] = Arr(missions.Where(m => !a.ReceivedMissions.Contains((int)m["id"])).Select(m => MissionView(a, m))) };
+			case "MissionList": ClearMissions(a); return new JsonObject { ["list"] = Arr(Offered(a).Select(m => MissionView(a, m))) };
 			case "MissionComplete": {
 				int mid = I(f, "mid");
 				JsonNode m = missions.FirstOrDefault(x => (int)x["id"] == mid);
@@ -276,7 +277,7 @@ namespace GameServer
 				a.ReceivedMissions.Add(mid);
 				JsonArray rw = new JsonArray();
 				foreach (JsonNode r in m["reward"].AsArray()) { AddPresent(a, (int)r["id"], (int)r["num"], "Mission: " + (string)m["title"]); rw.Add(ItemReward((int)r["id"], (int)r["num"])); }
-				return new JsonObject { ["dat"] = new JsonObject { ["mission"] = Arr(missions.Where(x => !a.ReceivedMissions.Contains((int)x["id"])).Select(x => MissionView(a, x))), ["reward"] = rw } };
+				return new JsonObject { ["dat"] = new JsonObject { ["mission"] = Arr(Offered(a).Select(x => MissionView(a, x))), ["reward"] = rw } };
 			}
 			case "PresentList": return new JsonObject { ["present_list"] = Arr(a.Presents.Select(Clone)) };
 			case "PresentRecv": {
@@ -847,6 +848,15 @@ namespace GameServer
 			int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); o["nb_clear"] = c;
 			return o;
 		}
+		void ClearMissions(Account a)
+		{
+			// the key mission (finish the tutorial) is cleared by the tutorial's last battle, which writes step 14
+			if (a.TutorialStep >= 14) a.ClearedMissions.Add(1);
+			if (a.Cards.Count >= 5) a.ClearedMissions.Add(3);
+		}
+		// The missions on offer: not yet received, and before the tutorial's end (step 15) only the key missions (the client moves the tutorial
+		// on to step 13 when any mission is taken and to 16 when any reward is collected).
+		IEnumerable<JsonNode> Offered(Account a) { return missions.Where(m => !a.ReceivedMissions.Contains((int)m["id"]) && (a.TutorialStep >= 15 || (int)(m["key_mission_step"] ?? 0) > 0)); }
 		JsonNode MissionView(Account a, JsonNode m)
 		{
 			JsonObject o = (JsonObject)Clone(m);

@@ -345,7 +345,7 @@ namespace ARPG.Tests
 			rm.RequestPlayerDungeons(1, 101, 0);
 			Wait();
 			Assert.Equal(2, us.playerWorlds.Count);
-			Assert.Equal(2, us.playerDungeons[101].Count);
+			Assert.Equal(4, us.playerDungeons[101].Count);
 
 			// the game starts a dungeon through a matching room: QuestStart's ticket is the room id
 			MatchingCreateRoomResponse room = null;

@@ -116,7 +116,8 @@ namespace ARPG.Tests
 
 	// J2/J5 tutorial: a new player goes on from the character creation through the second story to the tutorial gacha,
 	// whose scripted draw shows the new actor's equipped weapon; tapped through, it writes step 3 and opens the first
-	// dungeon's story, then its tutorial battle, whose tips window opens; the clear writes step 4 and opens the result.
+	// dungeon's story, then its tutorial battle, whose tips window opens; the clear writes step 4 and opens the result;
+	// back home, the home tutorial's first window starts the training ground, whose clear writes step 5.
 	public class TutorialJobTests : IClassFixture<FreshStart>
 	{
 		static string BattleState()
@@ -178,6 +179,20 @@ namespace ARPG.Tests
 			Assert.False(Action2D.get().tutorial.isOpen);
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Result"), "still in " + Application.loadedLevelName);
 			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 4), "tutorial step " + a.TutorialStep);
+			// Tapped through the result and the meeting room to the home, whose tutorial window (GetBaseData seq_tutorial_list) sends the
+			// player to the training ground: a tutorial run whose clear writes step 5.
+			const string Ok = "MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame";
+			string[] taps = { "ResultPanel/ResultStatusMain/ResultFrame/NextButton", "ResultPanel/ResultRewardMain/GetLockedGo/OpenWzForceButton", "ResultPanel/ResultRewardMain/GetLockedGo/OkButton",
+				"ResultPanel/ResultRewardMain/GetItemGo/Button", "ResultPanel/ResultRewardMain/OpenButton", "ActionMain/root/UI Root (2D)/Camera/Meeting_Image/TopRight/Exit", "AdvController/SkipBtn" };
+			Func<Func<bool>, bool> tapping = done => PlayerStart.RunUntil(() => { if (Time.frameCount % 30 == 0) foreach (string t in taps) if (PlayerStart.Shown(t)) UICamera.Click(GameObject.Find(t)); return done(); });
+			Func<string> title = () => PlayerStart.Shown(Ok) ? GameObject.Find("MenuPanel/m_tutorial/m_titleLabel").GetComponent<UILabel>().text : "";
+			Assert.True(tapping(() => title() != ""), "no home tutorial: " + Application.loadedLevelName);
+			Assert.Equal("Sword practice", title());
+			UICamera.Click(GameObject.Find(Ok));
+			Assert.True(tapping(() => ActionMain.hasStarted() && Action2D.get().tutorial.isOpen), "no training run: " + BattleState());
+			Assert.Equal(900101, ActionSettings.getDungeon().stdId);
+			UICamera.Click(Action2D.get().tutorial.gameObject);
+			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 5), "tutorial step " + a.TutorialStep);
 		}
 	}
 
