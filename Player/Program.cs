@@ -162,13 +162,14 @@ public static class Program
 		clock.Restart();
 	}
 
-	// The active objects under the UI roots with their label texts, sprite names, button states, the sounds playing and
-	// where the cameras are (a view that turns or follows the player moves its camera), then what OnGUI drew in the last frame.
+	// The active objects under the UI roots that a user can see with their label texts, sprite and picture names, button states,
+	// the sounds playing and where the cameras are (a view that turns or follows the player moves its camera), then what OnGUI
+	// drew in the last frame.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
-			if (go.transform.parent == null && go.activeInHierarchy) Print(go.transform, 0, sb);
+			if (go.transform.parent == null && go.activeInHierarchy) Print(go.transform, 0, sb, 1f);
 		if (EngineHost.GuiDrawn.Count > 0) sb.Append("OnGUI:\n");
 		foreach (string drawn in EngineHost.GuiDrawn) sb.Append("  ").Append(drawn).Append('\n');
 		return sb.ToString();
@@ -181,13 +182,20 @@ public static class Program
 		return all.Length > 0 ? all[0] : null;
 	}
 
-	static void Print(Transform t, int depth, StringBuilder sb)
+	// A widget or panel that NGUI draws fully transparent (its alpha times that of the widgets and panels above it) is left out with
+	// what is under it.
+	static void Print(Transform t, int depth, StringBuilder sb, float alpha)
 	{
+		UIRect rect = Get<UIRect>(t);
+		if (rect != null) alpha *= rect.alpha;
+		if (alpha == 0f) return;
 		sb.Append(' ', depth * 2).Append(t.name);
 		UILabel label = Get<UILabel>(t);
 		if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
 		UISprite sprite = Get<UISprite>(t);
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append("  [").Append(sprite.spriteName).Append(']');
+		UITexture picture = Get<UITexture>(t);
+		if (picture != null && picture.mainTexture != null) sb.Append("  {").Append(picture.mainTexture.name).Append('}');
 		UIButton button = Get<UIButton>(t);
 		if (button != null) sb.Append(button.isEnabled ? "  (button)" : "  (button, disabled)");
 		AudioSource audio = Get<AudioSource>(t);
@@ -196,6 +204,6 @@ public static class Program
 		if (cam != null && cam.enabled) sb.Append("  (camera at ").Append(t.position).Append(')');
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++)
-			if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb);
+			if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb, alpha);
 	}
 }

@@ -42,7 +42,7 @@ public class MenuHomeInfo : MonoBhvEx
 		if (banners != null && banners.Count > 0)
 		{
 			mBanner = banners[0];
-			new TextureAssetCallBack(ref mBannerTex, mBanner.file, string.Empty, null, false);
+			new TextureAssetCallBack(ref mBannerTex, mBanner.file);
 		}
 		mInfoGo.SetActive(mBanner != null);
 	}

@@ -7,11 +7,14 @@ public static partial class SceneTable
 	static partial void MenuEquip(MenuController controller)
 	{
 		MenuHomeMain home = controller.m_homeMain;
-		// Home: the house button opens its sub menu (equipment / warehouse / sell items / close).
+		// Home: the house button opens its sub menu (equipment / warehouse / sell items / close). An entry picked closes the sub menu
+		// as the shop sub menu's entries do (its back-key event left behind took the next back key).
 		EquipButton(Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.EQUIP + "/Open/Btn"), home, "PressOpenSubMenuHouse");
-		EquipButton(Child(home.SubMenuHouseBase, "BtnEquip"), home, "SetSelEquip");
-		EquipButton(Child(home.SubMenuHouseBase, "BtnWarehouse"), home, "SetSelWarehouse");
-		EquipButton(Child(home.SubMenuHouseBase, "BtnSell"), home, "SetSelItem");
+		foreach (string[] b in new[] { new[] { "BtnEquip", "SetSelEquip" }, new[] { "BtnWarehouse", "SetSelWarehouse" }, new[] { "BtnSell", "SetSelItem" } })
+		{
+			EquipButton(Child(home.SubMenuHouseBase, b[0]), home, b[1]);
+			EquipButton(Child(home.SubMenuHouseBase, b[0]), home, "PressCloseSubMenuHouse");
+		}
 		EquipButton(Child(home.SubMenuHouseBase, "BtnClose"), home, "PressCloseSubMenuHouse");
 		// Equipment: one button per card slot of the set in use (opens the card picker for that type); the change window's OK / cancel.
 		MenuEquipMain equip = controller.m_equipMain;
@@ -26,6 +29,8 @@ public static partial class SceneTable
 		}
 		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/OkBtn"), equip.m_selArms, "SelectCardCommit");
 		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/CancelBtn"), equip.m_equipChange, "SetEnd");
+		// The warehouse's sell confirmation starts hidden (shown, "back" from the item list took it for open and cancelled it).
+		Child(controller.m_warehouseMain.m_EquipmentOverall.gameObject, "DoubleConfirm", false);
 		// Item list: the row prefab's icon carries its grey-scale material (ItemObjHolder sets _GreyScale on it).
 		ItemOverall items = controller.m_warehouseMain.m_ItemOverall;
 		Child(items.mItemPrefab, "ItemIconM").GetComponent<UITexture>().material = new Material(Shader.Find("Unlit/Transparent Colored Grey"));

@@ -119,6 +119,51 @@ public static partial class SceneTable
 		UnityEngine.Object.Destroy(info.m_YearNumObj);
 		info.m_MonthNumObj = AgeRow("Menu/UserInfoMonthNum", 2);
 		info.m_YearNumObj = AgeRow("Menu/UserInfoYearNum", 4);
+		HomeBanners(home);
+		HomeBadge(home);
+	}
+
+	// The home's banners: the info strip's (the Home answer's first banner) and the banner carousel (MenuHomeBanner, in the banner
+	// button's frame): a horizontal scroll view whose cell (MenuHomeBannerCursor: its picture, a collider that passes drags on to the
+	// view) is cloned per banner, with the cursor dots shown for two banners or more. A tap on either runs the home's ClickBanner.
+	static void HomeBanners(MenuHomeMain home)
+	{
+		InfoButton(Child(home.m_MenuInfo.gameObject, "Info/Banner"), home.m_MenuInfo, "OnClickBanner");
+		MenuHomeBanner banner = Child(home.m_btnBannerAnim.gameObject, "MenuHomeBanner").AddComponent<MenuHomeBanner>();
+		banner.m_homeMain = home;
+		banner.m_goCursor = Child(banner.gameObject, "Cursor");
+		GameObject sv = Child(banner.gameObject, "ScrollView");
+		banner.m_trRoot = sv.transform;
+		UIPanel pane = sv.GetComponent<UIPanel>();
+		pane.clipping = UIPanel.Clipping.SoftClip;
+		pane.baseClipRegion = new Vector4(0f, 0f, 380f, 120f);
+		sv.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Horizontal;
+		Child(sv, "RightDummy");
+		GameObject cell = Child(sv, "MenuHomeBannerCursor");
+		MenuHomeBannerCursor cursor = cell.AddComponent<MenuHomeBannerCursor>();
+		cursor.m_tex = Child(cell, "Tex").GetComponent<UITexture>();
+		cursor.m_tex.width = 360;
+		cursor.m_tex.height = 120;
+		cell.GetComponent<BoxCollider>();
+		cell.GetComponent<UIDragScrollView>();
+		banner.m_cursorPrefab = cell;
+	}
+
+	// The home's badges (MenuHomeBadge, fed by the Home answer's home_badge_data): a mark on the button each counts for, the present
+	// box's and the inbox's with their number.
+	static void HomeBadge(MenuHomeMain home)
+	{
+		MenuHomeBadge badge = Child(home.gameObject, "Badges").AddComponent<MenuHomeBadge>();
+		string function = "RightAnchor/FunctionBtnBase/";
+		badge.m_goSpDungeon = Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SP + "/Open/Btn/Badge");
+		badge.m_goPresentBox = Child(home.gameObject, "RightAnchor/BoxBtnBase/BtnPresent/Badge");
+		badge.m_presentLabel = Child(badge.m_goPresentBox, "Num").GetComponent<UILabel>();
+		badge.m_goMessage = Child(home.gameObject, function + "BtnMessage/Badge");
+		badge.m_messageLabel = Child(badge.m_goMessage, "Num").GetComponent<UILabel>();
+		badge.m_goGacha = Child(home.gameObject, function + "BtnGacha/Badge");
+		badge.m_goFriend = Child(home.gameObject, function + "BtnFriend/Badge");
+		badge.m_goChat = Child(home.gameObject, function + "BtnFriend/ChatBadge");
+		badge.m_goMission = Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR + "/Open/Btn/Badge");
 	}
 
 	// The profile (MenuCommonUserStatus under the camera's system panel, hidden until shown): the character view turns its target,

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 
 // The Menu scene's shop area: the exchange shop panel's list row and reward icon (the prefabs it clones), its buy and
-// back buttons, and the home buttons to the shops, the CP purchase page and the Gacha scene.
+// back buttons, and the home buttons to the shops (through the shop sub-menu), the CP purchase page and the Gacha scene.
 public static partial class SceneTable
 {
 	static partial void MenuShop(MenuController controller)
@@ -32,11 +32,27 @@ public static partial class SceneTable
 		CpPurchaseMain page = CpPurchasePage(Child(ui, "Camera"));
 		page.m_menuUserInfo = controller.m_menuUserInfo;
 		MenuFairyBalloon(Child(page.gameObject, "MenuFairy"));
-		// The home buttons: item shop, the three exchanges (MenuHomeSubExchange's sub-menu), CP purchase and the Gacha.
+		// The home's shop button opens the shop sub-menu (MenuHomeSubExchange, hidden until then): its entries (the item shop and the
+		// three exchanges, each with its two labels for the shop type's name) and its close button. The item shop entry closes the
+		// sub-menu as the exchanges do. In the menu list the item shop and CP purchase; the Gacha button.
 		MenuHomeMain home = controller.m_homeMain;
-		foreach (string press in new[] { "PressOpenItemShop", "PressOpenExchange0", "PressOpenExchange1", "PressOpenExchange2", "PressOpenCpPurchase" })
-			Child(home.gameObject, "ShopButtons/" + press).GetComponent<UIButton>().onClick.Add(new EventDelegate(home, press));
-		BtnMessageOnClickID gacha = Child(home.gameObject, "ShopButtons/SetSelGacha").AddComponent<BtnMessageOnClickID>();
+		Child(home.gameObject, "RightAnchor/FunctionBtnBase/BtnShop").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressOpenSubMenuExchange"));
+		MenuHomeSubExchange exchange = home.SubMenuExchangeBase;
+		string[][] entries = { new[] { "BtnShop", "PressOpenItemShop" }, new[] { "BtnEx0", "PressOpenExchange0" }, new[] { "BtnEx1", "PressOpenExchange1" }, new[] { "BtnEx2", "PressOpenExchange2" } };
+		foreach (string[] e in entries)
+		{
+			GameObject entry = Child(exchange.gameObject, e[0]);
+			exchange.m_goList.Add(entry);
+			exchange.m_labelList1.Add(Child(entry, "Lbl1").GetComponent<UILabel>());
+			exchange.m_labelList2.Add(Child(entry, "Lbl2").GetComponent<UILabel>());
+			entry.GetComponent<UIButton>().onClick.Add(new EventDelegate(home, e[1]));
+		}
+		exchange.m_goList[0].GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressCloseSubMenuExchange"));
+		Child(exchange.gameObject, "BtnClose").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressCloseSubMenuExchange"));
+		exchange.gameObject.SetActive(false);
+		Child(home.SubMenuListBase, "Btn2_shop").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressOpenItemShop"));
+		Child(home.SubMenuListBase, "Btn3_cp").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressOpenCpPurchase"));
+		BtnMessageOnClickID gacha = Child(home.gameObject, "RightAnchor/FunctionBtnBase/BtnGacha").AddComponent<BtnMessageOnClickID>();
 		gacha.OnClickNotify = home.gameObject;
 		gacha.FunctionName = "SetSelGacha";
 	}

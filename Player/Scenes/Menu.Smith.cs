@@ -13,9 +13,12 @@ public static partial class SceneTable
 		SmithButton(Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.TRAIN + "/Open/Btn"), home, "PressOpenSubMenuBlacksmith");
 		SmithButton(Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DRUG + "/Open/Btn"), home, "SetSelDrug");
 		SmithButton(Child(home.gameObject, "Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.MAGIC + "/Open/Btn"), home, "SetSelMagic");
-		SmithButton(Child(home.SubMenuBsBase, "BtnTrain"), home, "SetSelTrain");
-		SmithButton(Child(home.SubMenuBsBase, "BtnEvo"), home, "SetSelEvolution");
-		SmithButton(Child(home.SubMenuBsBase, "BtnAddon"), home, "SetSelAddon");
+		// An entry picked closes the sub menu (as the shop sub menu's entries do), taking its back-key event with it.
+		foreach (string[] b in new[] { new[] { "BtnTrain", "SetSelTrain" }, new[] { "BtnEvo", "SetSelEvolution" }, new[] { "BtnAddon", "SetSelAddon" } })
+		{
+			SmithButton(Child(home.SubMenuBsBase, b[0]), home, b[1]);
+			SmithButton(Child(home.SubMenuBsBase, b[0]), home, "PressCloseSubMenuBlacksmith");
+		}
 		SmithButton(Child(home.SubMenuBsBase, "BtnClose"), home, "PressCloseSubMenuBlacksmith");
 		// The sort window the card pickers share (MenuPanel/MenuSortCondition, found by name): its equipment and item roots.
 		MenuSortCondition sort = Child(home.transform.parent.gameObject, "MenuSortCondition", false).GetComponent<MenuSortCondition>();

@@ -259,7 +259,7 @@ namespace GameServer
 			case "TutorialLoad": return new JsonObject { ["flags"] = Arr(a.TutorialFlags.Select(p => (JsonNode)new JsonObject { ["tag"] = p.Key, ["val"] = p.Value })) };
 			case "TutorialSave": a.TutorialFlags[I(f, "tag")] = I(f, "val"); return null;
 			case "TutorialStep": a.TutorialStep = I(f, "step"); return null;
-			// The home's banners (home.json: file, rotation time, GameData.BANNER_ACTION and its value), shown from a day ago to a day ahead (ms).
+			// The home's banners (home.json: file (the picture's path), rotation time, GameData.BANNER_ACTION and its value), shown from a day ago to a day ahead (ms).
 			case "Home": {
 				JsonObject st = State(a);
 				st["banner"] = Arr(home["banners"].AsArray().Select(b => { JsonObject o = (JsonObject)Clone(b); o["from"] = (Now() - 86400) * 1000; o["to"] = (Now() + 86400) * 1000; return (JsonNode)o; }));
@@ -843,8 +843,8 @@ namespace GameServer
 			navi = navi.Concat("act_jingle_clear01 act_jingle_get01 act_jingle_lvup01 act_jingle_open01 act_jingle_over01 bgm_adv_battle01 bgm_adv_normal01 bgm_adv_normal02 bgm_adv_normal03 bgm_adv_normal04 bgm_adv_normal05 bgm_adv_normal06 bgm_adv_sad01 bgm_adv_sad02 bgm_map01 bgm_menu01 bgm_stage_result01 bgm_title01 eff_facility_blacksmith01 eff_facility_drug01 eff_facility_fire01 eff_facility_magic01 eff_facility_materia01 voice_tamahana_happy_01 voice_tamahana_happy_02 voice_tamahana_happy_03 voice_tamahana_question_01 voice_tamahana_question_02 voice_tamahana_question_03 voice_tamahana_question_04 voice_tamahana_question_05 voice_tamahana_surprise_01 voice_tamahana_surprise_02 voice_tamahana_surprise_03"
 				.Split(' ').Concat(cards.Select(c => "voice_get_" + (int)c["std_id"])).Select(s => "Sound/" + s + ".aif")
 				.Concat("boss01 boss02 dark01 event01 event02 event03 event04 event05 fire01 holy01 neutral01 special01 storm01 water01".Split(' ').Select(s => "Sound/bgm_stage_" + s + ".prefab"))
-				// the home's banners (home.json file, "Map/<file>.png" as the home info strip loads them)
-				.Concat(home["banners"].AsArray().Select(b => "Map/" + (string)b["file"] + ".png"))
+				// the home's banners (home.json file: the picture's path, as the banners load it)
+				.Concat(home["banners"].AsArray().Select(b => (string)b["file"]))
 				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
 				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));

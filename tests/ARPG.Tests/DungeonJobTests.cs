@@ -236,7 +236,8 @@ namespace ARPG.Tests
 			// the item shop opened and left: the dungeon button is tapped as the home opens again, before its opening has run (its
 			// background is loaded again, as after the texture cache was let go)
 			MenuController menu = MenuJobTests.Controller();
-			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenItemShop"));
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnShop"));
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/SubMenuExchangeBase/BtnShop"));
 			Assert.True(PlayerStart.RunUntil(() => menu.Step == MenuController.STEP.ITEM_SHOP), "no shop");
 			TextureAssetCallBack.ClearCache();
 			int frame = 0;

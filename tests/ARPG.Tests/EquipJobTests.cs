@@ -125,7 +125,7 @@ namespace ARPG.Tests
 
 		// J11: the item list (the house's "sell"); an item of the data (the potion) tapped opens the sell window (count 1 by its seek
 		// bar), its OK and the common window's OK sell it (ItemSell): one fewer on the server and in the client's stock (its own count,
-		// which takes only std ids in StdId's item range), its price added, the report showing the money.
+		// which takes only std ids in StdId's item range), its price added, the report showing the money; the back key leaves the list.
 		[Fact]
 		public void J11_ItemSellSellsTheChosenItem()
 		{
@@ -151,6 +151,11 @@ namespace ARPG.Tests
 			Assert.Equal(money + 10, acc.Money);
 			Assert.Equal(4, Singleton<UserStatus>.GetInstance().itemStock[200002].num);
 			Assert.Equal(acc.Money, Singleton<UserStatus>.GetInstance().playerState.money);
+			// the report closed, one press of the back key leaves the list for home
+			Assert.True(Answering(() => !MonoSingleton<CommonWindow>.GetInstance().GetActive()), "the report stays up");
+			EngineHost.RunFrames(30);
+			EngineHost.PressKey(KeyCode.Escape);
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN), "still at " + MenuJobTests.Controller().Step);
 		}
 
 		// J10: a card held down in the warehouse shows its detail; its lock button locks it (CardLock) and, tapped again, unlocks it.
@@ -180,9 +185,9 @@ namespace ARPG.Tests
 				UICamera.Click(lockBtn);
 				Assert.True(PlayerStart.RunUntil(() => locked() == want && Idle()), "lock not " + want);
 				Assert.Equal(want, Singleton<UserStatus>.GetInstance().GetCard(card).isLock);
-				if (!want) break;
 				UICamera.Click(lockBtn.transform.parent.Find("CloseBtn").gameObject);
 				Assert.True(PlayerStart.RunUntil(() => !lockBtn.activeInHierarchy), "detail not closed");
+				if (!want) break;
 				EngineHost.RunFrames(10);
 				// The equipped card is not picked for sale (a locked one only after the list refreshes its rows: see the report).
 				UICamera.Click(row(equipped)); EngineHost.RunFrames(5);

@@ -19,7 +19,8 @@ namespace ARPG.Tests
 		public readonly string account;
 		public readonly bool reachedMenu, bonusShown, bonusPresent, noticeShown, home, noticeDueAgain, bannerShown;
 		public readonly int loginDaysAtBonus;
-		public readonly string headerName, headerMoney, moneyAtHome;
+		public readonly string headerName, headerMoney, moneyAtHome, presentBadge, presentsAtHome;
+		public readonly bool missionBadge;
 
 		public MenuStart()
 		{
@@ -45,6 +46,11 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuTotalInfo/Header/BtnClose"));
 			home = PlayerStart.RunUntil(() => c().Step == MenuController.STEP.HOME_MAIN && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()) && !PlayerStart.Shown("MenuPanel/m_menuTotalInfo");
 			bannerShown = PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_homeMain/m_MenuInfo/Info"));
+			// the home's badges: the present box's count, the missions' mark
+			if (PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_homeMain/RightAnchor/BoxBtnBase/BtnPresent/Badge")))
+				presentBadge = GameObject.Find("MenuPanel/m_homeMain/RightAnchor/BoxBtnBase/BtnPresent/Badge/Num").GetComponent<UILabel>().text;
+			presentsAtHome = Account().Presents.Count.ToString();
+			missionBadge = PlayerStart.Shown("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR + "/Open/Btn/Badge");
 			headerName = GameObject.Find("MenuPanel/m_menuBg/Head/Name").GetComponent<UILabel>().text;
 			headerMoney = GameObject.Find("MenuPanel/m_menuBg/Head/Money").GetComponent<UILabel>().text;
 			moneyAtHome = Account().Money.ToString();
@@ -113,8 +119,8 @@ namespace ARPG.Tests
 		}
 
 		// J7: the first entry of the day (driven by the fixture): the login bonus calendar with the day's bonus sent to the present box,
-		// tapped away; the day's notice, closed; then home with the header filled and the first banner up, and the notice not
-		// due again today.
+		// tapped away; the day's notice, closed; then home with the header filled, the first banner up, the badges of the present box
+		// (its count) and of the missions, and the notice not due again today.
 		[Fact]
 		public void J07_DailyEntryFlowGrantsBonusShowsNoticeOnceThenHome()
 		{
@@ -127,7 +133,28 @@ namespace ARPG.Tests
 			Assert.Equal("Tester", start.headerName);
 			Assert.Equal(start.moneyAtHome, start.headerMoney);
 			Assert.True(start.bannerShown, "no banner");
+			Assert.Equal(start.presentsAtHome, start.presentBadge);
+			Assert.True(start.missionBadge, "no mission badge");
 			Assert.False(start.noticeDueAgain);
+		}
+
+		// J7 banners: the home's banner carousel shows the Home answer's banners (their pictures); a tap on the shop banner opens the
+		// item shop, on the mission banner the missions (their first-time tutorial tapped away).
+		[Fact]
+		public void J07_BannerTapsOpenTheirScreens()
+		{
+			const string Tut = "MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame";
+			foreach (string[] b in new[] { new[] { "banner_shop", "ITEM_SHOP" }, new[] { "banner_mission", "MISSION" } })
+			{
+				Assert.True(AtHome(), "not home");
+				MenuHomeBannerCursor cell = null;
+				Assert.True(PlayerStart.RunUntil(() => (cell = GameObject.Find(Home + "m_btnBannerAnim/MenuHomeBanner/ScrollView").GetComponentsInChildren<MenuHomeBannerCursor>()
+					.FirstOrDefault(c => c.m_tex.gameObject.activeSelf && c.m_tex.mainTexture.name == b[0])) != null), "no banner " + b[0]);
+				UICamera.Click(cell.gameObject);
+				Assert.True(PlayerStart.RunUntil(() => Controller().Step.ToString() == b[1]), b[0] + " opened " + Controller().Step);
+				PlayerStart.RunUntil(() => { if (PlayerStart.Shown(Tut) && !Controller().m_tutorial.m_anim.isPlaying) UICamera.Click(GameObject.Find(Tut)); return !Controller().m_tutorial.isOpen && Idle(); });
+			}
+			Assert.True(AtHome(), "not home after the banners");
 		}
 
 		// J15: the present box lists the account's presents; "receive all" moves them into the inventory.
@@ -274,9 +301,9 @@ namespace ARPG.Tests
 			Assert.True(AtHome(), "not home after user info");
 		}
 
-		// J20: the sound slider touched at 60 % sets the BGM volume of SoundManager; a push type and the flick control are picked;
-		// all three are in the save file when it is read again. Going to the background schedules the "stamina full" notification
-		// for the time the missing stamina takes to come back; coming back clears it.
+		// J20: the sound slider touched at 60 % sets the BGM volume of SoundManager; a push type is turned off (the screen shows it off)
+		// and the flick control picked; all three are in the save file when it is read again. Going to the background schedules the
+		// "stamina full" notification for the time the missing stamina takes to come back; coming back clears it.
 		[Fact]
 		public void J20_SettingsAreSavedAndStaminaFullIsNotified()
 		{
@@ -296,6 +323,12 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find(Home + "SubMenuSoundSettingBase/BtnClose"));
 			OpenFromMenuList("SubMenuListBase/BtnPushSetting");
 			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnCompFactory/Toggle"));
+			EngineHost.RunFrames(15);
+			// the screen shows the switch turned off without its faded-out "ON" part, the others still on
+			string push = Program.Screen();
+			push = push.Substring(push.IndexOf("BtnCompFactory"));
+			Assert.DoesNotContain("\"ON\"", push.Substring(0, push.IndexOf("BtnStaminaFull")));
+			Assert.Contains("\"ON\"", push.Substring(push.IndexOf("BtnStaminaFull")));
 			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnClose"));
 			OpenFromMenuList("SubMenuListBase/BtnControlSetting");
 			UICamera.Click(GameObject.Find(Home + "SubMenuControlSettingBase/Swipe"));
@@ -407,7 +440,7 @@ namespace ARPG.Tests
 		{
 			const string Page = "UI Root (2D)/Camera/SystemPanel/CpPurchase";
 			Assert.True(AtHome(), "not home");
-			UICamera.Click(GameObject.Find(Home + "ShopButtons/PressOpenCpPurchase"));
+			OpenFromMenuList("SubMenuListBase/Btn3_cp");
 			Assert.True(PlayerStart.RunUntil(() => Label(Page + "/MenuFairy/MenuCharaBalloon/Label") == "Stones are sold here." && Idle()), "no navigator line");
 			EngineHost.RunFrames(20);
 			UICamera.Click(GameObject.Find(Page + "/BtnReturnFrame"));

@@ -150,6 +150,15 @@ namespace ARPG.Tests
 			Assert.False(EngineHost.QuitRequested);
 		}
 
+		// The home's shop button and an entry of its sub menu (the shop types' names, the event entries by the player's flags).
+		static void OpenShop(string entry)
+		{
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnShop"));
+			EngineHost.RunFrames(10);
+			Assert.Equal(new[] { "Shop", "Exchange", "Event exchange", "Event reward" }, GameObject.Find("MenuPanel/m_homeMain/SubMenuExchangeBase").GetComponentsInChildren<UILabel>().Where(l => l.name == "Lbl1").Select(l => l.text));
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/SubMenuExchangeBase/" + entry));
+		}
+
 		// J13: the item shop sells for flora and for CP, the exchange for gacha points as often as the good allows (then it
 		// leaves the list); each buy pays its price and brings the goods, a card (the add-on blade) into the card list. The
 		// exchange shows its own title and currency.
@@ -161,7 +170,7 @@ namespace ARPG.Tests
 			Account acc = start.Account();
 			acc.GachaPoint = Singleton<UserStatus>.GetInstance().playerState.gachaPoint = 100;   // the gacha test may have spent them
 			int money = acc.Money, cp = acc.Cp, points = acc.GachaPoint, potions = acc.Items[200002];
-			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenItemShop"));
+			OpenShop("BtnShop");
 			Buy("Potion x3");
 			Buy("Hi-Potion");
 			Assert.Equal(money - 25, acc.Money);
@@ -169,7 +178,7 @@ namespace ARPG.Tests
 			Assert.Equal(potions + 3, acc.Items[200002]);
 			Assert.Equal(money - 25, Singleton<UserStatus>.GetInstance().playerState.money);
 			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home again");
-			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenExchange0"));
+			OpenShop("BtnEx0");
 			Buy("Iron Ore x5");
 			Buy("Iron Ore x5");
 			Buy("Jeweled Blade");
@@ -190,7 +199,8 @@ namespace ARPG.Tests
 			if (Application.loadedLevelName == "Gacha") UnityEngine.Object.FindObjectOfType<GachaController>().SetReturn();
 			Assert.True(MenuJobTests.AtHome() && HomeReady(), "not home");
 			const string Page = "UI Root (2D)/Camera/SystemPanel/CpPurchase";
-			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/ShopButtons/PressOpenCpPurchase"));
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu"));
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/SubMenuListBase/Btn3_cp"));
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Page) && GameObject.Find(Page).GetComponentsInChildren<EventListener>().Any(l => l.name == "BuyBtn")
 				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
 			Assert.Equal(start.Account().Cp.ToString(), GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
