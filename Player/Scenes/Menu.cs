@@ -18,6 +18,8 @@ public static partial class SceneTable
 		UserStatusPanel(Child(uiRoot, "Camera"));
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 		shared[typeof(MenuController)] = controller;
+		// The background and header panel is the one object that the menus find by its own name ("MenuBg"), not by the field's.
+		shared[typeof(MenuBg)] = controller.m_menuBg = Child(panel, "MenuBg").GetComponent<MenuBg>();
 		WireFields(controller, panel, shared, 0);
 		// The login bonus calendar's 25 day stamps, each with its own parts.
 		MenuLoginBonus bonus = controller.m_menuLoginBonus;

@@ -51,8 +51,8 @@ namespace ARPG.Tests
 				presentBadge = GameObject.Find("MenuPanel/m_homeMain/RightAnchor/BoxBtnBase/BtnPresent/Badge/Num").GetComponent<UILabel>().text;
 			presentsAtHome = Account().Presents.Count.ToString();
 			missionBadge = PlayerStart.Shown("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR + "/Open/Btn/Badge");
-			headerName = GameObject.Find("MenuPanel/m_menuBg/Head/Name").GetComponent<UILabel>().text;
-			headerMoney = GameObject.Find("MenuPanel/m_menuBg/Head/Money").GetComponent<UILabel>().text;
+			headerName = GameObject.Find("MenuPanel/MenuBg/Head/Name").GetComponent<UILabel>().text;
+			headerMoney = GameObject.Find("MenuPanel/MenuBg/Head/Money").GetComponent<UILabel>().text;
 			moneyAtHome = Account().Money.ToString();
 			noticeDueAgain = Utility.GetIsNextDay(Singleton<UserStatus>.GetInstance().totalInfoDate);
 		}

@@ -301,7 +301,7 @@ namespace ARPG.Tests
 
 			panel.m_presetInputs[0].value = "Go!";
 			Click("MenuPanel/m_menuMsgSetting/AutoWords/AutoWord2/Toggle");
-			Click("MenuPanel/m_menuBg/BtnReturnFrame/ReturnBtn");
+			Click("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN), "not home: " + MenuJobTests.Controller().Step);
 			lock (start.server.Endpoints)
 			{
