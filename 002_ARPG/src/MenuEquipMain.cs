@@ -179,7 +179,6 @@ public class MenuEquipMain : MonoBhvEx
 		Singleton<UserStatus>.GetInstance().SetSortCategory = category;
 		m_selArms.SetMaskType(type);
 		mViewSub = true;
-		if (mMenuBg != null) mMenuBg.CloseBtnReturn();
 		m_selArms.gameObject.SetActive(true);
 	}
 

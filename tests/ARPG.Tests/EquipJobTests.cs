@@ -15,6 +15,7 @@ namespace ARPG.Tests
 		readonly MenuStart start;
 		public EquipJobTests(MenuStart start) { this.start = start; }
 
+		const string Back = "MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn";
 		static void Click(string path) { GameObject go = GameObject.Find(path); Assert.True(go != null, "no " + path); UICamera.Click(go); EngineHost.RunFrame(); }
 		static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o); }
 		static bool Idle() { return !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting(); }
@@ -66,11 +67,16 @@ namespace ARPG.Tests
 			MenuEquipMain equip = MenuJobTests.Controller().m_equipMain;
 			Click("MenuPanel/m_equipMain/Slots/Weapon");
 			EngineHost.RunFrames(30);
+			// The back button stays up over the open picker and closes it.
+			Click(Back);
+			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
+			Click("MenuPanel/m_equipMain/Slots/Weapon");
+			EngineHost.RunFrames(30);
 			List<CardDetail> shown = Field<List<CardDetail>>(equip.m_selArms, "mFilteredDObjs");
 			UICamera.Click(Field<CardObjHolder[]>(equip.m_selArms, "mVObjs")[shown.FindIndex(d => d.mId == CardObjHolder.RemoveEqedCardId)].mGo);
 			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
 			Assert.DoesNotContain(old, Singleton<UserStatus>.GetInstance().equipCardIds);
-			MenuJobTests.Controller().SetReturn();
+			Click(Back);
 			EngineHost.RunFrames(30);
 			Assert.Equal(MenuController.STEP.EQUIP, MenuJobTests.Controller().Step);
 			Click("MenuPanel/m_equipMain/Slots/Weapon");
@@ -83,7 +89,7 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
 			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
 			Assert.Equal(Singleton<UserStatus>.GetInstance().GetCard(sword).name, GameObject.Find("MenuPanel/m_equipMain/Slots/Weapon/Name").GetComponent<UILabel>().text);
-			MenuJobTests.Controller().SetReturn();
+			Click(Back);
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
 			Assert.Contains(sword, SheetCards(0));
 			Assert.DoesNotContain(old, SheetCards(0));
