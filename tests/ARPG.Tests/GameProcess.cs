@@ -8,7 +8,7 @@ namespace ARPG.Tests
 {
 	// A fresh start of the game inside the one test process: the engine, and the game's once-per-process
 	// statics that a real restart would clear (the server layer's per-server registries, which keep a destroyed
-	// control's key; Boot's init and debug-boot flags; the common window's texts; the battle's loaded prefabs; the textures loaded or waited for; the session cookies and key; the saved-data singletons; the last run's battle settings).
+	// control's key; Boot's init and debug-boot flags; the common window's texts; the back-key locks; the battle's loaded prefabs; the textures loaded or waited for; the session cookies and key; the saved-data singletons; the last run's battle settings).
 	public static class GameProcess
 	{
 		const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
@@ -63,6 +63,10 @@ namespace ARPG.Tests
 			// The back-key lock is timed by Time.time, which the engine reset sets back to 0.
 			ArpgExtensions.disableSetReturn = false;
 			ArpgExtensions.pauseSetReturnFor = 0f;
+			// So are the gamepad helper's pause (a tutorial window's close holds every back key till Time.time + 1) and its timers.
+			typeof(KeyboardGamepad).GetField("mPause", Statics).SetValue(null, 0f);
+			typeof(KeyboardGamepad).GetField("mRecoveryTimer", Statics).SetValue(null, float.MaxValue);
+			typeof(KeyboardGamepad).GetField("mRefreshBoundTime", Statics).SetValue(null, 0f);
 			HTTP.Request.cookies = new CookieContainer();
 			ServerParamsUtil.EncryptKey = string.Empty;
 			Singleton<UserStatus>.Reset();

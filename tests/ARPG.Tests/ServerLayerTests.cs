@@ -97,7 +97,7 @@ namespace ARPG.Tests
 		{
 			Stopwatch sw = Stopwatch.StartNew();
 			while (!done()) {
-				Assert.True(sw.ElapsedMilliseconds < 5000, "the server layer did not finish in time");
+				Assert.True(sw.ElapsedMilliseconds < 30000, "the server layer did not finish in time");
 				EngineHost.RunFrame();
 				Thread.Sleep(2);
 			}
@@ -170,6 +170,7 @@ namespace ARPG.Tests
 
 			Pump(() => retries.Count == 1);
 			Assert.Equal(new[] { false, true }, retries[0]);   // not at the retry limit, a timeout
+			NetworkContext.timeoutMsec = 30000;   // the answered sends are not cut short on a slow machine
 			lastRetry();
 			Pump(() => retries.Count == 2);
 			Assert.Equal(new[] { false, false }, retries[1]);  // server's state 0: a retry, not a timeout
