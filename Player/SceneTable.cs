@@ -62,6 +62,14 @@ public static partial class SceneTable
 		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
 		// The stage model scenes' ground (Player/Scenes/Stages.cs).
 		foreach (string[] row in table) if (row[0].EndsWith("Stage")) EngineHost.RegisterSceneSetup(row[0], Stage);
+		// FittingRoom's costume models (Equip/clt*) carry the character's skeleton, which the merged model keeps: the hand bones
+		// the weapons hang from (in every scene that builds a character: the creation, the home, the battle).
+		EngineHost.RegisterAssetSetup("clt", costume =>
+		{
+			Transform root = new GameObject("dj_root").transform;
+			root.parent = costume.transform;
+			foreach (string hand in new[] { "dj_bu_r_dy", "dj_bu_l_dy" }) new GameObject(hand).transform.parent = root;
+		});
 	}
 
 	static partial void CharaCreation(GameObject[] roots);

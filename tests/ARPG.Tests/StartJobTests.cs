@@ -103,6 +103,9 @@ namespace ARPG.Tests
 			StartJob.Click(Pages + "03Face/ConfirmBtn");
 			StartJob.Click(Pages + "04HairStyle/Wrapper/HairStyle/Op3");
 			StartJob.Click(Pages + "04HairStyle/ConfirmBtn");
+			// The model (its weapon in the hand) stands in the view, the loading mark gone.
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Pages + "CommonStuff/CharaView/Camera3D/CharaModelHub/CharaModelBase/Actor") != null
+				&& !PlayerStart.Shown("UI Root (2D)/Camera/SystemPanel/Indicator/IndConnect")), "no model shown");
 			// An empty name is refused with the code's window and the final button stays hidden.
 			StartJob.Click(Pages + "05Name/ConfirmBtn");
 			Assert.Equal("CharaCreationNameEmpty", windows.Last());
