@@ -4,7 +4,8 @@ using ARPG.Action;
 
 /// <summary>
 /// Attack hit boxes of a model: the colliders under owner (or, when the model has none, one box
-/// made in front of it at the weapon's offset), put on the attack layer as triggers that report
+/// made in front of it at the weapon's offset: on its -z, as the game turns each model 180
+/// degrees to face its character's forward), put on the attack layer as triggers that report
 /// hits to the callback. setActive turns all of them, or the listed ones, on or off.
 /// </summary>
 public class AttackCollision
@@ -31,7 +32,7 @@ public class AttackCollision
 		if (colliders.Count == 0) {
 			GameObject o = new GameObject ("AttackCollision");
 			o.transform.parent = owner;
-			o.transform.localPosition = new Vector3 (0f, 1f, OFFSET_Z [(int)ofst]);
+			o.transform.localPosition = new Vector3 (0f, 1f, -OFFSET_Z [(int)ofst]);
 			o.transform.localRotation = Quaternion.identity;
 			colliders.Add (o.AddComponent<BoxCollider> ());
 		}

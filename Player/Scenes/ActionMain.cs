@@ -27,6 +27,18 @@ public static partial class SceneTable
 		// the enemy's body: its damage box (ActionEnemy reads it with GetComponent<BoxCollider>) on a Rigidbody it pushes
 		Prefab<Rigidbody>("Action/EnemyBase");
 		Prefab<BoxCollider>("Action/EnemyBase");
+		// the characters' layers and tags (ARPG.Action.Layer.ID): the player's body, a capsule centred a unit up where the enemies aim
+		// (ActionEnemyBullet), on Player, which enemy bullets' rays (1 << 11) and attacks (tag "Player") hit; an enemy's on Enemy, which
+		// the player's moves (move_layer_mask) stop at and a tap locks on to (tag "Enemy")
+		GameObject body = (GameObject)Resources.Load("Action/Player", typeof(GameObject)), enemyBody = (GameObject)Resources.Load("Action/EnemyBase", typeof(GameObject));
+		body.layer = (int)ARPG.Action.Layer.ID.Player; body.tag = "Player"; body.GetComponent<CapsuleCollider>().center = Vector3.up;
+		enemyBody.layer = (int)ARPG.Action.Layer.ID.Enemy; enemyBody.tag = "Enemy";
+		// the project's layer collision matrix: an enemy's attack boxes touch the players, not the enemies (ActionEnemy.col_hit sends
+		// getDamaged to whatever it touches)
+		Physics.IgnoreLayerCollision((int)ARPG.Action.Layer.ID.EnemyAttack, (int)ARPG.Action.Layer.ID.Enemy);
+		// an enemy model's part colliders (EnemyCollision) are only on the parts that have them: a dying enemy hides the objects that
+		// answer to GetComponent<EnemyCollision>() (ActionEnemy.CollisionStatus.death hid the whole enemy, which then never vanished)
+		EngineHost.RegisterNotOnPlaceholders(typeof(EnemyCollision));
 		// FittingRoom's costume models (Equip/clt*) carry the character's skeleton, which the merged model keeps: the hand bones
 		// the weapons hang from.
 		EngineHost.RegisterAssetSetup("clt", costume =>
@@ -76,12 +88,12 @@ public static partial class SceneTable
 			foreach (GameObject b in new[] { a2d.skill1, a2d.skill2 }) b.GetComponent<Action2DSkillButton>();
 			a2d.map.GetComponent<Action2DMap>().gate = part("Panel/Map/Gate");
 			// the HUD parts' own inspector references (blank children named after their fields): the continue window's item
-			// labels and two countdown digits, each damage number's six digits, the boss bars, the chat window, the combo
-			// popups (one 1 s clip), and the enemies' HP gauge prefab (Action/EnemyGauge)
+			// labels and two countdown digits, each damage number's eight digits (Action2DDamage's max_num), the boss bars, the chat
+			// window, the combo popups (one 1 s clip), and the enemies' HP gauge prefab (Action/EnemyGauge)
 			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 			ActionContinue cont = a2d.cont.GetComponent<ActionContinue>();
 			cont.item = parts("Continue/Item", 3); cont.count = parts("Continue/Count", 2); cont.count_sp = cont.count.Select(c => c.GetComponent<UISprite>()).ToArray();
-			foreach (GameObject d in a2d.damage_num) d.GetComponent<Action2DDamage>().nums = Enumerable.Range(1, 6).Select(i => d.transform.Find("nums" + i).gameObject).ToArray();
+			foreach (GameObject d in a2d.damage_num) d.GetComponent<Action2DDamage>().nums = Enumerable.Range(1, 8).Select(i => d.transform.Find("nums" + i).gameObject).ToArray();
 			a2d.combo.obj = parts("Panel/ComboTiming/obj", 3);
 			a2d.combo.GetComponent<Animation>().clip = new AnimationClip { name = "combo", length = 1f };
 			a2d.combo.anim = a2d.combo.GetComponent<Animation>();

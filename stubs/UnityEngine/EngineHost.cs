@@ -28,6 +28,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, List<SceneRoot>> scenes = new Dictionary<string, List<SceneRoot>>();
 		internal static readonly Dictionary<string, Action<GameObject[]>> sceneSetups = new Dictionary<string, Action<GameObject[]>>();
 		internal static readonly Dictionary<string, Action<GameObject>> assetSetups = new Dictionary<string, Action<GameObject>>();
+		internal static readonly HashSet<Type> notOnPlaceholders = new HashSet<Type>();
 		internal static bool inFrame;
 		internal static string pendingLevel;
 		internal static bool pendingAdditive;
@@ -117,6 +118,9 @@ namespace UnityEngine
 		// The missing content of prefabs (child objects, components) from Resources or asset bundles: run on each new blank GameObject
 		// asset whose name starts with namePrefix (the longest registered prefix wins), before the code gets it.
 		public static void RegisterAssetSetup(string namePrefix, Action<GameObject> setup) { assetSetups[namePrefix] = setup; }
+		// Scripts that the missing prefab data carries only on some parts, which the code tells apart by asking for them
+		// (GetComponent<T>() != null): GetComponent does not make these on a blank placeholder.
+		public static void RegisterNotOnPlaceholders(params Type[] types) { notOnPlaceholders.UnionWith(types); }
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 		// Held down from the next frame until let go (Ctrl or Shift held during a drag).

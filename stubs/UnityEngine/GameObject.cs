@@ -107,7 +107,8 @@ namespace UnityEngine
 		}
 		bool AutoAdds(Type type)
 		{
-			return placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters;
+			return placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters
+				&& !EngineHost.notOnPlaceholders.Contains(type);
 		}
 		public T GetComponent<T>()
 		{

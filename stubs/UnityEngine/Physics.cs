@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Physics (Unity engine, not available here): scene queries. A ray or a sphere is swept against the
 // enabled colliders (triggers too, as Unity 4's raycastsHitTriggers has it) of the active objects on the mask's layers, and the
 // nearest hit is reported; a collider that the ray's origin or the sphere is already in at the start is not hit, as in Unity.
+// The layer collision matrix (the project's physics settings, which the host sets): pairs of layers whose colliders do not touch,
+// which the trigger events skip and the queries do not heed, as in Unity.
 namespace UnityEngine
 {
 	public class Physics
@@ -8,6 +10,12 @@ namespace UnityEngine
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
+
+		static readonly System.Collections.Generic.HashSet<int> ignoredPairs = new System.Collections.Generic.HashSet<int>();
+		static int Pair(int layer1, int layer2) { return System.Math.Min(layer1, layer2) * 32 + System.Math.Max(layer1, layer2); }
+		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { if (ignore) ignoredPairs.Add(Pair(layer1, layer2)); else ignoredPairs.Remove(Pair(layer1, layer2)); }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredPairs.Contains(Pair(layer1, layer2)); }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance, DefaultRaycastLayers); }

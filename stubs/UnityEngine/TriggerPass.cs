@@ -1,7 +1,8 @@
 // Part of the stand-in for Unity's physics step (Unity engine, not available here): trigger events between colliders whose world
-// bounds overlap. A pair counts when one of them is a trigger and one of them has a Rigidbody (on its object or a parent), as in
-// Unity; OnTriggerEnter/Stay/Exit(Collider other) go by name to the scripts of each collider's object (and of its Rigidbody's
-// object when that is another one). A pair whose collider is disabled, inactive or destroyed is dropped without a message.
+// bounds overlap. A pair counts when one of them is a trigger, one of them has a Rigidbody (on its object or a parent) and the layer
+// collision matrix (Physics.IgnoreLayerCollision) lets their layers touch, as in Unity; OnTriggerEnter/Stay/Exit(Collider other) go
+// by name to the scripts of each collider's object (and of its Rigidbody's object when that is another one). A pair whose collider
+// is disabled, inactive or destroyed is dropped without a message.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,6 +31,7 @@ namespace UnityEngine
 					if (!live[i].isTrigger && !live[j].isTrigger) continue;
 					if ((body[i] == null && body[j] == null) || (body[i] != null && body[i] == body[j])) continue;
 					if (live[i].gameObject == live[j].gameObject || !Intersects(box[i], box[j])) continue;
+					if (Physics.GetIgnoreLayerCollision(live[i].gameObject.layer, live[j].gameObject.layer)) continue;
 					(Collider, Collider) pair = (live[i], live[j]);
 					if (!touching.Contains(pair)) pair = (live[j], live[i]);
 					if (!touching.Contains(pair)) pair = (live[i], live[j]);

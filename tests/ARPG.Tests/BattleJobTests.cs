@@ -26,14 +26,18 @@ namespace ARPG.Tests
 
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
-		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the attack button's
-		// combo turns the weapon's hit box on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage
-		// rule until it dies; left alone for 8 s it stays alive on the stage's ground (an enemy whose ground ray misses six times
-		// dies); once its enemies are gone the run clears by its clearing gimmick.
+		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the stage's slime strikes
+		// the player who walks up to it (the player's body on the Player layer, which its attack box touches), the attack button's combo
+		// turns the weapon's hit box on, and the slime (hp 100) takes damage by the enemy's damage rule until it dies and vanishes; left
+		// alone it stays alive on the stage's ground (an enemy whose ground ray misses six times dies); once its enemies are gone the run
+		// clears by its clearing gimmick.
 		[Fact]
 		public void EventDungeonBattleStartsOnceReadyTheAttackButtonKillsItsEnemiesAndTheRunClears()
 		{
 			Call("NewPlayer");
+			// (nothing on the way throws or sends to no receiver: an enemy's attack box touching another enemy, the HUD's damage numbers)
+			System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver")) thrown.Add(c + st); });
 			Call("StartSolo", 98, 9801);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			MenuMatching.SetActionScene();
@@ -53,13 +57,24 @@ namespace ARPG.Tests
 			Vector3 cam = ActionCamera.getInstance().transform.position;
 			Program.Run("drag 900 300 1100 300 10");
 			Assert.True((ActionCamera.getInstance().transform.position - cam).magnitude > 1f, "the camera stayed at " + cam);
+			// walked up to the slime and the goblin (the stick toward them), which see the player and strike: the player's HP goes down
+			WalkTo(p, enemy.transform);
+			Assert.True(RunUntil(() => Field<int>(p, "hp") < 100, 900), "not hit at " + p.transform.position + " by the slime at " + enemy.transform.position);
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
 			Kill(enemy);
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));
-			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy), 300), "the dead enemy stayed");
+			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy) && enemy == null, 300), "the dead enemy stayed");
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			Assert.Empty(thrown);
+		}
+
+		// the stick (a drag on the screen's left half) held toward the target for 2 s
+		static void WalkTo(ActionPlayer p, Transform target)
+		{
+			Vector3 to = Quaternion.Inverse(Quaternion.Euler(0f, ActionCamera.getInstance().transform.rotation.eulerAngles.y, 0f)) * (target.position - p.transform.position);
+			Program.Run(string.Format("drag 200 300 {0} {1} 60", 200 + (int)(to.normalized.x * 100), 300 + (int)(to.normalized.z * 100)));
 		}
 
 		// presses the HUD's attack button until the enemy's hp is gone
@@ -125,6 +140,12 @@ namespace ARPG.Tests
 			ActionMain main = ActionMain.getInstance();
 			ActionEnemy enemy = null;
 			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
+			// the lone slime strikes the player who walks up to it and stands in front of it (its attack box is in front of it; the player,
+			// stopped by its body, does not walk into it)
+			ActionPlayer p = main.getActionPlayer();
+			WalkTo(p, enemy.transform);
+			Assert.True(RunUntil(() => Field<int>(p, "hp") < 100, 900), "not hit at " + p.transform.position + " by the slime at " + enemy.transform.position);
+			Assert.True((p.transform.position - enemy.transform.position).magnitude > 1f, "the player walked into the slime");
 			Kill(enemy);
 			Assert.True(RunUntil(() => main.isCleared(), 600), "not cleared");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
@@ -225,8 +246,10 @@ namespace ARPG.Tests
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			Assert.True(RunUntil(() => ActionMain.getInstance().isTimeup(), 2100), "no time-up");
-			// its goblin, left alone on the ForestStage ground, is still there
+			// its goblins, left alone on the ForestStage ground, are still there; their one attack, a bullet, took the idle player's HP
+			// down (its ray finds the player's body on the Player layer)
 			Assert.NotEmpty(ActionMain.getInstance().getEnemies());
+			Assert.True(Field<int>(ActionMain.getInstance().getActionPlayer(), "hp") < 100, "not shot");
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);
