@@ -101,6 +101,11 @@ public static partial class SceneTable
 				.Concat(a2d.boss.Select(b => b.GetComponent<Action2DBoss>())).Concat(new[] { ((GameObject)Resources.Load("Action/EnemyGauge", typeof(GameObject))).GetComponent<Action2DEnemyGauge>() }))
 				WireFields(c, c.gameObject, shared, 6);
 			a2d.chat_window.SetActive(false);
+			// the status banner's label (Panel/StateInfo/Anim/StatusText), which Action2D.showHeal and showBuff size from its atlas sprite:
+			// the skill texts' atlas (an atlas prefab), its blank sprites SkillText_00 (a heal) to SkillText_19 (StatusUp's values)
+			UIAtlas skillTexts = ((GameObject)Resources.Load("Atlas/SkillText", typeof(GameObject))).GetComponent<UIAtlas>();
+			skillTexts.spriteList = Enumerable.Range(0, 20).Select(i => new UISpriteData { name = "SkillText_" + i.ToString("00"), width = 256, height = 64 }).ToList();
+			part("Panel/StateInfo/Anim/StatusText").GetComponent<UISprite>().atlas = skillTexts;
 			// the menu button (Action2D.openMenu looks for "MenuBtn") opens the pause menu (hidden until then), whose retire button asks
 			// to leave the run; the item slots use their items (ActionPlayer.buttonItem, on release), an empty one greyed with its name plate
 			// (the name's parent) hidden

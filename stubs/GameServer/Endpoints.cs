@@ -617,6 +617,8 @@ namespace GameServer
 					foreach (int l in lockedBoxes[a.UserId])
 						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 1, ["sp_icon"] = 0, ["sp_title"] = "Locked box", ["reward_base"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 1 } });
 				}
+				// the items used in the run (item_list, one entry a use) leave the stock, whatever the result
+				foreach (long used in Ls(f, "item_list")) UseItem(a, (int)used);
 				int rest, gaugeBefore = LevelGauge(a, out rest);
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				// the exp gained raises the level past each rank it reaches; a run has no quest bonus (left out: the client's JSON reads a null as true)
@@ -809,9 +811,19 @@ namespace GameServer
 			}
 			return eq;
 		}
+		// The item std ids of the equipment sheet in use (its "it"; 0 = an empty slot).
+		List<int> SheetItems(Account u)
+		{
+			if (u.EquipSets.Count == 0 || u.EquipSets[0]["sheet"].AsArray().Count == 0) return new List<int>();
+			JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
+			JsonNode it = sheets[Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]))]["it"];
+			return it == null ? new List<int>() : it.AsArray().Select(x => (int)x).ToList();
+		}
 
 		// A player's (or a CPU helper's, is_npc 1) battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
-		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list;
+		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list (not the
+		// battle items' own entries, which are what an item does when used); the items of the sheet's item slots ("it", 0 = empty), each
+		// with the count taken along (the stock, at most the item's nb_equip, as the equipment screen counts it);
 		// neutral rates (no shield or critical, attribute multipliers 1, damage divisors c3/c4 1).
 		JsonNode ActionEquip(Account u)
 		{
@@ -823,9 +835,10 @@ namespace GameServer
 			return new JsonObject { ["user_id"] = u.UserId, ["is_npc"] = npcs.ContainsValue(u) ? 1 : 0, ["hp"] = rank == null ? 100 : (int)rank["hp"],
 				["atk"] = sum("phisical_attack"), ["matk"] = sum("magical_attack"), ["def"] = sum("phisical_defence"), ["mdef"] = sum("magical_defence"),
 				["pr_atk"] = ones(), ["pr_def"] = ones(), ["critical"] = 0.0, ["critical_val"] = 1.0, ["shield"] = 0.0, ["c3"] = 1.0, ["c4"] = 1.0,
-				["skill"] = Arr(baseData["skill_list"].AsArray().Select(x => (JsonNode)(int)x["id"])),
+				["skill"] = Arr(baseData["skill_list"].AsArray().Where(x => ItemMaster((int)x["id"]) == null).Select(x => (JsonNode)(int)x["id"])),
 				["w_std_id"] = w == null ? 0 : (int)w["std_id"], ["w_sub_type"] = w == null ? 0 : (int)w["sub_type"], ["w_rarity"] = w == null ? 0 : (int)w["rarity"], ["w_attribute"] = w == null ? 0 : (int)w["attr"],
-				["sp_duns"] = new JsonArray(), ["items"] = new JsonArray() };
+				["sp_duns"] = new JsonArray(), ["items"] = Arr(SheetItems(u).Select(std => { JsonObject m = ItemMaster(std);
+					return (JsonNode)new JsonObject { ["id"] = std, ["num"] = m == null ? 0 : Math.Min(Has(u, std), m["nb_equip"] == null ? 0 : (int)m["nb_equip"]), ["name"] = m == null ? "" : (string)m["name"] }; })) };
 		}
 
 		// The asset-bundle list (EzfulAssetBundle entries): the stage model scenes of GetBaseData's stage_model_list, which ActionMain

@@ -27,17 +27,22 @@ namespace ARPG.Tests
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
 		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the stage's slime strikes
-		// the player who walks up to it (the player's body on the Player layer, which its attack box touches), the attack button's combo
-		// turns the weapon's hit box on, and the slime (hp 100) takes damage by the enemy's damage rule until it dies and vanishes; left
-		// alone it stays alive on the stage's ground (an enemy whose ground ray misses six times dies); once its enemies are gone the run
-		// clears by its clearing gimmick.
+		// the player who walks up to it (the player's body on the Player layer, which its attack box touches), a potion of the equipment
+		// sheet's item slot heals, the attack button's combo turns the weapon's hit box on, and the slime (hp 100) takes damage by the
+		// enemy's damage rule until it dies and vanishes; left alone it stays alive on the stage's ground (an enemy whose ground ray misses
+		// six times dies); once its enemies are gone the run clears by its clearing gimmick, and the potion used leaves the stock.
 		[Fact]
 		public void EventDungeonBattleStartsOnceReadyTheAttackButtonKillsItsEnemiesAndTheRunClears()
 		{
 			Call("NewPlayer");
-			// (nothing on the way throws or sends to no receiver: an enemy's attack box touching another enemy, the HUD's damage numbers)
+			// (nothing on the way throws or sends to no receiver: an enemy's attack box touching another enemy, the HUD's numbers and banners)
 			System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
 			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver")) thrown.Add(c + st); });
+			// a potion set in the first item slot of the equipment sheet, saved as the equipment screen saves it
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			us.actorEquiped.sheet[us.actorEquiped.now].it = new System.Collections.Generic.List<int> { 200002, 0, 0 };
+			RequestManager.GetInstance().RequestOrderEquip(us.actorEquiped.now, us.actorEquiped.sheet, us.GetEquipActorParam().actorScore, true);
+			Assert.True(RunUntil(() => !RequestManager.GetInstance().GetIsRequesting(), 300), "not saved");
 			Call("StartSolo", 98, 9801);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			MenuMatching.SetActionScene();
@@ -60,6 +65,20 @@ namespace ARPG.Tests
 			// walked up to the slime and the goblin (the stick toward them), which see the player and strike: the player's HP goes down
 			WalkTo(p, enemy.transform);
 			Assert.True(RunUntil(() => Field<int>(p, "hp") < 100, 900), "not hit at " + p.transform.position + " by the slime at " + enemy.transform.position);
+			// the item slot holds the sheet's potion (3 of the 5 taken along): its button heals (power 30) and counts one down; the run's end
+			// takes the used one from the stock
+			GameObject item = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == Action2D.Button.Item1).gameObject;
+			Assert.Equal("3", item.transform.Find("Badge/Num").GetComponent<UILabel>().text);
+			int hp = Field<int>(p, "hp");
+			for (int i = 0; i < 10 && Field<int>(p, "hp") <= hp; i++)
+			{
+				// (pressed again while a hit's reaction refuses it)
+				item.SendMessage("OnPress", true);
+				EngineHost.RunFrame();
+				item.SendMessage("OnPress", false);
+				RunUntil(() => Field<int>(p, "hp") > hp, 15);
+			}
+			Assert.True(RunUntil(() => Field<int>(p, "hp") > hp && item.transform.Find("Badge/Num").GetComponent<UILabel>().text == "2", 90), "not healed from " + hp);
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
@@ -67,6 +86,8 @@ namespace ARPG.Tests
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));
 			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy) && enemy == null, 300), "the dead enemy stayed");
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			GameServer.Account account = Account();
+			Assert.True(RunUntil(() => { lock (Field<GameServer.GameServerHost>(dungeon, "host").Endpoints) return account.Items[200002] == 4; }, 900), "potions left: " + account.Items[200002]);
 			Assert.Empty(thrown);
 		}
 
