@@ -33,11 +33,12 @@ public class Action2DPlayer : MonoBehaviour
 	{
 		if (Awaked) return;
 		Awaked = true;
-		// The slot index is the number the plate's name ends with (Player0..Player3).
+		// The slot index (0..3, Action2D's player array) is one less than the number the plate's name
+		// ends with (Player1..Player4, as the meeting room's slots are named).
 		string n = gameObject.name;
 		int i = n.Length;
 		while (i > 0 && char.IsDigit (n [i - 1])) --i;
-		if (i < n.Length) int.TryParse (n.Substring (i), out id);
+		if (i < n.Length && int.TryParse (n.Substring (i), out id)) --id;
 		name_label = widget<UILabel> ("Name");
 		level_label = widget<UILabel> ("Level");
 		hp_bar = widget<UISlider> ("HP");
@@ -128,11 +129,16 @@ public class Action2DPlayer : MonoBehaviour
 		return ghost;
 	}
 
-	/// <summary>Places this player's plate in the meeting room beside its model, with its battle results.</summary>
+	/// <summary>Places this player's plate in the meeting room beside its model, with its battle results, and shows
+	/// the player's slot among the meeting room's players (Bottom/Players/Player1..4) with the name that the Good
+	/// exchange reads from it.</summary>
 	public void startMeetingRoom (Transform room, Transform image, Vector3 modelPos, ActionSettings.Result.PlayerInfo max, ActionSettings.Result.PlayerInfo mine)
 	{
 		restarted = false;
 		transform.position = modelPos;
+		Transform slot = image.Find ("Bottom/Players/Player" + (id + 1));
+		slot.gameObject.SetActive (true);
+		slot.Find ("base/name/Label").GetComponent<UILabel> ().text = name_label != null ? name_label.text : "";
 		UILabel l = widget<UILabel> ("Result/Damage");
 		if (l != null) l.text = mine.damage.ToString ();
 		l = widget<UILabel> ("Result/Heal");

@@ -106,6 +106,10 @@ public static partial class SceneTable
 			UIAtlas skillTexts = ((GameObject)Resources.Load("Atlas/SkillText", typeof(GameObject))).GetComponent<UIAtlas>();
 			skillTexts.spriteList = Enumerable.Range(0, 20).Select(i => new UISpriteData { name = "SkillText_" + i.ToString("00"), width = 256, height = 64 }).ToList();
 			part("Panel/StateInfo/Anim/StatusText").GetComponent<UISprite>().atlas = skillTexts;
+			// the parts that the code shows when they are used, hidden until then: the continue window, the clear, game-over and
+			// time-up banners, the boss warning, the gate's opening, the critical and damage flashes and the damage numbers
+			foreach (GameObject g in new[] { a2d.cont, a2d.clr, a2d.gameover, a2d.timeup, a2d.bosswarning, a2d.gateopen, a2d.critical, a2d.damaged }.Concat(a2d.damage_num))
+				g.SetActive(false);
 			// the menu button (Action2D.openMenu looks for "MenuBtn") opens the pause menu (hidden until then), whose retire button asks
 			// to leave the run; the item slots use their items (ActionPlayer.buttonItem, on release), an empty one greyed with its name plate
 			// (the name's parent) hidden

@@ -167,8 +167,12 @@ namespace ARPG.Tests
 			WalkTo(p, enemy.transform);
 			Assert.True(RunUntil(() => Field<int>(p, "hp") < 100, 900), "not hit at " + p.transform.position + " by the slime at " + enemy.transform.position);
 			Assert.True((p.transform.position - enemy.transform.position).magnitude > 1f, "the player walked into the slime");
+			// the HUD's banners and windows wait hidden until the code shows them: the clear banner at the clear
+			Action2D hud = Action2D.get();
+			Assert.Equal(new[] { false, false, false }, new[] { hud.clr, hud.cont, hud.gameover }.Select(g => g.activeSelf));
 			Kill(enemy);
 			Assert.True(RunUntil(() => main.isCleared(), 600), "not cleared");
+			Assert.True(RunUntil(() => hud.clr.activeSelf, 60), "no clear banner");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
 			Assert.Equal(money + 100, account.Money);
 			Assert.Equal(1, account.DungeonClears[10101]);
@@ -245,6 +249,10 @@ namespace ARPG.Tests
 			Click(reward.OpenButton.transform);
 			Assert.True(RunUntil(() => main.Meeting && Action2D.get().meeting.activeInHierarchy, 1200), "step " + now() + " in " + Application.loadedLevelName);
 			Assert.Equal(new[] { "Ann" }, main.getMeetingPlayers().Select(p => p.PlayerName).ToArray());
+			// her slot among the meeting room's players (the first, as her HUD plate) shows her name; the ghosts' stay hidden
+			Transform seats = Action2D.get().meeting.transform.Find("Bottom/Players");
+			Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(1, 4).Select(i => seats.Find("Player" + i).gameObject.activeSelf));
+			Assert.Equal("Ann", seats.Find("Player1/base/name/Label").GetComponent<UILabel>().text);
 		}
 
 		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
