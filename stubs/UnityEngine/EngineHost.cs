@@ -82,9 +82,14 @@ namespace UnityEngine
 		}
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 
+		// Ends the game (a test's end): every object destroyed, its OnDestroy run, the newest roots first, so that what a script made
+		// at boot (ServerCommObject and the other managers) is still there for the OnDestroy of what came later (Matching sends its
+		// leaving through ServerComm).
 		public static void Reset()
 		{
-			foreach (GameObject go in GameObject.all.ToArray())
+			GameObject[] made = GameObject.all.ToArray();
+			System.Array.Reverse(made);
+			foreach (GameObject go in made)
 				if (!go.destroyed && go.transform.parent == null) go.DestroyNow();
 			foreach (GameObject go in GameObject.all.ToArray()) go.DestroyNow();
 			GameObject.all.Clear();
