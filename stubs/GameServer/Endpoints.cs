@@ -452,8 +452,14 @@ namespace GameServer
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
 					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
-					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count)
-					rw.Add(new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 });
+					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count); a weapon
+					// (card type 0) with its model and texture (card_model_list) that the result's weapon show loads: model1/tex1 for a sword or a
+					// staff's rod, model2/tex2 for a hammer (sub_type 2); a staff's book is not in the data, and no key goes null (the client's
+					// JSON reads a null as true)
+					JsonObject r = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 };
+					JsonNode m = baseData["card_model_list"].AsArray().FirstOrDefault(x => (int)x["id"] == (int)c["std_id"]);
+					if (m != null && (int)c["type"] == 0) { string n = (int)c["sub_type"] == 2 ? "2" : "1"; r["model" + n] = (string)m["model_m"]; r["tex" + n] = (string)m["texture_m"]; }
+					rw.Add(r);
 				}
 				return new JsonObject { ["gacha_result"] = new JsonObject { ["effect"] = 1, ["reward_list"] = rw } };
 			}
@@ -861,8 +867,9 @@ namespace GameServer
 				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
 				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));
-			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera)
-			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab" });
+			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera), and the weapon that the
+			// tutorial gacha's show loads by name (GachaController: swd001_a00 and its texture)
+			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab", "Equip/swd001_a00.prefab", "Equip/swd001_a00_0.tga" });
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
 				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" }))
 				// and the asset-bundle samples' texture folder (Sample1 loads a, b and c.png from it)

@@ -149,14 +149,15 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure" && PlayerStart.Shown("AdvController/SkipBtn")), "no story");
 			StartJob.Click("AdvController/SkipBtn");
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Gacha"), "level " + Application.loadedLevelName);
-			// The tutorial windows and the show are tapped through, as a player does: skipped once the drawn (new) card shows.
+			// The tutorial windows and the show are tapped through, as a player does: skipped once the drawn weapon's model (the show's
+			// swd001_a00) is loaded and shown.
 			const string Tut = "UI Root (2D)/Camera/Action2DTutorial", Result = "UI Root (2D)/Camera/MenuPanel/GachaResult/";
 			List<string> tips = new List<string>();
 			bool card = false;
 			Assert.True(PlayerStart.RunUntil(() =>
 			{
 				if (PlayerStart.Shown(Tut)) { tips.Add(GameObject.Find(Tut + "/Title").GetComponent<UILabel>().text); StartJob.Click(Tut); }
-				card |= PlayerStart.Shown(Result + "03_BaseCard_single/NEW");
+				card |= PlayerStart.Shown(Result + "03_WeaponNew/WeaponObj/Weapon/Rotate/Sword/swd001_a00(Clone)");
 				foreach (string b in new[] { Result + "SkipButton", Result + "04_ResultWindow/WindowBg/NextButton" })
 					if (PlayerStart.Shown(b) && (card || !b.EndsWith("SkipButton"))) StartJob.Click(b);
 				return Application.loadedLevelName != "Gacha";
