@@ -27,6 +27,18 @@ public static partial class SceneTable
 		// the enemy's body: its damage box (ActionEnemy reads it with GetComponent<BoxCollider>) on a Rigidbody it pushes
 		Prefab<Rigidbody>("Action/EnemyBase");
 		Prefab<BoxCollider>("Action/EnemyBase");
+		// the characters' layers and tags (ARPG.Action.Layer.ID): the player's body, a capsule centred a unit up where the enemies aim
+		// (ActionEnemyBullet), on Player, which enemy bullets' rays (1 << 11) and attacks (tag "Player") hit; an enemy's on Enemy, which
+		// the player's moves (move_layer_mask) stop at and a tap locks on to (tag "Enemy")
+		GameObject body = (GameObject)Resources.Load("Action/Player", typeof(GameObject)), enemyBody = (GameObject)Resources.Load("Action/EnemyBase", typeof(GameObject));
+		body.layer = (int)ARPG.Action.Layer.ID.Player; body.tag = "Player"; body.GetComponent<CapsuleCollider>().center = Vector3.up;
+		enemyBody.layer = (int)ARPG.Action.Layer.ID.Enemy; enemyBody.tag = "Enemy";
+		// the project's layer collision matrix: an enemy's attack boxes touch the players, not the enemies (ActionEnemy.col_hit sends
+		// getDamaged to whatever it touches)
+		Physics.IgnoreLayerCollision((int)ARPG.Action.Layer.ID.EnemyAttack, (int)ARPG.Action.Layer.ID.Enemy);
+		// an enemy model's part colliders (EnemyCollision) are only on the parts that have them: a dying enemy hides the objects that
+		// answer to GetComponent<EnemyCollision>() (ActionEnemy.CollisionStatus.death hid the whole enemy, which then never vanished)
+		EngineHost.RegisterNotOnPlaceholders(typeof(EnemyCollision));
 		// FittingRoom's animation sets (Equip/anm_<weapon>): the weapon's attack swings that the attack table names
 		// (<weapon>_attack01..03), each lasting 0.8 s.
 		EngineHost.RegisterAssetSetup("anm_", set =>
@@ -68,12 +80,12 @@ public static partial class SceneTable
 			foreach (GameObject b in new[] { a2d.skill1, a2d.skill2 }) b.GetComponent<Action2DSkillButton>();
 			a2d.map.GetComponent<Action2DMap>().gate = part("Panel/Map/Gate");
 			// the HUD parts' own inspector references (blank children named after their fields): the continue window's item
-			// labels and two countdown digits, each damage number's six digits, the boss bars, the chat window, the combo
-			// popups (one 1 s clip), and the enemies' HP gauge prefab (Action/EnemyGauge)
+			// labels and two countdown digits, each damage number's eight digits (Action2DDamage's max_num), the boss bars, the chat
+			// window, the combo popups (one 1 s clip), and the enemies' HP gauge prefab (Action/EnemyGauge)
 			Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 			ActionContinue cont = a2d.cont.GetComponent<ActionContinue>();
 			cont.item = parts("Continue/Item", 3); cont.count = parts("Continue/Count", 2); cont.count_sp = cont.count.Select(c => c.GetComponent<UISprite>()).ToArray();
-			foreach (GameObject d in a2d.damage_num) d.GetComponent<Action2DDamage>().nums = Enumerable.Range(1, 6).Select(i => d.transform.Find("nums" + i).gameObject).ToArray();
+			foreach (GameObject d in a2d.damage_num) d.GetComponent<Action2DDamage>().nums = Enumerable.Range(1, 8).Select(i => d.transform.Find("nums" + i).gameObject).ToArray();
 			a2d.combo.obj = parts("Panel/ComboTiming/obj", 3);
 			a2d.combo.GetComponent<Animation>().clip = new AnimationClip { name = "combo", length = 1f };
 			a2d.combo.anim = a2d.combo.GetComponent<Animation>();
@@ -81,6 +93,15 @@ public static partial class SceneTable
 				.Concat(a2d.boss.Select(b => b.GetComponent<Action2DBoss>())).Concat(new[] { ((GameObject)Resources.Load("Action/EnemyGauge", typeof(GameObject))).GetComponent<Action2DEnemyGauge>() }))
 				WireFields(c, c.gameObject, shared, 6);
 			a2d.chat_window.SetActive(false);
+			// the status banner's label (Panel/StateInfo/Anim/StatusText), which Action2D.showHeal and showBuff size from its atlas sprite:
+			// the skill texts' atlas (an atlas prefab), its blank sprites SkillText_00 (a heal) to SkillText_19 (StatusUp's values)
+			UIAtlas skillTexts = ((GameObject)Resources.Load("Atlas/SkillText", typeof(GameObject))).GetComponent<UIAtlas>();
+			skillTexts.spriteList = Enumerable.Range(0, 20).Select(i => new UISpriteData { name = "SkillText_" + i.ToString("00"), width = 256, height = 64 }).ToList();
+			part("Panel/StateInfo/Anim/StatusText").GetComponent<UISprite>().atlas = skillTexts;
+			// the parts that the code shows when they are used, hidden until then: the continue window, the clear, game-over and
+			// time-up banners, the boss warning, the gate's opening, the critical and damage flashes and the damage numbers
+			foreach (GameObject g in new[] { a2d.cont, a2d.clr, a2d.gameover, a2d.timeup, a2d.bosswarning, a2d.gateopen, a2d.critical, a2d.damaged }.Concat(a2d.damage_num))
+				g.SetActive(false);
 			// the menu button (Action2D.openMenu looks for "MenuBtn") opens the pause menu (hidden until then), whose retire button asks
 			// to leave the run; the item slots use their items (ActionPlayer.buttonItem, on release), an empty one greyed with its name plate
 			// (the name's parent) hidden

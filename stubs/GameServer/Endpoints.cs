@@ -453,8 +453,14 @@ namespace GameServer
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
 					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
-					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count)
-					rw.Add(new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 });
+					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count); a weapon
+					// (card type 0) with its model and texture (card_model_list) that the result's weapon show loads: model1/tex1 for a sword or a
+					// staff's rod, model2/tex2 for a hammer (sub_type 2); a staff's book is not in the data, and no key goes null (the client's
+					// JSON reads a null as true)
+					JsonObject r = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 };
+					JsonNode m = baseData["card_model_list"].AsArray().FirstOrDefault(x => (int)x["id"] == (int)c["std_id"]);
+					if (m != null && (int)c["type"] == 0) { string n = (int)c["sub_type"] == 2 ? "2" : "1"; r["model" + n] = (string)m["model_m"]; r["tex" + n] = (string)m["texture_m"]; }
+					rw.Add(r);
 				}
 				return new JsonObject { ["gacha_result"] = new JsonObject { ["effect"] = 1, ["reward_list"] = rw } };
 			}
@@ -618,6 +624,8 @@ namespace GameServer
 					foreach (int l in lockedBoxes[a.UserId])
 						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 1, ["sp_icon"] = 0, ["sp_title"] = "Locked box", ["reward_base"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 1 } });
 				}
+				// the items used in the run (item_list, one entry a use) leave the stock, whatever the result
+				foreach (long used in Ls(f, "item_list")) UseItem(a, (int)used);
 				int rest, gaugeBefore = LevelGauge(a, out rest);
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				// the exp gained raises the level past each rank it reaches; a run has no quest bonus (left out: the client's JSON reads a null as true)
@@ -810,9 +818,19 @@ namespace GameServer
 			}
 			return eq;
 		}
+		// The item std ids of the equipment sheet in use (its "it"; 0 = an empty slot).
+		List<int> SheetItems(Account u)
+		{
+			if (u.EquipSets.Count == 0 || u.EquipSets[0]["sheet"].AsArray().Count == 0) return new List<int>();
+			JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
+			JsonNode it = sheets[Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]))]["it"];
+			return it == null ? new List<int>() : it.AsArray().Select(x => (int)x).ToList();
+		}
 
 		// A player's (or a CPU helper's, is_npc 1) battle parameters (SSvActionEquip) from the cards of the equipment sheet in use: attack and defence are the
-		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list;
+		// cards' sums, hp the rank's (player_rank_list), the weapon the first weapon card (type 1); every skill of skill_list (not the
+		// battle items' own entries, which are what an item does when used); the items of the sheet's item slots ("it", 0 = empty), each
+		// with the count taken along (the stock, at most the item's nb_equip, as the equipment screen counts it);
 		// neutral rates (no shield or critical, attribute multipliers 1, damage divisors c3/c4 1).
 		JsonNode ActionEquip(Account u)
 		{
@@ -824,9 +842,10 @@ namespace GameServer
 			return new JsonObject { ["user_id"] = u.UserId, ["is_npc"] = npcs.ContainsValue(u) ? 1 : 0, ["hp"] = rank == null ? 100 : (int)rank["hp"],
 				["atk"] = sum("phisical_attack"), ["matk"] = sum("magical_attack"), ["def"] = sum("phisical_defence"), ["mdef"] = sum("magical_defence"),
 				["pr_atk"] = ones(), ["pr_def"] = ones(), ["critical"] = 0.0, ["critical_val"] = 1.0, ["shield"] = 0.0, ["c3"] = 1.0, ["c4"] = 1.0,
-				["skill"] = Arr(baseData["skill_list"].AsArray().Select(x => (JsonNode)(int)x["id"])),
+				["skill"] = Arr(baseData["skill_list"].AsArray().Where(x => ItemMaster((int)x["id"]) == null).Select(x => (JsonNode)(int)x["id"])),
 				["w_std_id"] = w == null ? 0 : (int)w["std_id"], ["w_sub_type"] = w == null ? 0 : (int)w["sub_type"], ["w_rarity"] = w == null ? 0 : (int)w["rarity"], ["w_attribute"] = w == null ? 0 : (int)w["attr"],
-				["sp_duns"] = new JsonArray(), ["items"] = new JsonArray() };
+				["sp_duns"] = new JsonArray(), ["items"] = Arr(SheetItems(u).Select(std => { JsonObject m = ItemMaster(std);
+					return (JsonNode)new JsonObject { ["id"] = std, ["num"] = m == null ? 0 : Math.Min(Has(u, std), m["nb_equip"] == null ? 0 : (int)m["nb_equip"]), ["name"] = m == null ? "" : (string)m["name"] }; })) };
 		}
 
 		// The asset-bundle list (EzfulAssetBundle entries): the stage model scenes of GetBaseData's stage_model_list, which ActionMain
@@ -849,8 +868,9 @@ namespace GameServer
 				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
 				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));
-			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera)
-			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab" });
+			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera), and the weapon that the
+			// tutorial gacha's show loads by name (GachaController: swd001_a00 and its texture)
+			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab", "Equip/swd001_a00.prefab", "Equip/swd001_a00_0.tga" });
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
 				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" }))
 				// and the asset-bundle samples' texture folder (Sample1 loads a, b and c.png from it)

@@ -26,14 +26,23 @@ namespace ARPG.Tests
 
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
-		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the attack button's
-		// combo turns the weapon's hit box on, and the stage's enemy (the stand-in's slime, hp 100) takes damage by the enemy's damage
-		// rule until it dies; left alone for 8 s it stays alive on the stage's ground (an enemy whose ground ray misses six times
-		// dies); once its enemies are gone the run clears by its clearing gimmick.
+		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the stage's slime strikes
+		// the player who walks up to it (the player's body on the Player layer, which its attack box touches), a potion of the equipment
+		// sheet's item slot heals, the attack button's combo turns the weapon's hit box on, and the slime (hp 100) takes damage by the
+		// enemy's damage rule until it dies and vanishes; left alone it stays alive on the stage's ground (an enemy whose ground ray misses
+		// six times dies); once its enemies are gone the run clears by its clearing gimmick, and the potion used leaves the stock.
 		[Fact]
 		public void EventDungeonBattleStartsOnceReadyTheAttackButtonKillsItsEnemiesAndTheRunClears()
 		{
 			Call("NewPlayer");
+			// (nothing on the way throws or sends to no receiver: an enemy's attack box touching another enemy, the HUD's numbers and banners)
+			System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver")) thrown.Add(c + st); });
+			// a potion set in the first item slot of the equipment sheet, saved as the equipment screen saves it
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			us.actorEquiped.sheet[us.actorEquiped.now].it = new System.Collections.Generic.List<int> { 200002, 0, 0 };
+			RequestManager.GetInstance().RequestOrderEquip(us.actorEquiped.now, us.actorEquiped.sheet, us.GetEquipActorParam().actorScore, true);
+			Assert.True(RunUntil(() => !RequestManager.GetInstance().GetIsRequesting(), 300), "not saved");
 			Call("StartSolo", 98, 9801);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
 			MenuMatching.SetActionScene();
@@ -53,13 +62,40 @@ namespace ARPG.Tests
 			Vector3 cam = ActionCamera.getInstance().transform.position;
 			Program.Run("drag 900 300 1100 300 10");
 			Assert.True((ActionCamera.getInstance().transform.position - cam).magnitude > 1f, "the camera stayed at " + cam);
+			// walked up to the slime and the goblin (the stick toward them), which see the player and strike: the player's HP goes down
+			WalkTo(p, enemy.transform);
+			Assert.True(RunUntil(() => Field<int>(p, "hp") < 100, 900), "not hit at " + p.transform.position + " by the slime at " + enemy.transform.position);
+			// the item slot holds the sheet's potion (3 of the 5 taken along): its button heals (power 30) and counts one down; the run's end
+			// takes the used one from the stock
+			GameObject item = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == Action2D.Button.Item1).gameObject;
+			Assert.Equal("3", item.transform.Find("Badge/Num").GetComponent<UILabel>().text);
+			int hp = Field<int>(p, "hp");
+			for (int i = 0; i < 10 && Field<int>(p, "hp") <= hp; i++)
+			{
+				// (pressed again while a hit's reaction refuses it)
+				item.SendMessage("OnPress", true);
+				EngineHost.RunFrame();
+				item.SendMessage("OnPress", false);
+				RunUntil(() => Field<int>(p, "hp") > hp, 15);
+			}
+			Assert.True(RunUntil(() => Field<int>(p, "hp") > hp && item.transform.Find("Badge/Num").GetComponent<UILabel>().text == "2", 90), "not healed from " + hp);
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
 			Kill(enemy);
 			Assert.Equal(0, Field<int>(enemy, "m_HP"));
-			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy), 300), "the dead enemy stayed");
+			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy) && enemy == null, 300), "the dead enemy stayed");
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			GameServer.Account account = Account();
+			Assert.True(RunUntil(() => { lock (Field<GameServer.GameServerHost>(dungeon, "host").Endpoints) return account.Items[200002] == 4; }, 900), "potions left: " + account.Items[200002]);
+			Assert.Empty(thrown);
+		}
+
+		// the stick (a drag on the screen's left half) held toward the target for 2 s
+		static void WalkTo(ActionPlayer p, Transform target)
+		{
+			Vector3 to = Quaternion.Inverse(Quaternion.Euler(0f, ActionCamera.getInstance().transform.rotation.eulerAngles.y, 0f)) * (target.position - p.transform.position);
+			Program.Run(string.Format("drag 200 300 {0} {1} 60", 200 + (int)(to.normalized.x * 100), 300 + (int)(to.normalized.z * 100)));
 		}
 
 		// presses the HUD's attack button until the enemy's hp is gone
@@ -125,8 +161,18 @@ namespace ARPG.Tests
 			ActionMain main = ActionMain.getInstance();
 			ActionEnemy enemy = null;
 			Assert.True(RunUntil(() => (enemy = main.getEnemies().FirstOrDefault()) != null && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
+			// the lone slime strikes the player who walks up to it and stands in front of it (its attack box is in front of it; the player,
+			// stopped by its body, does not walk into it)
+			ActionPlayer p = main.getActionPlayer();
+			WalkTo(p, enemy.transform);
+			Assert.True(RunUntil(() => Field<int>(p, "hp") < 100, 900), "not hit at " + p.transform.position + " by the slime at " + enemy.transform.position);
+			Assert.True((p.transform.position - enemy.transform.position).magnitude > 1f, "the player walked into the slime");
+			// the HUD's banners and windows wait hidden until the code shows them: the clear banner at the clear
+			Action2D hud = Action2D.get();
+			Assert.Equal(new[] { false, false, false }, new[] { hud.clr, hud.cont, hud.gameover }.Select(g => g.activeSelf));
 			Kill(enemy);
 			Assert.True(RunUntil(() => main.isCleared(), 600), "not cleared");
+			Assert.True(RunUntil(() => hud.clr.activeSelf, 60), "no clear banner");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
 			Assert.Equal(money + 100, account.Money);
 			Assert.Equal(1, account.DungeonClears[10101]);
@@ -203,6 +249,10 @@ namespace ARPG.Tests
 			Click(reward.OpenButton.transform);
 			Assert.True(RunUntil(() => main.Meeting && Action2D.get().meeting.activeInHierarchy, 1200), "step " + now() + " in " + Application.loadedLevelName);
 			Assert.Equal(new[] { "Ann" }, main.getMeetingPlayers().Select(p => p.PlayerName).ToArray());
+			// her slot among the meeting room's players (the first, as her HUD plate) shows her name; the ghosts' stay hidden
+			Transform seats = Action2D.get().meeting.transform.Find("Bottom/Players");
+			Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(1, 4).Select(i => seats.Find("Player" + i).gameObject.activeSelf));
+			Assert.Equal("Ann", seats.Find("Player1/base/name/Label").GetComponent<UILabel>().text);
 		}
 
 		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
@@ -225,8 +275,10 @@ namespace ARPG.Tests
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
 			Assert.True(RunUntil(() => ActionMain.getInstance().isTimeup(), 2100), "no time-up");
-			// its goblin, left alone on the ForestStage ground, is still there
+			// its goblins, left alone on the ForestStage ground, are still there; their one attack, a bullet, took the idle player's HP
+			// down (its ray finds the player's body on the Player layer)
 			Assert.NotEmpty(ActionMain.getInstance().getEnemies());
+			Assert.True(Field<int>(ActionMain.getInstance().getActionPlayer(), "hp") < 100, "not shot");
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);
