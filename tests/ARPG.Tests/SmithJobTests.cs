@@ -48,7 +48,8 @@ namespace ARPG.Tests
 		public void J08_TrainWithMaterialsLevelsTheCardAndRefusesNone()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			long baseId = AddCard(300101), mat1 = AddCard(300101), mat2 = AddCard(300101);
+			// One material is the account's spare starting blade, the one card a new player does not wear (the tutorial's training).
+			long mat1 = start.Account().Cards.First(c => (int)c.Value["std_id"] == 300101).Key, baseId = AddCard(300101), mat2 = AddCard(300101);
 			Us().cardStock = null;
 			int money = start.Account().Money;
 			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.TRAIN + "/Open/Btn");
