@@ -78,6 +78,16 @@ namespace ARPG.Tests
 			Program.Run("click DebugSoundPlayerController/Panel/Stop");
 			Assert.False(se.isPlaying);
 			Assert.DoesNotContain(SoundManager.GetInstance().GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
+
+			// The music column scrolls by a drag on its lowest shown row, which brings the stage music below ("[EFF]" rows, hidden
+			// at first) into view; its button loads the music's effect from its asset bundle.
+			Func<GameObject> boss = () => GameObject.Find("DebugSoundPlayerController/Panel/BgmRoot").GetComponentsInChildren<UILabel>()
+				.Where(l => l.text == "bgm_stage_boss01").Select(l => l.transform.parent.gameObject).FirstOrDefault();
+			Assert.Null(boss());
+			for (int i = 0; i < 2; i++) Program.Run("drag 200 100 200 600 20 BgmRoot/PlayButton(Clone)#13");
+			Assert.NotNull(boss());
+			UICamera.Click(boss());
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find("bgm_stage_boss01(Clone)") != null), "no stage music effect");
 		}
 
 		[Fact]
