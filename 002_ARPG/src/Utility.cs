@@ -108,8 +108,8 @@ public static class Utility {
 		return (day >= 1f) ? ((long)day + "日 " + hms) : hms;
 	}
 
-	public static string GetRemainTimeMission(long endTime, out float day, out float h, out float min, out float sec, bool shortForm) {
-		float diff;
+	public static string GetRemainTimeMission(long endTime, out float diff, out float h, out float min, out float sec, bool shortForm) {
+		float day;
 		return GetRemainTimeMission(endTime, out diff, out day, out h, out min, out sec, shortForm);
 	}
 

@@ -260,6 +260,9 @@ namespace ARPG.Tests
 			UICamera.Click(Field<GameObject>(rows[0], "go"));
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_INFO" && map.m_dungeonInfoSingle.gameObject.activeInHierarchy), "map step " + Step(map));
 			Assert.Equal((string)first["title"], map.m_dungeonInfoSingle.transform.Find("Title").GetComponent<UILabel>().text);
+			// a dungeon without an end date shows no time left, on its row or its detail
+			Assert.False(Field<GameObject>(rows[0], "go").transform.Find("m_extFrame").gameObject.activeSelf);
+			Assert.False(map.m_dungeonInfoSingle.transform.Find("Limit").gameObject.activeSelf);
 			UICamera.Click(map.m_dungeonInfoSingle.transform.Find("BtnDecideSingle").gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "GHOST_CALL"), "map step " + Step(map));
 			// the helper's row picked, then decided; the equipment-set confirmation's submit starts the run
