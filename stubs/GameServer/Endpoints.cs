@@ -921,6 +921,7 @@ namespace GameServer
 		{
 			JsonObject o = (JsonObject)Clone(d); o.Remove("clear_money"); o.Remove("clear_exp"); o.Remove("drop"); o.Remove("stages");
 			int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); o["nb_clear"] = c;
+			o["view_stage"] = d["stages"].AsArray().Count.ToString(); // the stage count shown (the detail, the battle's "stage/count")
 			return o;
 		}
 		void ClearMissions(Account a)

@@ -263,6 +263,7 @@ namespace ARPG.Tests
 			// a dungeon without an end date shows no time left, on its row or its detail
 			Assert.False(Field<GameObject>(rows[0], "go").transform.Find("m_extFrame").gameObject.activeSelf);
 			Assert.False(map.m_dungeonInfoSingle.transform.Find("Limit").gameObject.activeSelf);
+			Assert.Equal("1", map.m_dungeonInfoSingle.transform.Find("StageNum").GetComponent<UILabel>().text);
 			UICamera.Click(map.m_dungeonInfoSingle.transform.Find("BtnDecideSingle").gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "GHOST_CALL"), "map step " + Step(map));
 			// the helper's row picked, then decided; the equipment-set confirmation's submit starts the run
