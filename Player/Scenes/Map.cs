@@ -27,13 +27,18 @@ public static partial class SceneTable
 		map.m_mapEvent = Child(panel, "MapEvent", false).AddComponent<MapEvent>();
 		map.m_totalInfo = Child(panel, "MenuTotalInfo", false).AddComponent<MenuTotalInfo>();
 		Child(panel, "EventWebview", false);
-		// The side buttons (MapBg/Side/Btn*) switch the map's world: single, co-op (99), special (98, its event areas), join (1000).
-		map.m_goSideDunSingle = Child(map.m_mapBg.gameObject, "Side/BtnSingle");
-		map.m_goSideDunMulti = Child(map.m_mapBg.gameObject, "Side/BtnMulti");
-		map.m_goSideDunSp = Child(map.m_mapBg.gameObject, "Side/BtnSp");
-		map.m_goSideDunJoin = Child(map.m_mapBg.gameObject, "Side/BtnJoin");
-		foreach (GameObject b in new[] { map.m_goSideDunSingle, map.m_goSideDunMulti, map.m_goSideDunSp, map.m_goSideDunJoin })
-			b.GetComponent<UIButton>().onClick.Add(new EventDelegate(map, "SetWorld" + b.name.Substring(3)));
+		// The side buttons (MapBg/Side/Btn*, which the map's background places and shows) switch the map's world: single, co-op (99),
+		// special (98, its event areas), join (1000). Each shows its open face once the tutorial has opened its world, else its
+		// closed face, whose tap tells it is not open yet.
+		map.m_goSideDunSingle = Child(map.m_mapBg.gameObject, "Side/BtnSingle/Open");
+		map.m_goSideDunMulti = Child(map.m_mapBg.gameObject, "Side/BtnMulti/Open");
+		map.m_goSideDunSp = Child(map.m_mapBg.gameObject, "Side/BtnSp/Open");
+		map.m_goSideDunJoin = Child(map.m_mapBg.gameObject, "Side/BtnJoin/Open");
+		map.m_goSideDunMultiClosed = Child(map.m_mapBg.gameObject, "Side/BtnMulti/Closed");
+		map.m_goSideDunSpClosed = Child(map.m_mapBg.gameObject, "Side/BtnSp/Closed");
+		map.m_goSideDunJoinClosed = Child(map.m_mapBg.gameObject, "Side/BtnJoin/Closed");
+		foreach (GameObject b in new[] { map.m_goSideDunSingle, map.m_goSideDunMulti, map.m_goSideDunSp, map.m_goSideDunJoin, map.m_goSideDunMultiClosed, map.m_goSideDunSpClosed, map.m_goSideDunJoinClosed })
+			b.GetComponent<UIButton>().onClick.Add(new EventDelegate(map, "SetWorld" + b.transform.parent.name.Substring(3) + (b.name == "Closed" ? "Closed" : "")));
 		// The event screen's ranking and reward lists (rows InfiniteScrollView can measure).
 		GameObject eventRank = Child(map.m_mapEvent.gameObject, "EventRank");
 		ScrollRows(ScrollRows(eventRank, "EventRankList", "RankListFrame"), "EventRewardList", "RewardListFrame");

@@ -35,7 +35,7 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
 			MapController map = null;
 			Assert.True(PlayerStart.RunUntil(() => (map = Object.FindObjectOfType<MapController>()) != null && Step(map) == "AREA_SEL" && map.m_areaSel.gameObject.activeInHierarchy), "no map");
-			UICamera.Click(GameObject.Find("MapPanel/MapBg/Side/BtnSp"));
+			UICamera.Click(GameObject.Find("MapPanel/MapBg/Side/BtnSp/Open"));
 			Assert.True(PlayerStart.RunUntil(() => Step(map) == "DUNGEON_CATEGORY" && map.m_dungeonCategory.machineState == MonoBhvEx.MachineState.Activated), "map step " + Step(map));
 			MapDungeonCatItem item = map.m_dungeonCategory.GetComponentsInChildren<MapDungeonCatItem>().Single(c => c.gameObject.activeInHierarchy);
 			Assert.Equal(9801, item.mArea.id);
