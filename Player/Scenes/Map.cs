@@ -39,6 +39,10 @@ public static partial class SceneTable
 		map.m_goSideDunJoinClosed = Child(map.m_mapBg.gameObject, "Side/BtnJoin/Closed");
 		foreach (GameObject b in new[] { map.m_goSideDunSingle, map.m_goSideDunMulti, map.m_goSideDunSp, map.m_goSideDunJoin, map.m_goSideDunMultiClosed, map.m_goSideDunSpClosed, map.m_goSideDunJoinClosed })
 			b.GetComponent<UIButton>().onClick.Add(new EventDelegate(map, "SetWorld" + b.transform.parent.name.Substring(3) + (b.name == "Closed" ? "Closed" : "")));
+		// The header's return and home buttons, the boost buttons (header and left), the join list's refresh and its way to the friends.
+		foreach (string[] b in new[] { new[] { "Head/ReturnPanel/BtnReturn", "SetReturn" }, new[] { "Head/HomeBtn", "SetGoHome" },
+			new[] { "Head/HomeInfo/Boost/BtnBoost", "SetBtnBoost" }, new[] { "Left/BtnBoost", "SetBtnBoost" }, new[] { "Left/BtnRefresh", "RefreshJoinDungeons" }, new[] { "Left/Btn2Friend", "Jump2FriendScene" } })
+			Child(map.m_mapBg.gameObject, b[0]).GetComponent<UIButton>().onClick.Add(new EventDelegate(map, b[1]));
 		// The event screen's ranking and reward lists (rows InfiniteScrollView can measure).
 		GameObject eventRank = Child(map.m_mapEvent.gameObject, "EventRank");
 		ScrollRows(ScrollRows(eventRank, "EventRankList", "RankListFrame"), "EventRewardList", "RewardListFrame");

@@ -252,6 +252,13 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0 && areas[0].activeInHierarchy), "no area icons");
 			UICamera.Click(areas[0]);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_SEL"), "map step " + Step(map));
+			// the header's return button goes back to the world map, whose area opens its list again
+			EngineHost.RunFrames(30);
+			UICamera.Click(GameObject.Find("MapPanel/MapBg/Head/ReturnPanel/BtnReturn"));
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "AREA_SEL" && (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null
+				&& areas.Length > 0 && areas[0].activeInHierarchy), "map step " + Step(map));
+			UICamera.Click(areas[0]);
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_SEL"), "map step " + Step(map));
 			// the area's first dungeon frame, then its detail with the solo button
 			System.Collections.IList rows = null;
 			Assert.True(PlayerStart.RunUntil(() => (rows = Field<System.Collections.IList>(map.m_dungeonSel.m_list, "m_frames")) != null && rows.Count > 0), "no dungeon rows");
