@@ -104,6 +104,8 @@ namespace ARPG.Tests
 			GameObject button = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == Action2D.Button.Attack).gameObject;
 			for (int i = 0; i < 20 && Field<int>(enemy, "m_HP") > 0; i++)
 			{
+				// (walked up to it again when five swings have missed: it moves, and a hit pushes the player back)
+				if (i % 5 == 4) WalkTo(ActionMain.getInstance().getActionPlayer(), enemy.transform);
 				button.SendMessage("OnPress", true);
 				EngineHost.RunFrame();
 				button.SendMessage("OnPress", false);
