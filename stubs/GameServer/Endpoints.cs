@@ -832,17 +832,18 @@ namespace GameServer
 		// The asset-bundle list (EzfulAssetBundle entries): the stage model scenes of GetBaseData's stage_model_list, which ActionMain
 		// loads as "Stage/<model>.unity" before it opens the scene by name; the character parts (ModelParts). Every other bundle is absent.
 		// The menu screens' pictures that their screens wait for (as blank bundles).
-		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg", "Menu/menu_bg_home_front.png", "Menu/menu_bg_friend.jpg" };
+		static readonly string[] MenuAssets = { "Menu/menu_bg_home.jpg", "Menu/menu_bg_home_front.png", "Menu/menu_bg_friend.jpg", "Menu/menu_bg_equip.jpg", "Adv/menu_home_eff01.prefab" };
 		public JsonArray AssetBundleList()
 		{
 			// with the navigator characters' pictures (MenuFactoryChara loads "Menu/<file_chara>.png")
 			IEnumerable<string> navi = baseData["navi_chara_list"].AsArray().Select(n => "Menu/" + (string)n["file_chara"] + ".png");
-			// and the cards' pictures (small, middle, large: Card/card_<s|m|l>_<std_id>.png), which the blacksmith's result screens wait for
-			navi = navi.Concat(cards.SelectMany(c => new[] { "s", "m", "l" }.Select(k => "Card/card_" + k + "_" + (int)c["std_id"] + ".png")));
+			// and the cards' pictures (small, middle, large: Card/card_<s|m|l>_<std_id>.png), which the blacksmith's result screens wait for, and the
+			// home's weapon spirit (card_c_<std_id>, with its voice_home_<std_id> below)
+			navi = navi.Concat(cards.SelectMany(c => new[] { "s", "m", "l", "c" }.Select(k => "Card/card_" + k + "_" + (int)c["std_id"] + ".png")));
 			// and the sounds that SoundManager.PlayAb loads as "Sound/<name>" (blank clips): jingles, music, facility sounds, voices (the cards' get
 			// voices too); the stage music is a prefab (Sound/bgm_stage_*), and the sound test's ambient sounds are effect prefabs (Effect/eff_*).
 			navi = navi.Concat("act_jingle_clear01 act_jingle_get01 act_jingle_lvup01 act_jingle_open01 act_jingle_over01 bgm_adv_battle01 bgm_adv_normal01 bgm_adv_normal02 bgm_adv_normal03 bgm_adv_normal04 bgm_adv_normal05 bgm_adv_normal06 bgm_adv_sad01 bgm_adv_sad02 bgm_map01 bgm_menu01 bgm_stage_result01 bgm_title01 eff_facility_blacksmith01 eff_facility_drug01 eff_facility_fire01 eff_facility_magic01 eff_facility_materia01 voice_tamahana_happy_01 voice_tamahana_happy_02 voice_tamahana_happy_03 voice_tamahana_question_01 voice_tamahana_question_02 voice_tamahana_question_03 voice_tamahana_question_04 voice_tamahana_question_05 voice_tamahana_surprise_01 voice_tamahana_surprise_02 voice_tamahana_surprise_03"
-				.Split(' ').Concat(cards.Select(c => "voice_get_" + (int)c["std_id"])).Select(s => "Sound/" + s + ".aif")
+				.Split(' ').Concat(cards.SelectMany(c => new[] { "voice_get_", "voice_home_" }.Select(v => v + (int)c["std_id"]))).Select(s => "Sound/" + s + ".aif")
 				.Concat("boss01 boss02 dark01 event01 event02 event03 event04 event05 fire01 holy01 neutral01 special01 storm01 water01".Split(' ').Select(s => "Sound/bgm_stage_" + s + ".prefab"))
 				// the home's banners (home.json file: the picture's path, as the banners load it)
 				.Concat(home["banners"].AsArray().Select(b => (string)b["file"]))

@@ -19,7 +19,7 @@ namespace ARPG.Tests
 		public readonly string account;
 		public readonly bool reachedMenu, bonusShown, bonusPresent, noticeShown, home, noticeDueAgain, bannerShown;
 		public readonly int loginDaysAtBonus;
-		public readonly string headerName, headerMoney, moneyAtHome, presentBadge, presentsAtHome;
+		public readonly string headerName, headerMoney, moneyAtHome, presentBadge, presentsAtHome, weaponSpirit;
 		public readonly bool missionBadge;
 
 		public MenuStart()
@@ -50,6 +50,9 @@ namespace ARPG.Tests
 			if (PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_homeMain/RightAnchor/BoxBtnBase/BtnPresent/Badge")))
 				presentBadge = GameObject.Find("MenuPanel/m_homeMain/RightAnchor/BoxBtnBase/BtnPresent/Badge/Num").GetComponent<UILabel>().text;
 			presentsAtHome = Account().Presents.Count.ToString();
+			// the equipped weapon's spirit with its name plate
+			if (PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_homeMain/WeaponSpiritBase/NameBase/NameText")))
+				weaponSpirit = GameObject.Find("MenuPanel/m_homeMain/WeaponSpiritBase/NameBase/NameText").GetComponent<UILabel>().text;
 			missionBadge = PlayerStart.Shown("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.BAR + "/Open/Btn/Badge");
 			headerName = GameObject.Find("MenuPanel/m_menuBg/Head/Name").GetComponent<UILabel>().text;
 			headerMoney = GameObject.Find("MenuPanel/m_menuBg/Head/Money").GetComponent<UILabel>().text;
@@ -135,6 +138,7 @@ namespace ARPG.Tests
 			Assert.True(start.bannerShown, "no banner");
 			Assert.Equal(start.presentsAtHome, start.presentBadge);
 			Assert.True(start.missionBadge, "no mission badge");
+			Assert.Equal("Bronze Sword", start.weaponSpirit);
 			Assert.False(start.noticeDueAgain);
 		}
 
