@@ -87,6 +87,9 @@ public static partial class SceneTable
 		EventDelegate.Add(Child(home.gameObject, bar + "/Open/Btn").GetComponent<UIButton>().onClick, new EventDelegate(home, "PressOpenMission"));
 		InfoButton(Child(home.gameObject, bar + "/Closed/Icon"), home, "PressOpenMissionClosed");
 		InfoButton(Child(home.SubMenuListBase, "BtnLoginBonus"), home, "PressOpenChkLoginBonus");
+		// The calendar is there to be seen again once the daily bonus runs (tutorial step 15, MenuController): before that the home
+		// keeps its button hidden (it has no day to show).
+		home.m_closeInTutorialList.Add(Child(home.SubMenuListBase, "BtnLoginBonus"));
 		InfoButton(Child(home.SubMenuListBase, "Btn9_info"), home, "PressOpenSubVariousInfoSel");
 		InfoButton(Child(home.SubMenuListBase, "BtnCredit"), home, "PressOpenSubMenuCredit");
 		// The present box's navigator shows its lines in its balloon.
