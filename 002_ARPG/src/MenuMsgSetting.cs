@@ -13,6 +13,7 @@ public class MenuMsgSetting : MonoBhvEx
 	public UIInput[] m_presetInputs;
 	public UIInput[] m_autoWordInputs;
 	public UiToggleBtn[] m_autoWordToggles;
+	public UILabel[] m_autoWordTitles;
 
 	private MsgSettingTryHideCb mHideCb;
 	private bool mIsLoaded;
@@ -40,6 +41,7 @@ public class MenuMsgSetting : MonoBhvEx
 		}
 		for (int i = 0; us.mAutoWords != null && i < m_autoWordInputs.Length && i < us.mAutoWords.Count; i++)
 		{
+			m_autoWordTitles[i].text = us.mAutoWords[i].title;
 			m_autoWordInputs[i].value = us.mAutoWords[i].msg;
 			m_autoWordToggles[i].SetState(us.mAutoWords[i].toggle, true, true);	// Init runs once (at Awake): it would keep the switch's first state
 		}
