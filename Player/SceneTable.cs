@@ -60,6 +60,7 @@ public static partial class SceneTable
 		EngineHost.RegisterSceneSetup("MeetingRoom", r => MeetingRoom(r));
 		EngineHost.RegisterSceneSetup("RootPhotonView", r => RootPhotonView(r));
 		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
+		EngineHost.RegisterSceneSetup("Credit", r => Credit(r));
 		// The stage model scenes' ground (Player/Scenes/Stages.cs).
 		foreach (string[] row in table) if (row[0].EndsWith("Stage")) EngineHost.RegisterSceneSetup(row[0], Stage);
 	}
@@ -77,6 +78,7 @@ public static partial class SceneTable
 	static partial void MeetingRoom(GameObject[] roots);
 	static partial void RootPhotonView(GameObject[] roots);
 	static partial void SoundDebug(GameObject[] roots);
+	static partial void Credit(GameObject[] roots);
 
 	// The Boot scene's common window (the retry window of a failed connection).
 	static void BootScene(GameObject[] roots)
