@@ -61,6 +61,14 @@ public static partial class SceneTable
 		EngineHost.RegisterSceneSetup("RootPhotonView", r => RootPhotonView(r));
 		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
 		EngineHost.RegisterSceneSetup("Credit", r => Credit(r));
+		// FittingRoom's costume models (Equip/clt*) carry the character's skeleton, which the merged model keeps: the hand bones
+		// the weapons hang from (in every scene that shows the character: creation, home, profile, battle).
+		EngineHost.RegisterAssetSetup("clt", costume =>
+		{
+			Transform root = new GameObject("dj_root").transform;
+			root.parent = costume.transform;
+			foreach (string hand in new[] { "dj_bu_r_dy", "dj_bu_l_dy" }) new GameObject(hand).transform.parent = root;
+		});
 		// The stage model scenes' ground (Player/Scenes/Stages.cs).
 		foreach (string[] row in table) if (row[0].EndsWith("Stage")) EngineHost.RegisterSceneSetup(row[0], Stage);
 	}

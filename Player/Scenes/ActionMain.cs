@@ -27,14 +27,6 @@ public static partial class SceneTable
 		// the enemy's body: its damage box (ActionEnemy reads it with GetComponent<BoxCollider>) on a Rigidbody it pushes
 		Prefab<Rigidbody>("Action/EnemyBase");
 		Prefab<BoxCollider>("Action/EnemyBase");
-		// FittingRoom's costume models (Equip/clt*) carry the character's skeleton, which the merged model keeps: the hand bones
-		// the weapons hang from.
-		EngineHost.RegisterAssetSetup("clt", costume =>
-		{
-			Transform root = new GameObject("dj_root").transform;
-			root.parent = costume.transform;
-			foreach (string hand in new[] { "dj_bu_r_dy", "dj_bu_l_dy" }) new GameObject(hand).transform.parent = root;
-		});
 		// FittingRoom's animation sets (Equip/anm_<weapon>): the weapon's attack swings that the attack table names
 		// (<weapon>_attack01..03), each lasting 0.8 s.
 		EngineHost.RegisterAssetSetup("anm_", set =>
