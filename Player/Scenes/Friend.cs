@@ -19,6 +19,7 @@ public static partial class SceneTable
 		GameObject uiRoot = Array.Find(roots, r => r.name == "UI Root (2D)");
 		Child(uiRoot, "Camera/Indicator/IndConnect");
 		AddCommonWindowUnder(uiRoot.transform.Find("Camera").gameObject);   // the confirm windows of requests and removals
+		UserStatusPanel(uiRoot.transform.Find("Camera").gameObject);   // the profile of a player tapped in a list (its character view and comment)
 		CpPurchaseAgeCheck(CpPurchasePage(uiRoot.transform.Find("Camera").gameObject));   // the CP shop, when CP is short for more friend slots
 		controller.m_homeInfo.Init();   // the header's info strip is shown by the controller without initialising it
 		controller.m_homeCall.gameObject.SetActive(false);   // the co-op call window opens when a call comes
@@ -83,6 +84,11 @@ public static partial class SceneTable
 				ScrollRows(Child(t.gameObject, "GroupChatParticipant"), "Bg/UserScroller", "ItemWrapper");
 				ScrollRows(Child(t.gameObject, "GroupChat"), "MsgScroller", "MsgMine/Bubble");
 				Child(t.gameObject, "GroupChat/MsgScroller/MsgOther/Bubble").GetComponent<UISprite>().height = 60;
+				// the new group's name field and the room's message field: text fields selected by a tap, showing their text in a label
+				TextField(Child(panel, "RoomName/Wrapper/Name/InputWrapper"));
+				UIInputLostFocusSubmit msg = Child(t.gameObject, "GroupChat/Input").GetComponent<UIInputLostFocusSubmit>();
+				msg.label = Child(msg.gameObject, "Label").GetComponent<UILabel>();
+				msg.gameObject.GetComponent<BoxCollider>();
 			}
 			SocialWire(c, t.gameObject, shared, 0);
 		}
