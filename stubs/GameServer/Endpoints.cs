@@ -177,8 +177,11 @@ namespace GameServer
 
 		JsonObject Friend(Account a, int stat)
 		{
-			return new JsonObject { ["id"] = a.UserId, ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = NowMs() };
+			return new JsonObject { ["id"] = a.UserId, ["actor_score"] = Score(a), ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = NowMs() };
 		}
+
+		// The strength shown for a player as the client counts its own (UserStatus): attack, magic attack, defence and magic defence of the equipment in use.
+		int Score(Account u) { JsonNode st = ActionEquip(u); return (int)((double)st["atk"] + (double)st["matk"] + (double)st["def"] + (double)st["mdef"]); }
 
 		static int FriendStat(Account a, Account x) { return a.Friends.Contains(x.UserId) ? 3 : a.OffersSent.Contains(x.UserId) ? 2 : x.OffersSent.Contains(a.UserId) ? 1 : 0; }
 
@@ -763,7 +766,7 @@ namespace GameServer
 				Func<int, JsonNode> card = t => Clone(eq.FirstOrDefault(c => (int)c["type"] == t));
 				int atk = (int)(double)st["atk"], matk = (int)(double)st["matk"], def = (int)(double)st["def"], mdef = (int)(double)st["mdef"];
 				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = npcs.ContainsValue(o) ? -1 : o.UserId, ["lastLoginTime"] = NowMs(), ["actorName"] = o.Name,
-					["baseHp"] = (int)st["hp"], ["actorPhysicAtk"] = atk, ["actorMagicAtk"] = matk, ["actorPhysicDef"] = def, ["actorMagicDef"] = mdef, ["actorScore"] = atk + matk + def + mdef + (int)st["hp"],
+					["baseHp"] = (int)st["hp"], ["actorPhysicAtk"] = atk, ["actorMagicAtk"] = matk, ["actorPhysicDef"] = def, ["actorMagicDef"] = mdef, ["actorScore"] = atk + matk + def + mdef,
 					["actorStat"] = o == a ? 5 : npcs.ContainsValue(o) ? 4 : FriendStat(a, o), ["weapon"] = card(0) ?? new JsonObject(), ["armor_body"] = card(1), ["armor_head"] = card(2) };
 			}
 			}
