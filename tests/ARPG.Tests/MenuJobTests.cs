@@ -239,7 +239,7 @@ namespace ARPG.Tests
 			foreach (string b in buttons) { UICamera.Click(GameObject.Find(Home + b)); EngineHost.RunFrames(10); }
 		}
 
-		static string Label(string path) { GameObject go = GameObject.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
+		internal static string Label(string path) { GameObject go = GameObject.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
 
 		static bool Idle() { return PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()); }
 
@@ -257,7 +257,7 @@ namespace ARPG.Tests
 
 		// J19: user info's licence pages turn by a tap until the last goes back to the top; the contact page's web button opens the
 		// support page; the age wheels turned by a drag (a year and two months on from the default) give that birth date; the stone
-		// history page shows the balances CpInfo answers for the account; "back" leaves the page, then the screen.
+		// history page shows the balances CpInfo answers for the account; "back" leaves the page, then the screen. The credits go home by a tap.
 		[Fact]
 		public void J19_UserInfoLicenceContactAgeAndHistory()
 		{
@@ -293,12 +293,18 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { DateTime.Now.Year - 21, 3 }, (int[])typeof(Purchase).GetMethod("Birth", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			if (w.GetActive()) w.OnClickBtn1();
-			Assert.True(PlayerStart.RunUntil(() => { if (Time.frameCount % 15 == 0) Controller().SetReturn(); return PlayerStart.Shown(Info + "Top/BtnHistory"); }), "not back from the age page");
+			Assert.True(PlayerStart.RunUntil(() => { if (Time.frameCount % 15 == 0) UICamera.Click(GameObject.Find("MenuPanel/m_menuBg/BtnReturnFrame/ReturnBtn")); return PlayerStart.Shown(Info + "Top/BtnHistory"); }), "not back from the age page");
 			EngineHost.RunFrames(20);
 			UICamera.Click(GameObject.Find(Info + "Top/BtnHistory"));
 			string expect = "Bought stones: 0\nFree stones: " + start.Account().Cp;
 			Assert.True(PlayerStart.RunUntil(() => Label(Info + "TransactionHistory/Info") == expect), Label(Info + "TransactionHistory/Info"));
 			Assert.True(AtHome(), "not home after user info");
+			// the credits (a scene of their own): a tap on them goes back home
+			OpenFromMenuList("SubMenuListBase/BtnCredit");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Credit" && GameObject.Find("UI Root (2D)/Camera/TapArea") != null), "no credits");
+			UICamera.Click(GameObject.Find("UI Root (2D)/Camera/TapArea"));
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu"), "not back from the credits");
+			Assert.True(AtHome(), "not home after the credits");
 		}
 
 		// J20: the sound slider touched at 60 % sets the BGM volume of SoundManager; a push type is turned off (the screen shows it off)
@@ -399,8 +405,8 @@ namespace ARPG.Tests
 			Assert.True(AtHome(), "not home after the serial code page");
 		}
 
-		// J23: the own profile shows UserDetail's name, search id, level and the equipment's status (the login time read as ms); its
-		// character turned and its comment edited; closed.
+		// J23: the own profile shows UserDetail's name, search id, level and the equipment's status (the login time read as ms) with the
+		// total the home counts; its character shown and turned and its comment edited; closed.
 		[Fact]
 		public void J23_OwnProfileShowsServerDetail()
 		{
@@ -414,6 +420,8 @@ namespace ARPG.Tests
 			Assert.Equal("1", Label(root + "PlayerStatus/PlayerLvField/Text"));
 			Assert.Equal(((int)d["actorPhysicAtk"]).ToString(), Label(root + "CharacterStatus/AtkField/Text"));
 			Assert.NotEqual("0", Label(root + "CharacterStatus/AtkField/Text"));
+			Assert.Equal(Singleton<UserStatus>.GetInstance().GetEquipActorParam().actorScore.ToString(), Label(root + "CharacterStatus/TotalField/Text"));   // as the home counts it
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(root + "CharacterStatus/ActorBase/Target/Root").transform.childCount > 0), "no character shown");
 			Assert.InRange(Singleton<UserStatus>.GetInstance().playerDetail.lastLoginTime, TimeManager.now() - 60, TimeManager.now() + 1);
 			EngineHost.RunFrames(20);   // opened (its grow animation over)
 			GameObject actor = GameObject.Find(root + "CharacterStatus/ActorBase");   // a sideways drag turns the character

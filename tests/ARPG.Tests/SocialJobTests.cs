@@ -106,6 +106,15 @@ namespace ARPG.Tests
 		static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 		const string Panel = "FriendPanel/", NoMessage = "FriendPanel/FriendBg/NoMessage";
 
+		// A text field selected by a tap and typed into: the text shows in its label.
+		static void Type(string path, string text)
+		{
+			UICamera.Click(GameObject.Find(path));
+			EngineHost.TypeText(text);
+			EngineHost.RunFrame();
+			Assert.Equal(text, GameObject.Find(path).GetComponent<UIInput>().label.text);
+		}
+
 		void Search(string id)
 		{
 			GameObject.Find(Panel + "SearchMain/m_SerchInput/InputFrame/InputID").GetComponent<UIInput>().value = id;
@@ -137,7 +146,8 @@ namespace ARPG.Tests
 		}
 
 		// J25: a request sent from the search result reaches the other player; a request received is approved on the
-		// approval page (both become friends on the server); a friend is removed from the friend list page.
+		// approval page (both become friends on the server); the friend's profile opens from its row; a friend is removed from the
+		// friend list page.
 		[Fact]
 		public void FriendRequestApproveAndRemove()
 		{
@@ -167,6 +177,16 @@ namespace ARPG.Tests
 			Tab("FriendListBtn", FriendController.STEP.FRIENDLIST);
 			// the row's last login (the list's time in ms): just now
 			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "FriendListMain").GetComponentsInChildren<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == "Online now")), "no last login");
+			// the friend's profile (J23) from the row's detail button: its name, a character that a drag turns
+			UICamera.Click(GameObject.Find(Panel + "FriendListMain").GetComponentsInChildren<EventListener>().First(l => l.name == "DetailBtn" && l.gameObject.activeInHierarchy && carolUser.Equals(l.mObj)).gameObject);
+			const string Profile = "UI Root (2D)/Camera/SystemPanel/MenuCommonUserStatus/Wrapper/";
+			Assert.True(PlayerStart.RunUntil(() => MonoSingleton<CommonUserStatus>.GetInstance().isActive && Label(Profile + "PlayerStatus/PlayerNameField/Text") == "Carol"), "no profile");
+			EngineHost.RunFrames(20);
+			GameObject actor = GameObject.Find(Profile + "CharacterStatus/ActorBase");
+			UICamera.Notify(actor, "OnDrag", new Vector2(30f, 0f));
+			Assert.NotEqual(Quaternion.identity, actor.transform.Find("Target").localRotation);
+			UICamera.Click(GameObject.Find(Profile + "CloseBtn"));
+			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<CommonUserStatus>.GetInstance().isActive), "profile still open");
 			RowButton("FriendListMain", "DeleteBtn", "Carol", true);
 			Assert.False(ServerFriends(carol).ContainsKey(meUser));
 			Assert.DoesNotContain(Singleton<UserStatus>.GetInstance().playerFriends, f => f.name == "Carol" && f.stat == PlayerData.FRIEND_STAT.FRIEND);
@@ -205,7 +225,7 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => submit.gameObject.activeInHierarchy && submit.isEnabled), "no submit");
 			UICamera.Click(submit.gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_ROOM_NAME), "no room name");
-			GameObject.Find(Panel + "RoomName/Wrapper/Name/InputWrapper").GetComponent<UIInput>().value = "Tea";
+			Type(Panel + "RoomName/Wrapper/Name/InputWrapper", "Tea");
 			UICamera.Click(GameObject.Find(Panel + "RoomName/OKBtn"));
 			System.Text.Json.Nodes.JsonNode made = null;
 			Assert.True(PlayerStart.RunUntil(() => (made = Call("ChatGroupRoomList", carol)["chat_thread_list"].AsArray().FirstOrDefault(r => (string)r["title"] == "Tea")) != null), "no room on the server");
@@ -226,7 +246,7 @@ namespace ARPG.Tests
 
 			Action<string> send = text =>
 			{
-				GameObject.Find(Chat + "Input").GetComponent<UIInputLostFocusSubmit>().value = text;
+				Type(Chat + "Input", text);
 				UICamera.Click(GameObject.Find(Chat + "SendBtn"));
 				Assert.True(PlayerStart.RunUntil(() => Call("Chat", carol, "thread_id", room.ToString(), "time", "0")["chat_record_list"].AsArray()
 					.Any(m => (string)m["comment"] == text && (int)m["user_id"] == meUser)), text + ": message not on the server");
@@ -282,8 +302,8 @@ namespace ARPG.Tests
 			Assert.True(MenuJobTests.AtHome(), "not home");
 		}
 
-		// J18: the settings show the account's phrases and auto-words (with their switches) from the stand-in; a phrase
-		// edited and an auto-word switched on are saved there when the panel is left with "back".
+		// J18: the settings show the account's phrases and auto-words (with their events and switches) from the stand-in; a phrase
+		// typed and an auto-word switched on are saved there when the panel is left with "back".
 		[Fact]
 		public void MsgSettingShowsAndSavesPhrasesAndAutoWords()
 		{
@@ -298,8 +318,11 @@ namespace ARPG.Tests
 			Assert.Equal("Heal me", panel.m_autoWordInputs[6].value);
 			Assert.True(panel.m_autoWordToggles[6].GetState());
 			Assert.False(panel.m_autoWordToggles[2].GetState());
+			Assert.Equal("HP 50%", MenuJobTests.Label("MenuPanel/m_menuMsgSetting/AutoWords/AutoWord6/Title"));   // the event the word is sent on
 
-			panel.m_presetInputs[0].value = "Go!";
+			Click("MenuPanel/m_menuMsgSetting/Presets/Preset0");   // selected by a tap, typed into
+			EngineHost.TypeText("Go!");
+			EngineHost.RunFrame();
 			Click("MenuPanel/m_menuMsgSetting/AutoWords/AutoWord2/Toggle");
 			Click("MenuPanel/m_menuBg/BtnReturnFrame/ReturnBtn");
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN), "not home: " + MenuJobTests.Controller().Step);
