@@ -60,16 +60,17 @@ public static partial class SceneTable
 		EngineHost.RegisterSceneSetup("MeetingRoom", r => MeetingRoom(r));
 		EngineHost.RegisterSceneSetup("RootPhotonView", r => RootPhotonView(r));
 		EngineHost.RegisterSceneSetup("SoundDebug", r => SoundDebug(r));
-		// The stage model scenes' ground (Player/Scenes/Stages.cs).
-		foreach (string[] row in table) if (row[0].EndsWith("Stage")) EngineHost.RegisterSceneSetup(row[0], Stage);
+		EngineHost.RegisterSceneSetup("Credit", r => Credit(r));
 		// FittingRoom's costume models (Equip/clt*) carry the character's skeleton, which the merged model keeps: the hand bones
-		// the weapons hang from (in every scene that builds a character: the creation, the home, the battle).
+		// the weapons hang from (in every scene that shows the character: creation, home, profile, battle).
 		EngineHost.RegisterAssetSetup("clt", costume =>
 		{
 			Transform root = new GameObject("dj_root").transform;
 			root.parent = costume.transform;
 			foreach (string hand in new[] { "dj_bu_r_dy", "dj_bu_l_dy" }) new GameObject(hand).transform.parent = root;
 		});
+		// The stage model scenes' ground (Player/Scenes/Stages.cs).
+		foreach (string[] row in table) if (row[0].EndsWith("Stage")) EngineHost.RegisterSceneSetup(row[0], Stage);
 	}
 
 	static partial void CharaCreation(GameObject[] roots);
@@ -85,6 +86,7 @@ public static partial class SceneTable
 	static partial void MeetingRoom(GameObject[] roots);
 	static partial void RootPhotonView(GameObject[] roots);
 	static partial void SoundDebug(GameObject[] roots);
+	static partial void Credit(GameObject[] roots);
 
 	// The Boot scene's common window (the retry window of a failed connection).
 	static void BootScene(GameObject[] roots)
