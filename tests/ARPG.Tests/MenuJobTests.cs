@@ -297,7 +297,7 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { DateTime.Now.Year - 21, 3 }, (int[])typeof(Purchase).GetMethod("Birth", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			if (w.GetActive()) w.OnClickBtn1();
-			Assert.True(PlayerStart.RunUntil(() => { if (Time.frameCount % 15 == 0) UICamera.Click(GameObject.Find("MenuPanel/m_menuBg/BtnReturnFrame/ReturnBtn")); return PlayerStart.Shown(Info + "Top/BtnHistory"); }), "not back from the age page");
+			Assert.True(PlayerStart.RunUntil(() => { if (Time.frameCount % 15 == 0) UICamera.Click(GameObject.Find("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn")); return PlayerStart.Shown(Info + "Top/BtnHistory"); }), "not back from the age page");
 			EngineHost.RunFrames(20);
 			UICamera.Click(GameObject.Find(Info + "Top/BtnHistory"));
 			string expect = "Bought stones: 0\nFree stones: " + start.Account().Cp;
