@@ -55,10 +55,10 @@ public static partial class SceneTable
 				((FriendSearchMain)c).m_SerchResult = result;
 				FriendSearchInput input = Child(t.gameObject, "m_SerchInput").GetComponent<FriendSearchInput>();
 				((FriendSearchMain)c).m_SerchInput = input;
-				// the ID search field is the one shown; the search button asks the panel to search
-				input.m_InputName = Child(input.gameObject, "InputFrame/InputName", false).GetComponent<UIInput>();
-				input.m_InputLevel = Child(input.gameObject, "InputFrame/InputLevel", false).GetComponent<UIInput>();
-				input.m_InputID = Child(input.gameObject, "InputFrame/InputID").GetComponent<UIInput>();
+				// the ID search field is the one shown (text fields selected by a tap, showing their text); the search button asks the panel to search
+				input.m_InputName = TextField(Child(input.gameObject, "InputFrame/InputName", false));
+				input.m_InputLevel = TextField(Child(input.gameObject, "InputFrame/InputLevel", false));
+				input.m_InputID = TextField(Child(input.gameObject, "InputFrame/InputID"));
 				Child(input.gameObject, "InputFrame/SearchBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnClickSerchBtn"));
 				SocialWire(input, input.gameObject, shared, 1);
 				result.m_FriendListBase = ScrollRows(result.gameObject, "FriendListBase", "FriendListPos/FriendList/FriendListFrame").transform.Find("FriendListBase").gameObject;
