@@ -45,5 +45,6 @@ public static partial class SceneTable
 		GameObject ui = Array.Find(roots, r => r.name == "UI Root (2D)");
 		Child(ui, "Camera/SystemPanel/Indicator/IndConnect");
 		AddCommonWindowUnder(Child(ui, "Camera"));
+		UserStatusPanel(Child(ui, "Camera"));   // a player's profile (its character view and comment), as in the Menu
 	}
 }
