@@ -88,8 +88,8 @@ public static partial class SceneTable
 		InfoButton(Child(home.gameObject, bar + "/Closed/Icon"), home, "PressOpenMissionClosed");
 		InfoButton(Child(home.SubMenuListBase, "BtnLoginBonus"), home, "PressOpenChkLoginBonus");
 		// The calendar is there to be seen again once the daily bonus runs (tutorial step 15, MenuController): before that the home
-		// keeps its button hidden (it has no day to show).
-		home.m_closeInTutorialList.Add(Child(home.SubMenuListBase, "BtnLoginBonus"));
+		// keeps its button hidden (it has no day to show); it starts hidden until the home's opening shows it.
+		home.m_closeInTutorialList.Add(Child(home.SubMenuListBase, "BtnLoginBonus", false));
 		InfoButton(Child(home.SubMenuListBase, "Btn9_info"), home, "PressOpenSubVariousInfoSel");
 		InfoButton(Child(home.SubMenuListBase, "BtnCredit"), home, "PressOpenSubMenuCredit");
 		// The present box's navigator shows its lines in its balloon.

@@ -161,6 +161,19 @@ namespace ARPG.Tests
 			Assert.True(AtHome(), "not home after the banners");
 		}
 
+		// J7: the menu list's login bonus button shows the calendar again (LoginBonusView), tapped away back to the home.
+		[Fact]
+		public void J07_MenuListShowsTheLoginBonusAgain()
+		{
+			Assert.True(AtHome(), "not home");
+			StartJob.Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu");
+			StartJob.Click("MenuPanel/m_homeMain/SubMenuListBase/BtnLoginBonus");
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.LOGIN_BONUS && PlayerStart.Shown("MenuPanel/m_menuLoginBonus/Frame")), "no calendar");
+			EngineHost.RunFrames(60);
+			UICamera.Click(GameObject.Find("MenuPanel/m_menuLoginBonus/Frame"));
+			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.HOME_MAIN && !PlayerStart.Shown("MenuPanel/m_menuLoginBonus")), "not home again");
+		}
+
 		// J15: the present box lists the account's presents; "receive all" moves them into the inventory.
 		[Fact]
 		public void J15_PresentBoxReceiveAllMovesPresentsToItems()

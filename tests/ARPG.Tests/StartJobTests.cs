@@ -522,4 +522,38 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu"), "level " + Application.loadedLevelName);
 		}
 	}
+
+	// J7 in the tutorial: the menu list opens from the home once its tutorial window is tapped away, without the login bonus calendar,
+	// which waits for the daily bonus (step 15; before it there is no day to show).
+	public class HomeInTutorialJobTests : IClassFixture<FreshStart>
+	{
+		readonly PlayerStart start;
+
+		public HomeInTutorialJobTests(FreshStart fresh) { start = fresh.start; }
+
+		[Fact]
+		public void MenuListHasNoLoginBonusBeforeTheDailyBonus()
+		{
+			const string Ok = "MenuPanel/m_tutorial/TutorialWindow/Bg/BtnFrame", Home = "MenuPanel/m_homeMain/";
+			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
+			StartJob.TapStart();
+			Assert.True(PlayerStart.RunUntil(() => start.server.Endpoints.AccountIds().Any()));
+			// While Title signs in, the account gets its actor and tutorial step 5 (past the first battles) on the server stand-in.
+			string id = start.server.Endpoints.AccountIds().First();
+			lock (start.server.Endpoints)
+			{
+				start.server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { { "name", "Tester" } }, id);
+				start.server.Endpoints.Handle("TutorialStep", new Dictionary<string, string> { { "step", "5" } }, id);
+			}
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu" && PlayerStart.Shown(Ok)), "no home tutorial");
+			// The window tapped away, then the menu button tapped until its list opens (the home takes it once its opening is over).
+			Assert.True(PlayerStart.RunUntil(() =>
+			{
+				string tap = PlayerStart.Shown(Ok) ? Ok : Home + "RightAnchor/FunctionBtnBase/BtnMenu";
+				if (Time.frameCount % 30 == 0 && PlayerStart.Shown(tap)) UICamera.Click(GameObject.Find(tap));
+				return PlayerStart.Shown(Home + "SubMenuListBase/Btn9_info");
+			}), "no menu list");
+			Assert.False(PlayerStart.Shown(Home + "SubMenuListBase/BtnLoginBonus"));
+		}
+	}
 }
