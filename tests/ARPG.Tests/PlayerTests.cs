@@ -22,7 +22,7 @@ namespace ARPG.Tests
 		public readonly GameServerHost server;
 		readonly string dataDir = Path.Combine(Path.GetTempPath(), "arpg-player-" + Guid.NewGuid().ToString("N"));
 		public readonly bool reachedTitle, bootFinished, titleController, touchScreenShown, retryShown;
-		public readonly string levelAtTitle, accountAtTitle;
+		public readonly string levelAtTitle, accountAtTitle, versionAtTitle;
 		public readonly int serverAccountsAtTitle;
 
 		public PlayerStart() : this(false) { }
@@ -47,6 +47,7 @@ namespace ARPG.Tests
 			bootFinished = Boot.isFinishedBoot();
 			titleController = UnityEngine.Object.FindObjectOfType<TitleController>() != null;
 			touchScreenShown = Shown("Root/TitleAct/Touch Screen");
+			versionAtTitle = reachedTitle ? GameObject.Find("Root/TitleAct/Title/TopLeft/Revision").GetComponent<UILabel>().text : null;
 			accountAtTitle = Boot.GetAccountID(false);
 			serverAccountsAtTitle = server.Endpoints.AccountIds().Count();
 		}
@@ -95,6 +96,8 @@ namespace ARPG.Tests
 			Assert.True(start.reachedTitle, "Title's start button did not show; level " + start.levelAtTitle);
 			Assert.True(start.bootFinished);
 			Assert.True(start.titleController);
+			// the version that Boot reads from its resource (server_version) and sends as its check code
+			Assert.Equal("Ver.1.0.0", start.versionAtTitle);
 			// No account yet: the first-start button, not the touch screen, and no account on the server.
 			Assert.False(start.touchScreenShown);
 			Assert.True(string.IsNullOrEmpty(start.accountAtTitle));
