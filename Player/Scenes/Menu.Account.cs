@@ -17,8 +17,8 @@ public static partial class SceneTable
 		MenuModelTransfer2 transfer = controller.m_menuModelTransfer;
 		GameObject screen = transfer.gameObject;
 		Child(screen, "Transfer/AcountID/IDLbl").GetComponent<UILabel>();
-		Child(screen, "Transfer/PaaaSetting/bar_Pass").GetComponent<UIInput>();
-		Child(screen, "Transfer/PaaaSetting/bar_Repass").GetComponent<UIInput>();
+		TextField(Child(screen, "Transfer/PaaaSetting/bar_Pass"));   // taken by a tap, the typed password in its label
+		TextField(Child(screen, "Transfer/PaaaSetting/bar_Repass"));
 		Child(screen, "Transfer/Configured", false);
 		EventListener.Get(Child(screen, "Transfer/CopyBtn")).mOnClick = transfer.OnCopyBtnClick;
 		EventListener.Get(Child(screen, "Transfer/SetBtn")).mOnClick = transfer.OnSetBtnClick;

@@ -345,8 +345,16 @@ namespace ARPG.Tests
 
 		static string SetPassword(List<string> windows, string pass, string repass)
 		{
-			GameObject.Find(Screen + "PaaaSetting/bar_Pass").GetComponent<UIInput>().value = pass;
-			GameObject.Find(Screen + "PaaaSetting/bar_Repass").GetComponent<UIInput>().value = repass;
+			// each field tapped, what it held deleted, the password typed: it shows in the field's label
+			foreach (string[] f in new[] { new[] { "bar_Pass", pass }, new[] { "bar_Repass", repass } })
+			{
+				UIInput field = GameObject.Find(Screen + "PaaaSetting/" + f[0]).GetComponent<UIInput>();
+				UICamera.Click(field.gameObject);
+				while (field.value.Length > 0) { EngineHost.PressKey(KeyCode.Backspace); EngineHost.RunFrame(); }
+				EngineHost.TypeText(f[1]);
+				EngineHost.RunFrame();
+				Assert.Equal(f[1], field.label.text);
+			}
 			int opened = windows.Count;
 			StartJob.Click(Screen + "SetBtn");
 			Assert.True(PlayerStart.RunUntil(() => windows.Count > opened), "no window");
