@@ -183,8 +183,8 @@ namespace ARPG.Tests
 			Assert.Empty(Singleton<UserStatus>.GetInstance().mPresentDatas);
 		}
 
-		// J16: the mission list shows MissionList's missions with their states; a cleared mission's info, "complete"
-		// tapped twice (stamp, then OK), is claimed on the server.
+		// J16: the mission list shows MissionList's missions with their states; a cleared mission's info, its "Complete"
+		// button tapped twice (stamp, then OK), is claimed on the server.
 		[Fact]
 		public void J16_MissionListShowsStatesAndClaimsClearedMission()
 		{
@@ -209,6 +209,7 @@ namespace ARPG.Tests
 			Assert.Equal(shown.First(m => m.uniq == uniq).achieveMax, shown.First(m => m.uniq == uniq).achieveNum);
 			// Tapped: accepted and its info shown (state CLEAR); "complete" stamps it, OK claims it.
 			List<GameData.MISSION_STAT> seen = new List<GameData.MISSION_STAT>();
+			List<string> labels = new List<string>();
 			bool claimed = PlayerStart.RunUntil(() =>
 			{
 				string step = Field<object>(mission, "m_step").ToString();
@@ -216,11 +217,12 @@ namespace ARPG.Tests
 				if (Time.frameCount % 15 != 0 || MonoSingleton<RequestManager>.GetInstance().GetIsRequesting() || mission.m_tutorial.isOpen) return false;
 				List<PlayerData.Mission> ms = Field<List<PlayerData.Mission>>(mission, "mMissions");
 				if (step == "LIST") UICamera.Click(rows()[ms.FindIndex(m => m.uniq == uniq)].gameObject);
-				else if (step == "INFO" && mission.m_info.gameObject.activeSelf) { seen.Add(mission.m_info.currMission != null ? mission.m_info.currMission.stat : GameData.MISSION_STAT.NO); mission.m_info.BtnClose(); }
+				else if (step == "INFO" && mission.m_info.gameObject.activeSelf) { seen.Add(mission.m_info.currMission != null ? mission.m_info.currMission.stat : GameData.MISSION_STAT.NO); labels.Add(mission.m_info.mBtnLbl.text); UICamera.Click(mission.m_info.m_goBtn); }
 				return false;
 			});
 			Assert.True(claimed, "not claimed: " + Field<object>(mission, "m_step") + " " + string.Join(",", seen));
 			Assert.Contains(GameData.MISSION_STAT.CLEAR, seen);
+			Assert.Equal("Complete", labels[seen.IndexOf(GameData.MISSION_STAT.CLEAR)]);   // the cleared mission's button reads as the data says
 			// The mission navigator slid in with its line; "back" returns home (it waits for the navigator's picture).
 			Assert.Equal("Here are your missions.", mission.m_chara.m_voiceText.text);
 			Assert.True(AtHome(), "not home after the missions");
