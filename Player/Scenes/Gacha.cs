@@ -96,13 +96,18 @@ public static partial class SceneTable
 		return page;
 	}
 
-	// The page's age check in a scene without the Menu's user info (CpPurchaseMain shows and hides it through a user info panel of its own).
+	// The page's age check (CpPurchaseMain shows and hides it through a user info panel of its own). Its root is a plain object with no
+	// widget or panel (a blank one gets both, whose alpha MenuUserInfo keeps at 0 when it shows the age check alone), its parts under it.
 	static void CpPurchaseAgeCheck(CpPurchaseMain page)
 	{
-		GameObject infoGo = Child(page.gameObject, "MenuUserInfo", false);
+		GameObject infoGo = new GameObject("MenuUserInfo");
+		infoGo.transform.parent = page.transform;
+		infoGo.SetActive(false);
 		MenuUserInfo info = infoGo.AddComponent<MenuUserInfo>();
-		WireFields(info, infoGo, new Dictionary<Type, Component>(), 1);
-		foreach (string p in new[] { "Title/Lbl1", "Title/Lbl2", "TransactionHistory/Info" }) Child(infoGo, p).GetComponent<UILabel>();
+		GameObject parts = Child(page.gameObject, "MenuUserInfoParts");
+		parts.transform.parent = infoGo.transform;
+		WireFields(info, parts, new Dictionary<Type, Component>(), 1);
+		foreach (string p in new[] { "Title/Lbl1", "Title/Lbl2", "TransactionHistory/Info" }) Child(parts, p).GetComponent<UILabel>();
 		foreach (GameObject num in new[] { info.m_MonthNumObj, info.m_YearNumObj })
 		{
 			UserInfoNum digits = num.AddComponent<UserInfoNum>();

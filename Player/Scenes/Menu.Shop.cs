@@ -26,11 +26,11 @@ public static partial class SceneTable
 		Child(info.gameObject, "MenuShopInfoFrame/BtnNg").GetComponent<UIButton>().onClick.Add(new EventDelegate(info, "SetEnd"));
 		// The CP purchase page (Camera/…Panel/CpPurchase, where CpPurchase looks for it) under the scene's UI root: the hook gets the
 		// controller only and the new roots are still inactive (GameObject.Find skips them), so the newest root of that name is taken
-		// from the engine's object list. Its age check is the user info panel's (MenuUserInfo.showAgeVerification).
+		// from the engine's object list. Its age check is its own, as in the Gacha scene (the user info screen's stays hidden outside it).
 		List<GameObject> all = (List<GameObject>)typeof(GameObject).GetField("all", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		GameObject ui = all.FindLast(g => g != null && g.name == "UI Root (2D)" && g.transform.parent == null);
 		CpPurchaseMain page = CpPurchasePage(Child(ui, "Camera"));
-		page.m_menuUserInfo = controller.m_menuUserInfo;
+		CpPurchaseAgeCheck(page);
 		MenuFairyBalloon(Child(page.gameObject, "MenuFairy"));
 		// The home's shop button opens the shop sub-menu (MenuHomeSubExchange, hidden until then): its entries (the item shop and the
 		// three exchanges, each with its two labels for the shop type's name) and its close button. The item shop entry closes the

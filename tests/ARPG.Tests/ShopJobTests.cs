@@ -116,8 +116,8 @@ namespace ARPG.Tests
 				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
 			Assert.Equal("3", GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
 			buy.SendMessage("OnClick");
-			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.transform.Find("m_trAgeVerification/UpdateView/OkBtn").gameObject;
-			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy), "no date input");
+			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.m_trAgeVerification.Find("UpdateView/OkBtn").gameObject;
+			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy && Program.Screen().Contains("OkBtn")), "no date input");
 			UICamera.Click(ok);
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
 			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
