@@ -74,6 +74,8 @@ public static partial class SceneTable
 		MenuFactoryMain factory = controller.m_factoryMain;
 		factory.gameObject.name = "MenuFactoryMain";
 		SmithButton(factory.m_create.m_btnDecide.gameObject, factory, "SetDecideFactoryCreate");
+		// its label as the prefab holds it (MenuCreateItemBtnTarget writes it only when the state turns: "Receive" when done, back to this)
+		Child(factory.m_create.m_btnDecide.gameObject, "BtnTitle").GetComponent<UILabel>().text = "Cancel";
 		SmithButton(factory.m_btnFairy.gameObject, factory, "SetDecideSpirit");
 		MenuFactoryDetail detail = factory.m_detail;
 		WireFields(Child(detail.gameObject, "MenuItemProducingFrame").GetComponent<MenuItemProducingFrame>(), Child(detail.gameObject, "MenuItemProducingFrame"), new Dictionary<Type, Component>(), 0);
