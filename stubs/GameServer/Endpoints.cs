@@ -452,9 +452,10 @@ namespace GameServer
 				Pay(a, (string)g["cost_kind"], (int)g["cost_value"]);
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
-					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
-					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count)
-					rw.Add(new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 });
+					int std = (int)lineup[Random.Shared.Next(lineup.Count)], isNew = a.Cards.Values.Any(x => (int)x["std_id"] == std) ? 0 : 1;
+					JsonObject c = AddCard(a, std);
+					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count), new when the player had none of it
+					rw.Add(new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = isNew });
 				}
 				return new JsonObject { ["gacha_result"] = new JsonObject { ["effect"] = 1, ["reward_list"] = rw } };
 			}
