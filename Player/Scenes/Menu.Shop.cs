@@ -18,9 +18,11 @@ public static partial class SceneTable
 		shop.m_list.gameObject.AddComponent<UIScrollView>();
 		// The confirmation's reward icon (MenuShopConfIcon, cloned per reward) and its buy / cancel buttons.
 		MenuShopInfo info = shop.m_info;
-		MenuShopConfIcon icon = info.m_prefab.AddComponent<MenuShopConfIcon>();
+		// the goods' icon is a prefab, not in the scene (AddIcon leaves its clones as the prefab is: shown)
+		UnityEngine.Object.Destroy(info.m_prefab);
+		info.m_prefab = (GameObject)Resources.Load("Menu/MenuShopConfIcon");
+		MenuShopConfIcon icon = info.m_prefab.GetComponent<MenuShopConfIcon>();
 		WireFields(icon, icon.gameObject, new Dictionary<Type, Component>(), 0);
-		info.m_prefab.SetActive(false);
 		info.m_trRoot.gameObject.AddComponent<UIScrollView>();
 		Child(info.gameObject, "MenuShopInfoFrame/BtnOk").GetComponent<UIButton>().onClick.Add(new EventDelegate(info, "SetBuy"));
 		Child(info.gameObject, "MenuShopInfoFrame/BtnNg").GetComponent<UIButton>().onClick.Add(new EventDelegate(info, "SetEnd"));

@@ -142,6 +142,7 @@ namespace ARPG.Tests
 			MenuShopCursor row = Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>().First(c => c.m_labelTitle.text == title);
 			UICamera.Click(row.gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Shop().m_info.machineState == MonoBhvEx.MachineState.Activated), "no info");
+			Assert.True(PlayerStart.RunUntil(() => Program.Screen().Contains("MenuShopConfIcon(Clone)")), "no icon of the goods");
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuShop/m_info/MenuShopInfoFrame/BtnOk"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
