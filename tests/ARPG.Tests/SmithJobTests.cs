@@ -210,6 +210,7 @@ namespace ARPG.Tests
 				Click(Factory + "m_itemList/ItemList/m_itemPrefab(Clone)");
 				if (!Until(() => FactoryStep() == "ITEM_DETAIL")) return false;
 				EngineHost.RunFrames(30);
+				Assert.True(Until(() => Program.Screen().Contains("MenuMatTarget0")), "the recipe's material not shown");
 				Click(Factory + "m_detail/MenuItemProducingFrame/ConfirmBtn");
 				return Until(() => FactoryStep() == "ITEM_PRODUCTION");
 			};
@@ -217,7 +218,8 @@ namespace ARPG.Tests
 			Assert.Equal(200002, (int)acc.Craft[0]["std_id"]);
 			Assert.Equal(4, acc.Items[100002]);
 			Assert.Equal(money - 5, acc.Money);
-			// While it is being made, the production button asks to cancel.
+			// While it is being made, the production button reads and asks to cancel.
+			Assert.Equal("Cancel", GameObject.Find(Factory + "m_create/m_btnDecide/BtnTitle").GetComponent<UILabel>().text);
 			Assert.True(TapUntilWindow(Factory + "m_create/m_btnDecide"), "no cancel question");
 			Window().OnClickBtn1();
 			Assert.True(Until(() => FactoryStep() == "ITEM_SEL"), "not cancelled: " + FactoryStep());
