@@ -143,6 +143,7 @@ namespace ARPG.Tests
 			UICamera.Click(row.gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Shop().m_info.machineState == MonoBhvEx.MachineState.Activated), "no info");
 			Assert.True(PlayerStart.RunUntil(() => Program.Screen().Contains("MenuShopConfIcon(Clone)")), "no icon of the goods");
+			Assert.StartsWith("Get " + title + " for ", Shop().m_info.m_info.text);
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuShop/m_info/MenuShopInfoFrame/BtnOk"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
