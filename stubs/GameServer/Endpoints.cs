@@ -840,8 +840,8 @@ namespace GameServer
 			IEnumerable<string> navi = baseData["navi_chara_list"].AsArray().Select(n => "Menu/" + (string)n["file_chara"] + ".png");
 			// and the cards' pictures (small, middle, large: Card/card_<s|m|l>_<std_id>.png), which the blacksmith's result screens wait for
 			navi = navi.Concat(cards.SelectMany(c => new[] { "s", "m", "l" }.Select(k => "Card/card_" + k + "_" + (int)c["std_id"] + ".png")));
-			// and the items' small pictures (Card/card_s_<std_id>.png), which the workshop's materials, the item list and rewards show once loaded
-			navi = navi.Concat(items.Select(i => "Card/card_s_" + (int)i["std_id"] + ".png"));
+			// and the items' small and middle pictures (Card/card_<s|m>_<std_id>.png), which the workshop's materials, rewards and the item list show once loaded
+			navi = navi.Concat(items.SelectMany(i => new[] { "s", "m" }.Select(k => "Card/card_" + k + "_" + (int)i["std_id"] + ".png")));
 			// and the sounds that SoundManager.PlayAb loads as "Sound/<name>" (blank clips): jingles, music, facility sounds, voices (the cards' get
 			// voices too); the stage music is a prefab (Sound/bgm_stage_*), and the sound test's ambient sounds are effect prefabs (Effect/eff_*).
 			navi = navi.Concat("act_jingle_clear01 act_jingle_get01 act_jingle_lvup01 act_jingle_open01 act_jingle_over01 bgm_adv_battle01 bgm_adv_normal01 bgm_adv_normal02 bgm_adv_normal03 bgm_adv_normal04 bgm_adv_normal05 bgm_adv_normal06 bgm_adv_sad01 bgm_adv_sad02 bgm_map01 bgm_menu01 bgm_stage_result01 bgm_title01 eff_facility_blacksmith01 eff_facility_drug01 eff_facility_fire01 eff_facility_magic01 eff_facility_materia01 voice_tamahana_happy_01 voice_tamahana_happy_02 voice_tamahana_happy_03 voice_tamahana_question_01 voice_tamahana_question_02 voice_tamahana_question_03 voice_tamahana_question_04 voice_tamahana_question_05 voice_tamahana_surprise_01 voice_tamahana_surprise_02 voice_tamahana_surprise_03"

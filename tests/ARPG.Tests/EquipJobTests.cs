@@ -139,6 +139,7 @@ namespace ARPG.Tests
 			int money = acc.Money, idx = Singleton<UserStatus>.GetInstance().itemStock.Keys.ToList().IndexOf(200002);
 			SelBaseCardTarget row = UnityEngine.Object.FindObjectsOfType<SelBaseCardTarget>().FirstOrDefault(t => t.gameObject.activeInHierarchy && Field<int>(t, "m_id") == idx);
 			Assert.True(row != null, "item not listed");
+			Assert.True(PlayerStart.RunUntil(() => row.transform.Find("ItemIconM").gameObject.activeInHierarchy), "no item icon");
 			UICamera.Click(row.gameObject);
 			ItemOverall overall = UnityEngine.Object.FindObjectOfType<ItemOverall>();
 			Assert.True(PlayerStart.RunUntil(() => overall.transform.Find("DoubleConfirm").gameObject.activeInHierarchy), "no sell window");
