@@ -142,7 +142,8 @@ namespace ARPG.Tests
 			Assert.False(reward.m_FloraBonusRate.activeSelf);   // a run without a bonus
 			// the drop's box is revealed in the list, then the locked box (10101's "locked": a Hi-Potion) asks to be opened: with CP (3)
 			Assert.True(RunUntil(() => reward.GetLockedGo.activeSelf, 600), "no locked box");
-			Assert.True(reward.ItemList.transform.Find("RewardItemFrame0/ItemIcon").GetComponent<TweenScale>().enabled);
+			Transform dropIcon = reward.ItemList.transform.Find("RewardItemFrame0/ItemIcon");
+			Assert.True(dropIcon.gameObject.activeInHierarchy && dropIcon.GetComponent<UITexture>().enabled);
 			int cp = account.Cp;
 			Click(reward.GetLockedGo.transform.Find("UseKeyButton"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
