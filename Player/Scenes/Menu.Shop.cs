@@ -18,19 +18,21 @@ public static partial class SceneTable
 		shop.m_list.gameObject.AddComponent<UIScrollView>();
 		// The confirmation's reward icon (MenuShopConfIcon, cloned per reward) and its buy / cancel buttons.
 		MenuShopInfo info = shop.m_info;
-		MenuShopConfIcon icon = info.m_prefab.AddComponent<MenuShopConfIcon>();
+		// the goods' icon is a prefab, not in the scene (AddIcon leaves its clones as the prefab is: shown)
+		UnityEngine.Object.Destroy(info.m_prefab);
+		info.m_prefab = (GameObject)Resources.Load("Menu/MenuShopConfIcon");
+		MenuShopConfIcon icon = info.m_prefab.GetComponent<MenuShopConfIcon>();
 		WireFields(icon, icon.gameObject, new Dictionary<Type, Component>(), 0);
-		info.m_prefab.SetActive(false);
 		info.m_trRoot.gameObject.AddComponent<UIScrollView>();
 		Child(info.gameObject, "MenuShopInfoFrame/BtnOk").GetComponent<UIButton>().onClick.Add(new EventDelegate(info, "SetBuy"));
 		Child(info.gameObject, "MenuShopInfoFrame/BtnNg").GetComponent<UIButton>().onClick.Add(new EventDelegate(info, "SetEnd"));
 		// The CP purchase page (Camera/…Panel/CpPurchase, where CpPurchase looks for it) under the scene's UI root: the hook gets the
 		// controller only and the new roots are still inactive (GameObject.Find skips them), so the newest root of that name is taken
-		// from the engine's object list. Its age check is the user info panel's (MenuUserInfo.showAgeVerification).
+		// from the engine's object list. Its age check is its own, as in the Gacha scene (the user info screen's stays hidden outside it).
 		List<GameObject> all = (List<GameObject>)typeof(GameObject).GetField("all", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		GameObject ui = all.FindLast(g => g != null && g.name == "UI Root (2D)" && g.transform.parent == null);
 		CpPurchaseMain page = CpPurchasePage(Child(ui, "Camera"));
-		page.m_menuUserInfo = controller.m_menuUserInfo;
+		CpPurchaseAgeCheck(page);
 		MenuFairyBalloon(Child(page.gameObject, "MenuFairy"));
 		// The home's shop button opens the shop sub-menu (MenuHomeSubExchange, hidden until then): its entries (the item shop and the
 		// three exchanges, each with its two labels for the shop type's name) and its close button. The item shop entry closes the

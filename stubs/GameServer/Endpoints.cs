@@ -455,12 +455,13 @@ namespace GameServer
 				Pay(a, (string)g["cost_kind"], (int)g["cost_value"]);
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
-					JsonObject c = AddCard(a, (int)lineup[Random.Shared.Next(lineup.Count)]);
-					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count); a weapon
+					int std = (int)lineup[Random.Shared.Next(lineup.Count)], isNew = a.Cards.Values.Any(x => (int)x["std_id"] == std) ? 0 : 1;
+					JsonObject c = AddCard(a, std);
+					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count), new when the player had none of it; a weapon
 					// (card type 0) with its model and texture (card_model_list) that the result's weapon show loads: model1/tex1 for a sword or a
 					// staff's rod, model2/tex2 for a hammer (sub_type 2); a staff's book is not in the data, and no key goes null (the client's
 					// JSON reads a null as true)
-					JsonObject r = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = 1 };
+					JsonObject r = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)), ["is_new"] = isNew };
 					JsonNode m = baseData["card_model_list"].AsArray().FirstOrDefault(x => (int)x["id"] == (int)c["std_id"]);
 					if (m != null && (int)c["type"] == 0) { string n = (int)c["sub_type"] == 2 ? "2" : "1"; r["model" + n] = (string)m["model_m"]; r["tex" + n] = (string)m["texture_m"]; }
 					rw.Add(r);
@@ -862,6 +863,8 @@ namespace GameServer
 			// and the cards' pictures (small, middle, large: Card/card_<s|m|l>_<std_id>.png), which the blacksmith's result screens wait for, and the
 			// home's weapon spirit (card_c_<std_id>, with its voice_home_<std_id> below)
 			navi = navi.Concat(cards.SelectMany(c => new[] { "s", "m", "l", "c" }.Select(k => "Card/card_" + k + "_" + (int)c["std_id"] + ".png")));
+			// and the items' small and middle pictures (Card/card_<s|m>_<std_id>.png), which the workshop's materials, rewards and the item list show once loaded
+			navi = navi.Concat(items.SelectMany(i => new[] { "s", "m" }.Select(k => "Card/card_" + k + "_" + (int)i["std_id"] + ".png")));
 			// and the sounds that SoundManager.PlayAb loads as "Sound/<name>" (blank clips): jingles, music, facility sounds, voices (the cards' get
 			// voices too); the stage music is a prefab (Sound/bgm_stage_*), and the sound test's ambient sounds are effect prefabs (Effect/eff_*).
 			navi = navi.Concat("act_jingle_clear01 act_jingle_get01 act_jingle_lvup01 act_jingle_open01 act_jingle_over01 bgm_adv_battle01 bgm_adv_normal01 bgm_adv_normal02 bgm_adv_normal03 bgm_adv_normal04 bgm_adv_normal05 bgm_adv_normal06 bgm_adv_sad01 bgm_adv_sad02 bgm_map01 bgm_menu01 bgm_stage_result01 bgm_title01 eff_facility_blacksmith01 eff_facility_drug01 eff_facility_fire01 eff_facility_magic01 eff_facility_materia01 voice_tamahana_happy_01 voice_tamahana_happy_02 voice_tamahana_happy_03 voice_tamahana_question_01 voice_tamahana_question_02 voice_tamahana_question_03 voice_tamahana_question_04 voice_tamahana_question_05 voice_tamahana_surprise_01 voice_tamahana_surprise_02 voice_tamahana_surprise_03"

@@ -116,8 +116,8 @@ namespace ARPG.Tests
 				&& !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no CP page with a pack");
 			Assert.Equal("3", GameObject.Find(Page + "/CurrCp/Lbl").GetComponent<UILabel>().text);
 			buy.SendMessage("OnClick");
-			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.transform.Find("m_trAgeVerification/UpdateView/OkBtn").gameObject;
-			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy), "no date input");
+			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.m_trAgeVerification.Find("UpdateView/OkBtn").gameObject;
+			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy && Program.Screen().Contains("OkBtn")), "no date input");
 			UICamera.Click(ok);
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
 			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
@@ -142,6 +142,8 @@ namespace ARPG.Tests
 			MenuShopCursor row = Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>().First(c => c.m_labelTitle.text == title);
 			UICamera.Click(row.gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Shop().m_info.machineState == MonoBhvEx.MachineState.Activated), "no info");
+			Assert.True(PlayerStart.RunUntil(() => Program.Screen().Contains("MenuShopConfIcon(Clone)")), "no icon of the goods");
+			Assert.StartsWith("Get " + title + " for ", Shop().m_info.m_info.text);
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuShop/m_info/MenuShopInfoFrame/BtnOk"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");

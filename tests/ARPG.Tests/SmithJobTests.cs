@@ -44,6 +44,7 @@ namespace ARPG.Tests
 		// J8: train from the home's blacksmith menu: the base card alone is refused (no decide button, the material picker's
 		// confirm stays down until a card is picked); two same-attribute materials give the exp the picker announced
 		// ((60 + 0) x 1.5 each = 180: level 1 -> 2 with 80 left), cost the grow table's price per material, and are used up.
+		// One material is the starting spare blade, which a new user trains with at the tutorial's blacksmith step.
 		[Fact]
 		public void J08_TrainWithMaterialsLevelsTheCardAndRefusesNone()
 		{
@@ -209,6 +210,7 @@ namespace ARPG.Tests
 				Click(Factory + "m_itemList/ItemList/m_itemPrefab(Clone)");
 				if (!Until(() => FactoryStep() == "ITEM_DETAIL")) return false;
 				EngineHost.RunFrames(30);
+				Assert.True(Until(() => Program.Screen().Contains("MenuMatTarget0")), "the recipe's material not shown");
 				Click(Factory + "m_detail/MenuItemProducingFrame/ConfirmBtn");
 				return Until(() => FactoryStep() == "ITEM_PRODUCTION");
 			};
@@ -216,7 +218,8 @@ namespace ARPG.Tests
 			Assert.Equal(200002, (int)acc.Craft[0]["std_id"]);
 			Assert.Equal(4, acc.Items[100002]);
 			Assert.Equal(money - 5, acc.Money);
-			// While it is being made, the production button asks to cancel.
+			// While it is being made, the production button reads and asks to cancel.
+			Assert.Equal("Cancel", GameObject.Find(Factory + "m_create/m_btnDecide/BtnTitle").GetComponent<UILabel>().text);
 			Assert.True(TapUntilWindow(Factory + "m_create/m_btnDecide"), "no cancel question");
 			Window().OnClickBtn1();
 			Assert.True(Until(() => FactoryStep() == "ITEM_SEL"), "not cancelled: " + FactoryStep());
