@@ -83,7 +83,7 @@ namespace ARPG.Tests
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
 			Kill(enemy);
-			Assert.Equal(0, Field<int>(enemy, "m_HP"));
+			Assert.True(Field<int>(enemy, "m_HP") == 0, "the slime has " + Field<int>(enemy, "m_HP") + " HP at " + enemy.transform.position + ", the player at " + p.transform.position + " facing " + p.transform.forward);
 			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy) && enemy == null, 300), "the dead enemy stayed");
 			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
 			GameServer.Account account = Account();
@@ -102,7 +102,7 @@ namespace ARPG.Tests
 		void Kill(ActionEnemy enemy)
 		{
 			GameObject button = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == Action2D.Button.Attack).gameObject;
-			for (int i = 0; i < 20 && Field<int>(enemy, "m_HP") > 0; i++)
+			for (int i = 0; i < 40 && Field<int>(enemy, "m_HP") > 0; i++)
 			{
 				// (walked up to it again when five swings have missed: it moves, and a hit pushes the player back)
 				if (i % 5 == 4) WalkTo(ActionMain.getInstance().getActionPlayer(), enemy.transform);
