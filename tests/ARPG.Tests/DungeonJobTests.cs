@@ -252,8 +252,9 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0 && areas[0].activeInHierarchy), "no area icons");
 			UICamera.Click(areas[0]);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_SEL"), "map step " + Step(map));
-			// the header's return button goes back to the world map, whose area opens its list again
+			// the header's return button (taken once no request runs) goes back to the world map, whose area opens its list again
 			EngineHost.RunFrames(30);
+			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "still requesting");
 			UICamera.Click(GameObject.Find("MapPanel/MapBg/Head/ReturnPanel/BtnReturn"));
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "AREA_SEL" && (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null
 				&& areas.Length > 0 && areas[0].activeInHierarchy), "map step " + Step(map));
