@@ -771,7 +771,7 @@ namespace GameServer
 				Account o = ByUser(L(f, "user_id"), I(f, "is_npc") != 0) ?? a;
 				// the status of the equipment sheet in use (as the battle's, ActionEquip), its weapon, armour and helm cards; the login time in ms
 				JsonNode st = ActionEquip(o);
-				List<JsonObject> eq = o.EquipSets.Count == 0 || o.EquipSets[0]["sheet"].AsArray().Count == 0 ? new List<JsonObject>() : o.EquipSets[0]["sheet"][Math.Max(0, Math.Min((int)o.EquipSets[0]["now"], o.EquipSets[0]["sheet"].AsArray().Count - 1))]["eq"].AsArray().Select(id => o.Cards.TryGetValue((long)id, out JsonObject c) ? c : null).Where(c => c != null).ToList();
+				List<JsonObject> eq = SheetCards(o);
 				Func<int, JsonNode> card = t => Clone(eq.FirstOrDefault(c => (int)c["type"] == t));
 				int atk = (int)(double)st["atk"], matk = (int)(double)st["matk"], def = (int)(double)st["def"], mdef = (int)(double)st["mdef"];
 				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = npcs.ContainsValue(o) ? -1 : o.UserId, ["lastLoginTime"] = NowMs(), ["actorName"] = o.Name,
@@ -811,23 +811,25 @@ namespace GameServer
 		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }
 		// a room-list entry (SSvChatThread): its newest post (comment) and that post's time in ms (0 while it has none), which the row shows
 		JsonObject Thread(long id) { JsonObject r = chatRooms[id]; JsonNode last = r["messages"].AsArray().LastOrDefault(); return new JsonObject { ["threadId"] = id, ["time"] = last == null ? 0 : (long)last["time"], ["title"] = (string)r["title"], ["comment"] = last == null ? "" : (string)last["comment"], ["refreshInterval"] = 10.0 }; }
-		// The cards of the equipment sheet in use (the first equipment set's sheet "now").
+		// The equipment sheet in use (the first equipment set's sheet "now"), null while there is none.
+		JsonNode Sheet(Account u)
+		{
+			if (u.EquipSets.Count == 0 || u.EquipSets[0]["sheet"].AsArray().Count == 0) return null;
+			JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
+			return sheets[Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]))];
+		}
+		// The cards of the equipment sheet in use.
 		List<JsonObject> SheetCards(Account u)
 		{
+			JsonNode sheet = Sheet(u);
 			List<JsonObject> eq = new List<JsonObject>();
-			if (u.EquipSets.Count > 0) {
-				JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
-				int now = Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]));
-				if (sheets.Count > 0) foreach (JsonNode id in sheets[now]["eq"].AsArray()) { JsonObject c; if (u.Cards.TryGetValue((long)id, out c)) eq.Add(c); }
-			}
+			if (sheet != null) foreach (JsonNode id in sheet["eq"].AsArray()) { JsonObject c; if (u.Cards.TryGetValue((long)id, out c)) eq.Add(c); }
 			return eq;
 		}
 		// The item std ids of the equipment sheet in use (its "it"; 0 = an empty slot).
 		List<int> SheetItems(Account u)
 		{
-			if (u.EquipSets.Count == 0 || u.EquipSets[0]["sheet"].AsArray().Count == 0) return new List<int>();
-			JsonArray sheets = u.EquipSets[0]["sheet"].AsArray();
-			JsonNode it = sheets[Math.Max(0, Math.Min(sheets.Count - 1, (int)u.EquipSets[0]["now"]))]["it"];
+			JsonNode it = Sheet(u)?["it"];
 			return it == null ? new List<int>() : it.AsArray().Select(x => (int)x).ToList();
 		}
 
