@@ -118,10 +118,7 @@ namespace ARPG.Tests
 		void Search(string id)
 		{
 			// the ID field tapped, what an earlier search left in it deleted, the ID typed
-			UIInput field = GameObject.Find(Panel + "SearchMain/m_SerchInput/InputFrame/InputID").GetComponent<UIInput>();
-			UICamera.Click(field.gameObject);
-			while (field.value.Length > 0) { EngineHost.PressKey(KeyCode.Backspace); EngineHost.RunFrame(); }
-			Type(Panel + "SearchMain/m_SerchInput/InputFrame/InputID", id);
+			StartJob.Retype(GameObject.Find(Panel + "SearchMain/m_SerchInput/InputFrame/InputID").GetComponent<UIInput>(), id);
 			UICamera.Click(GameObject.Find(Panel + "SearchMain/m_SerchInput/InputFrame/SearchBtn"));
 			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.SEARCH_RESULT && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no search result");
 			EngineHost.RunFrames(3);

@@ -23,6 +23,16 @@ namespace ARPG.Tests
 			return ((Dictionary<string, Account>)all)[id];
 		}
 
+		// A text field tapped, what it held deleted and TEXT typed, as the player does: the text shows in the field's label.
+		public static void Retype(UIInput field, string text)
+		{
+			UICamera.Click(field.gameObject);
+			while (field.value.Length > 0) { EngineHost.PressKey(KeyCode.Backspace); EngineHost.RunFrame(); }
+			EngineHost.TypeText(text);
+			EngineHost.RunFrame();
+			Assert.Equal(text, field.label.text);
+		}
+
 		public static void Click(string path)
 		{
 			GameObject go = GameObject.Find(path);
@@ -345,16 +355,8 @@ namespace ARPG.Tests
 
 		static string SetPassword(List<string> windows, string pass, string repass)
 		{
-			// each field tapped, what it held deleted, the password typed: it shows in the field's label
-			foreach (string[] f in new[] { new[] { "bar_Pass", pass }, new[] { "bar_Repass", repass } })
-			{
-				UIInput field = GameObject.Find(Screen + "PaaaSetting/" + f[0]).GetComponent<UIInput>();
-				UICamera.Click(field.gameObject);
-				while (field.value.Length > 0) { EngineHost.PressKey(KeyCode.Backspace); EngineHost.RunFrame(); }
-				EngineHost.TypeText(f[1]);
-				EngineHost.RunFrame();
-				Assert.Equal(f[1], field.label.text);
-			}
+			StartJob.Retype(GameObject.Find(Screen + "PaaaSetting/bar_Pass").GetComponent<UIInput>(), pass);
+			StartJob.Retype(GameObject.Find(Screen + "PaaaSetting/bar_Repass").GetComponent<UIInput>(), repass);
 			int opened = windows.Count;
 			StartJob.Click(Screen + "SetBtn");
 			Assert.True(PlayerStart.RunUntil(() => windows.Count > opened), "no window");
