@@ -12,6 +12,7 @@ using UnityEngine;
 public class CharaCreationController : MonoBehaviour {
 	private GameObject mGoConnect;
 	private CharaCreationMain mCharaCreationMain;
+	private GameObject mReturnBtn;
 	private bool mSwitchingScene = false;
 
 	/// <summary>
@@ -33,11 +34,25 @@ public class CharaCreationController : MonoBehaviour {
 		mGoConnect.SetActive(false);
 		mCharaCreationMain = root.BrutalFind("MenuPanel/CharaCreationMain").GetComponent<CharaCreationMain>();
 		mCharaCreationMain.mCharacterController = this;
+		// Only an edit, opened from the menu, has somewhere to go back to; a new character must be made.
+		mReturnBtn = root.BrutalFind("MenuPanel/MenuBg/BtnReturnFrame").gameObject;
+		mReturnBtn.SetActive(CharaCreationMain.isEditMode);
+		KeyboardGamepad.set(new KeyboardGamepad.Event() { mSelectBtnCb = BtnReturnClicked });
 		// A new player comes here from the first story without the player state: the creation's answer adds the new actor's
 		// gear to the card stock, which reads the warehouse size from it.
 		if (Singleton<UserStatus>.GetInstance().playerState == null) MonoSingleton<RequestManager>.GetInstance().RequestPlayerState(false, true);
 		// The pages read the face and hair lists as they wake, so they stay inactive until the lists are in.
 		MonoSingleton<RequestManager>.GetInstance().RequestCharaPartsId(() => mCharaCreationMain.gameObject.SetActive(true));
+	}
+
+	/// <summary>
+	/// The return button and the back key: an edit is left without saving where the pages allow it, through the same
+	/// fade-out as a saved one, and Update then goes back to the menu.
+	/// </summary>
+	public void BtnReturnClicked() {
+		if (!CharaCreationMain.isEditMode || mSwitchingScene || !mCharaCreationMain.gameObject.activeSelf || !mCharaCreationMain.canReturn) return;
+		mReturnBtn.SetActive(false);
+		mCharaCreationMain.HideCurrenView();
 	}
 
 	private void Update() {

@@ -4,7 +4,7 @@ public static partial class SceneTable
 {
 	// The character-creation screen under the UI root: the connect indicator, and the pages object (inactive until
 	// CharaCreationController has the face and hair lists) with its tabs, model view, blackout and the five pages'
-	// option rows (choices Op0..), name input and buttons.
+	// option rows (choices Op0..), name input and buttons; the menu frame's return button (shown by the controller in an edit).
 	static partial void CharaCreation(GameObject[] roots)
 	{
 		GameObject ui = System.Array.Find(roots, r => r.name == "UI Root (2D)");
@@ -35,6 +35,8 @@ public static partial class SceneTable
 		input.AddComponent<UIInputLostFocusSubmit>().label = Child(input, "TextField").GetComponent<UILabel>();
 		foreach (string button in new[] { "01Intro/ConfirmBtn", "02Gender/ConfirmBtn", "03Face/ConfirmBtn", "04HairStyle/ConfirmBtn", "05Name/ConfirmBtn", "05Name/FinalConfirmBtn", "05Name/FinalCancelBtn", "05Name/Wrapper/BtnRefresh" })
 			Child(main, button).GetComponent<UIButton>();
+		CharaCreationController controller = System.Array.Find(roots, r => r.name == "CharaCreationController").GetComponent<CharaCreationController>();
+		Child(cam, "MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(controller, "BtnReturnClicked"));
 	}
 
 	// The common window (CommonWindow finds it by name under the UI root): head, body, and the centre (one-button), right

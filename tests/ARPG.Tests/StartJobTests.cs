@@ -423,7 +423,7 @@ namespace ARPG.Tests
 	// J5 edit: the house's character-edit button first refuses while an equip set holds gender-limited gear, naming the
 	// set. With unrestricted gear it asks with the money shown and opens CharaCreation in edit mode with the actor's look
 	// and name; the final confirmation pays chara_edit_flora on the server and returns to the Menu. A second edit with too
-	// little money left is refused.
+	// little money left is refused, and the return button then leaves the edit.
 	public class CharaEditJobTests : IClassFixture<MenuStart>
 	{
 		const string Pages = "UI Root (2D)/Camera/MenuPanel/CharaCreationMain/";
@@ -498,6 +498,10 @@ namespace ARPG.Tests
 			StartJob.ConfirmWindow();
 			Assert.Equal(100, acc.Money);
 			Assert.Equal("CharaCreation", Application.loadedLevelName);
+			// The return button leaves the edit unpaid.
+			StartJob.Click("UI Root (2D)/Camera/MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.AtHome()), "level " + Application.loadedLevelName);
+			Assert.Equal(100, acc.Money);
 		}
 	}
 
