@@ -1205,7 +1205,8 @@ public class FriendController : Base
 	{
 		if (ArpgExtensions.isSetReturnDisabled) { return;}
 		RequestManager rm = MonoSingleton<RequestManager>.GetInstance();
-		if( rm.GetIsRequesting() ) return;
+		// A chat posts update counts too: its answer reads the room list, which the return's reload clears.
+		if( rm.GetIsRequesting() || rm.IsUpdatingChatPosts(true) ) return;
 		
 		switch( m_step ) {
 		case STEP.FRIENDLIST:

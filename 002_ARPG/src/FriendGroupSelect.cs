@@ -93,10 +93,11 @@ public class FriendGroupSelect : MonoBhvEx
 
 	/// <summary>
 	/// Takes the room list just received. Where the list itself is on screen (grpRmUpdated) the rows
-	/// are rebuilt. The current room is looked up in a rebuilt list only: there it is replaced by its
-	/// new entry and the chat view's title follows it. False (not found there) makes the caller fetch
-	/// the room's posts, which is how an open chat room (the list not on screen) is refreshed at each
-	/// reload. hasRooms false means the list is empty.
+	/// are rebuilt. In a rebuilt list the current room is replaced by its new entry and the chat view's
+	/// title follows it. False makes the caller fetch the room's posts: for a room missing from a
+	/// rebuilt list, and for an open chat room (the list not on screen) still in the list, which is how
+	/// it is refreshed at each reload. A room missing from a list not rebuilt is the open room just
+	/// left (and removed): it is neither fetched nor joined again. hasRooms false means the list is empty.
 	/// </summary>
 	public bool UpdateList(Action<int> clickCb, FriendGroupChatMain.ChattingView chattingView, bool hasRooms, bool grpRmUpdated)
 	{
@@ -112,19 +113,23 @@ public class FriendGroupSelect : MonoBhvEx
 		{
 			return true;
 		}
-		if (grpRmUpdated && rooms != null)
+		if (rooms != null)
 		{
 			for (int i = 0; i < rooms.Count; i++)
 			{
 				if (rooms[i].threadId == us.mCurrCharRoom.threadId)
 				{
+					if (!grpRmUpdated)
+					{
+						return false;
+					}
 					us.mCurrCharRoom = rooms[i];
 					chattingView.UpdateChatRoomTitle();
 					return true;
 				}
 			}
 		}
-		return false;
+		return !grpRmUpdated;
 	}
 
 	private void SetList(List<GameData.ChatThread> rooms)

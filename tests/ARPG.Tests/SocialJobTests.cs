@@ -202,8 +202,9 @@ namespace ARPG.Tests
 
 		// J26: a new group made on the group chat page (its button, the friend picked, submit, a name, OK) is created on the server
 		// with the friend; the friend's message shows in its room, and the open room shows the friend's next post at its reload; a
-		// message typed and sent there reaches the room on the server; back leaves the room, whose row shows that newest post, and
-		// the room entered again sends too.
+		// message typed and sent there reaches the room on the server; back, tapped while that reload's posts are on their way, is
+		// taken once they have come, and leaves the room, whose row shows that newest post; the room entered again sends too, and
+		// leaving it for good (its quit button, beside a second room) takes it off the server's list; nothing throws.
 		[Fact]
 		public void GroupChatMakesARoomShowsItAndSendsAMessage()
 		{
@@ -232,6 +233,9 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => (made = Call("ChatGroupRoomList", carol)["chat_thread_list"].AsArray().FirstOrDefault(r => (string)r["title"] == "Tea")) != null), "no room on the server");
 			long room = (long)made["threadId"];
 			Call("Chat", carol, "thread_id", room.ToString(), "message", "hello from Carol", "time", "0");
+			Call("ChatGroupRoomCreate", carol, "title", "Cake", "member_ids", meUser.ToString());
+			List<string> thrown = new List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception) thrown.Add(c + st); });
 
 			// the room row, tapped once the room list has come back (it is reloaded after a room is made)
 			EventListener row = null;
@@ -254,6 +258,9 @@ namespace ARPG.Tests
 			};
 			send("hi Carol");
 			GameObject back = GameObject.Find(Panel + "FriendBg/BtnReturnFrame/ReturnBtn");
+			RequestManager rm = MonoSingleton<RequestManager>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => rm.IsUpdatingChatPosts(true)), "no reload of the open room");
+			UICamera.Click(back);
 			int frame = 0;
 			Assert.True(PlayerStart.RunUntil(() => { if (++frame % 30 == 0) UICamera.Click(back); return Friends().step == FriendController.STEP.GROUPCHAT_GROUP; }), "room not left");
 			Assert.True(PlayerStart.RunUntil(() => rooms.machineState == MonoBhvEx.MachineState.Activated && row.gameObject.activeInHierarchy
@@ -262,6 +269,12 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_CHATTING) && shown("hi Carol"), "room not entered again");
 			EngineHost.RunFrames(90);   // a send is taken 3 s after the last one
 			send("bye");
+			UICamera.Click(GameObject.Find(Chat + "QuitBtn"));
+			Confirm(true);
+			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_GROUP && rm.mRequestChatListCb == null && !rm.IsUpdatingChatPosts(true)
+				&& rooms.machineState == MonoBhvEx.MachineState.Activated), "room not quit");
+			Assert.DoesNotContain(Call("ChatGroupRoomList", me)["chat_thread_list"].AsArray(), r => (string)r["title"] == "Tea");
+			Assert.Empty(thrown);
 		}
 	}
 
