@@ -40,6 +40,8 @@ namespace GameServer
 			this.host = host;
 			Func<string, JsonNode> load = f => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, f)));
 			items = load("items.json").AsArray(); cards = load("cards.json").AsArray(); gacha = load("gacha.json").AsArray();
+			// a card's exp as a training material (train_exp; CardCompose and the client add its level's share) is 60 per star of its rarity
+			foreach (JsonNode c in cards) c["train_exp"] = 60 * (int)c["rarity"];
 			missions = load("missions.json").AsArray(); craft = load("craft.json").AsArray();
 			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();

@@ -43,14 +43,15 @@ namespace ARPG.Tests
 
 		// J8: train from the home's blacksmith menu: the base card alone is refused (no decide button, the material picker's
 		// confirm stays down until a card is picked); two same-attribute materials give the exp the picker announced
-		// ((60 + 0) x 1.5 each = 180: level 1 -> 2 with 80 left), cost the grow table's price per material, and are used up.
-		// One material is the starting spare blade, which a new user trains with at the tutorial's blacksmith step.
+		// ((60 per rarity star + 0 for level 1) x 1.5 each = 180: level 1 -> 2 with 80 left), cost the grow table's price per
+		// material, and are used up. One material is the starting spare blade, which a new user trains with at the tutorial's
+		// blacksmith step, the other a plain Bronze Sword.
 		[Fact]
 		public void J08_TrainWithMaterialsLevelsTheCardAndRefusesNone()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			// One material is the account's spare starting blade, the one card a new player does not wear (the tutorial's training).
-			long mat1 = start.Account().Cards.First(c => (int)c.Value["std_id"] == 300101).Key, baseId = AddCard(300101), mat2 = AddCard(300101);
+			long mat1 = start.Account().Cards.First(c => (int)c.Value["std_id"] == 300101).Key, baseId = AddCard(300101), mat2 = AddCard(300001);
 			Us().cardStock = null;
 			int money = start.Account().Money;
 			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.TRAIN + "/Open/Btn");
