@@ -968,6 +968,7 @@ namespace GameServer
 		{
 			JsonObject o = (JsonObject)Clone(m);
 			o["uniq"] = (int)m["id"]; // the account's instance of the mission (one per mission): MissionComplete's "mid"
+			if ((int)m["is_daily"] != 0) o["time"] = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds();   // a daily mission ends at the next day (UTC, as the login bonus's), in ms
 			o["is_clear"] = a.ClearedMissions.Contains((int)m["id"]) ? 1 : 0; o["achieve_num"] = a.ClearedMissions.Contains((int)m["id"]) ? (int)m["achieve_max"] : (int)m["id"] == 3 ? a.Cards.Count : 0;   // the collector counts the cards owned
 			return o;
 		}

@@ -200,8 +200,8 @@ namespace ARPG.Tests
 			Assert.Empty(Singleton<UserStatus>.GetInstance().mPresentDatas);
 		}
 
-		// J16: the mission list shows MissionList's missions with their states; a cleared mission's info, its "Complete"
-		// button tapped twice (stamp, then OK), is claimed on the server.
+		// J16: the mission list shows MissionList's missions with their states and the daily one's time left; a cleared mission's
+		// info, its "Complete" button tapped twice (stamp, then OK), is claimed on the server.
 		[Fact]
 		public void J16_MissionListShowsStatesAndClaimsClearedMission()
 		{
@@ -222,6 +222,9 @@ namespace ARPG.Tests
 			Assert.Equal(start.Call("MissionList")["list"].AsArray().Select(m => (int)m["id"]).OrderBy(i => i), shown.Select(m => m.id).OrderBy(i => i));
 			// First sight: every mission is new to the client, the cleared one among them (server is_clear).
 			Assert.All(shown, m => Assert.Equal(GameData.MISSION_STAT.NEW_ANIM, m.stat));
+			// The daily mission's row counts down to the end of the server's day (UTC).
+			double left = (DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds;
+			Assert.InRange(TimeSpan.Parse(rows()[shown.FindIndex(m => m.isDaily)].m_time.text).TotalSeconds, left - 5, left + 5);
 			int uniq = acc.ClearedMissions.First(id => !acc.ReceivedMissions.Contains(id));
 			Assert.Equal(shown.First(m => m.uniq == uniq).achieveMax, shown.First(m => m.uniq == uniq).achieveNum);
 			// Tapped: accepted and its info shown (state CLEAR); "complete" stamps it, OK claims it.
