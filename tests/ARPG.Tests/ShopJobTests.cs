@@ -135,8 +135,9 @@ namespace ARPG.Tests
 
 		static MenuShop Shop() { return MenuJobTests.Controller().m_menuShop; }
 
-		// Taps the good titled so in the open shop and buys it; the confirmation is tapped away.
-		static void Buy(string title)
+		// Taps the good titled so in the open shop and buys it; the confirmation (or the shortfall window, whose body is
+		// given) is tapped away.
+		static void Buy(string title, string shortfall = null)
 		{
 			Assert.True(PlayerStart.RunUntil(() => Shop().m_list.isVisible && Shop().m_list.machineState == MonoBhvEx.MachineState.Activated), "no list: " + MenuJobTests.Controller().Mode + " " + Shop().m_list.machineState);
 			MenuShopCursor row = Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>().First(c => c.m_labelTitle.text == title);
@@ -147,6 +148,7 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuShop/m_info/MenuShopInfoFrame/BtnOk"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
+			if (shortfall != null) Assert.Equal(shortfall, w.GetBodyStr());
 			w.OnClickBtn1();
 			EngineHost.RunFrames(10);
 			Assert.False(EngineHost.QuitRequested);
@@ -163,7 +165,7 @@ namespace ARPG.Tests
 
 		// J13: the item shop sells for flora and for CP, the exchange for gacha points as often as the good allows (then it
 		// leaves the list); each buy pays its price and brings the goods, a card (the add-on blade) into the card list. The
-		// exchange shows its own title and currency.
+		// exchange shows its own title and currency; a good dearer than the points left is refused with the good's own message.
 		[Fact]
 		public void J13_ShopsSellForEachCurrencyWithinTheirCounts()
 		{
@@ -184,7 +186,10 @@ namespace ARPG.Tests
 			Buy("Iron Ore x5");
 			Buy("Iron Ore x5");
 			Buy("Jeweled Blade");
-			Assert.Equal(points - 70, acc.GachaPoint);
+			Buy("Jeweled Blade");
+			Buy("Jeweled Blade", "You need 30 Gacha Points for this but have 0.");
+			UICamera.Click(GameObject.Find("MenuPanel/m_menuShop/m_info/MenuShopInfoFrame/BtnNg"));   // the good's info stays until closed
+			Assert.Equal(points - 100, acc.GachaPoint);
 			Assert.True(PlayerStart.RunUntil(() => Shop().m_list.isVisible));
 			Assert.DoesNotContain(Shop().m_list.m_trRoot.GetComponentsInChildren<MenuShopCursor>(), c => c.m_labelTitle.text == "Iron Ore x5");
 			Assert.Equal("Exchange", Shop().m_title.text);
