@@ -94,8 +94,9 @@ namespace ARPG.Tests
 
 		// J12/J14: a banner dearer than the player's stones is refused with the shortfall window (no draw is sent), whose OK
 		// opens the CP page with the server's pack; its buy button first asks for the age (the purchase plug-in's check before
-		// a purchase: the date input, whose OK stores it and tells its success), then brings no stones (the purchase is not
-		// completed).
+		// a purchase: the date input, its year wheel turned 7 years on from its default of 20 years ago, whose OK stores it and
+		// tells its success). The dearest pack is over a 13-year-old's monthly limit: the plug-in refuses it and the page says
+		// why. The first pack, within it, then brings no stones (the purchase is not completed).
 		[Fact]
 		public void J14_TooFewStonesOfferTheCpPageWhosePurchaseGrantsNothing()
 		{
@@ -118,9 +119,17 @@ namespace ARPG.Tests
 			buy.SendMessage("OnClick");
 			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.m_trAgeVerification.Find("UpdateView/OkBtn").gameObject;
 			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy && Program.Screen().Contains("OkBtn")), "no date input");
+			EngineHost.RunFrames(20);
+			MenuJobTests.Drag(ok.transform.parent.Find("m_trYearBgObj/UserInfoYearNum(Clone)").gameObject, -7 * 60f);
 			UICamera.Click(ok);
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
 			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
+			w.OnClickBtn1();
+			EngineHost.RunFrames(15);
+			GameObject.Find(Page).GetComponentsInChildren<EventListener>().Last(l => l.name == "BuyBtn").SendMessage("OnClick");
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no refusal of the dearest pack");
+			Assert.Equal("CpPurchasePurchaseFailed", windows.Last());
+			Assert.Equal("This purchase is over the monthly limit for your age.", w.GetBodyStr());
 			w.OnClickBtn1();
 			EngineHost.RunFrames(15);
 			buy.SendMessage("OnClick");
