@@ -119,7 +119,6 @@ namespace ARPG.Tests
 			buy.SendMessage("OnClick");
 			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.m_trAgeVerification.Find("UpdateView/OkBtn").gameObject;
 			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy && Program.Screen().Contains("OkBtn")), "no date input");
-			EngineHost.RunFrames(20);
 			MenuJobTests.Drag(ok.transform.parent.Find("m_trYearBgObj/UserInfoYearNum(Clone)").gameObject, -7 * 60f);
 			UICamera.Click(ok);
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
