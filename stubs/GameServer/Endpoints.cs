@@ -40,6 +40,8 @@ namespace GameServer
 			this.host = host;
 			Func<string, JsonNode> load = f => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, f)));
 			items = load("items.json").AsArray(); cards = load("cards.json").AsArray(); gacha = load("gacha.json").AsArray();
+			// a card's exp as a training material (train_exp; CardCompose and the client add its level's share) is 60 per star of its rarity
+			foreach (JsonNode c in cards) c["train_exp"] = 60 * (int)c["rarity"];
 			missions = load("missions.json").AsArray(); craft = load("craft.json").AsArray();
 			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
@@ -966,6 +968,7 @@ namespace GameServer
 		{
 			JsonObject o = (JsonObject)Clone(m);
 			o["uniq"] = (int)m["id"]; // the account's instance of the mission (one per mission): MissionComplete's "mid"
+			if ((int)m["is_daily"] != 0) o["time"] = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds();   // a daily mission ends at the next day (UTC, as the login bonus's), in ms
 			o["is_clear"] = a.ClearedMissions.Contains((int)m["id"]) ? 1 : 0; o["achieve_num"] = a.ClearedMissions.Contains((int)m["id"]) ? (int)m["achieve_max"] : (int)m["id"] == 3 ? a.Cards.Count : 0;   // the collector counts the cards owned
 			return o;
 		}
