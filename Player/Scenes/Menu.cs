@@ -21,7 +21,8 @@ public static partial class SceneTable
 		// The background and header panel is the one object that the menus find by its own name ("MenuBg"), not by the field's.
 		shared[typeof(MenuBg)] = controller.m_menuBg = Child(panel, "MenuBg").GetComponent<MenuBg>();
 		WireFields(controller, panel, shared, 0);
-		// The login bonus calendar's 25 day stamps, each with its own parts.
+		// The login bonus calendar's 25 day stamps, each with its own parts; the stamps sit in the day's stamp part (m_goEff), shown
+		// once the day is received.
 		MenuLoginBonus bonus = controller.m_menuLoginBonus;
 		for (int i = 0; i < 25; i++)
 		{
@@ -29,7 +30,7 @@ public static partial class SceneTable
 			WireFields(icon, icon.gameObject, new Dictionary<Type, Component>(shared), 0);
 			for (int k = 1; k <= 3; k++)
 			{
-				Animation stamp = Child(icon.gameObject, "Stamp" + k).GetComponent<Animation>();
+				Animation stamp = Child(icon.m_goEff, "Stamp" + k).GetComponent<Animation>();
 				stamp.AddClip(new AnimationClip { name = "T_StampAnim0" + k, length = 0.5f }, "T_StampAnim0" + k);
 				icon.m_animList.Add(stamp);
 			}

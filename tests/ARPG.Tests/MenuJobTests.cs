@@ -169,6 +169,9 @@ namespace ARPG.Tests
 			StartJob.Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu");
 			StartJob.Click("MenuPanel/m_homeMain/SubMenuListBase/BtnLoginBonus");
 			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.LOGIN_BONUS && PlayerStart.Shown("MenuPanel/m_menuLoginBonus/Frame")), "no calendar");
+			// only the day received (the first) gets its stamps, the days to come none
+			Func<string> stamped = () => string.Join(" ", Controller().m_menuLoginBonus.m_iconList.Where(d => d.m_animList[0].gameObject.activeInHierarchy).Select(d => d.name));
+			Assert.True(PlayerStart.RunUntil(() => stamped() == "Icon1"), "stamped: " + stamped());
 			EngineHost.RunFrames(60);
 			UICamera.Click(GameObject.Find("MenuPanel/m_menuLoginBonus/Frame"));
 			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.HOME_MAIN && !PlayerStart.Shown("MenuPanel/m_menuLoginBonus")), "not home again");
