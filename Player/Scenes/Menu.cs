@@ -67,7 +67,9 @@ public static partial class SceneTable
 			home.m_balloonLabelList.Add(Child(home.gameObject, "Balloons/Balloon" + i + "/Label").GetComponent<UILabel>());
 		}
 		HomeCall(Child(home.gameObject, "HomeCall", false).AddComponent<MenuHomeCall>());
-		// The list rows that the scrolling lists clone (each a widget).
+		// The list rows that the scrolling lists clone (each a widget); the LINE friends' row sits in its scroll view, which stays
+		// transparent until the list has friends.
+		controller.m_menuLineInvitation.m_FriendListBase = Child(controller.m_menuLineInvitation.gameObject, "FriendListPos");
 		Child(controller.m_menuLineInvitation.gameObject, "FriendListPos/FriendList/LineFriendListFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "ItemList/PresentItemFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "AcceptAllBtn", false);

@@ -416,6 +416,9 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.LINE_INVITATION && Idle() && Label("MenuPanel/m_menuLineInvitation/RewardBase/RewardList/InvitedLabel") == "Invited 1 of 5"),
 				Controller().Step + " " + Label("MenuPanel/m_menuLineInvitation/RewardBase/RewardList/InvitedLabel"));
 			Assert.Equal("Invite friends on LINE to get Potion.", Label("MenuPanel/m_menuLineInvitation/mCaption"));
+			// no LINE friends: the page shows no row of its list (the row template stays unseen)
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_menuLineInvitation/RewardBase")), "no invitation page");
+			Assert.DoesNotContain("LineFriendListFrame", Program.Screen());
 			Assert.True(AtHome(), "not home after the invitations");
 			OpenFromMenuList("SubMenuListBase/BtnInviRequest", "SubMenuInviRequestBase/BtnSerialCode");
 			Assert.True(PlayerStart.RunUntil(() => Controller().Step == MenuController.STEP.TOTAL_INFO && PlayerStart.Shown("MenuPanel/m_menuTotalInfo")), "no serial code page: " + Controller().Step);
