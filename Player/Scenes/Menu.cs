@@ -54,6 +54,16 @@ public static partial class SceneTable
 			home.m_closedSubContentList.Add(Child(home.gameObject, name + "/SubClosed", false));
 			home.m_appearSubContentList.Add(Child(home.gameObject, name + "/SubAppear", false));
 		}
+		// The house's entries that open at later tutorial steps: each button is its content's open part, beside it a "not open yet"
+		// button as its closed part.
+		foreach (var (c, btn, closedCb) in new[] { (GameData.SEQ_TUTORIAL_CONTENT.WAREHOUSE, "BtnWarehouse", "PressOpenSubHmWarehouseClosed"),
+			(GameData.SEQ_TUTORIAL_CONTENT.SELL, "BtnSell", "PressOpenSubHmSellClosed"), (GameData.SEQ_TUTORIAL_CONTENT.CHARA_EDIT, "BtnCharaEdit", "PressOpenSubHmCharaEditClosed") })
+		{
+			home.m_openSubContentList[(int)c] = Child(home.SubMenuHouseBase, btn);
+			GameObject closed = home.m_closedSubContentList[(int)c] = Child(home.SubMenuHouseBase, btn + "Closed", false);
+			closed.GetComponent<UIButton>().onClick.Add(new EventDelegate(home, closedCb));
+			closed.GetComponent<BoxCollider>();
+		}
 		foreach (int focus in Enum.GetValues(typeof(GameData.SEQ_TUTORIAL_FOCUS)))
 			if (focus >= 0)
 			{

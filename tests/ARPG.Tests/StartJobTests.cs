@@ -534,8 +534,9 @@ namespace ARPG.Tests
 		}
 	}
 
-	// J7 in the tutorial: the menu list opens from the home once its tutorial window is tapped away, without the login bonus calendar,
-	// which waits for the daily bonus (step 15; before it there is no day to show).
+	// J7 in the tutorial (step 6, the house just open): the menu list opens from the home once its tutorial window is tapped away,
+	// without the login bonus calendar, which waits for the daily bonus (step 15; before it there is no day to show); the house
+	// shows its warehouse closed until step 17, and a tap on it tells so.
 	public class HomeInTutorialJobTests : IClassFixture<FreshStart>
 	{
 		readonly PlayerStart start;
@@ -549,22 +550,31 @@ namespace ARPG.Tests
 			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
 			StartJob.TapStart();
 			Assert.True(PlayerStart.RunUntil(() => start.server.Endpoints.AccountIds().Any()));
-			// While Title signs in, the account gets its actor and tutorial step 5 (past the first battles) on the server stand-in.
+			// While Title signs in, the account gets its actor and tutorial step 6 (past the first dungeon) on the server stand-in.
 			string id = start.server.Endpoints.AccountIds().First();
 			lock (start.server.Endpoints)
 			{
 				start.server.Endpoints.Handle("RegistActor", new Dictionary<string, string> { { "name", "Tester" } }, id);
-				start.server.Endpoints.Handle("TutorialStep", new Dictionary<string, string> { { "step", "5" } }, id);
+				start.server.Endpoints.Handle("TutorialStep", new Dictionary<string, string> { { "step", "6" } }, id);
 			}
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu" && PlayerStart.Shown(Ok)), "no home tutorial");
-			// The window tapped away, then the menu button tapped until its list opens (the home takes it once its opening is over).
-			Assert.True(PlayerStart.RunUntil(() =>
+			// The window tapped away (each time it shows), then a home button tapped until what it opens shows (the home takes it once
+			// its opening is over).
+			Func<string, string, bool> tapUntil = (button, shown) => PlayerStart.RunUntil(() =>
 			{
-				string tap = PlayerStart.Shown(Ok) ? Ok : Home + "RightAnchor/FunctionBtnBase/BtnMenu";
+				string tap = PlayerStart.Shown(Ok) ? Ok : Home + button;
 				if (Time.frameCount % 30 == 0 && PlayerStart.Shown(tap)) UICamera.Click(GameObject.Find(tap));
-				return PlayerStart.Shown(Home + "SubMenuListBase/Btn9_info");
-			}), "no menu list");
+				return PlayerStart.Shown(Home + shown);
+			});
+			Assert.True(tapUntil("RightAnchor/FunctionBtnBase/BtnMenu", "SubMenuListBase/Btn9_info"), "no menu list");
 			Assert.False(PlayerStart.Shown(Home + "SubMenuListBase/BtnLoginBonus"));
+			StartJob.Click(Home + "SubMenuListBase/BtnClose");
+			List<string> windows = StartJob.WatchWindows();
+			Assert.True(tapUntil("FacilityBtnBase/BtnHouse/HouseIcon", "SubMenuHouseBase/BtnEquip"), "no house menu");
+			Assert.False(PlayerStart.Shown(Home + "SubMenuHouseBase/BtnWarehouse"));
+			StartJob.Click(Home + "SubMenuHouseBase/BtnWarehouseClosed");
+			Assert.Equal("MenuHomeSubHmWarehouseClosed", windows.Last());
+			StartJob.ConfirmWindow();
 		}
 	}
 }
