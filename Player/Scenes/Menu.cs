@@ -21,7 +21,8 @@ public static partial class SceneTable
 		// The background and header panel is the one object that the menus find by its own name ("MenuBg"), not by the field's.
 		shared[typeof(MenuBg)] = controller.m_menuBg = Child(panel, "MenuBg").GetComponent<MenuBg>();
 		WireFields(controller, panel, shared, 0);
-		// The login bonus calendar's 25 day stamps, each with its own parts.
+		// The login bonus calendar's 25 day stamps, each with its own parts; the stamps sit in the day's stamp part (m_goEff), shown
+		// once the day is received.
 		MenuLoginBonus bonus = controller.m_menuLoginBonus;
 		for (int i = 0; i < 25; i++)
 		{
@@ -29,7 +30,7 @@ public static partial class SceneTable
 			WireFields(icon, icon.gameObject, new Dictionary<Type, Component>(shared), 0);
 			for (int k = 1; k <= 3; k++)
 			{
-				Animation stamp = Child(icon.gameObject, "Stamp" + k).GetComponent<Animation>();
+				Animation stamp = Child(icon.m_goEff, "Stamp" + k).GetComponent<Animation>();
 				stamp.AddClip(new AnimationClip { name = "T_StampAnim0" + k, length = 0.5f }, "T_StampAnim0" + k);
 				icon.m_animList.Add(stamp);
 			}
@@ -53,6 +54,16 @@ public static partial class SceneTable
 			home.m_closedSubContentList.Add(Child(home.gameObject, name + "/SubClosed", false));
 			home.m_appearSubContentList.Add(Child(home.gameObject, name + "/SubAppear", false));
 		}
+		// The house's entries that open at later tutorial steps: each button is its content's open part, beside it a "not open yet"
+		// button as its closed part.
+		foreach (var (c, btn, closedCb) in new[] { (GameData.SEQ_TUTORIAL_CONTENT.WAREHOUSE, "BtnWarehouse", "PressOpenSubHmWarehouseClosed"),
+			(GameData.SEQ_TUTORIAL_CONTENT.SELL, "BtnSell", "PressOpenSubHmSellClosed"), (GameData.SEQ_TUTORIAL_CONTENT.CHARA_EDIT, "BtnCharaEdit", "PressOpenSubHmCharaEditClosed") })
+		{
+			home.m_openSubContentList[(int)c] = Child(home.SubMenuHouseBase, btn);
+			GameObject closed = home.m_closedSubContentList[(int)c] = Child(home.SubMenuHouseBase, btn + "Closed", false);
+			closed.GetComponent<UIButton>().onClick.Add(new EventDelegate(home, closedCb));
+			closed.GetComponent<BoxCollider>();
+		}
 		foreach (int focus in Enum.GetValues(typeof(GameData.SEQ_TUTORIAL_FOCUS)))
 			if (focus >= 0)
 			{
@@ -66,7 +77,9 @@ public static partial class SceneTable
 			home.m_balloonLabelList.Add(Child(home.gameObject, "Balloons/Balloon" + i + "/Label").GetComponent<UILabel>());
 		}
 		HomeCall(Child(home.gameObject, "HomeCall", false).AddComponent<MenuHomeCall>());
-		// The list rows that the scrolling lists clone (each a widget).
+		// The list rows that the scrolling lists clone (each a widget); the LINE friends' row sits in its scroll view, which stays
+		// transparent until the list has friends.
+		controller.m_menuLineInvitation.m_FriendListBase = Child(controller.m_menuLineInvitation.gameObject, "FriendListPos");
 		Child(controller.m_menuLineInvitation.gameObject, "FriendListPos/FriendList/LineFriendListFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "ItemList/PresentItemFrame").AddComponent<UIWidget>();
 		Child(controller.m_menuPresentBox.gameObject, "AcceptAllBtn", false);
