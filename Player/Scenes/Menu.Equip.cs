@@ -29,6 +29,23 @@ public static partial class SceneTable
 		}
 		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/OkBtn"), equip.m_selArms, "SelectCardCommit");
 		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/CancelBtn"), equip.m_equipChange, "SetEnd");
+		// The recommendation: its button opens the window (hidden until then) and puts the return button away, as the window's
+		// closing (ViewStartByRecommen) brings it back. Each element button (RecommendBtn) passes the CardData.ATTRIBUTE whose
+		// weapon it picks, in the enum's order ("Str", the strike of no element, first); a pick or the close button closes the window.
+		EquipRecommendWindow recommend = equip.m_recommend;
+		EquipButton(Child(equip.gameObject, "BtnRecommend"), recommend, "OpenWindow");
+		EquipButton(Child(equip.gameObject, "BtnRecommend"), equip, "ToggleReturnBtn");
+		string[] elements = { "StrBtn", "FireBtn", "WaterBtn", "WindBtn", "HolytBtn", "DarkBtn", "NeutralBtn" };
+		for (int i = 0; i < elements.Length; i++)
+		{
+			RecommendBtn element = Child(recommend.gameObject, elements[i]).AddComponent<RecommendBtn>();
+			element.m_ParentObj = recommend.gameObject;
+			element.m_buttonID = i;
+			element.GetComponent<UIButton>();
+			element.GetComponent<BoxCollider>();
+		}
+		EquipButton(Child(recommend.gameObject, "CloseBtn"), recommend, "CloseWindow");
+		recommend.gameObject.SetActive(false);
 		// The warehouse's sell confirmation starts hidden (shown, "back" from the item list took it for open and cancelled it).
 		Child(controller.m_warehouseMain.m_EquipmentOverall.gameObject, "DoubleConfirm", false);
 		// Item list: the row prefab's icon carries its grey-scale material (ItemObjHolder sets _GreyScale on it).

@@ -58,12 +58,14 @@ namespace ARPG.Tests
 
 		// J10: the weapon slot lists the weapons (the starting sword among them); its "remove" row takes the weapon off, and then
 		// "back" keeps the screen (a weapon, an armour and a helmet are needed); a new sword picked and confirmed in the change
-		// window fills the slot, and leaving the screen saves the set (DeckEdit): the server's sheet holds the new sword, not the old one.
+		// window fills the slot. The recommendation's window (the return button put away) closes on an element: wind's, with no
+		// weapon, keeps the sword, water's wears the staff. Leaving the screen saves the set (DeckEdit): the server's sheet holds
+		// the staff, not the old sword.
 		[Fact]
 		public void J10_EquipNewWeaponSavesTheSet()
 		{
-			long sword = 0, old = SheetCards(0).First();
-			OpenHouse("BtnEquip", MenuController.STEP.EQUIP, () => sword = GiveCard(300002));
+			long sword = 0, staff = 0, old = SheetCards(0).First();
+			OpenHouse("BtnEquip", MenuController.STEP.EQUIP, () => { sword = GiveCard(300002); staff = GiveCard(320001); });
 			MenuEquipMain equip = MenuJobTests.Controller().m_equipMain;
 			Click("MenuPanel/m_equipMain/Slots/Weapon");
 			EngineHost.RunFrames(30);
@@ -89,9 +91,18 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
 			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
 			Assert.Equal(Singleton<UserStatus>.GetInstance().GetCard(sword).name, GameObject.Find("MenuPanel/m_equipMain/Slots/Weapon/Name").GetComponent<UILabel>().text);
+			foreach (long pick in new[] { sword, staff })
+			{
+				Click("MenuPanel/m_equipMain/BtnRecommend");
+				Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_recommend/CloseBtn") && !PlayerStart.Shown(Back)), "no recommendation");
+				Click("MenuPanel/m_equipMain/m_recommend/" + (pick == sword ? "WindBtn" : "WaterBtn"));
+				Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Back) && !PlayerStart.Shown("MenuPanel/m_equipMain/m_recommend")), "recommendation not closed");
+				Assert.Equal(Singleton<UserStatus>.GetInstance().GetCard(pick).name, GameObject.Find("MenuPanel/m_equipMain/Slots/Weapon/Name").GetComponent<UILabel>().text);
+			}
 			Click(Back);
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
-			Assert.Contains(sword, SheetCards(0));
+			Assert.Contains(staff, SheetCards(0));
+			Assert.DoesNotContain(sword, SheetCards(0));
 			Assert.DoesNotContain(old, SheetCards(0));
 		}
 
