@@ -108,13 +108,8 @@ public static partial class SceneTable
 		parts.transform.parent = infoGo.transform;
 		WireFields(info, parts, new Dictionary<Type, Component>(), 1);
 		foreach (string p in new[] { "Title/Lbl1", "Title/Lbl2", "TransactionHistory/Info" }) Child(parts, p).GetComponent<UILabel>();
-		foreach (GameObject num in new[] { info.m_MonthNumObj, info.m_YearNumObj })
-		{
-			UserInfoNum digits = num.AddComponent<UserInfoNum>();
-			digits.m_uiSprite = new UISprite[num == info.m_MonthNumObj ? 2 : 4];
-			for (int i = 0; i < digits.m_uiSprite.Length; i++) digits.m_uiSprite[i] = Child(num, "Digit" + i).GetComponent<UISprite>();
-			num.SetActive(false);
-		}
+		// its date view's year and month wheels, as the user info's age page has them
+		AgeWheels(info);
 		page.m_menuUserInfo = info;
 	}
 }

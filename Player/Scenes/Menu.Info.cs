@@ -107,21 +107,7 @@ public static partial class SceneTable
 		info.mContactUsIdLbl.transform.parent = info.mContactUsObj.transform;
 		InfoButton(Child(info.mContactUsObj, "BtnCopy"), info, "OnClickContactUsCopy");
 		InfoButton(Child(info.mContactUsObj, "BtnWeb"), info, "OnClickContactUsGoWeb");
-		// The age page's date view holds the month and year wheels: vertical scroll views that the code snaps to its 60-high rows;
-		// a drag on a row turns its wheel. The rows are prefabs (not in the scene), cloned per number.
-		GameObject update = Child(info.m_trAgeVerification.gameObject, "UpdateView");
-		foreach (Transform wheel in new[] { info.m_trMonthBg, info.m_trYearBgObj })
-		{
-			wheel.parent = update.transform;
-			UIScrollView scroll = wheel.GetComponent<UIScrollView>();
-			scroll.movement = UIScrollView.Movement.Vertical;
-			scroll.dragEffect = UIScrollView.DragEffect.None;
-			scroll.restrictWithinPanel = false;
-		}
-		UnityEngine.Object.Destroy(info.m_MonthNumObj);
-		UnityEngine.Object.Destroy(info.m_YearNumObj);
-		info.m_MonthNumObj = AgeRow("Menu/UserInfoMonthNum", 2);
-		info.m_YearNumObj = AgeRow("Menu/UserInfoYearNum", 4);
+		AgeWheels(info);
 		HomeBanners(home);
 		HomeBadge(home);
 	}
@@ -179,6 +165,25 @@ public static partial class SceneTable
 		GameObject comment = Child(profile, "Wrapper/PlayerStatus/UserComment");
 		comment.AddComponent<UIInputLostFocusSubmit>().label = Child(comment, "Text").GetComponent<UILabel>();
 		comment.AddComponent<BoxCollider>();
+	}
+
+	// The age page's date view holds the month and year wheels: vertical scroll views that the code snaps to its 60-high rows;
+	// a drag on a row turns its wheel. The rows are prefabs (not in the scene), cloned per number.
+	static void AgeWheels(MenuUserInfo info)
+	{
+		GameObject update = Child(info.m_trAgeVerification.gameObject, "UpdateView");
+		foreach (Transform wheel in new[] { info.m_trMonthBg, info.m_trYearBgObj })
+		{
+			wheel.parent = update.transform;
+			UIScrollView scroll = wheel.GetComponent<UIScrollView>();
+			scroll.movement = UIScrollView.Movement.Vertical;
+			scroll.dragEffect = UIScrollView.DragEffect.None;
+			scroll.restrictWithinPanel = false;
+		}
+		UnityEngine.Object.Destroy(info.m_MonthNumObj);
+		UnityEngine.Object.Destroy(info.m_YearNumObj);
+		info.m_MonthNumObj = AgeRow("Menu/UserInfoMonthNum", 2);
+		info.m_YearNumObj = AgeRow("Menu/UserInfoYearNum", 4);
 	}
 
 	// A row of the age wheels: its digit sprites, and a collider that passes drags on to the wheel.

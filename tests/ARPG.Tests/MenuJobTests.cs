@@ -263,7 +263,7 @@ namespace ARPG.Tests
 		static bool Idle() { return PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()); }
 
 		// A drag on an object (press, one move of dy, release), as NGUI delivers it.
-		static void Drag(GameObject go, float dy)
+		internal static void Drag(GameObject go, float dy)
 		{
 			UICamera.currentTouch = new UICamera.MouseOrTouch { delta = new Vector2(0f, dy), pressed = go, current = go };
 			UICamera.Notify(go, "OnPress", true);

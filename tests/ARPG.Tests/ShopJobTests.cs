@@ -94,8 +94,8 @@ namespace ARPG.Tests
 
 		// J12/J14: a banner dearer than the player's stones is refused with the shortfall window (no draw is sent), whose OK
 		// opens the CP page with the server's pack; its buy button first asks for the age (the purchase plug-in's check before
-		// a purchase: the date input, whose OK stores it and tells its success), then brings no stones (the purchase is not
-		// completed).
+		// a purchase: the date input, whose wheels give the birth date that its OK stores, telling its success), then brings no
+		// stones (the purchase is not completed).
 		[Fact]
 		public void J14_TooFewStonesOfferTheCpPageWhosePurchaseGrantsNothing()
 		{
@@ -118,9 +118,13 @@ namespace ARPG.Tests
 			buy.SendMessage("OnClick");
 			GameObject ok = GameObject.Find(Page).GetComponent<CpPurchaseMain>().m_menuUserInfo.m_trAgeVerification.Find("UpdateView/OkBtn").gameObject;
 			Assert.True(PlayerStart.RunUntil(() => ok.activeInHierarchy && Program.Screen().Contains("OkBtn")), "no date input");
+			// the wheels turned by a drag, two years and a month on from the default (20 years ago, January)
+			MenuJobTests.Drag(ok.transform.parent.Find("m_trYearBgObj/UserInfoYearNum(Clone)").gameObject, 120f);
+			MenuJobTests.Drag(ok.transform.parent.Find("m_trMonthBg/UserInfoMonthNum(Clone)").gameObject, 60f);
 			UICamera.Click(ok);
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()));
 			Assert.Equal("UserInfoAgeUpdateSuccess", windows.Last());
+			Assert.Equal(new[] { DateTime.Now.Year - 22, 2 }, (int[])typeof(Purchase).GetMethod("Birth", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null));
 			w.OnClickBtn1();
 			EngineHost.RunFrames(15);
 			buy.SendMessage("OnClick");
