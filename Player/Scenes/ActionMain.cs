@@ -47,6 +47,8 @@ public static partial class SceneTable
 			string weapon = set.name.Substring(4).Split('.')[0];
 			for (int i = 1; i <= 3; i++) clips.AddClip(new AnimationClip { name = weapon + "_attack0" + i, length = 0.8f }, weapon + "_attack0" + i);
 		});
+		// The treasure boxes' effect prefabs (TreasureBox.Instantiate sends them setGacha): the box's script, which a player walking up to opens.
+		EngineHost.RegisterAssetSetup("eff_treasure_box", box => box.AddComponent<ActionTreasureBox>());
 		// The battle HUD prefab (Action2D; ActionMain.start_action instantiates it): its inspector references to its parts, the
 		// attack button (Action2D finds its Action2DButtons in Awake; a press is NGUI's OnPress).
 		GameObject hud = (GameObject)Resources.Load("Action/Action2D", typeof(GameObject));

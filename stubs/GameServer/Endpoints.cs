@@ -617,10 +617,12 @@ namespace GameServer
 					money = (int)d["clear_money"]; exp = (int)d["clear_exp"];
 					int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); a.DungeonClears[(int)d["dungeon_id"]] = c + 1;
 					a.ClearedMissions.Add(2);
-					// each drop is a reward box of the result screen (kind 0 = drop), new when the player had none of it
-					foreach (JsonNode drop in d["drop"].AsArray()) {
-						JsonObject rw = ItemReward((int)drop, 1); int had; a.Items.TryGetValue((int)drop, out had); rw["is_new"] = had > 0 ? 0 : 1;
-						GiveItem(a, (int)drop, 1);
+					// each drop is a reward box of the result screen (kind 0 = drop), new when the player had none of it; so is each box opened on
+					// the way (tbox_list: its gacha id) that the dungeon's stages hold
+					IEnumerable<int> opened = Ls(f, "tbox_list").Select(t => (int)t).Where(t => d["stages"].AsArray().Any(st => st["treasure"] != null && st["treasure"].AsArray().Any(x => (int)x["item"] == t)));
+					foreach (int drop in d["drop"].AsArray().Select(x => (int)x).Concat(opened)) {
+						JsonObject rw = ItemReward(drop, 1); int had; a.Items.TryGetValue(drop, out had); rw["is_new"] = had > 0 ? 0 : 1;
+						GiveItem(a, drop, 1);
 						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 0, ["sp_icon"] = 0, ["sp_title"] = "", ["reward_base"] = rw });
 					}
 					// and each "locked" item a locked box (its content hidden) that waits for OpenLockedTresureBox
@@ -920,10 +922,16 @@ namespace GameServer
 				JsonArray objs = new JsonArray(); int i = 0;
 				foreach (JsonNode e in st["enemies"].AsArray())
 					objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 0, ["pos"] = new JsonObject { ["x"] = 2.0 * i++, ["y"] = 0.0, ["z"] = 3.0 }, ["lv1"] = 10000, ["lv2"] = 10000, ["lv3"] = 10000, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = (int)e, ["__ef"] = 0, ["__emra"] = 0 });
+				// "treasure": boxes standing on the stage from its start (type 6, __ga = the box's gacha id, here the item it holds; effect 117, a
+				// plain box), which a player walking up to opens (ActionTreasureBox); QuestEnd grants the opened ones (tbox_list)
+				if (st["treasure"] != null)
+					foreach (JsonNode t in st["treasure"].AsArray())
+						objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 6, ["pos"] = new JsonObject { ["x"] = (double)t["x"], ["y"] = 0.0, ["z"] = (double)t["z"] }, ["lv1"] = 0, ["lv2"] = 0, ["lv3"] = 0, ["radius"] = 0.0, ["__ga"] = (int)t["item"], ["__em"] = 0, ["__ef"] = 117, ["__emra"] = 0 });
 				JsonArray orders = new JsonArray { new JsonObject { ["index"] = 1, ["obj"] = objs } };
 				// "cleared": the gimmicks of order 2 (type, lv1, effect id), which a zero-enemy watch (type 7) started with order 1 (an entry of
 				// its own; the client joins entries by index) opens once the stage's enemies are all dead; e.g. a boss's death effect
-				// (type 12, lv1 1 = BossType.End), after which the run warps on (past the last stage: cleared)
+				// (type 12, lv1 1 = BossType.End), after which the run warps past its last stage (cleared) and so ends it, or a warp zone (type 5) that
+				// a player walks into to go on to the next stage
 				Func<int, int, int, int, JsonNode> gimmick = (type, target, lv1, ef) => new JsonObject { ["local_id"] = local++, ["target"] = target, ["type"] = type, ["pos"] = new JsonObject { ["x"] = 0.0, ["y"] = 0.0, ["z"] = 3.0 },
 					["lv1"] = lv1, ["lv2"] = 0, ["lv3"] = 0, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = 0, ["__ef"] = ef, ["__emra"] = 0 };
 				// "tutorial": a tutorial window (type 13, lv1 = its tips' page, no cursor, nothing chained) opened as the stage starts

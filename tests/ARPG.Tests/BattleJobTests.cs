@@ -19,7 +19,8 @@ namespace ARPG.Tests
 
 		object Call(string method, params object[] args)
 		{
-			return typeof(DungeonJobTests).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).Invoke(dungeon, args);
+			MethodInfo m = typeof(DungeonJobTests).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic);
+			return m.Invoke(dungeon, args.Concat(m.GetParameters().Skip(args.Length).Select(x => x.DefaultValue)).ToArray());
 		}
 
 		bool RunUntil(Func<bool> done, int frames) { return (bool)Call("RunUntil", done, frames); }
@@ -212,6 +213,38 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
 			Assert.Null(ActionMain.getInstance());
 			Assert.Empty(thrown);
+		}
+
+		// J30 over two stages (Meadow Depths): the first stage's slimes killed open a warp zone, not the run's end; the player who walks to
+		// its treasure box opens it, and into the zone goes on to the second stage, whose goblin lives until killed; then the run clears and
+		// QuestEnd grants the box's item with the drop.
+		[Fact]
+		public void TwoStageRunWarpsOnOpensItsTreasureBoxAndClearsAtTheLastBoss()
+		{
+			Call("NewPlayer");
+			Call("StartSolo", 1, 101, 10102);
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			GameServer.Account account = Account();
+			int potions; account.Items.TryGetValue(200002, out potions);
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			ActionMain main = ActionMain.getInstance();
+			ActionPlayer p = main.getActionPlayer();
+			Assert.True(RunUntil(() => main.getEnemies().Count == 2 && Field<bool>(p, "mGimmicReady"), 3000), "no enemies");
+			ActionTreasureBox box = UnityEngine.Object.FindObjectOfType<ActionTreasureBox>();
+			Assert.True(RunUntil(() => { WalkTo(p, box.transform); return Field<Transform>(box, "player") != null; }, 600), "the box at " + box.transform.position + " not opened");
+			GameObject zone = null;
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return (zone = GameObject.FindGameObjectWithTag("WarpZone")) != null; }, 1500), "no warp zone");
+			Assert.False(main.isCleared());
+			Assert.True(RunUntil(() => { WalkTo(p, zone.transform); return Field<int>(main, "now_stage") == 1; }, 600), "not warped");
+			ActionEnemy goblin = null;
+			Assert.True(RunUntil(() => (goblin = main.getEnemies().FirstOrDefault()) != null && goblin.isAlive(), 1500), "no living goblin");
+			EngineHost.RunFrames(60);
+			Assert.True(goblin.isAlive() && !main.isCleared(), "the goblin died unhit");
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
+			Assert.Equal(1, account.DungeonClears[10102]);
+			Assert.Equal(potions + 1, account.Items[200002]);
 		}
 
 		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; the CPU

@@ -87,12 +87,13 @@ namespace ARPG.Tests
 			Wait();
 		}
 
-		// MapController._SetSeqAction / the decide button for a solo run: the dungeon, no invitees, no ghosts, then MenuMatching.
-		Quest.Dungeon StartSolo(int world, int area)
+		// MapController._SetSeqAction / the decide button for a solo run: the dungeon (the area's first, or the one given), no invitees, no
+		// ghosts, then MenuMatching.
+		Quest.Dungeon StartSolo(int world, int area, int id = 0)
 		{
 			rm.RequestPlayerDungeons(world, area, 0);
 			Wait();
-			Quest.Dungeon d = us.playerDungeons[area].Values.First();
+			Quest.Dungeon d = us.playerDungeons[area].Values.First(x => id == 0 || x.stdId == id);
 			ActionSettings.setDungeon(d);
 			ActionSettings.setUserList(null);
 			ActionSettings.matchingType = Matching.ConnectType.SINGLE;
