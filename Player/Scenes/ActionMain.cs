@@ -95,6 +95,9 @@ public static partial class SceneTable
 				.Concat(a2d.boss.Select(b => b.GetComponent<Action2DBoss>())).Concat(new[] { ((GameObject)Resources.Load("Action/EnemyGauge", typeof(GameObject))).GetComponent<Action2DEnemyGauge>() }))
 				WireFields(c, c.gameObject, shared, 6);
 			a2d.chat_window.SetActive(false);
+			// the continue window's buttons: continue, give up (asked again), and give up when CP is short
+			foreach (KeyValuePair<GameObject, string> b in new Dictionary<GameObject, string> { { cont.btn_y, "OnClickYes" }, { cont.btn_n, "OnClickNo" }, { cont.btn_gu, "OnClickGiveUp" } })
+				b.Key.GetComponent<UIButton>().onClick.Add(new EventDelegate(cont, b.Value));
 			// the status banner's label (Panel/StateInfo/Anim/StatusText), which Action2D.showHeal and showBuff size from its atlas sprite:
 			// the skill texts' atlas (an atlas prefab), its blank sprites SkillText_00 (a heal) to SkillText_19 (StatusUp's values)
 			UIAtlas skillTexts = ((GameObject)Resources.Load("Atlas/SkillText", typeof(GameObject))).GetComponent<UIAtlas>();

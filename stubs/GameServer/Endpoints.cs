@@ -914,14 +914,18 @@ namespace GameServer
 
 		// A dungeon's stages as the matching room carries them: the stage model (GetBaseData stage_model_list), one order (index 1, where a stage starts) of
 		// enemies (type 0, __em = enemy id, levels 10000 = the room's rates x 1) in a row ahead of the start, local ids unique over the room.
+		// An enemy given as {"id", "hp", "atk"} has its HP and attack levels at those rates (lv1, lv2 in 10000ths).
 		JsonArray RoomStages(JsonObject d)
 		{
 			JsonArray stages = new JsonArray(); int local = 1, n = 0;
 			foreach (JsonNode st in d["stages"].AsArray()) {
 				JsonNode m = baseData["stage_model_list"].AsArray().First(x => (int)x["id"] == (int)st["stage_model"]);
 				JsonArray objs = new JsonArray(); int i = 0;
-				foreach (JsonNode e in st["enemies"].AsArray())
-					objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 0, ["pos"] = new JsonObject { ["x"] = 2.0 * i++, ["y"] = 0.0, ["z"] = 3.0 }, ["lv1"] = 10000, ["lv2"] = 10000, ["lv3"] = 10000, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = (int)e, ["__ef"] = 0, ["__emra"] = 0 });
+				foreach (JsonNode e in st["enemies"].AsArray()) {
+					bool rated = e is JsonObject;
+					objs.Add(new JsonObject { ["local_id"] = local++, ["target"] = 0, ["type"] = 0, ["pos"] = new JsonObject { ["x"] = 2.0 * i++, ["y"] = 0.0, ["z"] = 3.0 },
+						["lv1"] = rated ? (int)((double)e["hp"] * 10000) : 10000, ["lv2"] = rated ? (int)((double)e["atk"] * 10000) : 10000, ["lv3"] = 10000, ["radius"] = 0.0, ["__ga"] = 0, ["__em"] = rated ? (int)e["id"] : (int)e, ["__ef"] = 0, ["__emra"] = 0 });
+				}
 				// "treasure": boxes standing on the stage from its start (type 6, __ga = the box's gacha id, here the item it holds; effect 117, a
 				// plain box), which a player walking up to opens (ActionTreasureBox); QuestEnd grants the opened ones (tbox_list)
 				if (st["treasure"] != null)

@@ -320,6 +320,47 @@ namespace ARPG.Tests
 			Assert.Equal(money, account.Money);
 		}
 
+		// J30's defeat: a run of Meadow Ruins with a helper (the map's solo start takes one), whose goblin chief outlasts the helper and
+		// strikes down the idle player; the continue window asks (no elixir: CP), and its No, confirmed, ends the run failed (QuestEnd
+		// result 3: nothing granted, the run closed) for the Menu.
+		[Fact]
+		public void IdleRunWithAHelperIsDefeatedAndEndsFailedFromTheContinueWindow()
+		{
+			Call("NewPlayer");
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+			RequestManager rm = RequestManager.GetInstance();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			rm.RequestPlayerBasic(true);
+			rm.RequestPlayerDungeons(1, 101, 0);
+			rm.RequestPlayerGhosts(1, 101, 10104, true);
+			Assert.True(RunUntil(() => !rm.GetIsRequesting(), 600), "no dungeons");
+			// MapController._SetSeqAction for a solo run with the helper picked
+			ActionSettings.setDungeon(us.playerDungeons[101][10104]);
+			ActionSettings.matchingType = Matching.ConnectType.SINGLE;
+			ActionSettings.clearInviteDatas();
+			ActionSettings.setCpuDatas(us.playerGhosts.Take(1).ToList());
+			ActionSettings.setUserList(us.playerGhosts.Take(1).Select(g => g.id).ToList());
+			MenuMatching.Create("Map");
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			GameServer.Account account = Account();
+			int money = account.Money;
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			Assert.Equal(2, ActionMain.getInstance().getPlayers().Count);
+			ActionContinue cont = Action2D.get().cont.GetComponent<ActionContinue>();
+			Assert.True(RunUntil(() => cont.gameObject.activeSelf, 1800), "not defeated: HP " + Field<int>(ActionMain.getInstance().getActionPlayer(), "hp"));
+			Assert.False(ActionMain.getInstance().isTimeup());
+			UICamera.Click(cont.btn_n);
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
+			w.OnClickBtn1();
+			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
+			Assert.Equal(0, account.CurrentDungeon);
+			Assert.Equal(money, account.Money);
+		}
+
 		// J30 past the tutorial: the HUD's menu button pauses the run in its menu, whose retire button asks to leave (DungeonExit);
 		// yes ends the run retired (QuestEnd result 2: nothing granted, the run closed) and returns to the Menu.
 		[Fact]
