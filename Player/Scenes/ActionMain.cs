@@ -47,6 +47,8 @@ public static partial class SceneTable
 			string weapon = set.name.Substring(4).Split('.')[0];
 			for (int i = 1; i <= 3; i++) clips.AddClip(new AnimationClip { name = weapon + "_attack0" + i, length = 0.8f }, weapon + "_attack0" + i);
 		});
+		// The treasure boxes' effect prefabs (TreasureBox.Instantiate sends them setGacha): the box's script, which a player walking up to opens.
+		EngineHost.RegisterAssetSetup("eff_treasure_box", box => box.AddComponent<ActionTreasureBox>());
 		// The battle HUD prefab (Action2D; ActionMain.start_action instantiates it): its inspector references to its parts, the
 		// attack button (Action2D finds its Action2DButtons in Awake; a press is NGUI's OnPress).
 		GameObject hud = (GameObject)Resources.Load("Action/Action2D", typeof(GameObject));
@@ -93,6 +95,9 @@ public static partial class SceneTable
 				.Concat(a2d.boss.Select(b => b.GetComponent<Action2DBoss>())).Concat(new[] { ((GameObject)Resources.Load("Action/EnemyGauge", typeof(GameObject))).GetComponent<Action2DEnemyGauge>() }))
 				WireFields(c, c.gameObject, shared, 6);
 			a2d.chat_window.SetActive(false);
+			// the continue window's buttons: continue, give up (asked again), and give up when CP is short
+			foreach (KeyValuePair<GameObject, string> b in new Dictionary<GameObject, string> { { cont.btn_y, "OnClickYes" }, { cont.btn_n, "OnClickNo" }, { cont.btn_gu, "OnClickGiveUp" } })
+				b.Key.GetComponent<UIButton>().onClick.Add(new EventDelegate(cont, b.Value));
 			// the status banner's label (Panel/StateInfo/Anim/StatusText), which Action2D.showHeal and showBuff size from its atlas sprite:
 			// the skill texts' atlas (an atlas prefab), its blank sprites SkillText_00 (a heal) to SkillText_19 (StatusUp's values)
 			UIAtlas skillTexts = ((GameObject)Resources.Load("Atlas/SkillText", typeof(GameObject))).GetComponent<UIAtlas>();

@@ -19,7 +19,8 @@ namespace ARPG.Tests
 
 		object Call(string method, params object[] args)
 		{
-			return typeof(DungeonJobTests).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic).Invoke(dungeon, args);
+			MethodInfo m = typeof(DungeonJobTests).GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic);
+			return m.Invoke(dungeon, args.Concat(m.GetParameters().Skip(args.Length).Select(x => x.DefaultValue)).ToArray());
 		}
 
 		bool RunUntil(Func<bool> done, int frames) { return (bool)Call("RunUntil", done, frames); }
@@ -214,6 +215,38 @@ namespace ARPG.Tests
 			Assert.Empty(thrown);
 		}
 
+		// J30 over two stages (Meadow Depths): the first stage's slimes killed open a warp zone, not the run's end; the player who walks to
+		// its treasure box opens it, and into the zone goes on to the second stage, whose goblin lives until killed; then the run clears and
+		// QuestEnd grants the box's item with the drop.
+		[Fact]
+		public void TwoStageRunWarpsOnOpensItsTreasureBoxAndClearsAtTheLastBoss()
+		{
+			Call("NewPlayer");
+			Call("StartSolo", 1, 101, 10102);
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			GameServer.Account account = Account();
+			int potions; account.Items.TryGetValue(200002, out potions);
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			ActionMain main = ActionMain.getInstance();
+			ActionPlayer p = main.getActionPlayer();
+			Assert.True(RunUntil(() => main.getEnemies().Count == 2 && Field<bool>(p, "mGimmicReady"), 3000), "no enemies");
+			ActionTreasureBox box = UnityEngine.Object.FindObjectOfType<ActionTreasureBox>();
+			Assert.True(RunUntil(() => { WalkTo(p, box.transform); return Field<Transform>(box, "player") != null; }, 600), "the box at " + box.transform.position + " not opened");
+			GameObject zone = null;
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return (zone = GameObject.FindGameObjectWithTag("WarpZone")) != null; }, 1500), "no warp zone");
+			Assert.False(main.isCleared());
+			Assert.True(RunUntil(() => { WalkTo(p, zone.transform); return Field<int>(main, "now_stage") == 1; }, 600), "not warped");
+			ActionEnemy goblin = null;
+			Assert.True(RunUntil(() => (goblin = main.getEnemies().FirstOrDefault()) != null && goblin.isAlive(), 1500), "no living goblin");
+			EngineHost.RunFrames(60);
+			Assert.True(goblin.isAlive() && !main.isCleared(), "the goblin died unhit");
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
+			Assert.Equal(1, account.DungeonClears[10102]);
+			Assert.Equal(potions + 1, account.Items[200002]);
+		}
+
 		// J31/J32 after a co-op run: an open run of the multi world's dungeon (the Photon stand-in's room holds this player; the CPU
 		// helpers of the helper list take the other places, each with its rank's HP in its HUD slot) cleared by play shows the result on
 		// the multiplayer status panel, then the meeting room, where the code seats the players and leaves the ghosts out.
@@ -283,6 +316,47 @@ namespace ARPG.Tests
 			Assert.NotEmpty(ActionMain.getInstance().getEnemies());
 			Assert.True(Field<int>(ActionMain.getInstance().getActionPlayer(), "hp") < 100, "not shot");
 			Assert.True(RunUntil(AtMenu, 600), "still in " + Application.loadedLevelName);
+			Assert.Equal(0, account.CurrentDungeon);
+			Assert.Equal(money, account.Money);
+		}
+
+		// J30's defeat: a run of Meadow Ruins with a helper (the map's solo start takes one), whose goblin chief outlasts the helper and
+		// strikes down the idle player; the continue window asks (no elixir: CP), and its No, confirmed, ends the run failed (QuestEnd
+		// result 3: nothing granted, the run closed) for the Menu.
+		[Fact]
+		public void IdleRunWithAHelperIsDefeatedAndEndsFailedFromTheContinueWindow()
+		{
+			Call("NewPlayer");
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+			RequestManager rm = RequestManager.GetInstance();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			rm.RequestPlayerBasic(true);
+			rm.RequestPlayerDungeons(1, 101, 0);
+			rm.RequestPlayerGhosts(1, 101, 10104, true);
+			Assert.True(RunUntil(() => !rm.GetIsRequesting(), 600), "no dungeons");
+			// MapController._SetSeqAction for a solo run with the helper picked
+			ActionSettings.setDungeon(us.playerDungeons[101][10104]);
+			ActionSettings.matchingType = Matching.ConnectType.SINGLE;
+			ActionSettings.clearInviteDatas();
+			ActionSettings.setCpuDatas(us.playerGhosts.Take(1).ToList());
+			ActionSettings.setUserList(us.playerGhosts.Take(1).Select(g => g.id).ToList());
+			MenuMatching.Create("Map");
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			GameServer.Account account = Account();
+			int money = account.Money;
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			Assert.Equal(2, ActionMain.getInstance().getPlayers().Count);
+			ActionContinue cont = Action2D.get().cont.GetComponent<ActionContinue>();
+			Assert.True(RunUntil(() => cont.gameObject.activeSelf, 1800), "not defeated: HP " + Field<int>(ActionMain.getInstance().getActionPlayer(), "hp"));
+			Assert.False(ActionMain.getInstance().isTimeup());
+			UICamera.Click(cont.btn_n);
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
+			w.OnClickBtn1();
+			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);
 		}
