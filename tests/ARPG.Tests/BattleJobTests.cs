@@ -37,7 +37,8 @@ namespace ARPG.Tests
 			Call("NewPlayer");
 			// (nothing on the way throws or sends to no receiver: an enemy's attack box touching another enemy, the HUD's numbers and banners)
 			System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
-			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver")) thrown.Add(c + st); });
+			// (and no game parameter that the battle reads is missing from the base data: GameParam logs each one that is)
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver") || c.Contains("index is invalid value")) thrown.Add(c + st); });
 			// a potion set in the first item slot of the equipment sheet, saved as the equipment screen saves it
 			UserStatus us = Singleton<UserStatus>.GetInstance();
 			us.actorEquiped.sheet[us.actorEquiped.now].it = new System.Collections.Generic.List<int> { 200002, 0, 0 };
@@ -54,6 +55,8 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(240);
 			// a drag on the screen's left half is the on-screen stick (VirtualKey2): the player turns to walk to the camera's right
 			Vector3 right = Quaternion.Euler(0f, ActionCamera.getInstance().transform.rotation.eulerAngles.y, 0f) * Vector3.right;
+			// (once a slime's hit is over, which stops the stick: the player is spared the next for a second)
+			RunUntil(() => !Field<bool>(p, "damaged") && Field<float>(p, "no_damage") > 0.7f, 240);
 			Vector3 from = p.transform.position;
 			Program.Run("drag 200 300 300 300 20");
 			Assert.True(Vector3.Dot(p.transform.forward, right) > 0.9f, "the player faces " + p.transform.forward + ", not " + right);
