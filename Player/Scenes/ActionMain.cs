@@ -39,6 +39,9 @@ public static partial class SceneTable
 		// an enemy model's part colliders (EnemyCollision) are only on the parts that have them: a dying enemy hides the objects that
 		// answer to GetComponent<EnemyCollision>() (ActionEnemy.CollisionStatus.death hid the whole enemy, which then never vanished)
 		EngineHost.RegisterNotOnPlaceholders(typeof(EnemyCollision));
+		// a Rigidbody is only on the prefabs that hold one (the enemy's body above): an effect without one is made a flying hit box by
+		// the code itself (ActionPlayerBullet.fire, ActionTreasureBox.Awake add a collider and a Rigidbody when it has none)
+		EngineHost.RegisterNotOnPlaceholders(typeof(Rigidbody));
 		// FittingRoom's animation sets (Equip/anm_<weapon>): the weapon's attack swings that the attack table names
 		// (<weapon>_attack01..03), each lasting 0.8 s.
 		EngineHost.RegisterAssetSetup("anm_", set =>

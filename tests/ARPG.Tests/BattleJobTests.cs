@@ -85,6 +85,28 @@ namespace ARPG.Tests
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
+			// a tap on the slime locks on to the enemy there (a tap on the locked one lets it go); the HUD's skill buttons cast the sheet's
+			// skills at the locked enemy, a flying effect whose hit deals the magic damage rule: Slash power 4 and Fireball power 6, each
+			// times the sheet's magic attack (5), less the enemy's magic defence
+			Vector3 at = Field<Camera>(p, "cam").WorldToScreenPoint(enemy.transform.position + Vector3.up * 0.5f);
+			if (ActionCamera.getInstance().lockonEnemy == null) Program.Run(string.Format("drag {0} {1} {0} {1} 0", (int)at.x, (int)at.y));
+			Assert.NotNull(ActionCamera.getInstance().lockonEnemy);
+			foreach ((Action2D.Button skill, int power) in new[] { (Action2D.Button.Skill1, 4), (Action2D.Button.Skill2, 6) })
+			{
+				System.Collections.Generic.Dictionary<ActionEnemy, int> before = main.getEnemies().ToDictionary(e => e, e => Field<int>(e, "m_HP"));
+				Func<ActionEnemy[]> hit = () => before.Keys.Where(e => Field<int>(e, "m_HP") < before[e]).ToArray();
+				GameObject b = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(x => x.id == skill).gameObject;
+				// (pressed again while a hit's reaction refuses it)
+				for (int i = 0; i < 10 && hit().Length == 0; i++)
+				{
+					b.SendMessage("OnPress", true);
+					EngineHost.RunFrame();
+					b.SendMessage("OnPress", false);
+					RunUntil(() => hit().Length > 0, 30);
+				}
+				Assert.True(hit().Length > 0, skill + " hit no enemy from " + p.transform.position);
+				foreach (ActionEnemy e in hit()) Assert.Equal(power * 5 - Field<ARPG.Action.EnemyParam>(e, "m_edata").mdef, before[e] - Field<int>(e, "m_HP"));
+			}
 			Kill(enemy);
 			Assert.True(Field<int>(enemy, "m_HP") == 0, "the slime has " + Field<int>(enemy, "m_HP") + " HP at " + enemy.transform.position + ", the player at " + p.transform.position + " facing " + p.transform.forward);
 			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy) && enemy == null, 300), "the dead enemy stayed");
