@@ -38,7 +38,8 @@ namespace ARPG.Tests
 			Call("NewPlayer");
 			// (nothing on the way throws or sends to no receiver: an enemy's attack box touching another enemy, the HUD's numbers and banners)
 			System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
-			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver")) thrown.Add(c + st); });
+			// (and no game parameter that the battle reads is missing from the base data: GameParam logs each one that is)
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception || c.Contains("has no receiver") || c.Contains("index is invalid value")) thrown.Add(c + st); });
 			// a potion set in the first item slot of the equipment sheet, saved as the equipment screen saves it
 			UserStatus us = Singleton<UserStatus>.GetInstance();
 			us.actorEquiped.sheet[us.actorEquiped.now].it = new System.Collections.Generic.List<int> { 200002, 0, 0 };
@@ -55,6 +56,8 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(240);
 			// a drag on the screen's left half is the on-screen stick (VirtualKey2): the player turns to walk to the camera's right
 			Vector3 right = Quaternion.Euler(0f, ActionCamera.getInstance().transform.rotation.eulerAngles.y, 0f) * Vector3.right;
+			// (once a slime's hit is over, which stops the stick: the player is spared the next for a second)
+			RunUntil(() => !Field<bool>(p, "damaged") && Field<float>(p, "no_damage") > 0.7f, 240);
 			Vector3 from = p.transform.position;
 			Program.Run("drag 200 300 300 300 20");
 			Assert.True(Vector3.Dot(p.transform.forward, right) > 0.9f, "the player faces " + p.transform.forward + ", not " + right);
@@ -83,6 +86,28 @@ namespace ARPG.Tests
 			Assert.Equal(100, Field<int>(enemy, "m_HP"));
 			Assert.Contains(enemy, main.getEnemies());
 			Assert.True(Physics.Raycast(enemy.transform.position + Vector3.up, Vector3.down, 2f, 1024), "the enemy is off the ground");
+			// a tap on the slime locks on to the enemy there (a tap on the locked one lets it go); the HUD's skill buttons cast the sheet's
+			// skills at the locked enemy, a flying effect whose hit deals the magic damage rule: Slash power 4 and Fireball power 6, each
+			// times the sheet's magic attack (5), less the enemy's magic defence
+			Vector3 at = Field<Camera>(p, "cam").WorldToScreenPoint(enemy.transform.position + Vector3.up * 0.5f);
+			if (ActionCamera.getInstance().lockonEnemy == null) Program.Run(string.Format("drag {0} {1} {0} {1} 0", (int)at.x, (int)at.y));
+			Assert.NotNull(ActionCamera.getInstance().lockonEnemy);
+			foreach ((Action2D.Button skill, int power) in new[] { (Action2D.Button.Skill1, 4), (Action2D.Button.Skill2, 6) })
+			{
+				System.Collections.Generic.Dictionary<ActionEnemy, int> before = main.getEnemies().ToDictionary(e => e, e => Field<int>(e, "m_HP"));
+				Func<ActionEnemy[]> hit = () => before.Keys.Where(e => Field<int>(e, "m_HP") < before[e]).ToArray();
+				GameObject b = UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(x => x.id == skill).gameObject;
+				// (pressed again while a hit's reaction refuses it)
+				for (int i = 0; i < 10 && hit().Length == 0; i++)
+				{
+					b.SendMessage("OnPress", true);
+					EngineHost.RunFrame();
+					b.SendMessage("OnPress", false);
+					RunUntil(() => hit().Length > 0, 30);
+				}
+				Assert.True(hit().Length > 0, skill + " hit no enemy from " + p.transform.position);
+				foreach (ActionEnemy e in hit()) Assert.Equal(power * 5 - Field<ARPG.Action.EnemyParam>(e, "m_edata").mdef, before[e] - Field<int>(e, "m_HP"));
+			}
 			Kill(enemy);
 			Assert.True(Field<int>(enemy, "m_HP") == 0, "the slime has " + Field<int>(enemy, "m_HP") + " HP at " + enemy.transform.position + ", the player at " + p.transform.position + " facing " + p.transform.forward);
 			Assert.True(RunUntil(() => !main.getEnemies().Contains(enemy) && enemy == null, 300), "the dead enemy stayed");
