@@ -45,6 +45,11 @@ namespace GameServer
 			missions = load("missions.json").AsArray(); craft = load("craft.json").AsArray();
 			start = load("start.json").AsObject(); shop = load("shop.json").AsObject(); loginBonus = load("loginbonus.json").AsObject();
 			quest = load("quest.json").AsObject(); baseData = load("basedata.json").AsObject();
+			// the effect table's ids run on with no gap up to the highest (the effect viewer steps through 0 .. count - 1, and the code's own ids,
+			// the treasure boxes' 117 .. 120 among them, lie far up it): an id that the data leaves out is the blank effect
+			JsonArray effects = baseData["effect_list"].AsArray();
+			for (int id = 0, top = effects.Max(e => (int)e["id"]); id < top; id++)
+				if (!effects.Any(e => (int)e["id"] == id)) effects.Add(new JsonObject { ["id"] = id, ["name"] = "none", ["file"] = "eff_none", ["time"] = 0.5, ["type"] = 1 });
 			// GetBaseData's text_list and common_window_list (data/texts.json), with this server's address for "[server]" (its web pages)
 			foreach (KeyValuePair<string, JsonNode> kv in JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "texts.json")).Replace("[server]", host.BaseUrl)).AsObject().ToList()) baseData[kv.Key] = Clone(kv.Value);
 			adv = load("adv.json").AsObject();
@@ -911,7 +916,7 @@ namespace GameServer
 			return baseData["enemy_list"].AsArray().Select(e => (string)e["data"] + ".prefab")
 				.Concat(baseData["stage_model_list"].AsArray().Where(m => (string)m["minimap"] != "").Select(m => "Action2D/" + (string)m["minimap"] + ".png"))
 				// and the effects (effect_list file, "Effect/<file>.prefab"): the gimmicks' effects (a boss's death effect ends its stage when loaded)
-				.Concat(baseData["effect_list"].AsArray().Select(e => "Effect/" + (string)e["file"] + ".prefab"));
+				.Concat(baseData["effect_list"].AsArray().Select(e => "Effect/" + (string)e["file"] + ".prefab").Distinct());
 		}
 
 		// A dungeon's stages as the matching room carries them: the stage model (GetBaseData stage_model_list), one order (index 1, where a stage starts) of

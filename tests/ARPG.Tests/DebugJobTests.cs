@@ -197,7 +197,7 @@ namespace ARPG.Tests
 			SceneTable.RegisterDebugScene("EffectViewer");
 			Application.LoadLevel("EffectViewer");
 			EffectViewer viewer = null;
-			Assert.True(PlayerStart.RunUntil(() => (viewer = UnityEngine.Object.FindObjectOfType<EffectViewer>()) != null && !Field(viewer, "loading")), "no effect table");
+			Assert.True(PlayerStart.RunUntil(() => (viewer = UnityEngine.Object.FindObjectOfType<EffectViewer>()) != null && Field(viewer, "dm") != null && !Field(viewer, "loading")), "no effect table");
 			int size = ARPG.Action.EffectParam.size;
 			Assert.True(size > 1);
 			for (int i = 1; i <= size; i++)
