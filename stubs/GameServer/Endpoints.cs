@@ -55,7 +55,7 @@ namespace GameServer
 				foreach (JsonNode c in h["cards"].AsArray()) AddCard(n, (int)c);
 				actor["weapon_stdid"] = (int)h["cards"][0];
 				n.Actors.Add(actor); n.CurrentActor = (long)actor["id"];
-				n.EquipSets.Add(new JsonObject { ["actor_id"] = n.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(n.Cards.Keys.Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) });
+				n.EquipSets.Add(new JsonObject { ["actor_id"] = n.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = Sheets(n.Cards.Keys) });
 				npcs[n.UserId] = n;
 			}
 		}
@@ -70,6 +70,9 @@ namespace GameServer
 		static List<long> Ls(Dictionary<string, string> f, string k) { return S(f, k).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
 		static JsonNode Clone(JsonNode n) { return n == null ? null : JsonNode.Parse(n.ToJsonString()); }
 		static JsonArray Arr(IEnumerable<JsonNode> e) { JsonArray a = new JsonArray(); foreach (JsonNode n in e) a.Add(n); return a; }
+		// An actor's equipment sets: the three sheets that the set switch (UserStatus.SwitchToNextEqSet) cycles through and the title
+		// numbers "Set 1" to "Set 3", each sid its index, each holding the given cards until the equipment screen changes the set in use.
+		static JsonArray Sheets(IEnumerable<long> eq) { return Arr(Enumerable.Range(0, 3).Select(i => (JsonNode)new JsonObject { ["sid"] = i, ["eq"] = Arr(eq.Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() })); }
 
 		JsonObject ItemMaster(int std) { return items.Select(n => n.AsObject()).FirstOrDefault(n => (int)n["std_id"] == std); }
 		JsonObject CardMaster(int std) { return cards.Select(n => n.AsObject()).FirstOrDefault(n => (int)n["std_id"] == std); }
@@ -279,7 +282,7 @@ namespace GameServer
 				JsonObject actor = new JsonObject { ["id"] = a.Actors.Count == 0 || name == "RegistActor" ? nextId++ : a.CurrentActor, ["user_id"] = a.UserId, ["name"] = S(f, "name"), ["gender"] = I(f, "gender"),
 					["weapon_stdid"] = (int)start["cards"][0], ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
 				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
-				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
+				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = Sheets(a.Cards.Keys.Take(3)) };
 				// The first actor gets the account's starting gear as card rewards (the client, still at tutorial step 2 or below,
 				// rebuilds its card stock from them: the tutorial gacha shows the equipped weapon among them).
 				JsonArray gear = a.EquipSets.Count == 0 ? Arr(a.Cards.Values.Select(c => (JsonNode)new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) })) : new JsonArray();

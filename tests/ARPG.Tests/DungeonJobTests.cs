@@ -288,6 +288,12 @@ namespace ARPG.Tests
 			UICamera.Click(map.m_ghostSel.transform.Find("BtnDecide").gameObject);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "EQ_SET_SWITCH"), "map step " + Step(map));
 			EngineHost.RunFrames(30);
+			// its right arrow turns to the next set (the title "Set 2"), which the submit orders (the set in use) before the run
+			EqSetSwitch sets = Field<EqSetSwitch>(map, "mEqSetSwitch");
+			Func<string> title = () => GameObject.Find("MapPanel/EqSetSwitch/Wrapper/Title/Lbl").GetComponent<UILabel>().text;
+			Assert.Equal("Set 1", title());
+			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/RightBtn"));
+			Assert.True(PlayerStart.RunUntil(() => title() == "Set 2" && !sets.isEqSetSwitching && GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn")?.GetComponent<UIButton>().enabled == true), "title " + title());
 			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn"));
 			// a first try opens the dungeon's story first (Quest.Dungeon.enableBeforeAdv), with the run set up for a solo start with the helper
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "map step " + Step(map) + ", level " + Application.loadedLevelName);
@@ -298,6 +304,7 @@ namespace ARPG.Tests
 			PlayerData.Friend helper = Assert.Single(ActionSettings.getCpuDatas());
 			Assert.Equal("Rowan", helper.name);
 			Assert.Equal(PlayerData.FRIEND_STAT.NPC, helper.stat);
+			Assert.Equal(1, (int)start.Account().EquipSets[0]["now"]);
 		}
 	}
 }

@@ -174,7 +174,7 @@ namespace ARPG.Tests
 			OpenHouse("BtnWarehouse", MenuController.STEP.WAREHOUSE, () =>
 			{
 				card = GiveCard(390001); equipped = GiveCard(370001);
-				start.Call("DeckEdit", "sid", "0", "ids", "0," + string.Join(",", SheetCards(0).Select((x, i) => i == 1 ? equipped : x)));
+				start.Call("DeckEdit", "sid", "0", "ids", string.Join(",", Enumerable.Range(0, 3).Select(n => n + "," + string.Join(",", SheetCards(n).Select((x, i) => n == 0 && i == 1 ? equipped : x)))));
 				Reload();
 			});
 			Account acc = start.Account();
@@ -205,34 +205,44 @@ namespace ARPG.Tests
 			}
 		}
 
-		// J10 set switch: with two sets on the server, the set switch's arrow (UserStatus.SwitchToNextEqSet, as EqSetSwitch does) and its
-		// order (RequestOrderEquip without sheets, a lone -1) change only the set in use; the battle then takes the second set's weapon.
-		// A full order sends every sheet in a row, which the server splits back into the same sheets.
+		// J10 set switch: the actor's three sets; the set switch's arrow (UserStatus.SwitchToNextEqSet, as EqSetSwitch does) and its
+		// order (RequestOrderEquip without sheets, a lone -1) change only the set in use, which the equipment screen then edits: a
+		// weapon picked there goes to the second set alone (the screen's order of every sheet in a row), and the battle takes it.
 		[Fact]
 		public void J10_EquipSetSwitchChangesOnlyTheSetInUse()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			long sword = GiveCard(300002);
-			List<long> first = SheetCards(0).Take(3).ToList();
-			start.Call("DeckEdit", "sid", "0", "ids", "0," + string.Join(",", first) + ",0,0,0,0,0,1," + sword + "," + string.Join(",", first.Skip(1)) + ",0,0,200001,0,0");
-			Reload();
 			UserStatus us = Singleton<UserStatus>.GetInstance();
-			Assert.Equal(2, us.actorEquiped.sheet.Count);
+			Assert.Equal(3, us.actorEquiped.sheet.Count);
 			us.SwitchToNextEqSet();
 			MonoSingleton<RequestManager>.GetInstance().RequestOrderEquip(us.actorEquiped.now, null, us.GetEquipActorParam().actorScore, true);
 			Assert.True(PlayerStart.RunUntil(Idle));
 			Account acc = start.Account();
 			Assert.Equal(1, (int)acc.EquipSets[0]["now"]);
-			Assert.Equal(new long[] { sword }.Concat(first.Skip(1)).Concat(new long[] { 0, 0 }), SheetCards(1));
-			Assert.Equal(200001, (int)acc.EquipSets[0]["sheet"][1]["it"][0]);
-			Assert.Equal(300002, (int)start.Call("UserEquipList", "user_ids", acc.UserId.ToString())["equip_param"][0]["w_std_id"]);
-			// A full order of both sheets comes back as the same sheets.
-			MonoSingleton<RequestManager>.GetInstance().RequestOrderEquip(0, us.actorEquiped.sheet, us.GetEquipActorParam().actorScore, true);
+			// a new sword, which the picker lists once told of new cards (as the Menu tells it when cards come: UpdateCardListBroadcasting)
+			List<long> first = SheetCards(0).Where(x => x != 0).ToList(), third = SheetCards(2).Where(x => x != 0).ToList();
+			OpenHouse("BtnEquip", MenuController.STEP.EQUIP, () => { GiveCard(300002); MenuJobTests.Controller().m_equipMain.InitAndResetSelection(); });
+			MenuEquipMain equip = MenuJobTests.Controller().m_equipMain;
+			Click("MenuPanel/m_equipMain/Slots/Weapon");
+			List<CardDetail> shown = Field<List<CardDetail>>(equip.m_selArms, "mFilteredDObjs");
+			int row = -1;
+			Assert.True(PlayerStart.RunUntil(() => (row = shown.FindIndex(d => d.mCardData != null && d.mCardData.stdId == 300002 && !us.allActorsCardIds.Contains(d.mCardData.id))) >= 0), "no new sword listed");
+			CardData sword = shown[row].mCardData;
+			UICamera.Click(Field<CardObjHolder[]>(equip.m_selArms, "mVObjs")[row].mGo);
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn")), "no change window");
+			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn");
+			Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open");
+			Click(Back);
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
+			Assert.Contains(sword.id, SheetCards(1));
+			Assert.Equal(first, SheetCards(0).Where(x => x != 0));
+			Assert.Equal(third, SheetCards(2).Where(x => x != 0));
+			Assert.Equal(sword.stdId, (int)start.Call("UserEquipList", "user_ids", acc.UserId.ToString())["equip_param"][0]["w_std_id"]);
+			// back to the first set
+			us.SwitchToPrevEqSet();
+			MonoSingleton<RequestManager>.GetInstance().RequestOrderEquip(us.actorEquiped.now, null, us.GetEquipActorParam().actorScore, true);
 			Assert.True(PlayerStart.RunUntil(Idle));
 			Assert.Equal(0, (int)acc.EquipSets[0]["now"]);
-			Assert.Equal(us.actorEquiped.sheet[1].eq, SheetCards(1));
-			Assert.Equal(us.actorEquiped.sheet[0].eq, SheetCards(0));
-			us.SwitchToPrevEqSet();
 		}
 	}
 }
