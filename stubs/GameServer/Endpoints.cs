@@ -636,7 +636,10 @@ namespace GameServer
 				int rest, gaugeBefore = LevelGauge(a, out rest);
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				// the exp gained raises the level past each rank it reaches; a run has no quest bonus (left out: the client's JSON reads a null as true)
+				int level = a.Level;
 				while (baseData["player_rank_list"].AsArray().Any(r => (int)r["rank"] == a.Level + 1 && (int)r["exp"] <= a.Exp)) a.Level++;
+				// a level-up fills the stamina to the new rank's maximum (the result's level-up text says so)
+				if (a.Level > level) { a.Stp = Math.Max(a.Stp, (int)baseData["player_rank_list"].AsArray().Last(r => (int)r["rank"] <= a.Level)["stp"]); a.StpTime = Now(); }
 				return new JsonObject { ["end_data"] = new JsonObject { ["reward_box_list"] = boxes, ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint,
 					["player_before_exp_per"] = gaugeBefore, ["player_after_exp_per"] = LevelGauge(a, out rest), ["rest_player_exp"] = rest, ["bonus"] = null } };
 			}

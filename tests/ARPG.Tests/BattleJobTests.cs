@@ -334,10 +334,19 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting()));
 			Quest.Dungeon d = Singleton<UserStatus>.GetInstance().playerDungeons[101].Values.First(x => x.stdId == 10101);
 			ActionSettings.setDungeon(d);
+			// cleared runs until the next one reaches level 2 (100 exp), whose start takes its stamina
+			GameServer.Account acc = menu.Account();
+			System.Action end = () => rm.RequestOrderEndDungeon(false, d.stdId, 1, new System.Collections.Generic.List<int>(), new System.Collections.Generic.List<long>(), 10, 1, 0, 0, null);
+			while (acc.Exp + 20 < 100) { end(); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); }
+			menu.Call("QuestStart", "ticket_id", d.stdId.ToString());
+			Assert.True(acc.Level == 1 && acc.Stp < 30, "level " + acc.Level + ", stamina " + acc.Stp);
 			int money = menu.Account().Money, exp = menu.Account().Exp;
 			new ActionSettings.Result();
-			rm.RequestOrderEndDungeon(false, d.stdId, 1, new System.Collections.Generic.List<int>(), new System.Collections.Generic.List<long>(), 10, 1, 0, 0, null);
+			end();
 			Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting() && Singleton<UserStatus>.GetInstance().dungeonResult != null));
+			// level 2's stamina (31) is full again, as the result's level-up says
+			Assert.Equal(2, acc.Level);
+			Assert.Equal(31, acc.Stp);
 			// the stand-in's dungeon 10101: clear_money 100, clear_exp 20
 			Assert.Equal(money + 100, menu.Account().Money);
 			Assert.Equal(exp + 20, menu.Account().Exp);
@@ -350,10 +359,14 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => gained.text != ""));
 			Assert.Equal("20", gained.text);
 			Assert.Equal("+100", status.Find("m_gainedFloraTran/FloraBase/ItemNum").GetComponent<UILabel>().text);
-			// the money at hand counts up from the money before the run to the money after it
+			// the money at hand counts up from the money before the run to the money after it, once the level-up's pop-up (which tells of
+			// the stamina filled) is tapped away
 			UILabel atHand = status.Find("m_gainedFloraTran/Flora/Num").GetComponent<UILabel>();
 			Assert.Equal(money.ToString(), atHand.text);
-			Assert.True(PlayerStart.RunUntil(() => atHand.text == (money + 100).ToString()), "money at hand " + atHand.text);
+			GameObject lvUp = status.GetComponent<ResultStatusMain>().m_lvUpAnimTran.gameObject;
+			string told = "";
+			Assert.True(PlayerStart.RunUntil(() => { if (lvUp.activeInHierarchy && Time.frameCount % 30 == 0) { told = lvUp.GetComponentInChildren<UILabel>().text; UICamera.Click(lvUp); } return atHand.text == (money + 100).ToString(); }), "money at hand " + atHand.text);
+			Assert.EndsWith("Your stamina is full again!", told);
 			for (int i = 0; i < 10 && now() == "RESULT_STATUS"; i++)
 			{
 				EngineHost.RunFrames(60);
