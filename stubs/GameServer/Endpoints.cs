@@ -745,7 +745,7 @@ namespace GameServer
 				.Where(s => a.DungeonClears.ContainsKey((int)s["dungeon_id"]) && Dungeons().Any(d => (int)d["dungeon_id"] == (int)s["dungeon_id"] && (int)d["world_id"] == (int)w["world_id"]))
 				.Select(s => (JsonNode)new JsonObject { ["name"] = (string)s["name"], ["type"] = (int)s["type"], ["std_id"] = (int)s["dungeon_id"] }).ToList() })
 				.Where(x => x.leaves.Count > 0).Select(x => (JsonNode)new JsonObject { ["name"] = (string)x.w["title"], ["leaf"] = Arr(x.leaves) })) };
-			// a story's script rows by dungeon and AdvData.TYPE (none written for the intros and the before-dungeon stories)
+			// a story's script rows by dungeon and AdvData.TYPE (the intros under dungeon 0; none written for the before-dungeon stories)
 			case "AdvData": {
 				JsonNode st = adv["stories"].AsArray().FirstOrDefault(x => (int)x["dungeon_id"] == I(f, "dungeon_id") && (int)x["type"] == I(f, "type"));
 				return new JsonObject { ["adv_data_list"] = Arr((st == null ? new JsonArray() : st["rows"].AsArray()).Select(r => { JsonObject o = (JsonObject)Clone(r); o["dungeon_id"] = I(f, "dungeon_id"); o["type"] = I(f, "type"); return (JsonNode)o; })) };

@@ -63,6 +63,9 @@ namespace ARPG.Tests
 		}
 
 		public static void TapStart() { UICamera.Click(GameObject.Find(PlayerStart.StartButton)); }
+
+		// The line that the Adventure scene's message window shows (null while it is hidden).
+		public static string Line() { return PlayerStart.Shown("AdvController/MesWindow/Message") ? GameObject.Find("AdvController/MesWindow/Message").GetComponent<UILabel>().text : null; }
 	}
 
 	// A start of its own per test class (GameProcess.Restart clears what earlier classes left).
@@ -104,7 +107,9 @@ namespace ARPG.Tests
 		{
 			if (windows == null) windows = StartJob.WatchWindows();
 			StartJob.TapStart();
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "CharaCreation"), "level " + Application.loadedLevelName);
+			// The first introduction's lines, each tapped on, then the creation.
+			Assert.True(PlayerStart.RunUntil(() => StartJob.Line() == "At last, someone has answered the call."), "no intro line: " + Application.loadedLevelName);
+			Assert.True(PlayerStart.RunUntil(() => { if (Time.frameCount % 10 == 0 && StartJob.Line() != null) UICamera.Click(GameObject.Find("AdvController/TapArea")); return Application.loadedLevelName == "CharaCreation"; }), "level " + Application.loadedLevelName);
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Pages + "01Intro/ConfirmBtn")), "intro page not shown");
 			StartJob.Click(Pages + "01Intro/ConfirmBtn");
 			StartJob.Click(Pages + "02Gender/Wrapper/Gender/Op1");
@@ -160,7 +165,8 @@ namespace ARPG.Tests
 		{
 			Assert.True(start.reachedTitle, "no Title: level " + start.levelAtTitle);
 			CharaCreationJobTests.CreateCharacter();
-			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure" && PlayerStart.Shown("AdvController/SkipBtn")), "no story");
+			// The second introduction shows its first line; its skip button ends it.
+			Assert.True(PlayerStart.RunUntil(() => StartJob.Line() == "Welcome. You look ready for the road."), "no story line: " + Application.loadedLevelName);
 			StartJob.Click("AdvController/SkipBtn");
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Gacha"), "level " + Application.loadedLevelName);
 			// The tutorial windows and the show are tapped through, as a player does: skipped once the drawn weapon's model (the show's
