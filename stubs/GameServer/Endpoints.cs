@@ -886,6 +886,9 @@ namespace GameServer
 			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera), and the weapon that the
 			// tutorial gacha's show loads by name (GachaController: swd001_a00 and its texture)
 			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab", "Equip/swd001_a00.prefab", "Equip/swd001_a00_0.tga" });
+			// and the stories' pictures that AdvController loads (adv.json rows: a background, command 300, as Adv/<texture>.jpg, the others as .png)
+			navi = navi.Concat(adv["stories"].AsArray().SelectMany(st => st["rows"].AsArray()).Where(r => r["texture"] != null)
+				.Select(r => "Adv/" + (string)r["texture"] + ((int)r["command"] == 300 ? ".jpg" : ".png")).Distinct());
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
 				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" }))
 				// and the asset-bundle samples' texture folder (Sample1 loads a, b and c.png from it)
