@@ -62,7 +62,7 @@ namespace GameServer
 				foreach (JsonNode c in h["cards"].AsArray()) AddCard(n, (int)c);
 				actor["weapon_stdid"] = (int)h["cards"][0];
 				n.Actors.Add(actor); n.CurrentActor = (long)actor["id"];
-				n.EquipSets.Add(new JsonObject { ["actor_id"] = n.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(n.Cards.Keys.Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) });
+				n.EquipSets.Add(new JsonObject { ["actor_id"] = n.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = Sheets(n.Cards.Keys) });
 				npcs[n.UserId] = n;
 			}
 		}
@@ -77,6 +77,9 @@ namespace GameServer
 		static List<long> Ls(Dictionary<string, string> f, string k) { return S(f, k).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
 		static JsonNode Clone(JsonNode n) { return n == null ? null : JsonNode.Parse(n.ToJsonString()); }
 		static JsonArray Arr(IEnumerable<JsonNode> e) { JsonArray a = new JsonArray(); foreach (JsonNode n in e) a.Add(n); return a; }
+		// An actor's equipment sets: the three sheets that the set switch (UserStatus.SwitchToNextEqSet) cycles through and the title
+		// numbers "Set 1" to "Set 3", each sid its index, each holding the given cards until the equipment screen changes the set in use.
+		static JsonArray Sheets(IEnumerable<long> eq) { return Arr(Enumerable.Range(0, 3).Select(i => (JsonNode)new JsonObject { ["sid"] = i, ["eq"] = Arr(eq.Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() })); }
 
 		JsonObject ItemMaster(int std) { return items.Select(n => n.AsObject()).FirstOrDefault(n => (int)n["std_id"] == std); }
 		JsonObject CardMaster(int std) { return cards.Select(n => n.AsObject()).FirstOrDefault(n => (int)n["std_id"] == std); }
@@ -286,7 +289,7 @@ namespace GameServer
 				JsonObject actor = new JsonObject { ["id"] = a.Actors.Count == 0 || name == "RegistActor" ? nextId++ : a.CurrentActor, ["user_id"] = a.UserId, ["name"] = S(f, "name"), ["gender"] = I(f, "gender"),
 					["weapon_stdid"] = (int)start["cards"][0], ["hair_style"] = I(f, "hairStyle"), ["hair_color"] = I(f, "hairColor"), ["face_style"] = I(f, "faceType"), ["skin_color"] = I(f, "bodyColor"), ["eye_color"] = I(f, "eyeColor") };
 				a.Actors.RemoveAll(x => (long)x["id"] == (long)actor["id"]); a.Actors.Add(actor); a.CurrentActor = (long)actor["id"]; a.Name = S(f, "name");
-				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = new JsonArray(new JsonObject { ["sid"] = 0, ["eq"] = Arr(a.Cards.Keys.Take(3).Select(k => (JsonNode)k)), ["it"] = new JsonArray(), ["unset"] = new JsonArray() }) };
+				JsonObject equip = new JsonObject { ["actor_id"] = a.CurrentActor, ["sid"] = 0, ["now"] = 0, ["sheet"] = Sheets(a.Cards.Keys.Take(3)) };
 				// The first actor gets the account's starting gear as card rewards (the client, still at tutorial step 2 or below,
 				// rebuilds its card stock from them: the tutorial gacha shows the equipped weapon among them).
 				JsonArray gear = a.EquipSets.Count == 0 ? Arr(a.Cards.Values.Select(c => (JsonNode)new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) })) : new JsonArray();
@@ -642,7 +645,10 @@ namespace GameServer
 				int rest, gaugeBefore = LevelGauge(a, out rest);
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				// the exp gained raises the level past each rank it reaches; a run has no quest bonus (left out: the client's JSON reads a null as true)
+				int level = a.Level;
 				while (baseData["player_rank_list"].AsArray().Any(r => (int)r["rank"] == a.Level + 1 && (int)r["exp"] <= a.Exp)) a.Level++;
+				// a level-up fills the stamina to the new rank's maximum (the result's level-up text says so)
+				if (a.Level > level) { a.Stp = Math.Max(a.Stp, (int)baseData["player_rank_list"].AsArray().Last(r => (int)r["rank"] <= a.Level)["stp"]); a.StpTime = Now(); }
 				return new JsonObject { ["end_data"] = new JsonObject { ["reward_box_list"] = boxes, ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint,
 					["player_before_exp_per"] = gaugeBefore, ["player_after_exp_per"] = LevelGauge(a, out rest), ["rest_player_exp"] = rest, ["bonus"] = null } };
 			}
@@ -748,7 +754,7 @@ namespace GameServer
 				.Where(s => a.DungeonClears.ContainsKey((int)s["dungeon_id"]) && Dungeons().Any(d => (int)d["dungeon_id"] == (int)s["dungeon_id"] && (int)d["world_id"] == (int)w["world_id"]))
 				.Select(s => (JsonNode)new JsonObject { ["name"] = (string)s["name"], ["type"] = (int)s["type"], ["std_id"] = (int)s["dungeon_id"] }).ToList() })
 				.Where(x => x.leaves.Count > 0).Select(x => (JsonNode)new JsonObject { ["name"] = (string)x.w["title"], ["leaf"] = Arr(x.leaves) })) };
-			// a story's script rows by dungeon and AdvData.TYPE (none written for the intros and the before-dungeon stories)
+			// a story's script rows by dungeon and AdvData.TYPE (the intros under dungeon 0; none written for the before-dungeon stories)
 			case "AdvData": {
 				JsonNode st = adv["stories"].AsArray().FirstOrDefault(x => (int)x["dungeon_id"] == I(f, "dungeon_id") && (int)x["type"] == I(f, "type"));
 				return new JsonObject { ["adv_data_list"] = Arr((st == null ? new JsonArray() : st["rows"].AsArray()).Select(r => { JsonObject o = (JsonObject)Clone(r); o["dungeon_id"] = I(f, "dungeon_id"); o["type"] = I(f, "type"); return (JsonNode)o; })) };
@@ -889,6 +895,9 @@ namespace GameServer
 			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera), and the weapon that the
 			// tutorial gacha's show loads by name (GachaController: swd001_a00 and its texture)
 			navi = navi.Concat(new[] { "CubeTest.prefab", "Enemy/Demo_Cam_mon012_a00.prefab", "Equip/swd001_a00.prefab", "Equip/swd001_a00_0.tga" });
+			// and the stories' pictures that AdvController loads (adv.json rows: a background, command 300, as Adv/<texture>.jpg, the others as .png)
+			navi = navi.Concat(adv["stories"].AsArray().SelectMany(st => st["rows"].AsArray()).Where(r => r["texture"] != null)
+				.Select(r => "Adv/" + (string)r["texture"] + ((int)r["command"] == 300 ? ".jpg" : ".png")).Distinct());
 			return Arr(baseData["stage_model_list"].AsArray().Select(m => (JsonNode)new JsonObject { ["type"] = "Scene", ["path"] = "Assets/AssetBundles2/Stage/", ["file"] = Clone(m["model"]), ["ext"] = "unity", ["lang"] = "All" })
 				.Concat(MenuAssets.Concat(navi).Concat(ModelParts()).Concat(BattleParts()).Select(m => (JsonNode)new JsonObject { ["type"] = "Asset", ["path"] = "Assets/AssetBundles2/" + m.Substring(0, m.LastIndexOf('/') + 1), ["file"] = Path.GetFileNameWithoutExtension(m), ["ext"] = Path.GetExtension(m).Substring(1), ["lang"] = "All" }))
 				// and the asset-bundle samples' texture folder (Sample1 loads a, b and c.png from it)
