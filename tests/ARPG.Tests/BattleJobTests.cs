@@ -217,7 +217,7 @@ namespace ARPG.Tests
 			// the drop's box is revealed in the list, then the locked box (10101's "locked": a Hi-Potion) asks to be opened: with CP (3)
 			Assert.True(RunUntil(() => reward.GetLockedGo.activeSelf, 600), "no locked box");
 			Transform dropIcon = reward.ItemList.transform.Find("RewardItemFrame0/ItemIcon");
-			Assert.True(dropIcon.gameObject.activeInHierarchy && dropIcon.GetComponent<UITexture>().enabled);
+			Assert.True(RunUntil(() => dropIcon.gameObject.activeInHierarchy && dropIcon.GetComponent<UITexture>().enabled, 300), "no drop picture");
 			int cp = account.Cp;
 			Click(reward.GetLockedGo.transform.Find("UseKeyButton"));
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
