@@ -187,7 +187,9 @@ namespace GameServer
 
 		JsonObject Friend(Account a, int stat)
 		{
-			return new JsonObject { ["id"] = a.UserId, ["actor_score"] = Score(a), ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = NowMs() };
+			return new JsonObject { ["id"] = a.UserId, ["actor_score"] = Score(a), ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = NowMs(),
+				// its icon: the weapon worn (PlayerData's own icon is its weapon's card)
+				["icon_stdid"] = SheetCards(a).Where(c => (int)c["type"] == 0).Select(c => (int)c["std_id"]).FirstOrDefault() };
 		}
 
 		// The strength shown for a player as the client counts its own (UserStatus): attack, magic attack, defence and magic defence of the equipment in use.

@@ -147,7 +147,7 @@ namespace ARPG.Tests
 		}
 
 		// J25: a request sent from the search result reaches the other player; a request received is approved on the
-		// approval page (both become friends on the server); the friend's profile opens from its row; a friend is removed from the
+		// approval page (both become friends on the server); the friend's row shows its weapon's card; the friend's profile opens from its row; a friend is removed from the
 		// friend list page.
 		[Fact]
 		public void FriendRequestApproveAndRemove()
@@ -178,6 +178,8 @@ namespace ARPG.Tests
 			Tab("FriendListBtn", FriendController.STEP.FRIENDLIST);
 			// the row's last login (the list's time in ms): just now
 			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "FriendListMain").GetComponentsInChildren<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == "Online now")), "no last login");
+			// and its icon, the friend's weapon's card
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find(Panel + "FriendListMain").GetComponentsInChildren<UITexture>().Any(t => t.gameObject.activeInHierarchy && t.mainTexture != null && t.mainTexture.name == "card_s_300001")), "no friend icon");
 			// the friend's profile (J23) from the row's detail button: its name, a character that a drag turns
 			UICamera.Click(GameObject.Find(Panel + "FriendListMain").GetComponentsInChildren<EventListener>().First(l => l.name == "DetailBtn" && l.gameObject.activeInHierarchy && carolUser.Equals(l.mObj)).gameObject);
 			const string Profile = "UI Root (2D)/Camera/SystemPanel/MenuCommonUserStatus/Wrapper/";
