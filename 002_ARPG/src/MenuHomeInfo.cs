@@ -5,7 +5,7 @@ using UnityEngine;
 /// Info strip of the home / map / friend headers: shows the current home banner and passes a tap on
 /// it to clickBannerCb (the owner's ClickBanner). While postponedPopup is set (map steps from the
 /// equipment-set switch on) Show is held back and done once the flag clears, and so is the home call:
-/// otherwise the strip polls for one (RequestPlayerHomePopup keeps its own pace) and opens the HomeCall
+/// otherwise, while its call is not open, the strip polls for one (RequestPlayerHomePopup keeps its own pace) and opens the HomeCall
 /// popup of its screen for a call that has not been answered or refused (action NO).
 /// </summary>
 public class MenuHomeInfo : MonoBhvEx
@@ -51,6 +51,8 @@ public class MenuHomeInfo : MonoBhvEx
 	{
 		if (postponedPopup) return;
 		if (mShowPending) Show();
+		// the open call reads its popup until answered (a poll would bring back the same ticket, which the manager stores as null)
+		if (mHomeCall != null && mHomeCall.isOpen) return;
 		MonoSingleton<RequestManager>.GetInstance().RequestPlayerHomePopup();
 		PlayerData.HomePopup popup = Singleton<UserStatus>.GetInstance().playerHomePopup;
 		if (popup == null || popup.action == PlayerData.HomePopup.ACT.NO) return;

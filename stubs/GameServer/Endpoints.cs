@@ -695,8 +695,9 @@ namespace GameServer
 				if (id == 0) return new JsonObject { ["reload_time"] = 10 };
 				Tuple<int, int> r = matchingRooms[id]; Account o = ByUser(r.Item2);
 				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == r.Item1);
+				// the room's stamina cost (the call's stamina plate); a room has no quest bonus (its values left out: the call shows none)
 				return new JsonObject { ["room_id"] = id, ["dungeon_id"] = r.Item1, ["is_open"] = open ? 1 : 0, ["actor_name"] = o.Name, ["quest_name"] = d == null ? "" : (string)d["title"], ["user_id"] = (long)o.UserId, ["reload_time"] = 10,
-					["bonus"] = new JsonObject { ["flora"] = null, ["exp"] = null, ["comp"] = null, ["drop_r"] = null, ["drop_sr"] = null, ["drop_ssr"] = null } };
+					["stp"] = d == null ? 0 : (int)d["stp"], ["bonus"] = new JsonObject { ["flora"] = null, ["exp"] = null, ["comp"] = null, ["drop_r"] = null, ["drop_sr"] = null, ["drop_ssr"] = null } };
 			}
 			case "MatchingUpdateRoom": roomInvites[L(f, "room_id")] = Ls(f, "invite_ids"); return new JsonObject { ["interval"] = 10 };
 			case "MatchingKeepAlive": case "MatchingUpdateCurrentStatus": return new JsonObject { ["interval"] = 10 };

@@ -171,7 +171,7 @@ namespace GameServer
 				// A struct a handler sets to null explicitly is left out (the client then keeps it null, e.g. SSvBaseInfo's unused parts).
 				if (v == null && o.ContainsKey(key) && kind.StartsWith("struct")) { o.Remove(key); continue; }
 				// So is a string: an absent value (a quest bonus that a party does not have).
-				if (v == null && o.ContainsKey(key) && kind == "string") continue;
+				if (v == null && o.ContainsKey(key) && kind == "string") { o.Remove(key); continue; }
 				if (kind.StartsWith("struct[][]:")) { if (v == null) o[key] = new JsonArray(); }
 				else if (kind.StartsWith("struct[]:")) {
 					if (v == null) o[key] = new JsonArray();

@@ -81,7 +81,14 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => call.isOpen && call.gameObject.activeInHierarchy && call.m_questNameLabel.text != ""), "no call");
 			Assert.Equal("Raid Hollow", call.m_questNameLabel.text);
 			Assert.True(call.m_goTitleInvite.activeSelf);
-			List<string> windows = StartJob.WatchWindows();
+			// the room's stamina cost, and no bonus strip (the room has none)
+			Assert.Equal("4", call.transform.Find("Window/STPPlate/LabelName").GetComponent<UILabel>().text);
+			Assert.False(call.m_goExt.activeSelf, call.m_extLabel.text);
+			List<string> windows = new List<string>(), thrown = new List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception) thrown.Add(c + st); else if (c.Contains("CommonWindow.Open ")) windows.Add(c.Substring(c.IndexOf("CommonWindow.Open ") + 18).Trim()); });
+			// the user takes a while to answer: the time of the next call poll passes with the call open
+			long poll = (long)typeof(RequestManager).GetField("m_requestPlayerHomePopupTime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MonoSingleton<RequestManager>.GetInstance());
+			Assert.True(PlayerStart.RunUntil(() => TimeManager.realTimeNow() > poll + 1), "poll time " + poll);
 			UICamera.Click(call.transform.Find("Window/BtnOk").gameObject);
 			EngineHost.RunFrames(30);
 			UICamera.Click(call.transform.Find("EqSetSwitch/Wrapper/SubmitBtn").gameObject);
@@ -91,6 +98,7 @@ namespace ARPG.Tests
 			Assert.Equal(room, ActionSettings.ticketId);
 			Assert.Equal(Matching.ERROR.DONT_FIND_ROOM, MenuMatching.GetError());
 			Assert.Equal("MenuMatchingErrorDontFindRoom", windows.Last());
+			Assert.Empty(thrown);
 			w.OnClickBtn1();
 			// the reloaded Menu does not call again for the answered ticket
 			Assert.True(MenuJobTests.AtHome(), "not home");
