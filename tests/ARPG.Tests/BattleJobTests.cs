@@ -316,17 +316,22 @@ namespace ARPG.Tests
 			Assert.Equal("Ann", seats.Find("Player1/base/name/Label").GetComponent<UILabel>().text);
 		}
 
+		// A new player, past the tutorial on the server (its step written over HTTP as the client writes it).
+		void NewPlayerPastTutorial()
+		{
+			Call("NewPlayer");
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+		}
+
 		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
 		// ActionMain.endDungeon sends QuestEnd with result 4 (time over) and no clear, so the server grants nothing and closes the run,
 		// and the game returns to the Menu.
 		[Fact]
 		public void SoloRunOutOfTimeEndsFailedWithoutRewardAndReturnsToTheMenu()
 		{
-			Call("NewPlayer");
-			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
-			// past the tutorial (players below step 15 never time out)
-			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+			NewPlayerPastTutorial();   // (players below step 15 never time out)
 			RequestManager.GetInstance().RequestPlayerBasic(true);
 			Call("StartSolo", 2, 201);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
@@ -351,10 +356,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void IdleRunWithAHelperIsDefeatedAndEndsFailedFromTheContinueWindow()
 		{
-			Call("NewPlayer");
-			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
-			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+			NewPlayerPastTutorial();
 			RequestManager rm = RequestManager.GetInstance();
 			UserStatus us = Singleton<UserStatus>.GetInstance();
 			rm.RequestPlayerBasic(true);
@@ -391,10 +393,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void MenuRetireLeavesTheRunWithoutReward()
 		{
-			Call("NewPlayer");
-			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
-			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
+			NewPlayerPastTutorial();
 			RequestManager.GetInstance().RequestPlayerBasic(true);
 			Call("StartSolo", 2, 201);
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
