@@ -91,6 +91,18 @@ public static partial class SceneTable
 		GameObject actor = Child(map.m_ghostSel.gameObject, "ActorBase");
 		actor.AddComponent<MenuModelView>().TargetModel = Child(actor, "Target").transform;   // the picked helper's model preview
 		Child(map.m_ghostSel.gameObject, "BtnDecide").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_ghostSel, "SetDecide"));
+		// The friend invite: the same list parts, its select-all and invite buttons (with its submit button inactive the selector
+		// takes that pair) and its navigator with a balloon.
+		GameObject invite = ScrollRows(Child(map.m_friendSel.gameObject, "GroupFriendSelect"), "FriendListBase", "GroupFriendListFrame");
+		FriendGroupFriendSelect invitees = invite.AddComponent<FriendGroupFriendSelect>();
+		invitees.m_FriendListBase = invite.transform.Find("FriendListBase").gameObject;
+		WireFields(invitees, invite, new Dictionary<Type, Component>(), 6);
+		slide = Child(invite, "FriendListBase/GroupFriendListPos").AddComponent<TweenPosition>();
+		slide.from = new Vector3(0f, -700f, 0f); slide.to = Vector3.zero;
+		Child(invite, "SubmitBtn", false);
+		Child(invite, "SelAllBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_friendSel, "SelAll"));
+		Child(invite, "InviteBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_friendSel, "SetDecide"));
+		MenuFairyBalloon(Child(map.m_friendSel.gameObject, "MenuFairy"));
 		GameObject ui = Array.Find(roots, r => r.name == "UI Root (2D)");
 		Child(ui, "Camera/SystemPanel/Indicator/IndConnect", false);
 		AddCommonWindowUnder(Child(ui, "Camera"));

@@ -17,7 +17,7 @@ namespace ARPG.Tests
 		public CoopJobTests(MenuStart start) { this.start = start; }
 
 		static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o); }
-		static string Step(MapController map) { return typeof(MapController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map).ToString(); }
+		internal static string Step(MapController map) { return typeof(MapController).GetField("m_step", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map).ToString(); }
 
 		[Fact]
 		public void J28_OpenCoopRunFromHomeThroughTheMultiWorldStartsInARoomOfThePlayerAndACpuGhost()
@@ -104,6 +104,79 @@ namespace ARPG.Tests
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			EngineHost.RunFrames(30);
 			Assert.False(GameObject.Find("MenuPanel/m_homeMain").transform.Find("HomeCall").GetComponent<MenuHomeCall>().isOpen);
+		}
+	}
+
+	// J28's invite from the Map: a co-op dungeon of the first world (Meadow Depths) offers the call; its friend picker lists the
+	// friends, the chosen one is named in the confirmation, and after the equipment-set confirmation the closed room it makes
+	// (INVITE) invites that friend, whose home then finds the call.
+	public class MapInviteJobTests : IClassFixture<MenuStart>
+	{
+		readonly MenuStart start;
+		public MapInviteJobTests(MenuStart start) { this.start = start; }
+
+		static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o); }
+
+		[Fact]
+		public void J28_TheMapsCallInvitesTheChosenFriendToAClosedRoom()
+		{
+			Dictionary<string, string> none = new Dictionary<string, string>();
+			string[] friends = new string[2];
+			lock (start.server.Endpoints)
+				for (int i = 0; i < 2; i++)
+				{
+					friends[i] = GameProcess.OtherPlayer(start.server, "friend" + i, i == 0 ? "Ayla2" : "Bren2");
+					start.server.Endpoints.Handle("FriendOffer", new Dictionary<string, string> { ["ids"] = start.Account().UserId.ToString() }, friends[i]);
+					Dictionary<string, GameServer.Account> accounts = Field<Dictionary<string, GameServer.Account>>(start.server.Endpoints, "accounts");
+					start.server.Endpoints.Handle("FriendAccept", new Dictionary<string, string> { ["ids"] = accounts[friends[i]].UserId.ToString() }, start.account);
+				}
+			Assert.True(MenuJobTests.AtHome(), "not home");
+			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
+			MapController map = null;
+			Assert.True(PlayerStart.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<MapController>()) != null && CoopJobTests.Step(map) == "AREA_SEL"), "no map: " + Application.loadedLevelName);
+			EngineHost.RunFrames(30);
+			Program.Run("click MapPanel/MapAreaSel/m_goAreaSel/Map/AreaList/MapAreaFrame(Clone)#1");
+			System.Collections.IList rows = null;
+			Assert.True(PlayerStart.RunUntil(() => (rows = Field<System.Collections.IList>(map.m_dungeonSel.m_list, "m_frames")) != null && rows.Count > 1), "no dungeon rows");
+			EngineHost.RunFrames(5);
+			UICamera.Click(Field<GameObject>(rows[1], "go"));   // Meadow Depths
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MapPanel/MapDungeonInfoSingle/BtnCall")), "no call button");
+			EngineHost.RunFrames(30);
+			List<string> thrown = new List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception) thrown.Add(c + st); });
+			UICamera.Click(GameObject.Find("MapPanel/MapDungeonInfoSingle/BtnCall"));
+			string pick = "MapPanel/MapFriendSel/GroupFriendSelect/";
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(pick + "SelAllBtn") && Program.Screen().Contains("Bren2")), "no friend picker");
+			Assert.Empty(thrown);
+			// all chosen, then Bren2 left out again: only Ayla2 is called
+			EngineHost.RunFrames(60);
+			UICamera.Click(GameObject.Find(pick + "SelAllBtn"));
+			EngineHost.RunFrames(30);
+			Assert.Equal("2/2 chosen", GameObject.Find(pick + "m_FriendNumLabel").GetComponent<UILabel>().text);
+			UICamera.Click(GameObject.Find(pick + "FriendListBase").GetComponentsInChildren<UILabel>().Single(l => l.name == "LabelName" && l.text == "Bren2").transform.parent.parent.gameObject);
+			EngineHost.RunFrames(30);
+			UICamera.Click(GameObject.Find(pick + "InviteBtn"));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no confirmation");
+			string body = GameObject.Find("UI Root (2D)/Camera/SystemPanel/MenuCommonWindow/BodyStr").GetComponent<UILabel>().text;
+			Assert.StartsWith("Ayla2", body);
+			Assert.DoesNotContain("Bren2", body);
+			w.OnClickBtn1();
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MapPanel/EqSetSwitch/Wrapper/SubmitBtn")), "no equipment-set confirmation");
+			EngineHost.RunFrames(30);
+			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn"));
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName + ", matching " + MenuMatching.GetState() + " " + MenuMatching.GetError());
+			Assert.Equal(Matching.ConnectType.INVITE, ActionSettings.matchingType);
+			Assert.Equal(10102, ActionSettings.getDungeon().stdId);
+			Assert.Empty(thrown);
+			// the room's invitees reach the server once the battle is loading (MatchingUpdateRoom)
+			Func<int, System.Text.Json.Nodes.JsonObject> callOf = i => { lock (start.server.Endpoints) return start.server.Endpoints.Handle("MatchingFindCurrentStatus", none, friends[i]); };
+			Assert.True(PlayerStart.RunUntil(() => callOf(0)["room_id"] != null), "no call for the chosen friend");
+			System.Text.Json.Nodes.JsonObject call = callOf(0);
+			Assert.Equal("Tester", (string)call["actor_name"]);
+			Assert.Equal("Meadow Depths", (string)call["quest_name"]);
+			Assert.Equal(0, (int)call["is_open"]);
+			Assert.Null(callOf(1)["room_id"]);
 		}
 	}
 }
