@@ -182,10 +182,11 @@ public static class Program
 		return all.Length > 0 ? all[0] : null;
 	}
 
-	// A widget or panel that NGUI draws fully transparent (its alpha times that of the widgets and panels above it) is left out with
-	// what is under it.
+	// A widget or panel that NGUI draws fully transparent (its alpha times that of the widgets and panels above it), or a widget that
+	// an opaque sprite or picture beside it (the same parent) of a higher depth wholly covers, is left out with what is under it.
 	static void Print(Transform t, int depth, StringBuilder sb, float alpha)
 	{
+		if (Covered(t, alpha)) return;
 		UIRect rect = Get<UIRect>(t);
 		if (rect != null) alpha *= rect.alpha;
 		if (alpha == 0f) return;
@@ -205,5 +206,23 @@ public static class Program
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++)
 			if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb, alpha);
+	}
+
+	// Whether a sibling sprite or picture of a higher depth, drawn at full alpha (the parent's alpha is the siblings' shared one),
+	// holds the widget's whole world rectangle.
+	static bool Covered(Transform t, float alpha)
+	{
+		UIWidget w = Get<UIWidget>(t);
+		if (w == null || t.parent == null) return false;
+		Vector3[] c = w.worldCorners;
+		for (int i = 0; i < t.parent.childCount; i++)
+		{
+			Transform s = t.parent.GetChild(i);
+			UIWidget o = (UIWidget)Get<UISprite>(s) ?? Get<UITexture>(s);
+			if (o == null || !o.isActiveAndEnabled || o.depth <= w.depth || alpha * o.alpha < 1f) continue;
+			Vector3[] d = o.worldCorners;
+			if (d[0].x <= c[0].x && d[0].y <= c[0].y && d[2].x >= c[2].x && d[2].y >= c[2].y) return true;
+		}
+		return false;
 	}
 }

@@ -47,13 +47,21 @@ public static partial class SceneTable
 		}
 		InfoButton(Child(home.SubMenuSoundSettingBase, "BtnClose"), home, "PressCloseSubMenuSoundSetting");
 		home.SubMenuSoundSettingBase.SetActive(false);
-		// Push and control settings: their close buttons; each push switch's on and off parts with their labels; the control setting's
+		// Push and control settings: their close buttons; each push switch's on and off sprites with their labels; the control setting's
 		// buttons (button / flick control) with their check marks.
 		InfoButton(Child(home.SubMenuPushSettingBase.gameObject, "BtnClose"), home, "PressCloseSubMenuPushSetting");
 		foreach (string t in new[] { "BtnAll", "BtnCompFactory", "BtnBeginDungeon", "BtnInvitation", "BtnStaminaFull", "BtnInfomation" })
 		{
-			Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle/On/Lbl").GetComponent<UILabel>().text = "ON";
-			Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle/Off/Lbl").GetComponent<UILabel>().text = "OFF";
+			// The parts are sprites of one size, each label above its part and On above Off, so that On hides Off while the switch is on.
+			foreach (string part in new[] { "On", "Off" })
+			{
+				UISprite sprite = Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle/" + part).GetComponent<UISprite>();
+				sprite.spriteName = "switch_" + part.ToLower();
+				sprite.depth = part == "On" ? 3 : 1;
+				UILabel lbl = Child(sprite.gameObject, "Lbl").GetComponent<UILabel>();
+				lbl.text = part.ToUpper();
+				lbl.depth = sprite.depth + 1;
+			}
 		}
 		foreach (string t in new[] { "VirtualKeyAuto", "Swipe" }) Child(home.SubMenuControlSettingBase.gameObject, t + "/Check").AddComponent<UIWidget>();
 		InfoButton(Child(home.SubMenuControlSettingBase.gameObject, "BtnClose"), home, "PressCloseSubMenuControlSetting");

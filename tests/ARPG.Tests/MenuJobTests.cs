@@ -355,11 +355,16 @@ namespace ARPG.Tests
 			OpenFromMenuList("SubMenuListBase/BtnPushSetting");
 			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnCompFactory/Toggle"));
 			EngineHost.RunFrames(15);
-			// the screen shows the switch turned off without its faded-out "ON" part, the others still on
+			// the screen shows the switch turned off without its faded-out "ON" part, the others still on without the "OFF" part that
+			// their "ON" part covers
 			string push = Program.Screen();
 			push = push.Substring(push.IndexOf("BtnCompFactory"));
-			Assert.DoesNotContain("\"ON\"", push.Substring(0, push.IndexOf("BtnStaminaFull")));
-			Assert.Contains("\"ON\"", push.Substring(push.IndexOf("BtnStaminaFull")));
+			string off = push.Substring(0, push.IndexOf("BtnStaminaFull")), on = push.Substring(push.IndexOf("BtnStaminaFull"));
+			Assert.DoesNotContain("\"ON\"", off);
+			Assert.Contains("\"OFF\"", off);
+			on = on.Substring(0, on.IndexOf("Seeker"));   // the still-on switch's own parts
+			Assert.Contains("\"ON\"", on);
+			Assert.DoesNotContain("\"OFF\"", on);
 			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnClose"));
 			OpenFromMenuList("SubMenuListBase/BtnControlSetting");
 			UICamera.Click(GameObject.Find(Home + "SubMenuControlSettingBase/Swipe"));
