@@ -208,8 +208,8 @@ public static class Program
 			if (t.GetChild(i).gameObject.activeSelf) Print(t.GetChild(i), depth + 1, sb, alpha);
 	}
 
-	// Whether a sibling sprite or picture of a higher depth, drawn at full alpha (the parent's alpha is the siblings' shared one),
-	// holds the widget's whole world rectangle.
+	// Whether a sibling sprite or picture that draws (it has a sprite name or a texture) of a higher depth, at full alpha (the parent's
+	// alpha is the siblings' shared one), holds the widget's whole world rectangle.
 	static bool Covered(Transform t, float alpha)
 	{
 		UIWidget w = Get<UIWidget>(t);
@@ -219,7 +219,7 @@ public static class Program
 		{
 			Transform s = t.parent.GetChild(i);
 			UIWidget o = (UIWidget)Get<UISprite>(s) ?? Get<UITexture>(s);
-			if (o == null || !o.isActiveAndEnabled || o.depth <= w.depth || alpha * o.alpha < 1f) continue;
+			if (o == null || !o.isActiveAndEnabled || o.depth <= w.depth || alpha * o.alpha < 1f || (o is UISprite ? string.IsNullOrEmpty(((UISprite)o).spriteName) : o.mainTexture == null)) continue;
 			Vector3[] d = o.worldCorners;
 			if (d[0].x <= c[0].x && d[0].y <= c[0].y && d[2].x >= c[2].x && d[2].y >= c[2].y) return true;
 		}

@@ -51,18 +51,7 @@ public static partial class SceneTable
 		// buttons (button / flick control) with their check marks.
 		InfoButton(Child(home.SubMenuPushSettingBase.gameObject, "BtnClose"), home, "PressCloseSubMenuPushSetting");
 		foreach (string t in new[] { "BtnAll", "BtnCompFactory", "BtnBeginDungeon", "BtnInvitation", "BtnStaminaFull", "BtnInfomation" })
-		{
-			// The parts are sprites of one size, each label above its part and On above Off, so that On hides Off while the switch is on.
-			foreach (string part in new[] { "On", "Off" })
-			{
-				UISprite sprite = Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle/" + part).GetComponent<UISprite>();
-				sprite.spriteName = "switch_" + part.ToLower();
-				sprite.depth = part == "On" ? 3 : 1;
-				UILabel lbl = Child(sprite.gameObject, "Lbl").GetComponent<UILabel>();
-				lbl.text = part.ToUpper();
-				lbl.depth = sprite.depth + 1;
-			}
-		}
+			SwitchParts(Child(home.SubMenuPushSettingBase.gameObject, t + "/Toggle"));
 		foreach (string t in new[] { "VirtualKeyAuto", "Swipe" }) Child(home.SubMenuControlSettingBase.gameObject, t + "/Check").AddComponent<UIWidget>();
 		InfoButton(Child(home.SubMenuControlSettingBase.gameObject, "BtnClose"), home, "PressCloseSubMenuControlSetting");
 		// The bundle pre-download window: gauge with its progress label, start and close buttons.
@@ -204,6 +193,21 @@ public static partial class SceneTable
 		row.GetComponent<BoxCollider>();
 		row.GetComponent<UIDragScrollView>();
 		return row;
+	}
+
+	// An on/off switch's (UiToggleBtn) parts: sprites of one size, each label above its part and On above Off, so that On hides Off
+	// while the switch is on.
+	static void SwitchParts(GameObject toggle)
+	{
+		foreach (string part in new[] { "On", "Off" })
+		{
+			UISprite sprite = Child(toggle, part).GetComponent<UISprite>();
+			sprite.spriteName = "switch_" + part.ToLower();
+			sprite.depth = part == "On" ? 3 : 1;
+			UILabel lbl = Child(sprite.gameObject, "Lbl").GetComponent<UILabel>();
+			lbl.text = part.ToUpper();
+			lbl.depth = sprite.depth + 1;
+		}
 	}
 
 	// A navigator (MenuFairy) with its balloon (MenuCharaBalloon), which its lines go to.

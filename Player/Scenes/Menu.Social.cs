@@ -15,7 +15,7 @@ public static partial class SceneTable
 		Child(home.SubMenuListBase, "Btn4_story").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressOpenSubMenuStoryOverview"));
 		Child(home.SubMenuListBase, "BtnMsgSetting").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "PressOpenSubMsgSetting"));
 		// The settings panel: 12 phrases (PresetList's 2 x 6) and the 11 auto-words (ActionMain.AutoWord.ID) with their event's title
-		// and their on/off switches (whose parts are labelled as the push settings' are).
+		// and their on/off switches (whose parts are the push settings').
 		MenuMsgSetting msg = controller.m_menuMsgSetting;
 		msg.m_presetInputs = new UIInput[12];
 		for (int i = 0; i < msg.m_presetInputs.Length; i++)
@@ -26,10 +26,9 @@ public static partial class SceneTable
 		for (int i = 0; i < msg.m_autoWordInputs.Length; i++)
 		{
 			msg.m_autoWordInputs[i] = TextField(Child(msg.gameObject, "AutoWords/AutoWord" + i + "/Input"));
+			SwitchParts(Child(msg.gameObject, "AutoWords/AutoWord" + i + "/Toggle"));
 			msg.m_autoWordToggles[i] = Child(msg.gameObject, "AutoWords/AutoWord" + i + "/Toggle").GetComponent<UiToggleBtn>();
 			msg.m_autoWordTitles[i] = Child(msg.gameObject, "AutoWords/AutoWord" + i + "/Title").GetComponent<UILabel>();
-			Child(msg.gameObject, "AutoWords/AutoWord" + i + "/Toggle/On/Lbl").GetComponent<UILabel>().text = "ON";
-			Child(msg.gameObject, "AutoWords/AutoWord" + i + "/Toggle/Off/Lbl").GetComponent<UILabel>().text = "OFF";
 		}
 	}
 
