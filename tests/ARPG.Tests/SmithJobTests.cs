@@ -114,6 +114,8 @@ namespace ARPG.Tests
 			// The screen shows the card, its stage, the recipe's cost and its material as held / needed.
 			Func<string, string> label = p => GameObject.Find("MenuPanel/m_evoSel/EvoInfo/" + p).GetComponent<UILabel>().text;
 			Assert.Equal(new[] { "Bronze Blade", "0/2", "100", "Copper Ore 2/2" }, new[] { label("Name"), label("Evo"), label("Price"), label("Mats") });
+			// the decide button takes no tap while a request runs (the home strip's call poll, for one)
+			Assert.True(Until(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "requesting");
 			Click("MenuPanel/m_evoSel/MenuBtnDecide");
 			Assert.True(Until(() => C().Step == MenuController.STEP.EVOLUTION_ANIME && !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "no result: " + C().Step);
 			EngineHost.RunFrames(10);
@@ -129,6 +131,7 @@ namespace ARPG.Tests
 			Assert.Equal(30, cd.phisicalAttack);
 			Assert.Equal(start.Account().Money, Us().playerState.money);
 			EngineHost.RunFrames(30);
+			Assert.True(Until(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "requesting");
 			Click("MenuPanel/m_evoSel/MenuBtnDecide");
 			Assert.True(Until(() => Window().GetActive()), "no refusal: " + C().Step);
 			Assert.Equal("You do not have enough materials.", GameObject.Find("MenuCommonWindow/BodyStr").GetComponent<UILabel>().text);
