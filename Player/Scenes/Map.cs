@@ -81,24 +81,14 @@ public static partial class SceneTable
 		foreach (MapDungeonInfo info in new[] { map.m_dungeonInfoSingle, map.m_dungeonInfoMulti })
 			foreach (string[] b in new[] { new[] { "BtnDecideSingle", "SetBtnGhostCall" }, new[] { "BtnDecideMulti", "SetBtnDecide" }, new[] { "BtnCall", "SetBtnFriendCall" }, new[] { "BtnEvent", "SetBtnEventCall" } })
 				Child(info.gameObject, b[0]).GetComponent<UIButton>().onClick.Add(new EventDelegate(info, b[1]));
-		// The helper pick: its friend selector's scrolling list (ScrollRows, Player/Scenes/Friend.cs: a row InfiniteScrollView can measure) and its decide button.
-		GameObject pick = ScrollRows(Child(map.m_ghostSel.gameObject, "GroupFriendSelect"), "FriendListBase", "GroupFriendListFrame");
-		FriendGroupFriendSelect friends = pick.AddComponent<FriendGroupFriendSelect>();
-		friends.m_FriendListBase = pick.transform.Find("FriendListBase").gameObject;
-		WireFields(friends, pick, new Dictionary<Type, Component>(), 6);
-		TweenPosition slide = Child(pick, "FriendListBase/GroupFriendListPos").AddComponent<TweenPosition>();   // the list slides up into view
-		slide.from = new Vector3(0f, -700f, 0f); slide.to = Vector3.zero;
+		// The helper pick: its friend selector and its decide button.
+		FriendPick(map.m_ghostSel.gameObject);
 		GameObject actor = Child(map.m_ghostSel.gameObject, "ActorBase");
 		actor.AddComponent<MenuModelView>().TargetModel = Child(actor, "Target").transform;   // the picked helper's model preview
 		Child(map.m_ghostSel.gameObject, "BtnDecide").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_ghostSel, "SetDecide"));
-		// The friend invite: the same list parts, its select-all and invite buttons (with its submit button inactive the selector
+		// The friend invite: a friend selector too, its select-all and invite buttons (with its submit button inactive the selector
 		// takes that pair) and its navigator with a balloon.
-		GameObject invite = ScrollRows(Child(map.m_friendSel.gameObject, "GroupFriendSelect"), "FriendListBase", "GroupFriendListFrame");
-		FriendGroupFriendSelect invitees = invite.AddComponent<FriendGroupFriendSelect>();
-		invitees.m_FriendListBase = invite.transform.Find("FriendListBase").gameObject;
-		WireFields(invitees, invite, new Dictionary<Type, Component>(), 6);
-		slide = Child(invite, "FriendListBase/GroupFriendListPos").AddComponent<TweenPosition>();
-		slide.from = new Vector3(0f, -700f, 0f); slide.to = Vector3.zero;
+		GameObject invite = FriendPick(map.m_friendSel.gameObject);
 		Child(invite, "SubmitBtn", false);
 		Child(invite, "SelAllBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_friendSel, "SelAll"));
 		Child(invite, "InviteBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(map.m_friendSel, "SetDecide"));
@@ -107,5 +97,18 @@ public static partial class SceneTable
 		Child(ui, "Camera/SystemPanel/Indicator/IndConnect", false);
 		AddCommonWindowUnder(Child(ui, "Camera"));
 		UserStatusPanel(Child(ui, "Camera"));   // a player's profile (its character view and comment), as in the Menu
+	}
+
+	// A friend selector (GroupFriendSelect under owner): its scrolling list (ScrollRows, Player/Scenes/Friend.cs: a row
+	// InfiniteScrollView can measure), which slides up into view.
+	static GameObject FriendPick(GameObject owner)
+	{
+		GameObject pick = ScrollRows(Child(owner, "GroupFriendSelect"), "FriendListBase", "GroupFriendListFrame");
+		FriendGroupFriendSelect friends = pick.AddComponent<FriendGroupFriendSelect>();
+		friends.m_FriendListBase = pick.transform.Find("FriendListBase").gameObject;
+		WireFields(friends, pick, new Dictionary<Type, Component>(), 6);
+		TweenPosition slide = Child(pick, "FriendListBase/GroupFriendListPos").AddComponent<TweenPosition>();
+		slide.from = new Vector3(0f, -700f, 0f); slide.to = Vector3.zero;
+		return pick;
 	}
 }

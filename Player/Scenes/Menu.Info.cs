@@ -164,7 +164,6 @@ public static partial class SceneTable
 		comment.AddComponent<BoxCollider>();
 	}
 
-	// A row of the age wheels: its digit sprites, and a collider that passes drags on to the wheel.
 	// The age page's date view holds the month and year wheels: vertical scroll views that the code snaps to its 60-high rows;
 	// a drag on a row turns its wheel. The rows are prefabs (not in the scene), cloned per number.
 	static void AgeWheels(MenuUserInfo info)
@@ -184,6 +183,7 @@ public static partial class SceneTable
 		info.m_YearNumObj = AgeRow("Menu/UserInfoYearNum", 4);
 	}
 
+	// A row of the age wheels: its digit sprites, and a collider that passes drags on to the wheel.
 	static GameObject AgeRow(string prefab, int digits)
 	{
 		GameObject row = (GameObject)Resources.Load(prefab);

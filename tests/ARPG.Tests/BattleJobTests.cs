@@ -325,6 +325,17 @@ namespace ARPG.Tests
 				Assert.Contains("\"res_code\":0", http.GetStringAsync(host.BaseUrl + "socialsv/TutorialStep.do?step=30").Result);
 		}
 
+		// Answers the run's question (give up, retire) yes: the run ends closed with nothing granted, and the game returns to the Menu.
+		void ConfirmAndLeaveUnrewarded(GameServer.Account account, int money)
+		{
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
+			w.OnClickBtn1();
+			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
+			Assert.Equal(0, account.CurrentDungeon);
+			Assert.Equal(money, account.Money);
+		}
+
 		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
 		// ActionMain.endDungeon sends QuestEnd with result 4 (time over) and no clear, so the server grants nothing and closes the run,
 		// and the game returns to the Menu.
@@ -380,12 +391,7 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(() => cont.gameObject.activeSelf, 1800), "not defeated: HP " + Field<int>(ActionMain.getInstance().getActionPlayer(), "hp"));
 			Assert.False(ActionMain.getInstance().isTimeup());
 			UICamera.Click(cont.btn_n);
-			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
-			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
-			w.OnClickBtn1();
-			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
-			Assert.Equal(0, account.CurrentDungeon);
-			Assert.Equal(money, account.Money);
+			ConfirmAndLeaveUnrewarded(account, money);
 		}
 
 		// J30 past the tutorial: the HUD's menu button pauses the run in its menu, whose retire button asks to leave (DungeonExit);
@@ -405,12 +411,7 @@ namespace ARPG.Tests
 			UICamera.Click(button(Action2D.Button.Menu));
 			Assert.True(Action2D.get().isShowMenu() && ActionMain.getInstance().isPaused(), "no menu");
 			UICamera.Click(button(Action2D.Button.Retire));
-			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
-			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
-			w.OnClickBtn1();
-			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
-			Assert.Equal(0, account.CurrentDungeon);
-			Assert.Equal(money, account.Money);
+			ConfirmAndLeaveUnrewarded(account, money);
 		}
 	}
 
