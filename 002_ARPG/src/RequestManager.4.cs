@@ -888,9 +888,10 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		
 		ServerComm.Request<MissionCompleteResponse>(MissionCompleteRequest.Create(missionUniqId),
 			(data) => {
-				// The key is released before the response is stored. The response is kept only
-				// while a current order exists.
+				// The key is released before the response is stored. The reply's mission list
+				// replaces the player's; the whole response is kept only while a current order exists.
 				delCheck(key);
+				Singleton<UserStatus>.GetInstance().playerMissions = new PlayerData.AcceptMissionResponse(data.dat);
 
 				OrderData od = Singleton<OrderDataManager>.GetInstance().CurrentOrder;
 

@@ -644,6 +644,9 @@ namespace GameServer
 				}
 				// the items used in the run (item_list, one entry a use) leave the stock, whatever the result
 				foreach (long used in Ls(f, "item_list")) UseItem(a, (int)used);
+				// each continue of the run (elixir: their count) costs an elixir while one is held, else the continue's CP price when the
+				// player has it, as the client charged it (LocalSaveData.SetActContinue)
+				for (int i = I(f, "elixir"); i > 0; i--) { if (a.Items.ContainsKey(203001)) UseItem(a, 203001); else if (a.Cp >= CpCost(20)) a.Cp -= CpCost(20); }
 				int rest, gaugeBefore = LevelGauge(a, out rest);
 				a.Money += money; a.Exp += exp; a.CurrentDungeon = 0;
 				// the exp gained raises the level past each rank it reaches; a run has no quest bonus (left out: the client's JSON reads a null as true)
@@ -757,7 +760,7 @@ namespace GameServer
 				.Where(s => a.DungeonClears.ContainsKey((int)s["dungeon_id"]) && Dungeons().Any(d => (int)d["dungeon_id"] == (int)s["dungeon_id"] && (int)d["world_id"] == (int)w["world_id"]))
 				.Select(s => (JsonNode)new JsonObject { ["name"] = (string)s["name"], ["type"] = (int)s["type"], ["std_id"] = (int)s["dungeon_id"] }).ToList() })
 				.Where(x => x.leaves.Count > 0).Select(x => (JsonNode)new JsonObject { ["name"] = (string)x.w["title"], ["leaf"] = Arr(x.leaves) })) };
-			// a story's script rows by dungeon and AdvData.TYPE (the intros under dungeon 0; none written for the before-dungeon stories)
+			// a story's script rows by dungeon and AdvData.TYPE (the intros under dungeon 0)
 			case "AdvData": {
 				JsonNode st = adv["stories"].AsArray().FirstOrDefault(x => (int)x["dungeon_id"] == I(f, "dungeon_id") && (int)x["type"] == I(f, "type"));
 				return new JsonObject { ["adv_data_list"] = Arr((st == null ? new JsonArray() : st["rows"].AsArray()).Select(r => { JsonObject o = (JsonObject)Clone(r); o["dungeon_id"] = I(f, "dungeon_id"); o["type"] = I(f, "type"); return (JsonNode)o; })) };

@@ -1,8 +1,10 @@
 // Stand-in for NGUI's EventDelegate (NGUI, not available here): a callback given either as a delegate or as a MonoBehaviour plus method name (called by reflection), kept in lists that NGUI components execute.
+// Serializable as NGUI's is: Instantiate copies it and points its target at the clone's component.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
@@ -35,10 +37,11 @@ public class EventDelegate
 		mMethodName = methodName;
 	}
 
-	// Runs the callback; a named method is looked up on the target's type (public or not, no parameters).
+	// Runs the callback; a named method is looked up on the target's type (public or not, no parameters), also when a clone's
+	// target no longer is the callback's.
 	public bool Execute()
 	{
-		if (mCallback != null)
+		if (mCallback != null && (mTarget == null || ReferenceEquals(mCallback.Target, mTarget)))
 		{
 			if (mCallback.Target is Object o && o == null) return false;
 			mCallback();

@@ -25,6 +25,8 @@ namespace ARPG.Tests
 
 		bool RunUntil(Func<bool> done, int frames) { return (bool)Call("RunUntil", done, frames); }
 
+		static GameObject HudButton(Action2D.Button id) { return UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == id).gameObject; }
+
 		static T Field<T>(object o, string name) { return DungeonJobTests.Field<T>(o, name); }
 
 		// J29/J30: a run of the event's dungeon (Frost Cavern) starts by itself once ready (the loading screen), the stage's slime strikes
@@ -362,10 +364,42 @@ namespace ARPG.Tests
 		}
 
 		// J30's defeat: a run of Meadow Ruins with a helper (the map's solo start takes one), whose goblin chief outlasts the helper and
-		// strikes down the idle player; the continue window asks (no elixir: CP), and its No, confirmed, ends the run failed (QuestEnd
-		// result 3: nothing granted, the run closed) for the Menu.
+		// strikes down the idle player; the continue window asks (no elixir: CP). Its Yes continues the run for CP: the window closes,
+		// the player stands again and the run outlasts the window's countdown (11 s); the menu's retire then ends the run (QuestEnd:
+		// nothing granted, the run closed) for the Menu, and the continue's CP stays spent.
+		[Fact]
+		public void IdleRunWithAHelperIsDefeatedAndContinuesForCp()
+		{
+			GameServer.Account account;
+			int money;
+			ActionContinue cont = DefeatedWithAHelper(out account, out money);
+			int cp = account.Cp;
+			UICamera.Click(cont.btn_y);
+			Assert.False(cont.gameObject.activeSelf);
+			Assert.Equal(Field<int>(ActionMain.getInstance().getActionPlayer(), "hp_max"), Field<int>(ActionMain.getInstance().getActionPlayer(), "hp"));
+			EngineHost.RunFrames(345);
+			Assert.False(Action2D.get().gameover.activeSelf, "the run ended");
+			UICamera.Click(HudButton(Action2D.Button.Menu));
+			UICamera.Click(HudButton(Action2D.Button.Retire));
+			ConfirmAndLeaveUnrewarded(account, money);
+			Assert.Equal(cp - Singleton<UserStatus>.GetInstance().playerHomePub.elixirCp, account.Cp);
+		}
+
+		// The same defeat given up: the continue window's No, confirmed, ends the run failed (QuestEnd result 3) for the Menu, and no
+		// CP is spent.
 		[Fact]
 		public void IdleRunWithAHelperIsDefeatedAndEndsFailedFromTheContinueWindow()
+		{
+			GameServer.Account account;
+			int money;
+			ActionContinue cont = DefeatedWithAHelper(out account, out money);
+			int cp = account.Cp;
+			UICamera.Click(cont.btn_n);
+			ConfirmAndLeaveUnrewarded(account, money);
+			Assert.Equal(cp, account.Cp);
+		}
+
+		ActionContinue DefeatedWithAHelper(out GameServer.Account account, out int money)
 		{
 			NewPlayerPastTutorial();
 			RequestManager rm = RequestManager.GetInstance();
@@ -382,16 +416,16 @@ namespace ARPG.Tests
 			ActionSettings.setUserList(us.playerGhosts.Take(1).Select(g => g.id).ToList());
 			MenuMatching.Create("Map");
 			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
-			GameServer.Account account = Account();
-			int money = account.Money;
+			account = Account();
+			money = account.Money;
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			UnityEngine.Random.seed = 1;   // (the chief's picks between the helper and the player: the same fight each run)
 			Assert.Equal(2, ActionMain.getInstance().getPlayers().Count);
 			ActionContinue cont = Action2D.get().cont.GetComponent<ActionContinue>();
 			Assert.True(RunUntil(() => cont.gameObject.activeSelf, 1800), "not defeated: HP " + Field<int>(ActionMain.getInstance().getActionPlayer(), "hp"));
 			Assert.False(ActionMain.getInstance().isTimeup());
-			UICamera.Click(cont.btn_n);
-			ConfirmAndLeaveUnrewarded(account, money);
+			return cont;
 		}
 
 		// J30 past the tutorial: the HUD's menu button pauses the run in its menu, whose retire button asks to leave (DungeonExit);
@@ -407,10 +441,9 @@ namespace ARPG.Tests
 			int money = account.Money;
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
-			Func<Action2D.Button, GameObject> button = id => UnityEngine.Object.FindObjectsOfType(typeof(Action2DButton)).Cast<Action2DButton>().Single(b => b.id == id).gameObject;
-			UICamera.Click(button(Action2D.Button.Menu));
+			UICamera.Click(HudButton(Action2D.Button.Menu));
 			Assert.True(Action2D.get().isShowMenu() && ActionMain.getInstance().isPaused(), "no menu");
-			UICamera.Click(button(Action2D.Button.Retire));
+			UICamera.Click(HudButton(Action2D.Button.Retire));
 			ConfirmAndLeaveUnrewarded(account, money);
 		}
 	}

@@ -204,7 +204,7 @@ namespace ARPG.Tests
 		}
 
 		// J16: the mission list shows MissionList's missions with their states and the daily one's time left; a cleared mission's
-		// info, its "Complete" button tapped twice (stamp, then OK), is claimed on the server.
+		// info, its "Complete" button tapped twice (stamp, then OK), is claimed on the server and leaves the list.
 		[Fact]
 		public void J16_MissionListShowsStatesAndClaimsClearedMission()
 		{
@@ -246,6 +246,8 @@ namespace ARPG.Tests
 			Assert.True(claimed, "not claimed: " + Field<object>(mission, "m_step") + " " + string.Join(",", seen));
 			Assert.Contains(GameData.MISSION_STAT.CLEAR, seen);
 			Assert.Equal("Complete", labels[seen.IndexOf(GameData.MISSION_STAT.CLEAR)]);   // the cleared mission's button reads as the data says
+			// the claimed mission leaves the list (the claim's reply replaces the player's missions)
+			Assert.DoesNotContain(Field<List<PlayerData.Mission>>(mission, "mMissions"), m => m.uniq == uniq);
 			// The mission navigator slid in with its line; "back" returns home (it waits for the navigator's picture).
 			Assert.Equal("Here are your missions.", mission.m_chara.m_voiceText.text);
 			Assert.True(AtHome(), "not home after the missions");

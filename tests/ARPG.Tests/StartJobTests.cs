@@ -193,7 +193,7 @@ namespace ARPG.Tests
 			Assert.Equal(10101, AdvController.m_dungeonId);
 			Account a = StartJob.ServerAccount(start.server, Boot.GetAccountID(false));
 			Assert.True(PlayerStart.RunUntil(() => a.TutorialStep == 3), "tutorial step " + a.TutorialStep);
-			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("AdvController/SkipBtn")), "no dungeon story");
+			Assert.True(PlayerStart.RunUntil(() => StartJob.Line() == "Slimes have crept onto the meadow path."), "no dungeon story");
 			StartJob.Click("AdvController/SkipBtn");
 			// The dungeon's story skipped, its solo run is set up and matched, and the battle loads.
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "ActionMain"), "level " + Application.loadedLevelName + ", matching " + MenuMatching.GetState());

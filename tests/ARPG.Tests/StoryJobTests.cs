@@ -46,8 +46,8 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_homeMain/SubMenuListBase/Btn4_story");
 			Assert.True(ShowsRows("Green Plains"), "no chapter list: " + Application.loadedLevelName + " " + string.Join("|", Rows()));
 			Click(List + "StorySelFrame/ItemWrapper/0");
-			Assert.True(ShowsRows("After the Meadow Path"), "no story list: " + string.Join("|", Rows()));
-			UICamera.Click(Object.FindObjectsOfType<StorySelFrame>().First(f => f.isUp).GetComponentInChildren<EventListener>().gameObject);
+			Assert.True(ShowsRows("Before the Meadow Path", "After the Meadow Path"), "no story list: " + string.Join("|", Rows()));
+			UICamera.Click(Object.FindObjectsOfType<StorySelFrame>().First(f => f.isUp).GetComponentsInChildren<EventListener>().First(l => l.transform.Find("Text").GetComponent<UILabel>().text == "After the Meadow Path").gameObject);
 
 			// The story: its lines one tap at a time, then the list again at the chapter's level.
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure" && Shown(Mes) == "The path is clear. The meadow is quiet again."), "first line not shown");
@@ -57,7 +57,7 @@ namespace ARPG.Tests
 			Click("AdvController/TapArea");
 			Assert.True(PlayerStart.RunUntil(() => Shown(Mes) == "Then on to the depths."), "second line not shown");
 			Click("AdvController/TapArea");
-			Assert.True(ShowsRows("After the Meadow Path"), "not back at the story list: " + Application.loadedLevelName + " " + string.Join("|", Rows()));
+			Assert.True(ShowsRows("Before the Meadow Path", "After the Meadow Path"), "not back at the story list: " + Application.loadedLevelName + " " + string.Join("|", Rows()));
 
 			// Back twice: to the chapters, then home.
 			Click(Back);
@@ -66,15 +66,15 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu"), "not back in Menu");
 			Assert.True(MenuJobTests.AtHome(), "not home");
 
-			// The same dungeon's story before it (which has no script) right after: not the one just watched.
+			// The same dungeon's story before it right after: its own lines, not the ones just watched.
 			AdvController.m_dungeonId = 10101;
 			AdvController.m_advType = AdvData.TYPE.BEFORE_DUNGEON;
 			AdvController.m_backToMenu = true;
 			Application.LoadLevel("Adventure");
-			bool lineShown = false;
-			Assert.True(PlayerStart.RunUntil(() => { lineShown |= Shown(Mes) != null; return Application.loadedLevelName == "Menu"; }), "not back in Menu");
-			Assert.False(lineShown);
-			Assert.Empty(Singleton<UserStatus>.GetInstance().advData);
+			Assert.True(PlayerStart.RunUntil(() => Shown(Mes) != null), "no line");
+			Assert.Equal("Slimes have crept onto the meadow path.", Shown(Mes));
+			Click("AdvController/SkipBtn");
+			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Menu"), "not back in Menu");
 		}
 	}
 }
