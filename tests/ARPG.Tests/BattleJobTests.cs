@@ -370,9 +370,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void IdleRunWithAHelperIsDefeatedAndContinuesForCp()
 		{
-			GameServer.Account account;
-			int money;
-			ActionContinue cont = DefeatedWithAHelper(out account, out money);
+			ActionContinue cont = DefeatedWithAHelper(out GameServer.Account account, out int money);
 			int cp = account.Cp;
 			UICamera.Click(cont.btn_y);
 			Assert.False(cont.gameObject.activeSelf);
@@ -390,9 +388,7 @@ namespace ARPG.Tests
 		[Fact]
 		public void IdleRunWithAHelperIsDefeatedAndEndsFailedFromTheContinueWindow()
 		{
-			GameServer.Account account;
-			int money;
-			ActionContinue cont = DefeatedWithAHelper(out account, out money);
+			ActionContinue cont = DefeatedWithAHelper(out GameServer.Account account, out int money);
 			int cp = account.Cp;
 			UICamera.Click(cont.btn_n);
 			ConfirmAndLeaveUnrewarded(account, money);
