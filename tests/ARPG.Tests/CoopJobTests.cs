@@ -133,9 +133,12 @@ namespace ARPG.Tests
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			UICamera.Click(GameObject.Find("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.DUN_SINGLE + "/Open/Btn"));
 			MapController map = null;
-			Assert.True(PlayerStart.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<MapController>()) != null && CoopJobTests.Step(map) == "AREA_SEL"), "no map: " + Application.loadedLevelName);
+			// (a tap before an area row is shown reaches no object, and the row does not show at once under load; Program.Find, unlike
+			// GameObject.Find, makes no blank object under the scene's placeholder parts)
+			const string area = "MapPanel/MapAreaSel/m_goAreaSel/Map/AreaList/MapAreaFrame(Clone)";
+			Assert.True(PlayerStart.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<MapController>()) != null && CoopJobTests.Step(map) == "AREA_SEL" && Program.Find(area) != null), "no map: " + Application.loadedLevelName);
 			EngineHost.RunFrames(30);
-			Program.Run("click MapPanel/MapAreaSel/m_goAreaSel/Map/AreaList/MapAreaFrame(Clone)#1");
+			Program.Run("click " + area + "#1");
 			System.Collections.IList rows = null;
 			Assert.True(PlayerStart.RunUntil(() => (rows = Field<System.Collections.IList>(map.m_dungeonSel.m_list, "m_frames")) != null && rows.Count > 1), "no dungeon rows");
 			EngineHost.RunFrames(5);
