@@ -68,7 +68,7 @@ public class UICamera : MonoBehaviour
 	// A whole tap on go (fallThrough when null): OnPress(true), selection, OnPress(false), OnClick.
 	public static void Click(GameObject go)
 	{
-		GameObject target = go != null ? go : fallThrough;
+		GameObject target = go != null && Reachable(go) ? go : fallThrough;
 		if (target == null) return;
 		MouseOrTouch prev = currentTouch;
 		currentTouch = new MouseOrTouch { pos = lastTouchPosition, lastPos = lastTouchPosition, current = target, pressed = target };
@@ -77,6 +77,13 @@ public class UICamera : MonoBehaviour
 		Notify(target, "OnPress", false);
 		Notify(target, "OnClick", null);
 		currentTouch = prev;
+	}
+
+	// As NGUI's ray-cast hits only enabled colliders, a tap passes an object whose colliders are all switched off (to fallThrough).
+	static bool Reachable(GameObject go)
+	{
+		Collider[] cols = go.GetComponents<Collider>();
+		return cols.Length == 0 || System.Array.Exists(cols, c => c.enabled);
 	}
 
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
@@ -89,7 +96,7 @@ public class UICamera : MonoBehaviour
 		Vector2 pos = Input.mousePosition;
 		if (Input.GetMouseButtonDown(0))
 		{
-			GameObject hit = hoveredObject != null ? hoveredObject : fallThrough;
+			GameObject hit = hoveredObject != null && Reachable(hoveredObject) ? hoveredObject : fallThrough;
 			mMouse = new MouseOrTouch { pos = pos, lastPos = pos, current = hit, pressed = hit };
 			lastTouchPosition = pos;
 			currentTouch = mMouse;
