@@ -25,8 +25,10 @@ public class Action2DMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>Closes the menu. An open menu paused the run (Action2D.openMenu), which goes on again.</summary>
 	public void Close ()
 	{
+		if (gameObject.activeSelf) ActionMain.getInstance ().setPause (false);
 		gameObject.SetActive (false);
 	}
 }

@@ -111,12 +111,15 @@ public static partial class SceneTable
 			foreach (GameObject g in new[] { a2d.cont, a2d.clr, a2d.gameover, a2d.timeup, a2d.bosswarning, a2d.gateopen, a2d.critical, a2d.damaged }.Concat(a2d.damage_num))
 				g.SetActive(false);
 			// the menu button (Action2D.openMenu looks for "MenuBtn") opens the pause menu (hidden until then), whose retire button asks
-			// to leave the run; the item slots use their items (ActionPlayer.buttonItem, on release), an empty one greyed with its name plate
+			// to leave the run, whose reset button puts the player back at the start (ActionMain.resetPos) and whose close button closes
+			// it; the item slots use their items (ActionPlayer.buttonItem, on release), an empty one greyed with its name plate
 			// (the name's parent) hidden
 			Child(a2d.panel, "MenuBtn").GetComponent<Action2DButton>().id = Action2D.Button.Menu;
 			a2d.menu.SetActive(false);
 			a2d.menu.GetComponent<Action2DMenu>().stage = part("Menu/Stage").GetComponent<UILabel>();
 			a2d.retire.GetComponent<Action2DButton>().id = Action2D.Button.Retire;
+			part("Menu/ResetPos").GetComponent<Action2DButton>().id = Action2D.Button.ResetPos;
+			part("Menu/Close").GetComponent<UIButton>().onClick.Add(new EventDelegate(a2d.menu.GetComponent<Action2DMenu>(), "Close"));
 			foreach (GameObject it in a2d.items)
 			{
 				it.GetComponent<Action2DButton>().id = Action2D.Button.Item1 + Array.IndexOf(a2d.items, it);

@@ -425,7 +425,9 @@ namespace ARPG.Tests
 		}
 
 		// J30 past the tutorial: the HUD's menu button pauses the run in its menu, whose retire button asks to leave (DungeonExit);
-		// yes ends the run retired (QuestEnd result 2: nothing granted, the run closed) and returns to the Menu.
+		// no leaves the menu open and the run paused, and its close button lets the run go on; its reset button puts the player who
+		// walked off back at the start and lets the run go on; yes ends the run retired (QuestEnd result 2: nothing granted, the run
+		// closed) and returns to the Menu.
 		[Fact]
 		public void MenuRetireLeavesTheRunWithoutReward()
 		{
@@ -437,8 +439,29 @@ namespace ARPG.Tests
 			int money = account.Money;
 			MenuMatching.SetActionScene();
 			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			ActionMain main = ActionMain.getInstance();
+			EngineHost.RunFrames(60);
 			UICamera.Click(HudButton(Action2D.Button.Menu));
-			Assert.True(Action2D.get().isShowMenu() && ActionMain.getInstance().isPaused(), "no menu");
+			Assert.True(Action2D.get().isShowMenu() && main.isPaused(), "no menu");
+			UICamera.Click(HudButton(Action2D.Button.Retire));
+			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
+			Assert.True(RunUntil(() => w.GetActive(), 60), "no question");
+			w.OnClickBtn2();
+			EngineHost.RunFrames(30);
+			Assert.True(Action2D.get().isShowMenu() && main.isPaused(), "the menu closed");
+			UICamera.Click(Action2D.get().menu.transform.Find("Close").gameObject);
+			float timer = Field<float>(main, "game_timer");
+			EngineHost.RunFrames(60);
+			Assert.False(Action2D.get().isShowMenu() || main.isPaused(), "the menu stayed");
+			Assert.True(Field<float>(main, "game_timer") < timer, "the run stayed paused");
+			ActionPlayer p = main.getActionPlayer();
+			Program.Run("drag 200 300 300 300 20");
+			Assert.NotEqual(Field<Vector3>(p, "mStartPos"), p.transform.position);
+			UICamera.Click(HudButton(Action2D.Button.Menu));
+			UICamera.Click(HudButton(Action2D.Button.ResetPos));
+			Assert.Equal(Field<Vector3>(p, "mStartPos"), p.transform.position);
+			Assert.False(Action2D.get().isShowMenu() || main.isPaused(), "the menu stayed");
+			UICamera.Click(HudButton(Action2D.Button.Menu));
 			UICamera.Click(HudButton(Action2D.Button.Retire));
 			ConfirmAndLeaveUnrewarded(account, money);
 		}
