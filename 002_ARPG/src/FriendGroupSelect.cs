@@ -187,6 +187,36 @@ public class FriendGroupSelect : MonoBhvEx
 		get { return mMachineState != MachineState.Activating && mMachineState != MachineState.Activated && mMachineState != MachineState.Deactivating; }
 	}
 
+	/// <summary>
+	/// The list's gamepad view, built once the list is first shown (as the friend picker's CROOM_FRND_SEL): the new-group
+	/// button, the header tabs and the return button, then the rows; shown again, the list restarts it.
+	/// </summary>
+	private void ListViewStart()
+	{
+		KeyboardGamepad.ViewIds vid = KeyboardGamepad.ViewIds.CROOM_LIST;
+		if (KeyboardGamepad.ViewExist(vid))
+		{
+			KeyboardGamepad.RestartExistView(vid);
+			return;
+		}
+		Transform tranWindow = ArpgExtensions.BrutalFind(GameObject.Find("FriendPanel").transform, "FriendBg");
+		Transform head = ArpgExtensions.BrutalFind(tranWindow, "Head");
+		Collider[] cols = {
+			ArpgExtensions.BrutalFind(transform, "NewGroupBtn").collider,
+			ArpgExtensions.BrutalFind(head, "FriendListBtn").collider,
+			ArpgExtensions.BrutalFind(head, "ApprovalBtn").collider,
+			ArpgExtensions.BrutalFind(head, "RequestBtn").collider,
+			ArpgExtensions.BrutalFind(head, "SearchBtn").collider,
+			ArpgExtensions.BrutalFind(head, "GroupChatBtn").collider,
+			ArpgExtensions.BrutalFind(tranWindow, "BtnReturnFrame").collider
+		};
+		KeyboardGamepad.StartAView(vid, cols);
+		foreach (GameObject item in mInfiniteSv.gos)
+		{
+			KeyboardGamepad.AddCollider(vid, item.collider, false);
+		}
+	}
+
 	private void Update()
 	{
 		mInfiniteSv.Step();
@@ -197,6 +227,7 @@ public class FriendGroupSelect : MonoBhvEx
 			if (a == 1f && mMachineState == MachineState.Activating)
 			{
 				mMachineState = MachineState.Activated;
+				ListViewStart();
 			}
 			else if (a == 0f && mMachineState == MachineState.Deactivating)
 			{

@@ -204,9 +204,10 @@ namespace ARPG.Tests
 
 		// J26: a new group made on the group chat page (its button, the friend picked, submit, a name, OK) is created on the server
 		// with the friend; the friend's message shows in its room, and the open room shows the friend's next post at its reload; a
-		// message typed and sent there reaches the room on the server; back, tapped while that reload's posts are on their way, is
+		// message typed and sent there reaches the room on the server; the header's tabs are off in the room; back, tapped while that reload's posts are on their way, is
 		// taken once they have come, and leaves the room, whose row shows that newest post; the room entered again sends too, and
-		// leaving it for good (its quit button, beside a second room) takes it off the server's list; nothing throws.
+		// leaving it for good (its quit button, beside a second room) takes it off the server's list, and the room list's tabs
+		// work again; nothing throws.
 		[Fact]
 		public void GroupChatMakesARoomShowsItAndSendsAMessage()
 		{
@@ -250,6 +251,10 @@ namespace ARPG.Tests
 			Assert.True(shown("hello from Carol"), "no message from Carol");
 			Call("Chat", carol, "thread_id", room.ToString(), "message", "still there?", "time", "0");
 			Assert.True(shown("still there?"), "the open room not refreshed");
+			// the header's tabs are switched off in the room (its gamepad view): a tap on one changes nothing
+			UICamera.Click(GameObject.Find(Panel + "FriendBg/Head/FriendListBtn"));
+			EngineHost.RunFrames(10);
+			Assert.Equal(FriendController.STEP.GROUPCHAT_CHATTING, Friends().step);
 
 			Action<string> send = text =>
 			{
@@ -276,6 +281,8 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_GROUP && rm.mRequestChatListCb == null && !rm.IsUpdatingChatPosts(true)
 				&& rooms.machineState == MonoBhvEx.MachineState.Activated), "room not quit");
 			Assert.DoesNotContain(Call("ChatGroupRoomList", me)["chat_thread_list"].AsArray(), r => (string)r["title"] == "Tea");
+			// back on the room list, its tabs are on again
+			Tab("FriendListBtn", FriendController.STEP.FRIENDLIST);
 			Assert.Empty(thrown);
 		}
 	}
