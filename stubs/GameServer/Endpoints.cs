@@ -790,14 +790,16 @@ namespace GameServer
 			}
 			case "UserDetail": {
 				Account o = ByUser(L(f, "user_id"), I(f, "is_npc") != 0) ?? a;
-				// the status of the equipment sheet in use (as the battle's, ActionEquip), its weapon, armour and helm cards; the login time in ms
+				// the status of the equipment sheet in use (as the battle's, ActionEquip), its weapon, armour, helm, amulet and ring cards
+				// (CardData.TYPE 0 to 4); the login time in ms
 				JsonNode st = ActionEquip(o);
 				List<JsonObject> eq = SheetCards(o);
 				Func<int, JsonNode> card = t => Clone(eq.FirstOrDefault(c => (int)c["type"] == t));
 				int atk = (int)(double)st["atk"], matk = (int)(double)st["matk"], def = (int)(double)st["def"], mdef = (int)(double)st["mdef"];
 				return new JsonObject { ["id"] = o.UserId, ["actorId"] = (int)o.CurrentActor, ["level"] = o.Level, ["message"] = o.Comment, ["searchId"] = npcs.ContainsValue(o) ? -1 : o.UserId, ["lastLoginTime"] = NowMs(), ["actorName"] = o.Name,
 					["baseHp"] = (int)st["hp"], ["actorPhysicAtk"] = atk, ["actorMagicAtk"] = matk, ["actorPhysicDef"] = def, ["actorMagicDef"] = mdef, ["actorScore"] = atk + matk + def + mdef,
-					["actorStat"] = o == a ? 5 : npcs.ContainsValue(o) ? 4 : FriendStat(a, o), ["weapon"] = card(0) ?? new JsonObject(), ["armor_body"] = card(1), ["armor_head"] = card(2) };
+					["actorStat"] = o == a ? 5 : npcs.ContainsValue(o) ? 4 : FriendStat(a, o), ["weapon"] = card(0) ?? new JsonObject(), ["armor_body"] = card(1), ["armor_head"] = card(2),
+					["necklace"] = card(3), ["ring"] = card(4) };
 			}
 			}
 			return null;
