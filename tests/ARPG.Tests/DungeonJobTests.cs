@@ -280,10 +280,14 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => map.m_ghostSel.gameObject.activeSelf && (ghostRow = map.m_ghostSel.GetComponentsInChildren<EventListener>()
 				.FirstOrDefault(l => l.gameObject.activeInHierarchy && l.mObj != null && l.mObj.GetType().Name == "FrndListDataObj")) != null), "no helper rows");
 			EngineHost.RunFrames(5);
-			// deciding with no helper picked is refused (a notice): the pick stays open
+			// deciding with no helper picked is refused (a notice, which switches the pick's buttons off till its OK): the pick stays open
 			UICamera.Click(map.m_ghostSel.transform.Find("BtnDecide").gameObject);
 			EngineHost.RunFrames(10);
 			Assert.Equal("GHOST_CALL", Step(map).ToString());
+			Assert.Equal("Choose one helper.", MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
+			UICamera.Click(GameObject.Find("UI Root (2D)/Camera/SystemPanel/MenuCommonWindow/BtnCenter"));
+			EngineHost.RunFrames(5);
+			Assert.False(MonoSingleton<CommonWindow>.GetInstance().GetActive(), "the notice stays up");
 			UICamera.Click(ghostRow.gameObject);
 			Assert.True(PlayerStart.RunUntil(() => map.m_ghostSel.selectFriendLen == 1), "helper not picked");
 			UICamera.Click(map.m_ghostSel.transform.Find("BtnDecide").gameObject);
