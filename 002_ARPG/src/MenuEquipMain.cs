@@ -43,8 +43,7 @@ public class MenuEquipMain : MonoBhvEx
 	private void OnEnable()
 	{
 		mMachineState = MachineState.Activated;
-		mViewSub = false;
-		if (mMenuBg != null) mMenuBg.OpenBtnReturn(false);
+		ViewStart();
 		ShowSlots();
 	}
 
@@ -199,11 +198,28 @@ public class MenuEquipMain : MonoBhvEx
 	public void ViewStartByItemChange() { ViewStart(); }
 	public void ViewStartByRecommen() { ViewStart(); }
 
+	/// <summary>
+	/// Opening the screen and closing a picker or window over it (each closes its own view with DisableTillNextView, the arms
+	/// picker's holding the return button too) start the screen's own gamepad view: its slots, the recommendation and the return
+	/// button. The view is built once and restarted on later calls.
+	/// </summary>
 	private void ViewStart()
 	{
 		mViewSub = false;
 		mReturnBtnOpen = true;
 		if (mMenuBg != null) mMenuBg.OpenBtnReturn(false);
+		KeyboardGamepad.ViewIds vid = KeyboardGamepad.ViewIds.MY_ROOM_EQ_START;
+		if (!KeyboardGamepad.ViewExist(vid))
+		{
+			List<Collider> cols = new List<Collider>();
+			foreach (string slot in SLOT_NAMES) cols.Add(transform.BrutalFind("Slots/" + slot, true).collider);
+			cols.Add(transform.BrutalFind("Slots/Item", true).collider);
+			cols.Add(transform.BrutalFind("BtnRecommend", true).collider);
+			cols.Add(GameObject.Find("MenuPanel").BrutalFind("MenuBg/BtnReturnFrame/ReturnBtn", true).collider);
+			KeyboardGamepad.StartAView(vid, cols.ToArray(), true, false);
+		}
+		else
+			KeyboardGamepad.RestartExistView(vid);
 	}
 
 	/// <summary>Sends the edited set when something changed; true lets the caller leave.</summary>
