@@ -40,7 +40,14 @@ namespace ARPG.Tests
 			});
 		}
 
-		static void Tab(int i) { UICamera.Click(GameObject.Find(Gacha + "GachaTop_New/CmnBase/TabList").transform.GetChild(i + 1).gameObject); EngineHost.RunFrames(3); }
+		// Taps a tab. Its switch holds the screen's buttons off for half a second (MenuGachaMain.TabClickedCb), so the next tap waits
+		// until the tab takes taps again, as a player's tap on the draw button before then reaches nothing.
+		static void Tab(int i)
+		{
+			GameObject tab = GameObject.Find(Gacha + "GachaTop_New/CmnBase/TabList").transform.GetChild(i + 1).gameObject;
+			UICamera.Click(tab); EngineHost.RunFrames(3);
+			Assert.True(PlayerStart.RunUntil(() => tab.collider.enabled), "tabs still off");
+		}
 
 		// Taps the shown banner's draw button, confirms, and waits until the result window is up; taps it away.
 		static void Draw()
