@@ -288,6 +288,16 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("UI Root (2D)/Camera/SystemPanel/MenuCommonWindow/BtnCenter"));
 			EngineHost.RunFrames(5);
 			Assert.False(MonoSingleton<CommonWindow>.GetInstance().GetActive(), "the notice stays up");
+			// J23: a helper's detail button shows its profile with the ring it wears (Bren's Silver Ring); closed, the pick goes on
+			Transform bren = map.m_ghostSel.GetComponentsInChildren<EventListener>().First(l => l.gameObject.activeInHierarchy
+				&& l.mObj is FriendGroupFriendSelect.FrndListDataObj && ((FriendGroupFriendSelect.FrndListDataObj)l.mObj).mFriendData.name == "Bren").transform;
+			UICamera.Click(bren.Find("DetailBtn").gameObject);
+			GameObject profile = null;
+			Assert.True(PlayerStart.RunUntil(() => (profile = GameObject.Find("UI Root (2D)/Camera/SystemPanel/MenuCommonUserStatus/Wrapper")) != null
+				&& profile.GetComponentsInChildren<UITexture>().Any(t => t.name == "RingIcon" && t.mainTexture != null && t.mainTexture.name == "card_s_390001")), "no ring shown");
+			EngineHost.RunFrames(20);
+			UICamera.Click(profile.transform.Find("CloseBtn").gameObject);
+			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<CommonUserStatus>.GetInstance().isActive), "profile still open");
 			UICamera.Click(ghostRow.gameObject);
 			Assert.True(PlayerStart.RunUntil(() => map.m_ghostSel.selectFriendLen == 1), "helper not picked");
 			UICamera.Click(map.m_ghostSel.transform.Find("BtnDecide").gameObject);
