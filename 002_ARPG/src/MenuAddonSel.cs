@@ -40,6 +40,19 @@ public class MenuAddonSel : MonoBhvEx
 		gameObject.SetActive(true);
 		m_btnDecide.gameObject.SetActive(matCard != null);
 		Singleton<LocalSaveData>.GetInstance().SetSeqTutFlag(GameData.SEQ_TUTORIAL_FLAG.SHOW_ADDON);
+		// The screen's gamepad view, built once and restarted later, as the train screen's: the card pick before it closed its own
+		// view, the return button with it.
+		KeyboardGamepad.ViewIds viewId = KeyboardGamepad.ViewIds.BLACKSMITH_ADDON_START;
+		if (!KeyboardGamepad.ViewExist(viewId))
+		{
+			KeyboardGamepad.StartAView(viewId, new Collider[] { mBlackSmith2HomeBtn.mGo.collider, transform.BrutalFind("BaseCard", true).collider,
+				transform.BrutalFind("MatCard", true).collider, m_btnDecide.gameObject.collider,
+				GameObject.Find("MenuPanel").BrutalFind("MenuBg/BtnReturnFrame/ReturnBtn", true).collider }, true, false);
+		}
+		else
+		{
+			KeyboardGamepad.RestartExistView(viewId);
+		}
 		mBlackSmith2HomeBtn.Show();
 		mTweenAlpha.Activate();
 	}

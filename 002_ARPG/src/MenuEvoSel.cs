@@ -72,6 +72,18 @@ public class MenuEvoSel : MonoBhvEx
 		// A card already at evoMax cannot evolve, so the decide button stays hidden.
 		m_btnDecide.gameObject.SetActive(cardData != null && cardData.evo < cardData.evoMax);
 		Singleton<LocalSaveData>.GetInstance().SetSeqTutFlag(GameData.SEQ_TUTORIAL_FLAG.SHOW_EVO);
+		// The screen's gamepad view, built once and restarted later, as the train screen's: the card pick before it closed its own
+		// view, the return button with it.
+		KeyboardGamepad.ViewIds viewId = KeyboardGamepad.ViewIds.BLACKSMITH_EVO_START;
+		if (!KeyboardGamepad.ViewExist(viewId))
+		{
+			KeyboardGamepad.StartAView(viewId, new Collider[] { mBlackSmith2HomeBtn.mGo.collider, m_btnDecide.gameObject.collider,
+				GameObject.Find("MenuPanel").BrutalFind("MenuBg/BtnReturnFrame/ReturnBtn", true).collider }, true, false);
+		}
+		else
+		{
+			KeyboardGamepad.RestartExistView(viewId);
+		}
 		mBlackSmith2HomeBtn.Show();
 		mTweenAlpha.Activate();
 	}

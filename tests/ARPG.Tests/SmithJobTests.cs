@@ -92,7 +92,8 @@ namespace ARPG.Tests
 			Assert.True(Until(() => C().Step == MenuController.STEP.HOME_MAIN), "not home: " + C().Step);
 		}
 
-		// J8: evolve from the blacksmith menu: the screen shows the card's recipe (money, two Copper Ore), which raises its stage and
+		// J8: evolve from the blacksmith menu (the evolve screen's return button goes back to the card picker): the screen shows the
+		// card's recipe (money, two Copper Ore), which raises its stage and
 		// sets the next stage's stats. Evolving again without the ore is refused by the evolve screen itself, as the craft screen does:
 		// its "not enough materials" window, no order sent, and the screen stays until its home button.
 		[Fact]
@@ -108,9 +109,19 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_homeMain/SubMenuBsBase/BtnEvo");
 			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_INIT_CARD && C().Mode == MenuController.MODE.EVOLUTION && PlayerStart.Shown("MenuPanel/m_selBaseCard") && Us().cardStock != null), "no card picker: " + C().Step);
 			EngineHost.RunFrames(30);
-			Click(Picker + Us().cardStock.FindIndex(c => c.id == id));
-			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_EVO && PlayerStart.Shown("MenuPanel/m_evoSel/MenuBtnDecide")), "no evolve screen: " + C().Step);
-			EngineHost.RunFrames(30);
+			// the card picked, the evolve screen's return button goes back to the picker; the card is picked again
+			for (int pick = 0; pick < 2; pick++)
+			{
+				if (pick > 0)
+				{
+					Click("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
+					Assert.True(Until(() => C().Step == MenuController.STEP.SEL_CARD && PlayerStart.Shown("MenuPanel/m_selBaseCard")), "not returned: " + C().Step);
+					EngineHost.RunFrames(30);
+				}
+				Click(Picker + Us().cardStock.FindIndex(c => c.id == id));
+				Assert.True(Until(() => C().Step == MenuController.STEP.SEL_EVO && PlayerStart.Shown("MenuPanel/m_evoSel/MenuBtnDecide")), "no evolve screen: " + C().Step);
+				EngineHost.RunFrames(30);
+			}
 			// The screen shows the card, its stage, the recipe's cost and its material as held / needed.
 			Func<string, string> label = p => GameObject.Find("MenuPanel/m_evoSel/EvoInfo/" + p).GetComponent<UILabel>().text;
 			Assert.Equal(new[] { "Bronze Blade", "0/2", "100", "Copper Ore 2/2" }, new[] { label("Name"), label("Evo"), label("Price"), label("Mats") });
@@ -146,7 +157,7 @@ namespace ARPG.Tests
 
 		// J8: add-on from the blacksmith menu: target card (the starting sword), then the material slot; a material with no add-on
 		// is refused with its reason, one with an add-on is taken; a slot on each card and decide move the add-on for its switch
-		// price and use the material up.
+		// price and use the material up; the return button then goes back to the card picker.
 		[Fact]
 		public void J08_AddonMovesTheMaterialsAddonToTheCard()
 		{
@@ -194,6 +205,10 @@ namespace ARPG.Tests
 			Assert.Equal(CardData.ADDON.PhysicAtk, Us().cardStock.First(c => c.id == baseId).addon[0].type);
 			Assert.DoesNotContain(Us().cardStock, c => c.id == matId);
 			Assert.Equal(start.Account().Money, Us().playerState.money);
+			// the return button leaves the add-on screen for the card picker
+			EngineHost.RunFrames(30);
+			Click("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
+			Assert.True(Until(() => C().Step == MenuController.STEP.SEL_CARD), "not returned: " + C().Step);
 		}
 
 		// J9: the pharmacy from home: a potion is started from its materials and money, cancelled, started again, finished at
