@@ -47,6 +47,30 @@ public class MenuMsgSetting : MonoBhvEx
 		}
 		mIsLoaded = true;
 		mMachineState = MachineState.Activated;
+		ViewStart();
+	}
+
+	/// <summary>
+	/// The screen's gamepad view once its lists are shown, built once and restarted later (as the other menu screens'): the
+	/// phrase and auto-word fields, the switches and the return button.
+	/// </summary>
+	private void ViewStart()
+	{
+		KeyboardGamepad.ViewIds vid = KeyboardGamepad.ViewIds.MENU_MSG_SETTING;
+		if (KeyboardGamepad.ViewExist(vid))
+		{
+			KeyboardGamepad.RestartExistView(vid);
+			return;
+		}
+		List<Collider> cols = new List<Collider>();
+		foreach (UIInput input in m_presetInputs) cols.Add(input.collider);
+		for (int i = 0; i < m_autoWordInputs.Length; i++)
+		{
+			cols.Add(m_autoWordInputs[i].collider);
+			cols.Add(m_autoWordToggles[i].collider);
+		}
+		cols.Add(GameObject.Find("MenuPanel").BrutalFind("MenuBg/BtnReturnFrame/ReturnBtn", true).collider);
+		KeyboardGamepad.StartAView(vid, cols.ToArray(), true, false);
 	}
 
 	public bool IsReturnable()

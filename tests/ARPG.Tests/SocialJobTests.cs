@@ -326,13 +326,19 @@ namespace ARPG.Tests
 		}
 
 		// J18: the settings show the account's phrases and auto-words (with their events and switches) from the stand-in; a phrase
-		// typed and an auto-word switched on are saved there when the panel is left with "back".
+		// typed and an auto-word switched on are saved there when the panel is left with "back" (after the equipment screen too).
 		[Fact]
 		public void MsgSettingShowsAndSavesPhrasesAndAutoWords()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			Account a = start.Account();
 			lock (start.server.Endpoints) { a.Presets = new[] { "", "Thanks!" }; a.AutoWords[6] = "Heal me"; a.AutoWordsOn.Add(6); }
+			// (the equipment screen seen first: its view, the return button in it, is switched off when it is left)
+			Click("MenuPanel/m_homeMain/Contents/Content" + (int)GameData.SEQ_TUTORIAL_CONTENT.EQUIP + "/Open/Btn");
+			Click("MenuPanel/m_homeMain/SubMenuHouseBase/BtnEquip");
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.EQUIP), "no equipment screen");
+			Click("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
+			Assert.True(MenuJobTests.AtHome(), "not home");
 			Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnMenu");
 			Click("MenuPanel/m_homeMain/SubMenuListBase/BtnMsgSetting");
 			MenuMsgSetting panel = MenuJobTests.Controller().m_menuMsgSetting;
