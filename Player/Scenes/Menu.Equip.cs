@@ -27,6 +27,11 @@ public static partial class SceneTable
 			Child(picker.gameObject, "CardListPos/CardList");
 			picker.gameObject.SetActive(false);
 		}
+		// Each picker's sort bar (the warehouse's too) opens the shared sort window; the list is sorted and filtered again when it closes.
+		foreach (MonoBehaviour picker in new MonoBehaviour[] { equip.m_selArms, equip.m_selItem })
+			EquipButton(Child(picker.gameObject, "CardSortFrame"), picker, "SetSortType");
+		foreach (MonoBehaviour overall in new MonoBehaviour[] { controller.m_warehouseMain.m_EquipmentOverall, controller.m_warehouseMain.m_ItemOverall })
+			EquipButton(Child(overall.gameObject, "SelectItem/CardSortFrame"), overall, "SetSortType");
 		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/OkBtn"), equip.m_selArms, "SelectCardCommit");
 		EquipButton(Child(equip.m_equipChange.gameObject, "EquipChangeFrame/CancelBtn"), equip.m_equipChange, "SetEnd");
 		// The recommendation: its button opens the window (hidden until then) and puts the return button away, as the window's

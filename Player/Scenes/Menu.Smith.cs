@@ -23,6 +23,8 @@ public static partial class SceneTable
 		// The sort window the card pickers share (MenuPanel/MenuSortCondition, found by name): its equipment and item roots.
 		MenuSortCondition sort = Child(home.transform.parent.gameObject, "MenuSortCondition", false).GetComponent<MenuSortCondition>();
 		WireFields(sort, sort.gameObject, new Dictionary<Type, Component>(), 0);
+		// the card picker's sort bar opens it
+		SmithButton(Child(controller.m_selBaseCard.gameObject, "CardSortFrame"), controller.m_selBaseCard, "SetSortType");
 		// Train: the navigator, the decide button; the result screen's five material pictures and its "tap the screen" to close.
 		MenuTrainSel train = controller.m_trainSel;
 		SmithChara(Child(train.gameObject, "MenuFactoryChara"));

@@ -119,6 +119,16 @@ namespace ARPG.Tests
 			Account acc = start.Account();
 			int money = acc.Money, size = acc.WareHouseSize;
 			Assert.Equal(acc.Cards.Keys.OrderBy(x => x), Field<List<CardDetail>>(view, "mFilteredDObjs").Where(d => d.mCardData != null).Select(d => d.mCardData.id).OrderBy(x => x));
+			// its sort bar opens the shared sort window; attack order picked there and the window closed, the list is sorted anew
+			Func<List<long>> order = () => Field<List<CardDetail>>(view, "mFilteredDObjs").Where(d => d.mCardData != null).Select(d => d.mCardData.id).ToList();
+			List<long> before = order();
+			const string Sort = "MenuPanel/MenuSortCondition/m_trEquipRoot/";
+			Click("MenuPanel/m_warehouseMain/m_EquipmentOverall/SelectItem/CardSortFrame");
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Sort + "CloseBtn")), "no sort window");
+			Click(Sort + "SortMethod/AtkBtn");
+			Click(Sort + "CloseBtn");
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown("MenuPanel/MenuSortCondition")), "sort window not closed");
+			Assert.NotEqual(before, order());
 			foreach (long id in new[] { a, b })
 			{
 				int row = Field<List<CardDetail>>(view, "mFilteredDObjs").FindIndex(d => d.mCardData != null && d.mCardData.id == id);
