@@ -288,13 +288,13 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find("UI Root (2D)/Camera/SystemPanel/MenuCommonWindow/BtnCenter"));
 			EngineHost.RunFrames(5);
 			Assert.False(MonoSingleton<CommonWindow>.GetInstance().GetActive(), "the notice stays up");
-			// J23: a helper's detail button shows its profile with the ring it wears (Bren's Silver Ring); closed, the pick goes on
+			// J23: a helper's detail button shows its profile with the ring and amulet it wears (Bren's Silver Ring, Jade Amulet); closed, the pick goes on
 			Transform bren = map.m_ghostSel.GetComponentsInChildren<EventListener>().First(l => l.gameObject.activeInHierarchy
 				&& l.mObj is FriendGroupFriendSelect.FrndListDataObj && ((FriendGroupFriendSelect.FrndListDataObj)l.mObj).mFriendData.name == "Bren").transform;
 			UICamera.Click(bren.Find("DetailBtn").gameObject);
 			GameObject profile = null;
 			Assert.True(PlayerStart.RunUntil(() => (profile = GameObject.Find("UI Root (2D)/Camera/SystemPanel/MenuCommonUserStatus/Wrapper")) != null
-				&& profile.GetComponentsInChildren<UITexture>().Any(t => t.name == "RingIcon" && t.mainTexture != null && t.mainTexture.name == "card_s_390001")), "no ring shown");
+				&& new[] { "RingIcon card_s_390001", "AmuletIcon card_s_380001" }.All(w => profile.GetComponentsInChildren<UITexture>().Any(t => t.mainTexture != null && t.name + " " + t.mainTexture.name == w))), "no ring or amulet shown");
 			EngineHost.RunFrames(20);
 			UICamera.Click(profile.transform.Find("CloseBtn").gameObject);
 			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<CommonUserStatus>.GetInstance().isActive), "profile still open");
