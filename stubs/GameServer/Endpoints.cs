@@ -189,8 +189,11 @@ namespace GameServer
 		{
 			return new JsonObject { ["id"] = a.UserId, ["actor_score"] = Score(a), ["name"] = a.Name, ["level"] = a.Level, ["message"] = a.Comment, ["stat"] = stat, ["time"] = NowMs(),
 				// its icon: the weapon worn (PlayerData's own icon is its weapon's card)
-				["icon_stdid"] = SheetCards(a).Where(c => (int)c["type"] == 0).Select(c => (int)c["std_id"]).FirstOrDefault() };
+				["icon_stdid"] = WeaponIcon(a) };
 		}
+
+		// A player's icon: the std_id of the first weapon card of the sheet in use (0 without one).
+		int WeaponIcon(Account u) { return SheetCards(u).Where(c => (int)c["type"] == 0).Select(c => (int)c["std_id"]).FirstOrDefault(); }
 
 		// The strength shown for a player as the client counts its own (UserStatus): attack, magic attack, defence and magic defence of the equipment in use.
 		int Score(Account u) { JsonNode st = ActionEquip(u); return (int)((double)st["atk"] + (double)st["matk"] + (double)st["def"] + (double)st["mdef"]); }
@@ -434,7 +437,8 @@ namespace GameServer
 					}
 					a.EquipSets[0]["sheet"] = sheets;
 				}
-				a.EquipSets[0]["now"] = I(f, "sid");
+				// kept as the client keeps it on success (actorEquiped.sid = the set sent), which picks its sheet by sid
+				a.EquipSets[0]["sid"] = I(f, "sid"); a.EquipSets[0]["now"] = I(f, "sid");
 				return null;
 			}
 			// request_id (ExtendLimitRequest.RequestID): 2 the equipment box, 3 the friend slots, by sv_def's step up to its max; consume_type =
@@ -599,7 +603,7 @@ namespace GameServer
 			case "ChatExit": { JsonObject r = Room(L(f, "thread_id")); JsonNode me = r["members"].AsArray().FirstOrDefault(m => (int)m == a.UserId); if (me != null) r["members"].AsArray().Remove(me); return new JsonObject { ["is_success"] = 1 }; }
 			case "Chat": {
 				JsonObject r = Room(L(f, "thread_id"));
-				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = NowMs() }); }
+				if (S(f, "message").Length > 0) { r["messages"].AsArray().Add(new JsonObject { ["user_id"] = a.UserId, ["playerName"] = a.Name, ["comment"] = S(f, "message"), ["time"] = NowMs(), ["cardStdId"] = WeaponIcon(a) }); }
 				return new JsonObject { ["chat_record_list"] = Arr(r["messages"].AsArray().Where(m => (long)m["time"] >= L(f, "time")).Select(m => { JsonObject o = (JsonObject)Clone(m); o["isMine"] = (int)m["user_id"] == a.UserId ? 1 : 0; return (JsonNode)o; })) };
 			}
 			case "ChatNewMessage": {
@@ -726,7 +730,7 @@ namespace GameServer
 			// (the tier just above the player's, the top one for the first, the last for a player without points) and all tiers.
 			case "EventRankingData": { JsonObject e = Event(0); return new JsonObject { ["event_data"] = new JsonObject(new[] { "event_id", "event_std_id", "open_date", "close_date", "start_time", "end_time", "dist_time", "event_icon" }.Select(k => KeyValuePair.Create(k, Clone(e[k])))) }; }
 			case "EventRankingList": { JsonObject e = Event(I(f, "event_id")); return new JsonObject { ["rank_list"] = Arr(Ranking(e).Skip(I(f, "offset")).Take(I(f, "count")).Select(r => (JsonNode)new JsonObject { ["ranking"] = r.Item1, ["uid"] = r.Item2.UserId, ["name"] = r.Item2.Name, ["point"] = r.Item3,
-				["icon"] = SheetCards(r.Item2).Where(c => (int)c["type"] == 0).Select(c => (int)c["std_id"]).FirstOrDefault() })) }; }
+				["icon"] = WeaponIcon(r.Item2) })) }; }
 			case "EventRankingUserData": {
 				JsonObject e = Event(I(f, "event_id")); Account u = ByUser(L(f, "user_id")) ?? a;
 				var me = Ranking(e).FirstOrDefault(r => r.Item2 == u);

@@ -240,6 +240,8 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(Idle));
 			Account acc = start.Account();
 			Assert.Equal(1, (int)acc.EquipSets[0]["now"]);
+			Reload();   // read back from the server (as at the next start), the set in use is still the second
+			Assert.Equal(1, us.actorEquiped.sid);
 			// a new sword, which the picker lists once told of new cards (as the Menu tells it when cards come: UpdateCardListBroadcasting)
 			List<long> first = SheetCards(0).Where(x => x != 0).ToList(), third = SheetCards(2).Where(x => x != 0).ToList();
 			OpenHouse("BtnEquip", MenuController.STEP.EQUIP, () => { GiveCard(300002); MenuJobTests.Controller().m_equipMain.InitAndResetSelection(); });
