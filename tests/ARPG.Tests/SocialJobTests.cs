@@ -249,6 +249,8 @@ namespace ARPG.Tests
 			Func<string, bool> shown = text => PlayerStart.RunUntil(() => GameObject.Find(Chat + "MsgScroller").GetComponentsInChildren<UILabel>()
 				.Any(l => l.gameObject.activeInHierarchy && l.text.Contains(text)));
 			Assert.True(shown("hello from Carol"), "no message from Carol");
+			// its poster's icon: her weapon's card (the starting sword)
+			Assert.Equal("card_s_300001", GameObject.Find(Chat + "MsgScroller").GetComponentsInChildren<UITexture>().Single(t => t.name == "IconS").mainTexture?.name);
 			Call("Chat", carol, "thread_id", room.ToString(), "message", "still there?", "time", "0");
 			Assert.True(shown("still there?"), "the open room not refreshed");
 			// the header's tabs are switched off in the room (its gamepad view): a tap on one changes nothing
@@ -304,7 +306,8 @@ namespace ARPG.Tests
 
 		static FriendController Friends() { return UnityEngine.Object.FindObjectOfType<FriendController>(); }
 
-		// J25/J26: the home's friend button opens the friend list; its group chat tab shows the rooms; "back" goes home.
+		// J25/J26: the home's friend button opens the friend list; its group chat tab shows the rooms; "back" goes home. The home's
+		// group chat banner opens the rooms straight away.
 		[Fact]
 		public void HomeFriendButtonOpensFriendsAndGroupChatThenBack()
 		{
@@ -312,7 +315,17 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_homeMain/RightAnchor/FunctionBtnBase/BtnFriend");
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Friend" && Friends() != null && Friends().step == FriendController.STEP.FRIENDLIST), "no friend list: " + Application.loadedLevelName);
 			Click("FriendPanel/FriendBg/Head/GroupChatBtn");
-			Assert.True(PlayerStart.RunUntil(() => Friends().step == FriendController.STEP.GROUPCHAT_GROUP), "no group chat page: " + Friends().step);
+			BackHomeFromGroupChat();
+			MenuHomeBannerCursor banner = null;
+			Assert.True(PlayerStart.RunUntil(() => (banner = GameObject.Find("MenuPanel/m_homeMain/m_btnBannerAnim/MenuHomeBanner/ScrollView").GetComponentsInChildren<MenuHomeBannerCursor>()
+				.FirstOrDefault(c => c.m_tex.gameObject.activeSelf && c.m_tex.mainTexture.name == "banner_group_chat")) != null), "no group chat banner");
+			UICamera.Click(banner.gameObject);
+			BackHomeFromGroupChat();
+		}
+
+		static void BackHomeFromGroupChat()
+		{
+			Assert.True(PlayerStart.RunUntil(() => Friends() != null && Friends().step == FriendController.STEP.GROUPCHAT_GROUP), "no group chat page: " + Application.loadedLevelName);
 			// "back" is taken only once the page has finished opening; until the scene changes the player taps it again
 			GameObject back = GameObject.Find("FriendPanel/FriendBg/BtnReturnFrame/ReturnBtn");
 			int frame = 0;
