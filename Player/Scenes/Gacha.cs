@@ -42,11 +42,8 @@ public static partial class SceneTable
 		foreach (Type t in new[] { typeof(MenuHomeMain), typeof(MenuFactoryItemList), typeof(MenuSelBaseCard), typeof(MenuTrainSel), typeof(MenuAddonSel) }) noMenu[t] = null;
 		WireFields(main, mainGo, noMenu, 0);
 		main.m_goConnectGuard.SetActive(false);
-		MenuCommonTutorial tut = main.m_tutorial;
-		WireFields(tut, tut.gameObject, noMenu, 1);
-		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })
-			tut.m_anim.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
-		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
+		TutorialWindow(main.m_tutorial);
+		WireFields(main.m_tutorial, main.m_tutorial.gameObject, noMenu, 1);
 		GameObject top = Child(mainGo, "GachaTop_New");
 		top.AddComponent<UIPanel>();
 		Child(top, "CmnBase/TabList").AddComponent<UIScrollView>();

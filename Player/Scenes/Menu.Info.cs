@@ -32,13 +32,14 @@ public static partial class SceneTable
 		// The local notification object (kept across scenes once made) that schedules notifications when the app leaves the foreground.
 		if (GameObject.Find("LocalNotification") == null) new GameObject("LocalNotification").AddComponent<CommonLocalNotification>();
 		// Sound settings: the three sliders (each with its value label, which a change of the slider writes), the close button. A
-		// slider's own value in the scene is 0, so the saved volume that the panel puts in when it opens shows in the label.
+		// slider's own value in the scene is 0, which its label shows; the panel puts the saved volume in when it opens.
 		MenuHomeSoundSetting sound = home.SubMenuSoundSettingBase.GetComponent<MenuHomeSoundSetting>();
 		foreach (string s in new[] { "SliderBGM", "SliderSE", "SliderVOICE" })
 		{
 			GameObject go = Child(home.SubMenuSoundSettingBase, s);
 			SliderIntValue value = go.GetComponent<SliderIntValue>();
 			value.label = Child(go, "Value").GetComponent<UILabel>();
+			value.label.text = "0";
 			UISlider slider = go.GetComponent<UISlider>();
 			slider.foregroundWidget = Child(go, "Foreground").GetComponent<UISprite>();
 			slider.value = 0f;

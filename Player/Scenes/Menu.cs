@@ -101,11 +101,8 @@ public static partial class SceneTable
 		controller.m_menuMission.m_info.m_goClear.AddComponent<Animation>().clip = new AnimationClip { name = "MissionClear", length = 0.5f };
 		// Its button: OK / complete (a cleared mission's first tap stamps it, the next closes it).
 		controller.m_menuMission.m_info.m_goBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(controller.m_menuMission.m_info, "BtnClose"));
-		// The tutorial window (shared by the panels): its open/close animations and its OK button.
-		MenuCommonTutorial tut = controller.m_tutorial;
-		foreach (string clip in new[] { "ActTutorialOpen", "ActTutorialReopen", "ActTutorialClose" })
-			tut.m_anim.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
-		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
+		// The tutorial window (shared by the panels).
+		TutorialWindow(controller.m_tutorial);
 		// Each area's panels and home buttons, in its own file (Player/Scenes/Menu.<Area>.cs).
 		MenuSmith(controller); MenuEquip(controller); MenuShop(controller); MenuInfo(controller); MenuSocial(controller); MenuAccount(controller); MenuDungeon(controller);
 	}
@@ -118,10 +115,33 @@ public static partial class SceneTable
 	static partial void MenuAccount(MenuController controller);
 	static partial void MenuDungeon(MenuController controller);
 
-	// A screen's co-op call popup (MenuHomeCall, opened by the home info strip when a call comes): its parts, and its OK and
-	// refuse buttons.
+	// A tutorial window (MenuCommonTutorial): the animation is the window's own; the window stays at scale zero (as the code sets it
+	// when it opens one) until the open clip grows it to full size, and the close clip shrinks it away; and its OK button.
+	static void TutorialWindow(MenuCommonTutorial tut)
+	{
+		tut.m_anim = Child(tut.gameObject, "TutorialWindow").GetComponent<Animation>();
+		tut.m_anim.transform.localScale = Vector3.zero;
+		tut.m_anim.AddClip(ScaleClip("ActTutorialOpen", "", 0f, 1f), "ActTutorialOpen");
+		tut.m_anim.AddClip(new AnimationClip { name = "ActTutorialReopen", length = 0.3f }, "ActTutorialReopen");
+		tut.m_anim.AddClip(ScaleClip("ActTutorialClose", "", 1f, 0f), "ActTutorialClose");
+		Child(tut.gameObject, "TutorialWindow/Bg/BtnFrame").GetComponent<UIButton>().onClick.Add(new EventDelegate(tut, "Click"));
+	}
+
+	// A clip of 0.3 s that scales the object at path (under the animated one) from one size to another.
+	static AnimationClip ScaleClip(string name, string path, float from, float to)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = 0.3f };
+		foreach (string axis in new[] { "x", "y" }) clip.SetCurve(path, typeof(Transform), "localScale." + axis, AnimationCurve.Linear(0f, from, 0.3f, to));
+		return clip;
+	}
+
+	// A screen's co-op call popup (MenuHomeCall, opened by the home info strip when a call comes): its parts, its window's open and
+	// close clips (the code sets the window flat first), and its OK and refuse buttons.
 	static void HomeCall(MenuHomeCall call)
 	{
+		call.m_windowAnim = call.gameObject.GetComponent<Animation>() ?? call.gameObject.AddComponent<Animation>();
+		call.m_windowAnim.AddClip(ScaleClip("MenuHomeCallOpen", "Window", 0f, 1f), "MenuHomeCallOpen");
+		call.m_windowAnim.AddClip(ScaleClip("MenuHomeCallClose", "Window", 1f, 0f), "MenuHomeCallClose");
 		WireFields(call, call.gameObject, new Dictionary<Type, Component>(), 0);
 		EqSetArrows(Child(call.gameObject, "EqSetSwitch", false));
 		Child(call.gameObject, "Window/BtnOk").GetComponent<UIButton>().onClick.Add(new EventDelegate(call, "OnClickOk"));

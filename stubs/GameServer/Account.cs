@@ -30,6 +30,7 @@ namespace GameServer
 		public SortedSet<(int, int)> TutorialFlags = new SortedSet<(int, int)>();
 		public Dictionary<int, JsonObject> Craft = new Dictionary<int, JsonObject>();
 		public Dictionary<int, int> DungeonClears = new Dictionary<int, int>();
+		public Dictionary<int, int> DungeonPoints = new Dictionary<int, int>();   // each dungeon's completion points
 		public int CurrentDungeon;
 		public long MatchingRoom;
 		public Dictionary<int, int> Options = new Dictionary<int, int>();

@@ -74,7 +74,10 @@ namespace GameServer
 		static string S(Dictionary<string, string> f, string k) { string v; return f.TryGetValue(k, out v) ? v : ""; }
 		static long L(Dictionary<string, string> f, string k) { long v; return long.TryParse(S(f, k), out v) ? v : 0; }
 		static int I(Dictionary<string, string> f, string k) { return (int)L(f, k); }
-		static List<long> Ls(Dictionary<string, string> f, string k) { return S(f, k).Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
+		// the mark between the values of a repeated form field (ASCII's unit separator, which no text typed in the game holds); a number
+		// list may also come as one field "1,2"
+		public const char Repeated = '\u001f';
+		static List<long> Ls(Dictionary<string, string> f, string k) { return S(f, k).Split(new[] { ',', Repeated }, StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList(); }
 		static JsonNode Clone(JsonNode n) { return n == null ? null : JsonNode.Parse(n.ToJsonString()); }
 		static JsonArray Arr(IEnumerable<JsonNode> e) { JsonArray a = new JsonArray(); foreach (JsonNode n in e) a.Add(n); return a; }
 		// An actor's equipment sets: the three sheets that the set switch (UserStatus.SwitchToNextEqSet) cycles through and the title
@@ -123,6 +126,14 @@ namespace GameServer
 		{
 			JsonObject m = ItemMaster(std);
 			return new JsonObject { ["type"] = 1, ["name"] = m == null ? "" : (string)m["name"], ["std_id"] = std, ["num"] = num, ["item"] = ItemData(std, num) };
+		}
+
+		// a card (one) or an item into the stock, and its reward as the client reads it
+		JsonObject Grant(Account a, int std, int num)
+		{
+			if (CardMaster(std) == null) { GiveItem(a, std, num); return ItemReward(std, num); }
+			JsonObject c = AddCard(a, std);
+			return new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = std, ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) };
 		}
 
 		void GiveItem(Account a, int std, int num)
@@ -504,9 +515,7 @@ namespace GameServer
 				int pay = (int)gd["pay_std_id"], price = (int)gd["pay_num"];
 				if (pay == 10000) Pay(a, "money", price); else if (pay == 10001) Pay(a, "cp", price); else if (pay == 10003) Pay(a, "gacha_point", price);
 				else { if (Has(a, pay) < price) throw new GameError(60904, "You do not have enough to exchange."); a.Items[pay] -= price; }
-				JsonObject rw;
-				if (CardMaster((int)gd["item_std_id"]) != null) { JsonObject c = AddCard(a, (int)gd["item_std_id"]); rw = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = (int)c["std_id"], ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) }; }
-				else { GiveItem(a, (int)gd["item_std_id"], (int)gd["item_num"]); rw = ItemReward((int)gd["item_std_id"], (int)gd["item_num"]); }
+				JsonObject rw = Grant(a, (int)gd["item_std_id"], (int)gd["item_num"]);
 				trades[a.Id + ":" + uid] = traded + 1;
 				return new JsonObject { ["reward_data_list"] = new JsonArray(rw) };
 			}
@@ -537,9 +546,7 @@ namespace GameServer
 				int num = (int)(fac["create_num"] ?? 0), std = (int)(fac["std_id"] ?? 0);
 				if (num == 0) throw new GameError(804, "Nothing has been made.");
 				if ((long)fac["create_end_time"] > NowMs()) throw new GameError(805, "It is not finished yet.");
-				JsonObject rw;
-				if (CardMaster(std) != null) { JsonObject c = AddCard(a, std); rw = new JsonObject { ["type"] = 0, ["name"] = (string)c["name"], ["std_id"] = std, ["num"] = 1, ["card_list"] = new JsonArray(Clone(c)) }; }
-				else { GiveItem(a, std, num); rw = ItemReward(std, num); }
+				JsonObject rw = Grant(a, std, num);
 				fac["create_num"] = 0; fac["std_id"] = 0; fac["create_name"] = ""; fac["create_end_time"] = 0;
 				return new JsonObject { ["dat"] = new JsonObject { ["factory"] = Clone(fac), ["reward"] = rw } };
 			}
@@ -626,7 +633,9 @@ namespace GameServer
 			}
 			case "QuestEnd": {
 				JsonObject d = Dungeons().FirstOrDefault(x => (int)x["dungeon_id"] == (I(f, "dungeon_uid") != 0 ? I(f, "dungeon_uid") : a.CurrentDungeon));
-				int before = a.Money, money = 0, exp = 0;
+				int before = a.Money, money = 0, exp = 0, hunt = 0, huntBefore = 0;
+				if (d != null) a.DungeonPoints.TryGetValue((int)d["dungeon_id"], out huntBefore);
+				int huntAfter = huntBefore;
 				JsonArray boxes = new JsonArray();
 				// quest_clear is the result code: 1 cleared; 2 retired, 3 failed, 4 time over grant nothing
 				if (d != null && I(f, "quest_clear") == 1) {
@@ -645,6 +654,16 @@ namespace GameServer
 					lockedBoxes[a.UserId] = d["locked"] == null ? new List<int>() : d["locked"].AsArray().Select(x => (int)x).ToList();
 					foreach (int l in lockedBoxes[a.UserId])
 						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 1, ["sp_icon"] = 0, ["sp_title"] = "Locked box", ["reward_base"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 1 } });
+					// the dungeon's completion: the clear adds 25 points and each enemy the player killed (kill) 25 more, up to comp_max; each
+					// prize whose mark (comp_open1, comp_max) the points first reach goes into the stock and comes as a reward box of kind 1 or 2
+					// (COMP1, COMP2), its icon its box type's (sp_icon -1: no special icon)
+					hunt = 25 + 25 * I(f, "kill");
+					a.DungeonPoints[(int)d["dungeon_id"]] = huntAfter = Math.Min(huntBefore + hunt, (int)d["comp_max"]);
+					for (int k = 1; k <= 2; k++) {
+						int mark = (int)d[k == 1 ? "comp_open1" : "comp_max"];
+						if (huntBefore < mark && mark <= huntAfter)
+							boxes.Add(new JsonObject { ["kind"] = k, ["tbox_type"] = (int)d["comp" + k + "_box_type"], ["is_locked"] = 0, ["sp_icon"] = -1, ["sp_title"] = "", ["reward_base"] = Grant(a, (int)d["comp" + k + "_prize_id"], (int)d["comp" + k + "_prize_num"]) });
+					}
 				}
 				// the items used in the run (item_list, one entry a use) leave the stock, whatever the result
 				foreach (long used in Ls(f, "item_list")) UseItem(a, (int)used);
@@ -659,7 +678,8 @@ namespace GameServer
 				// a level-up fills the stamina to the new rank's maximum (the result's level-up text says so)
 				if (a.Level > level) { a.Stp = Math.Max(a.Stp, (int)baseData["player_rank_list"].AsArray().Last(r => (int)r["rank"] <= a.Level)["stp"]); a.StpTime = Now(); }
 				return new JsonObject { ["end_data"] = new JsonObject { ["reward_box_list"] = boxes, ["add_player_exp"] = exp, ["before_money"] = before, ["after_money"] = a.Money, ["clear_bonus"] = money, ["state"] = State(a), ["state_money"] = a.Money, ["state_gacha_point"] = a.GachaPoint,
-					["player_before_exp_per"] = gaugeBefore, ["player_after_exp_per"] = LevelGauge(a, out rest), ["rest_player_exp"] = rest, ["bonus"] = null } };
+					["player_before_exp_per"] = gaugeBefore, ["player_after_exp_per"] = LevelGauge(a, out rest), ["rest_player_exp"] = rest, ["bonus"] = null,
+					["hunt_point"] = hunt, ["before_hunt"] = huntBefore, ["after_hunt"] = huntAfter } };
 			}
 			// the first locked box of the last cleared run, opened with CP (consume_type 0, the box key's CP price), a box key (1), or by force
 			// (2: free, but the lock holds one time in two and the box is lost); cost_item_id/cost_value: what was spent and how much is left
@@ -749,7 +769,7 @@ namespace GameServer
 			// the 12 chat phrases by id (the client's 2 x 6 grid, "" where unset); an edit sets the phrase of each id sent
 			case "PresetList": return new JsonObject { ["datas"] = Arr(Enumerable.Range(0, 12).Select(i => (JsonNode)(i < a.Presets.Length ? a.Presets[i] ?? "" : ""))) };
 			case "PresetEdit": {
-				List<long> ids = Ls(f, "ids"); string[] m = S(f, "messages").Split(',');
+				List<long> ids = Ls(f, "ids"); string[] m = S(f, "messages").Split(Repeated);
 				if (a.Presets.Length < 12) Array.Resize(ref a.Presets, 12);
 				for (int i = 0; i < ids.Count && i < m.Length; i++) a.Presets[ids[i]] = m[i];
 				return null;
@@ -770,7 +790,7 @@ namespace GameServer
 				return new JsonObject { ["adv_data_list"] = Arr((st == null ? new JsonArray() : st["rows"].AsArray()).Select(r => { JsonObject o = (JsonObject)Clone(r); o["dungeon_id"] = I(f, "dungeon_id"); o["type"] = I(f, "type"); return (JsonNode)o; })) };
 			}
 			case "AutowordsEdit": {
-				List<long> ids = Ls(f, "ids"), on = Ls(f, "states"); string[] m = S(f, "messages").Split(',');
+				List<long> ids = Ls(f, "ids"), on = Ls(f, "states"); string[] m = S(f, "messages").Split(Repeated);
 				for (int i = 0; i < ids.Count; i++) { a.AutoWords[ids[i]] = m[i]; if (on[i] != 0) a.AutoWordsOn.Add((int)ids[i]); else a.AutoWordsOn.Remove((int)ids[i]); }
 				return null;
 			}
@@ -990,6 +1010,7 @@ namespace GameServer
 		{
 			JsonObject o = (JsonObject)Clone(d); o.Remove("clear_money"); o.Remove("clear_exp"); o.Remove("drop"); o.Remove("stages");
 			int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); o["nb_clear"] = c;
+			a.DungeonPoints.TryGetValue((int)d["dungeon_id"], out c); o["comp_num"] = c;   // the completion points so far
 			o["view_stage"] = d["stages"].AsArray().Count.ToString(); // the stage count shown (the detail, the battle's "stage/count")
 			return o;
 		}

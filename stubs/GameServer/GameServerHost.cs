@@ -153,8 +153,8 @@ namespace GameServer
 				string k = eq < 0 ? part : part.Substring(0, eq);
 				string v = eq < 0 ? "" : part.Substring(eq + 1);
 				k = WebUtility.UrlDecode(k); v = WebUtility.UrlDecode(v);
-				// A repeated field (an array sent as name=a&name=b) is kept as "a,b".
-				d[k] = d.ContainsKey(k) ? d[k] + "," + v : v;
+				// A repeated field (an array sent as name=a&name=b) keeps each value whole, joined by Endpoints.Repeated.
+				d[k] = d.ContainsKey(k) ? d[k] + Endpoints.Repeated + v : v;
 			}
 			return d;
 		}

@@ -79,9 +79,11 @@ public class UICamera : MonoBehaviour
 		currentTouch = prev;
 	}
 
-	// As NGUI's ray-cast hits only enabled colliders, a tap passes an object whose colliders are all switched off (to fallThrough).
+	// As NGUI's ray-cast hits only enabled colliders of some size, a tap passes an object whose colliders are all switched off, or that
+	// is at scale zero in itself or a parent (a window still opening), to fallThrough.
 	static bool Reachable(GameObject go)
 	{
+		for (Transform t = go.transform; t != null; t = t.parent) if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
 		Collider[] cols = go.GetComponents<Collider>();
 		return cols.Length == 0 || System.Array.Exists(cols, c => c.enabled);
 	}

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animation (Unity 4 legacy animation, not available here): keeps its clips and their play states
-// (time, speed, playing, queued plays) without moving anything. A state is created on first access by name.
+// (time, speed, playing, queued plays); only a clip's scale curves (AnimationClip.SetCurve) move anything. A state is created on
+// first access by name.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -76,6 +77,23 @@ namespace UnityEngine
 				if (s != keep && (mode == PlayMode.StopAll || s.layer == keep.layer)) s.StopNow();
 		}
 
+		// The animations whose clips have curves, posed by EngineHost each frame after Update: a playing clip at its time, a clip that has
+		// run to its end at its last frame.
+		internal static readonly List<Animation> posing = new List<Animation>();
+		internal void Pose()
+		{
+			Refresh();
+			bool playing = false;
+			foreach (AnimationState s in m_States)
+			{
+				if (s.clip == null || s.clip.curves.Count == 0) continue;
+				if (s.playing) { s.clip.Sample(gameObject, s.localTime); playing = true; }
+				else if (s.ended) s.clip.Sample(gameObject, s.clip.length);
+				s.ended = false;
+			}
+			if (!playing && m_Queue.Count == 0) posing.Remove(this);
+		}
+
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode) { return m_Clip != null && Play(m_Clip.name, mode); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
@@ -87,6 +105,7 @@ namespace UnityEngine
 			StopOthers(s, mode);
 			if (!s.playing) s.Start(Time.time);
 			s.weight = 1f;
+			if (!posing.Contains(this)) posing.Add(this);
 			if (m_Clip == null) m_Clip = s.clip;
 			return true;
 		}
@@ -104,6 +123,7 @@ namespace UnityEngine
 			if (queue == QueueMode.PlayNow || !isPlaying) { Play(animation, mode); s.localTime = 0f; return s; }
 			m_Queue.Remove(s);
 			m_Queue.Add(s);
+			if (!posing.Contains(this)) posing.Add(this);
 			return s;
 		}
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
@@ -127,8 +147,8 @@ namespace UnityEngine
 			if (s != null) { s.localTime = 0f; s.syncedAt = Time.time; }
 		}
 
-		// Applies the current pose: there are no poses here.
-		public void Sample() { Refresh(); }
+		// Applies the current pose: the curves of the playing clips.
+		public void Sample() { Refresh(); foreach (AnimationState s in m_States) if (s.playing && s.clip != null) s.clip.Sample(gameObject, s.localTime); }
 
 		public bool IsPlaying(string name)
 		{

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		internal Animation owner;
 		internal bool playing;
+		internal bool ended;   // ran to its end since the last pose
 		internal float localTime;
 		internal double syncedAt;
 		float m_Speed = 1f;
@@ -93,7 +94,7 @@ namespace UnityEngine
 			if (!Stops) return;
 			float l = length;
 			bool ended = m_Speed > 0f ? (l > 0f ? localTime >= l : localTime > 0f) : (m_Speed < 0f && localTime < 0f);
-			if (ended) { playing = false; localTime = 0f; }
+			if (ended) { playing = false; localTime = 0f; this.ended = true; }
 		}
 
 		internal void Start(double at)

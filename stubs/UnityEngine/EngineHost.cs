@@ -57,6 +57,7 @@ namespace UnityEngine
 					if (!CallMethod(t.owner, t.method, null, false, out result))
 						Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
 				}
+				foreach (Animation a in Animation.posing.ToArray()) if (a.destroyed) Animation.posing.Remove(a); else a.Pose();
 				CallAll("LateUpdate");
 				GUI.BeginFrame();
 				CallAll("OnGUI");

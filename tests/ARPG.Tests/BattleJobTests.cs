@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -231,7 +232,7 @@ namespace ARPG.Tests
 			// its OK, then the new item's pop-up, closed as they come; the Open button ends the rewards
 			Transform[] close = { reward.GetLockedGo.transform.Find("OkButton"), reward.GetItemGo.transform.Find("Button") };
 			Assert.True(RunUntil(() => { foreach (Transform b in close) if (b.gameObject.activeInHierarchy) Click(b); return reward.OpenButton.activeInHierarchy; }, 900), "no open button");
-			Assert.Equal(new[] { 100003, 200003 }, Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.stdId));
+			Assert.Equal(new[] { 100003, 200003, 201001 }, Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.stdId));
 			Click(reward.OpenButton.transform);
 			// J32: the meeting room (ActionMain kept, its HUD in meeting mode), whose Exit button ends the run for the Menu
 			Assert.True(RunUntil(() => main.Meeting && Action2D.get().meeting.activeInHierarchy, 1200), "step " + now() + " in " + Application.loadedLevelName);
@@ -336,6 +337,7 @@ namespace ARPG.Tests
 			Assert.True(RunUntil(AtMenu, 900), "still in " + Application.loadedLevelName);
 			Assert.Equal(0, account.CurrentDungeon);
 			Assert.Equal(money, account.Money);
+			Assert.Empty(account.DungeonPoints);
 		}
 
 		// J30's time limit: a solo run (dungeon 20101) whose room time (60 s) runs out ends failed;
@@ -488,7 +490,11 @@ namespace ARPG.Tests
 			// cleared runs until the next one reaches level 2 (100 exp), whose start takes its stamina
 			GameServer.Account acc = menu.Account();
 			System.Action end = () => rm.RequestOrderEndDungeon(false, d.stdId, 1, new System.Collections.Generic.List<int>(), new System.Collections.Generic.List<long>(), 10, 1, 0, 0, null);
-			while (acc.Exp + 20 < 100) { end(); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); }
+			// (each cleared run with a kill adds 50 completion points: the first run wins 10101's first prize, the second its card)
+			List<DungeonData.Result.RewardBox.RESULT_REWARD_KIND> won = new List<DungeonData.Result.RewardBox.RESULT_REWARD_KIND>();
+			while (acc.Exp + 20 < 100) { end(); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); won.AddRange(Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.kind).Where(k => k != 0)); }
+			Assert.Equal(new[] { DungeonData.Result.RewardBox.RESULT_REWARD_KIND.COMP1, DungeonData.Result.RewardBox.RESULT_REWARD_KIND.COMP2 }, won);
+			Assert.Contains(acc.Cards.Values, c => (int)c["std_id"] == 390001);
 			menu.Call("QuestStart", "ticket_id", d.stdId.ToString());
 			Assert.True(acc.Level == 1 && acc.Stp < 30, "level " + acc.Level + ", stamina " + acc.Stp);
 			int money = menu.Account().Money, exp = menu.Account().Exp;
@@ -510,6 +516,7 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => gained.text != ""));
 			Assert.Equal("20", gained.text);
 			Assert.Equal("+100", status.Find("m_gainedFloraTran/FloraBase/ItemNum").GetComponent<UILabel>().text);
+			Assert.Equal("50", status.Find("m_timeBonusTran/PtsBase/Pts").GetComponent<UILabel>().text);
 			// the money at hand counts up from the money before the run to the money after it, once the level-up's pop-up (which tells of
 			// the stamina filled) is tapped away
 			UILabel atHand = status.Find("m_gainedFloraTran/Flora/Num").GetComponent<UILabel>();

@@ -90,8 +90,9 @@ namespace ARPG.Tests
 			long poll = (long)typeof(RequestManager).GetField("m_requestPlayerHomePopupTime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MonoSingleton<RequestManager>.GetInstance());
 			Assert.True(PlayerStart.RunUntil(() => TimeManager.realTimeNow() > poll + 1), "poll time " + poll);
 			UICamera.Click(call.transform.Find("Window/BtnOk").gameObject);
-			EngineHost.RunFrames(30);
-			UICamera.Click(call.transform.Find("EqSetSwitch/Wrapper/SubmitBtn").gameObject);
+			Transform submit = call.transform.Find("EqSetSwitch/Wrapper/SubmitBtn");
+			Assert.True(PlayerStart.RunUntil(() => submit.localScale.x == 1f), "no submit button");
+			UICamera.Click(submit.gameObject);
 			CommonWindow w = MonoSingleton<CommonWindow>.GetInstance();
 			Assert.True(PlayerStart.RunUntil(() => w.GetActive()), "no window, matching " + MenuMatching.GetState() + " " + MenuMatching.GetError());
 			Assert.Equal(Matching.ConnectType.TICKET, ActionSettings.matchingType);

@@ -353,6 +353,14 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(30);
 			Assert.InRange(SoundManager.GetInstance().GetVolume(SoundManager.VOL_BGM), 0.59f, 0.61f);
 			Assert.InRange(int.Parse(slider.GetComponent<SliderIntValue>().label.text), 59, 60);
+			// SE dragged down to 0: on the sound settings of a Menu loaded again, its saved 0 shows as the BGM's number does
+			Program.Run(FormattableString.Invariant($"drag {at(0.2f).x} {at(0.2f).y} {at(-0.5f).x} {at(-0.5f).y} 10 {Home}SubMenuSoundSettingBase/SliderSE"));
+			EngineHost.RunFrames(30);
+			UICamera.Click(GameObject.Find(Home + "SubMenuSoundSettingBase/BtnClose"));
+			Application.LoadLevel("Menu");
+			Assert.True(AtHome(), "not home again");
+			OpenFromMenuList("SubMenuListBase/BtnSoundSetting");
+			Assert.Equal(new[] { "0", "60" }, new[] { Label(Home + "SubMenuSoundSettingBase/SliderSE/Value"), Label(Home + "SubMenuSoundSettingBase/SliderBGM/Value") });
 			UICamera.Click(GameObject.Find(Home + "SubMenuSoundSettingBase/BtnClose"));
 			OpenFromMenuList("SubMenuListBase/BtnPushSetting");
 			UICamera.Click(GameObject.Find(Home + "SubMenuPushSettingBase/BtnCompFactory/Toggle"));

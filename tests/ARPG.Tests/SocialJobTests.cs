@@ -339,7 +339,7 @@ namespace ARPG.Tests
 		}
 
 		// J18: the settings show the account's phrases and auto-words (with their events and switches) from the stand-in; a phrase
-		// typed and an auto-word switched on are saved there when the panel is left with "back" (after the equipment screen too).
+		// typed (whole, with its comma) and an auto-word switched on are saved there when the panel is left with "back" (after the equipment screen too).
 		[Fact]
 		public void MsgSettingShowsAndSavesPhrasesAndAutoWords()
 		{
@@ -363,14 +363,14 @@ namespace ARPG.Tests
 			Assert.Equal("HP 50%", MenuJobTests.Label("MenuPanel/m_menuMsgSetting/AutoWords/AutoWord6/Title"));   // the event the word is sent on
 
 			Click("MenuPanel/m_menuMsgSetting/Presets/Preset0");   // selected by a tap, typed into
-			EngineHost.TypeText("Go!");
+			EngineHost.TypeText("Go, team!");   // (a comma kept in its phrase)
 			EngineHost.RunFrame();
 			Click("MenuPanel/m_menuMsgSetting/AutoWords/AutoWord2/Toggle");
 			Click("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN), "not home: " + MenuJobTests.Controller().Step);
 			lock (start.server.Endpoints)
 			{
-				Assert.Equal(new[] { "Go!", "Thanks!" }, a.Presets.Take(2));
+				Assert.Equal(new[] { "Go, team!", "Thanks!" }, a.Presets.Take(2));
 				Assert.Equal(new[] { 2, 6 }, a.AutoWordsOn.OrderBy(i => i));
 				Assert.Equal("Heal me", a.AutoWords[6]);
 			}

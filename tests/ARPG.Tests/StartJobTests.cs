@@ -221,7 +221,13 @@ namespace ARPG.Tests
 				"ResultPanel/ResultRewardMain/GetItemGo/Button", "ResultPanel/ResultRewardMain/OpenButton", "ActionMain/root/UI Root (2D)/Camera/Meeting_Image/TopRight/Exit", "AdvController/SkipBtn" };
 			Func<Func<bool>, bool> tapping = done => PlayerStart.RunUntil(() => { if (Time.frameCount % 30 == 0) foreach (string t in taps) if (PlayerStart.Shown(t)) UICamera.Click(GameObject.Find(t)); return done(); });
 			Func<string> title = () => PlayerStart.Shown(Ok) ? GameObject.Find("MenuPanel/m_tutorial/m_titleLabel").GetComponent<UILabel>().text : "";
-			Assert.True(tapping(() => title() != ""), "no home tutorial: " + Application.loadedLevelName);
+			// (a tap on it while it opens, at scale zero and its pages not yet filled, reaches nothing; once open, a tap goes on)
+			Assert.True(tapping(() => PlayerStart.Shown(Ok)), "no home tutorial: " + Application.loadedLevelName);
+			List<string> thrown = new List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception) thrown.Add(c); });
+			UICamera.Click(GameObject.Find(Ok));
+			Assert.True(tapping(() => title() != "" && !GameObject.Find("MenuPanel/m_tutorial").GetComponent<MenuCommonTutorial>().m_anim.isPlaying), "no open home tutorial");
+			Assert.Empty(thrown);
 			Assert.Equal("Sword practice", title());
 			UICamera.Click(GameObject.Find(Ok));
 			Assert.True(tapping(() => ActionMain.hasStarted() && Action2D.get().tutorial.isOpen), "no training run: " + BattleState());
