@@ -77,6 +77,8 @@ public static partial class SceneTable
 		MapAreaSel areaSel = map.m_areaSel;
 		Child(areaSel.gameObject, "WorldSel/MapWorldList").AddComponent<MapWorldList>().m_prefab = Child(areaSel.gameObject, "Rows/MapWorldFrame", false);
 		Child(areaSel.m_goAreaSel, "Map/AreaList").AddComponent<MapAreaList>().m_prefab = Child(areaSel.gameObject, "Rows/MapAreaFrame", false);
+		// the new area's name banner, which the area list's reveal sets flat and grows by its clip
+		Child(areaSel.gameObject, "WorldSel/InforBase").GetComponent<Animation>().clip = ScaleClip("MapNewAreaInfo", "", 0f, 1f);
 		// The dungeon detail's buttons: solo start (through the helper pick), co-op start, invite friends, event page.
 		foreach (MapDungeonInfo info in new[] { map.m_dungeonInfoSingle, map.m_dungeonInfoMulti })
 			foreach (string[] b in new[] { new[] { "BtnDecideSingle", "SetBtnGhostCall" }, new[] { "BtnDecideMulti", "SetBtnDecide" }, new[] { "BtnCall", "SetBtnFriendCall" }, new[] { "BtnEvent", "SetBtnEventCall" } })

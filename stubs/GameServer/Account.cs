@@ -31,6 +31,7 @@ namespace GameServer
 		public Dictionary<int, JsonObject> Craft = new Dictionary<int, JsonObject>();
 		public Dictionary<int, int> DungeonClears = new Dictionary<int, int>();
 		public Dictionary<int, int> DungeonPoints = new Dictionary<int, int>();   // each dungeon's completion points
+		public Dictionary<int, int> DungeonTries = new Dictionary<int, int>();   // each dungeon's runs started
 		public int CurrentDungeon;
 		public long MatchingRoom;
 		public Dictionary<int, int> Options = new Dictionary<int, int>();

@@ -621,7 +621,17 @@ namespace GameServer
 			case "ChatStart": return new JsonObject { ["black_list"] = new JsonArray() };
 			// ---- quests and matching
 			case "QuestWorld": return new JsonObject { ["world_data_list"] = Clone(quest["worlds"]) };
-			case "QuestArea": return new JsonObject { ["area_data_list"] = Arr(quest["areas"].AsArray().Where(x => (int)x["world_id"] == I(f, "world_id")).Select(x => { JsonObject o = (JsonObject)Clone(x); o["is_clear"] = Dungeons().Where(d => (int)d["area_id"] == (int)x["area_id"]).All(d => a.DungeonClears.ContainsKey((int)d["dungeon_id"])) ? 1 : 0; return (JsonNode)o; })) };
+			// an area's marks: cleared (each dungeon cleared), next (the world's first area not cleared), new (no dungeon of it tried yet),
+			// complete (each dungeon's points at its comp_max)
+			case "QuestArea": {
+				Func<JsonNode, IEnumerable<JsonObject>> inArea = x => Dungeons().Where(d => (int)d["area_id"] == (int)x["area_id"]);
+				Func<JsonNode, bool> cleared = x => inArea(x).All(d => a.DungeonClears.ContainsKey((int)d["dungeon_id"]));
+				JsonNode[] areas = quest["areas"].AsArray().Where(x => (int)x["world_id"] == I(f, "world_id")).ToArray();
+				JsonNode next = areas.FirstOrDefault(x => !cleared(x));
+				return new JsonObject { ["area_data_list"] = Arr(areas.Select(x => { JsonObject o = (JsonObject)Clone(x); o["is_clear"] = cleared(x) ? 1 : 0; o["is_next"] = x == next ? 1 : 0;
+					o["is_new"] = inArea(x).Any(d => a.DungeonTries.ContainsKey((int)d["dungeon_id"])) ? 0 : 1;
+					o["is_comp"] = inArea(x).All(d => a.DungeonPoints.GetValueOrDefault((int)d["dungeon_id"]) >= (int)d["comp_max"]) ? 1 : 0; return (JsonNode)o; })) };
+			}
 			case "QuestDungeon": return new JsonObject { ["dungeon_data_list"] = Arr(Dungeons().Where(d => (int)d["world_id"] == I(f, "world_id") && (int)d["area_id"] == I(f, "area_id")).Select(d => DungeonView(a, d))) };
 			case "QuestDungeonStdId": { JsonObject d = Dungeon(I(f, "dungeon_uid")); return new JsonObject { ["dungeon_data"] = DungeonView(a, d) }; }
 			case "QuestStart": {
@@ -629,6 +639,7 @@ namespace GameServer
 				JsonObject d = Dungeon(matchingRooms.TryGetValue(L(f, "ticket_id"), out room) ? room.Item1 : I(f, "ticket_id"));
 				if (a.Stp < (int)d["stp"]) throw new GameError(1101, "Not enough stamina.");
 				a.Stp -= (int)d["stp"]; a.CurrentDungeon = (int)d["dungeon_id"];
+				a.DungeonTries[a.CurrentDungeon] = a.DungeonTries.GetValueOrDefault(a.CurrentDungeon) + 1;   // a try, whatever its end
 				return new JsonObject { ["is_success"] = 1 };
 			}
 			case "QuestEnd": {
@@ -661,8 +672,11 @@ namespace GameServer
 					a.DungeonPoints[(int)d["dungeon_id"]] = huntAfter = Math.Min(huntBefore + hunt, (int)d["comp_max"]);
 					for (int k = 1; k <= 2; k++) {
 						int mark = (int)d[k == 1 ? "comp_open1" : "comp_max"];
-						if (huntBefore < mark && mark <= huntAfter)
-							boxes.Add(new JsonObject { ["kind"] = k, ["tbox_type"] = (int)d["comp" + k + "_box_type"], ["is_locked"] = 0, ["sp_icon"] = -1, ["sp_title"] = "", ["reward_base"] = Grant(a, (int)d["comp" + k + "_prize_id"], (int)d["comp" + k + "_prize_num"]) });
+						if (huntBefore >= mark || mark > huntAfter) continue;
+						// new, as a drop, when the player had none of it
+						int prize = (int)d["comp" + k + "_prize_id"], isNew = a.Items.GetValueOrDefault(prize) > 0 || a.Cards.Values.Any(x => (int)x["std_id"] == prize) ? 0 : 1;
+						JsonObject rw = Grant(a, prize, (int)d["comp" + k + "_prize_num"]); rw["is_new"] = isNew;
+						boxes.Add(new JsonObject { ["kind"] = k, ["tbox_type"] = (int)d["comp" + k + "_box_type"], ["is_locked"] = 0, ["sp_icon"] = -1, ["sp_title"] = "", ["reward_base"] = rw });
 					}
 				}
 				// the items used in the run (item_list, one entry a use) leave the stock, whatever the result
@@ -1011,6 +1025,7 @@ namespace GameServer
 			JsonObject o = (JsonObject)Clone(d); o.Remove("clear_money"); o.Remove("clear_exp"); o.Remove("drop"); o.Remove("stages");
 			int c; a.DungeonClears.TryGetValue((int)d["dungeon_id"], out c); o["nb_clear"] = c;
 			a.DungeonPoints.TryGetValue((int)d["dungeon_id"], out c); o["comp_num"] = c;   // the completion points so far
+			o["nb_try"] = a.DungeonTries.GetValueOrDefault((int)d["dungeon_id"]);   // the runs started (QuestStart)
 			o["view_stage"] = d["stages"].AsArray().Count.ToString(); // the stage count shown (the detail, the battle's "stage/count")
 			return o;
 		}

@@ -491,9 +491,11 @@ namespace ARPG.Tests
 			GameServer.Account acc = menu.Account();
 			System.Action end = () => rm.RequestOrderEndDungeon(false, d.stdId, 1, new System.Collections.Generic.List<int>(), new System.Collections.Generic.List<long>(), 10, 1, 0, 0, null);
 			// (each cleared run with a kill adds 50 completion points: the first run wins 10101's first prize, the second its card)
-			List<DungeonData.Result.RewardBox.RESULT_REWARD_KIND> won = new List<DungeonData.Result.RewardBox.RESULT_REWARD_KIND>();
-			while (acc.Exp + 20 < 100) { end(); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); won.AddRange(Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Select(b => b.kind).Where(k => k != 0)); }
-			Assert.Equal(new[] { DungeonData.Result.RewardBox.RESULT_REWARD_KIND.COMP1, DungeonData.Result.RewardBox.RESULT_REWARD_KIND.COMP2 }, won);
+			// (each prize new, as the player had none of it)
+			List<string> won = new List<string>();
+			Func<IEnumerable<string>> prizes = () => Singleton<UserStatus>.GetInstance().dungeonResult.rewardBoxes.Where(b => b.kind != 0).Select(b => b.kind + (b.isNew ? " new" : ""));
+			while (acc.Exp + 20 < 100) { end(); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); won.AddRange(prizes()); }
+			Assert.Equal(new[] { "COMP1 new", "COMP2 new" }, won);
 			Assert.Contains(acc.Cards.Values, c => (int)c["std_id"] == 390001);
 			menu.Call("QuestStart", "ticket_id", d.stdId.ToString());
 			Assert.True(acc.Level == 1 && acc.Stp < 30, "level " + acc.Level + ", stamina " + acc.Stp);
@@ -531,6 +533,29 @@ namespace ARPG.Tests
 				status.Find("ResultFrame/NextButton").gameObject.SendMessage("OnClick");
 			}
 			Assert.True(PlayerStart.RunUntil(() => now() == "RESULT_REWARD"), "step " + now());
+			// J27: a cleared run of Meadow Cave (3 kills: 100 points) wins its first prize, the Fire Stone the player holds now, not new
+			rm.RequestOrderEndDungeon(false, 10103, 1, new List<int>(), new List<long>(), 10, 3, 0, 0, null);
+			Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting()));
+			Assert.Equal(new[] { "COMP1", "COMP2 new" }, prizes());
+			// the dungeon list counts the runs started (the one above: the client adds the run it starts, so a first try's story plays
+			// once); a dungeon never started is new, though cleared
+			Func<Dictionary<int, Quest.Dungeon>> meadow = () => { rm.RequestPlayerDungeons(1, 101, 0); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); return Singleton<UserStatus>.GetInstance().playerDungeons[101]; };
+			Assert.Equal(new[] { 1, 0 }, new[] { 10101, 10103 }.Select(id => meadow().Values.First(x => x.stdId == id).nbTry));
+			Assert.True(meadow().Values.First(x => x.stdId == 10103).isNew);
+			// the areas: Meadow next (not yet cleared), tried; Forest new. Its two other dungeons cleared to 100 points, Meadow is cleared and
+			// complete and Forest next
+			Func<string> areas = () => { rm.RequestPlayerAreas(1); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting()));
+				return string.Join(", ", Singleton<UserStatus>.GetInstance().playerAreas[1].Values.Select(a => a.title + (a.isClear ? " clear" : "") + (a.isNext ? " next" : "") + (a.isNew ? " new" : "") + (a.isComp ? " comp" : ""))); };
+			Assert.Equal("Meadow next, Forest new", areas());
+			foreach (string id in new[] { "10102", "10104" }) { menu.Call("QuestStart", "ticket_id", id); menu.Call("QuestEnd", "dungeon_uid", id, "quest_clear", "1", "kill", "3"); }
+			Assert.Equal("Meadow clear comp, Forest next new", areas());
+			// on the Map (its last visit saved Meadow as the newest area) Forest's reveal plays: the touch block comes, then goes
+			Singleton<LocalSaveData>.GetInstance().m_newestAreaId = 101;
+			Application.LoadLevel("Map");
+			const string Block = "UI Root (2D)/Camera/SystemPanel/NewAreaTouchBlock";
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Block)), "no reveal");
+			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Block)), "the touch block stays");
+			Assert.Equal(102, Singleton<LocalSaveData>.GetInstance().m_newestAreaId);
 		}
 	}
 }
