@@ -482,7 +482,7 @@ namespace GameServer
 				Pay(a, (string)g["cost_kind"], (int)g["cost_value"]);
 				JsonArray lineup = g["lineup"].AsArray(), rw = new JsonArray();
 				for (int i = 0; i < count; i++) {
-					int std = (int)lineup[Random.Shared.Next(lineup.Count)], isNew = a.Cards.Values.Any(x => (int)x["std_id"] == std) ? 0 : 1;
+					int std = (int)lineup[Random.Shared.Next(lineup.Count)], isNew = NewMark(a, std);
 					JsonObject c = AddCard(a, std);
 					// type 0: a card reward (UserStatus.AddReward puts its card_list into the card stock; 1 = item, 2 = a stdId count), new when the player had none of it; a weapon
 					// (card type 0) with its model and texture (card_model_list) that the result's weapon show loads: model1/tex1 for a sword or a
@@ -657,7 +657,7 @@ namespace GameServer
 					// the way (tbox_list: its gacha id) that the dungeon's stages hold
 					IEnumerable<int> opened = Ls(f, "tbox_list").Select(t => (int)t).Where(t => d["stages"].AsArray().Any(st => st["treasure"] != null && st["treasure"].AsArray().Any(x => (int)x["item"] == t)));
 					foreach (int drop in d["drop"].AsArray().Select(x => (int)x).Concat(opened)) {
-						JsonObject rw = ItemReward(drop, 1); int had; a.Items.TryGetValue(drop, out had); rw["is_new"] = had > 0 ? 0 : 1;
+						JsonObject rw = ItemReward(drop, 1); rw["is_new"] = NewMark(a, drop);
 						GiveItem(a, drop, 1);
 						boxes.Add(new JsonObject { ["kind"] = 0, ["tbox_type"] = 0, ["is_locked"] = 0, ["sp_icon"] = 0, ["sp_title"] = "", ["reward_base"] = rw });
 					}
@@ -674,7 +674,7 @@ namespace GameServer
 						int mark = (int)d[k == 1 ? "comp_open1" : "comp_max"];
 						if (huntBefore >= mark || mark > huntAfter) continue;
 						// new, as a drop, when the player had none of it
-						int prize = (int)d["comp" + k + "_prize_id"], isNew = a.Items.GetValueOrDefault(prize) > 0 || a.Cards.Values.Any(x => (int)x["std_id"] == prize) ? 0 : 1;
+						int prize = (int)d["comp" + k + "_prize_id"], isNew = NewMark(a, prize);
 						JsonObject rw = Grant(a, prize, (int)d["comp" + k + "_prize_num"]); rw["is_new"] = isNew;
 						boxes.Add(new JsonObject { ["kind"] = k, ["tbox_type"] = (int)d["comp" + k + "_box_type"], ["is_locked"] = 0, ["sp_icon"] = -1, ["sp_title"] = "", ["reward_base"] = rw });
 					}
@@ -705,7 +705,7 @@ namespace GameServer
 				else if (type != 2) throw new GameError(1104, "This box cannot be opened that way.");
 				int std = locked[0]; locked.RemoveAt(0);
 				if (type == 2 && Random.Shared.Next(2) == 0) return new JsonObject { ["value"] = new JsonObject { ["type"] = 1, ["name"] = "", ["std_id"] = 0, ["num"] = 0 }, ["cost_item_id"] = 0, ["cost_value"] = 0 };
-				JsonObject rw = ItemReward(std, 1); int had; a.Items.TryGetValue(std, out had); rw["is_new"] = had > 0 ? 0 : 1;
+				JsonObject rw = ItemReward(std, 1); rw["is_new"] = NewMark(a, std);
 				GiveItem(a, std, 1);
 				return new JsonObject { ["value"] = rw, ["cost_item_id"] = cost, ["cost_value"] = left };
 			}
@@ -867,6 +867,8 @@ namespace GameServer
 		static int ShopType(string name) { return name.StartsWith("Normal") ? 0 : name.StartsWith("RingChange") ? 1 : name.StartsWith("EventChange") ? 2 : 3; }
 		int Traded(Account a, JsonNode gd) { int n; trades.TryGetValue(a.Id + ":" + (int)gd["uniq_id"], out n); return n; }
 		// The player's count of a price's stdId (StdId: 10000 flora, 10001 CP, 10003 gacha points, else an item).
+		// a reward's is_new: 1 when the player holds none of that item or card
+		static int NewMark(Account a, int std) { return Has(a, std) > 0 || a.Cards.Values.Any(x => (int)x["std_id"] == std) ? 0 : 1; }
 		static int Has(Account a, int std) { int n; return std == 10000 ? a.Money : std == 10001 ? a.Cp : std == 10003 ? a.GachaPoint : a.Items.TryGetValue(std, out n) ? n : 0; }
 		JsonObject CardOf(Account a, long id) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); return c; }
 		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }

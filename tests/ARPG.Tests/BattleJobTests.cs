@@ -539,9 +539,11 @@ namespace ARPG.Tests
 			Assert.Equal(new[] { "COMP1", "COMP2 new" }, prizes());
 			// the dungeon list counts the runs started (the one above: the client adds the run it starts, so a first try's story plays
 			// once); a dungeon never started is new, though cleared
-			Func<Dictionary<int, Quest.Dungeon>> meadow = () => { rm.RequestPlayerDungeons(1, 101, 0); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting())); return Singleton<UserStatus>.GetInstance().playerDungeons[101]; };
-			Assert.Equal(new[] { 1, 0 }, new[] { 10101, 10103 }.Select(id => meadow().Values.First(x => x.stdId == id).nbTry));
-			Assert.True(meadow().Values.First(x => x.stdId == 10103).isNew);
+			rm.RequestPlayerDungeons(1, 101, 0);
+			Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting()));
+			Quest.Dungeon[] meadow = new[] { 10101, 10103 }.Select(id => Singleton<UserStatus>.GetInstance().playerDungeons[101].Values.First(x => x.stdId == id)).ToArray();
+			Assert.Equal(new[] { 1, 0 }, meadow.Select(x => x.nbTry));
+			Assert.True(meadow[1].isNew);
 			// the areas: Meadow next (not yet cleared), tried; Forest new. Its two other dungeons cleared to 100 points, Meadow is cleared and
 			// complete and Forest next
 			Func<string> areas = () => { rm.RequestPlayerAreas(1); Assert.True(PlayerStart.RunUntil(() => !rm.GetIsRequesting()));
