@@ -209,18 +209,19 @@ public static class ArpgExtensions {
 
 	/// <summary>
 	/// Puts the scroll view back at its start now, and once more after delay seconds, when the
-	/// content laid out this frame has its final size.
+	/// content laid out this frame has its final size, unless the view was moved from its start
+	/// since (the caller's own move from that start, or a drag).
 	/// </summary>
 	public static void ResetPositionHack(this UIScrollView sv, float delay = 0f) {
 		sv.ResetPosition();
 		if (delay > 0f && sv.gameObject.activeInHierarchy) {
-			sv.StartCoroutine(ResetPositionLater(sv, delay));
+			sv.StartCoroutine(ResetPositionLater(sv, delay, sv.transform.localPosition));
 		}
 	}
 
-	private static IEnumerator ResetPositionLater(UIScrollView sv, float delay) {
+	private static IEnumerator ResetPositionLater(UIScrollView sv, float delay, Vector3 start) {
 		yield return new WaitForSeconds(delay);
-		if (sv != null) sv.ResetPosition();
+		if (sv != null && sv.transform.localPosition == start) sv.ResetPosition();
 	}
 
 	/// <summary>Scrolls so that content height pos.y is at the top of the view.</summary>

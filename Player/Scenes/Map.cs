@@ -66,6 +66,15 @@ public static partial class SceneTable
 			if (row == "MapDungeonFrame") frames.m_prefab = t.gameObject; else frames.m_prefabMulti = t.gameObject;
 		}
 		listGo.SetActive(true);
+		// The area panel is the scroll view that holds the world map (as big as the worlds' maps) with its area icons: it clips to the
+		// screen, starts with the map's centre in view, and MapAreaSel.SetBeginPos moves it from there to centre an area.
+		map.m_areaSel.m_goAreaSel = Child(map.m_areaSel.gameObject, "m_goAreaSel");
+		UIPanel areaClip = map.m_areaSel.m_goAreaSel.GetComponent<UIPanel>();
+		areaClip.clipping = UIPanel.Clipping.SoftClip; areaClip.baseClipRegion = new Vector4(0f, 0f, 960f, 640f);
+		map.m_areaSel.m_areaSelPanel = map.m_areaSel.m_goAreaSel.GetComponent<UIScrollView>();
+		map.m_areaSel.m_areaSelPanel.relativePositionOnReset = new Vector2(0.5f, 0.5f);
+		UITexture worldMap = Child(map.m_areaSel.m_goAreaSel, "Map").GetComponent<UITexture>();
+		worldMap.width = 1024; worldMap.height = 768;
 		Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 		shared[typeof(MapController)] = map;
 		foreach (Component c in new Component[] { map.m_areaSel, map.m_boostSel, map.m_dungeonSel, map.m_dungeonCategory, map.m_dungeonInfoSingle, map.m_dungeonInfoMulti, map.m_friendSel, map.m_ghostSel, map.m_mapEvent, map.m_totalInfo, map.m_HomeInfo })
@@ -73,12 +82,19 @@ public static partial class SceneTable
 		WireFields(map, panel, shared, 6);
 		foreach (Component c in new Component[] { map.m_areaSel, map.m_boostSel, map.m_dungeonSel, map.m_dungeonCategory, map.m_dungeonInfoSingle, map.m_dungeonInfoMulti, map.m_friendSel, map.m_ghostSel, map.m_mapEvent, map.m_totalInfo })
 			WireFields(c, c.gameObject, shared, 6);
-		// The rows the world map clones: world and area icons.
+		// The rows the world map clones: world and area icons. The world list shows its clones as they are made, so its row is active
+		// under the inactive holder; a world icon is a picture that can be tapped.
 		MapAreaSel areaSel = map.m_areaSel;
-		Child(areaSel.gameObject, "WorldSel/MapWorldList").AddComponent<MapWorldList>().m_prefab = Child(areaSel.gameObject, "Rows/MapWorldFrame", false);
+		GameObject world = Child(Child(areaSel.gameObject, "Rows", false), "MapWorldFrame");
+		world.AddComponent<UITexture>(); world.AddComponent<BoxCollider>(); world.AddComponent<MapWorldTarget>();
+		Child(areaSel.gameObject, "WorldSel/MapWorldList").AddComponent<MapWorldList>().m_prefab = world;
 		Child(areaSel.m_goAreaSel, "Map/AreaList").AddComponent<MapAreaList>().m_prefab = Child(areaSel.gameObject, "Rows/MapAreaFrame", false);
-		// the new area's name banner, which the area list's reveal sets flat and grows by its clip
-		Child(areaSel.gameObject, "WorldSel/InforBase").GetComponent<Animation>().clip = ScaleClip("MapNewAreaInfo", "", 0f, 1f);
+		// The new area's name banner, which the area list's reveal sets flat and transparent, and its clip grows and fades in. With no
+		// particles the clip's length is the reveal's: long enough that the banner shows with the area icons.
+		AnimationClip banner = ScaleClip("MapNewAreaInfo", "", 0f, 1f);
+		banner.SetCurve("", typeof(UIWidget), "alpha", AnimationCurve.Linear(0f, 0f, 0.3f, 1f));
+		banner.length = 3f;
+		Child(areaSel.gameObject, "WorldSel/InforBase").GetComponent<Animation>().clip = banner;
 		// The dungeon detail's buttons: solo start (through the helper pick), co-op start, invite friends, event page.
 		foreach (MapDungeonInfo info in new[] { map.m_dungeonInfoSingle, map.m_dungeonInfoMulti })
 			foreach (string[] b in new[] { new[] { "BtnDecideSingle", "SetBtnGhostCall" }, new[] { "BtnDecideMulti", "SetBtnDecide" }, new[] { "BtnCall", "SetBtnFriendCall" }, new[] { "BtnEvent", "SetBtnEventCall" } })

@@ -937,8 +937,8 @@ namespace GameServer
 				.Concat("boss01 boss02 dark01 event01 event02 event03 event04 event05 fire01 holy01 neutral01 special01 storm01 water01".Split(' ').Select(s => "Sound/bgm_stage_" + s + ".prefab"))
 				// the home's banners (home.json file: the picture's path, as the banners load it)
 				.Concat(home["banners"].AsArray().Select(b => (string)b["file"]))
-				// the world maps, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
-				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).Select(w => "Map/" + (string)(w["file_map"] ?? w["file_icon"]) + ".png"))
+				// the world maps, world, area and dungeon icons of the Map scene (quest.json file_map/file_icon, "Map/<file>.png")
+				.Concat(quest["worlds"].AsArray().Concat(quest["areas"].AsArray()).Concat(quest["dungeons"].AsArray()).SelectMany(w => new[] { w["file_map"], w["file_icon"] }).Where(f => f != null).Select(f => "Map/" + (string)f + ".png"))
 				.Concat("beast01 beast01_lp bell bell_lp light01 light01_lp river01_lp volcano01 volcano01_lp volcano02 volcano02_lp water01 water01_lp waterfall01_lp wind01 wind01_lp wind02 wind02_lp".Split(' ').Select(s => "Effect/eff_" + s + ".prefab")));
 			// and the asset-bundle test screens' models (AssetBundleTester's CubeTest, TestEffect's demo camera), and the weapon that the
 			// tutorial gacha's show loads by name (GachaController: swd001_a00 and its texture)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animation (Unity 4 legacy animation, not available here): keeps its clips and their play states
-// (time, speed, playing, queued plays); only a clip's scale curves (AnimationClip.SetCurve) move anything. A state is created on
+// (time, speed, playing, queued plays); only a clip's curves (AnimationClip.SetCurve) move anything. A state is created on
 // first access by name.
 using System.Collections;
 using System.Collections.Generic;

@@ -556,6 +556,11 @@ namespace ARPG.Tests
 			Application.LoadLevel("Map");
 			const string Block = "UI Root (2D)/Camera/SystemPanel/NewAreaTouchBlock";
 			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown(Block)), "no reveal");
+			// its banner names Forest while the area icons show, and the area panel centres Forest
+			Assert.True(PlayerStart.RunUntil(() => { string screen = Program.Screen(); return screen.Contains("\"Forest\"") && screen.Contains("{map_area_forest}"); }), "no banner with the area icons");
+			MapAreaSel areaSel = UnityEngine.Object.FindObjectOfType<MapAreaSel>();
+			Transform forest = areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponentsInChildren<Transform>().First(t => t.GetComponent<UITexture>()?.mainTexture?.name == "map_area_forest");
+			Assert.Equal(areaSel.m_areaSelPanel.transform.InverseTransformPoint(forest.parent.position).ToString(), ((Vector3)(Vector2)areaSel.m_areaSelPanel.panel.finalClipRegion).ToString());
 			Assert.True(PlayerStart.RunUntil(() => !PlayerStart.Shown(Block)), "the touch block stays");
 			Assert.Equal(102, Singleton<LocalSaveData>.GetInstance().m_newestAreaId);
 		}

@@ -250,7 +250,22 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<MapController>()) != null && Step(map).ToString() == "AREA_SEL"), "map step " + (map == null ? "-" : Step(map).ToString()));
 			// the first area's icon on the world map
 			GameObject[] areas = null;
-			Assert.True(PlayerStart.RunUntil(() => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0 && areas[0].activeInHierarchy), "no area icons");
+			Func<string> icons = () => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0
+				&& areas[0].activeInHierarchy ? string.Join(" ", areas.Select(a => a.transform.Find("Icon").GetComponent<UITexture>().mainTexture?.name)) : "";
+			Assert.True(PlayerStart.RunUntil(() => icons() == "map_area_meadow map_area_forest"), "no area icons");
+			// the area panel centres the next area, Meadow (and stays there)
+			EngineHost.RunFrames(40);
+			UIPanel areaPanel = map.m_areaSel.m_areaSelPanel.panel;
+			Assert.Equal(areaPanel.transform.InverseTransformPoint(areas[0].transform.position).ToString(), ((Vector3)(Vector2)areaPanel.finalClipRegion).ToString());
+			// an icon for each world (Ash Mountains first), the chosen one white, the other grey; a tap on the other world shows its area,
+			// a tap on the first world brings its areas back
+			MapWorldTarget[] worlds = null;
+			Func<string> tints = () => string.Join(" ", (worlds = map.m_areaSel.GetComponentsInChildren<MapWorldTarget>()).Select(w => w.GetComponent<UITexture>().mainTexture?.name + (w.GetComponent<UITexture>().color == Color.white ? " white" : " grey")));
+			Assert.True(PlayerStart.RunUntil(() => tints() == "map_world_icon02 grey map_world_icon01 white"), "worlds " + tints());
+			UICamera.Click(worlds[0].gameObject);
+			Assert.True(PlayerStart.RunUntil(() => icons() == "map_area_foothills" && tints() == "map_world_icon02 white map_world_icon01 grey"), "world 2: " + icons() + ", " + tints());
+			UICamera.Click(worlds[1].gameObject);
+			Assert.True(PlayerStart.RunUntil(() => icons() == "map_area_meadow map_area_forest" && tints() == "map_world_icon02 grey map_world_icon01 white"), "world 1: " + icons() + ", " + tints());
 			UICamera.Click(areas[0]);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_SEL"), "map step " + Step(map));
 			// the header's return button (taken once no request runs) goes back to the world map, whose area opens its list again
