@@ -114,6 +114,8 @@ namespace ARPG.Tests
 			{
 				if (pick > 0)
 				{
+					// the return button takes no tap while a request runs (the home strip's call poll, for one)
+					Assert.True(Until(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "requesting");
 					Click("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn");
 					Assert.True(Until(() => C().Step == MenuController.STEP.SEL_CARD && PlayerStart.Shown("MenuPanel/m_selBaseCard")), "not returned: " + C().Step);
 					EngineHost.RunFrames(30);
