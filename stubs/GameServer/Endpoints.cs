@@ -866,9 +866,9 @@ namespace GameServer
 
 		static int ShopType(string name) { return name.StartsWith("Normal") ? 0 : name.StartsWith("RingChange") ? 1 : name.StartsWith("EventChange") ? 2 : 3; }
 		int Traded(Account a, JsonNode gd) { int n; trades.TryGetValue(a.Id + ":" + (int)gd["uniq_id"], out n); return n; }
-		// The player's count of a price's stdId (StdId: 10000 flora, 10001 CP, 10003 gacha points, else an item).
 		// a reward's is_new: 1 when the player holds none of that item or card
 		static int NewMark(Account a, int std) { return Has(a, std) > 0 || a.Cards.Values.Any(x => (int)x["std_id"] == std) ? 0 : 1; }
+		// The player's count of a price's stdId (StdId: 10000 flora, 10001 CP, 10003 gacha points, else an item).
 		static int Has(Account a, int std) { int n; return std == 10000 ? a.Money : std == 10001 ? a.Cp : std == 10003 ? a.GachaPoint : a.Items.TryGetValue(std, out n) ? n : 0; }
 		JsonObject CardOf(Account a, long id) { JsonObject c; if (!a.Cards.TryGetValue(id, out c)) throw new GameError(501, "The card is gone."); return c; }
 		JsonObject Room(long id) { JsonObject r; if (!chatRooms.TryGetValue(id, out r)) throw new GameError(1301, "This chat room is closed."); return r; }
