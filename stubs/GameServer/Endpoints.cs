@@ -390,6 +390,7 @@ namespace GameServer
 			case "CardEvolve": {
 				// Evolution raises the card's stage (evo, up to evo_max) for its recipe (price, material items): the stats become the
 				// next stage's (next_data), which moves on by the same step; the client counts the stage itself (CardData.UpdateFromEvoOrder).
+				// The new stats are kept as the data's numbers are read (ActionEquip reads them as doubles).
 				JsonObject c = CardOf(a, L(f, "card_id"));
 				if ((int)(c["evo"] ?? 0) >= (int)(c["evo_max"] ?? 0)) throw new GameError(503, "This card cannot evolve.");
 				JsonNode rec = c["recipe"] ?? new JsonObject { ["price"] = 0, ["matIds"] = new JsonArray(), ["matNums"] = new JsonArray() }, nx = c["next_data"] ?? new JsonObject();
@@ -397,7 +398,7 @@ namespace GameServer
 				Pay(a, "money", (int)rec["price"]);
 				for (int i = 0; i < rec["matIds"].AsArray().Count; i++) a.Items[(int)rec["matIds"][i]] -= (int)rec["matNums"][i];
 				string[] stat = { "phisical_attack", "magical_attack", "phisical_defence", "magical_defence" }, next = { "nextAtk", "nextMatk", "nextDef", "nextMdef" };
-				for (int i = 0; i < 4; i++) { int now = (int)(c[stat[i]] ?? 0), to = (int)(nx[next[i]] ?? now); c[stat[i]] = to; nx[next[i]] = 2 * to - now; }
+				for (int i = 0; i < 4; i++) { int now = (int)(c[stat[i]] ?? 0), to = (int)(nx[next[i]] ?? now); c[stat[i]] = Clone(to); nx[next[i]] = 2 * to - now; }
 				c["evo"] = (int)(c["evo"] ?? 0) + 1; c["next_data"] = Clone(nx);
 				return new JsonObject { ["evo_data"] = new JsonObject { ["physicAtk"] = (int)c["phisical_attack"], ["magicAtk"] = (int)c["magical_attack"], ["physicDef"] = (int)c["phisical_defence"], ["magicDef"] = (int)c["magical_defence"],
 					["recipe"] = Clone(rec), ["money"] = a.Money, ["nextData"] = Clone(c["next_data"]) } };
@@ -621,13 +622,14 @@ namespace GameServer
 			case "ChatStart": return new JsonObject { ["black_list"] = new JsonArray() };
 			// ---- quests and matching
 			case "QuestWorld": return new JsonObject { ["world_data_list"] = Clone(quest["worlds"]) };
-			// an area's marks: cleared (each dungeon cleared), next (the world's first area not cleared), new (no dungeon of it tried yet),
-			// complete (each dungeon's points at its comp_max)
+			// an area's marks: cleared (each dungeon cleared), next (the first area not cleared: over all story worlds, ids up to 90, in id
+			// order, as the client keeps one newest area for them; else the world's own), new (no dungeon of it tried yet), complete (each
+			// dungeon's points at its comp_max)
 			case "QuestArea": {
 				Func<JsonNode, IEnumerable<JsonObject>> inArea = x => Dungeons().Where(d => (int)d["area_id"] == (int)x["area_id"]);
 				Func<JsonNode, bool> cleared = x => inArea(x).All(d => a.DungeonClears.ContainsKey((int)d["dungeon_id"]));
 				JsonNode[] areas = quest["areas"].AsArray().Where(x => (int)x["world_id"] == I(f, "world_id")).ToArray();
-				JsonNode next = areas.FirstOrDefault(x => !cleared(x));
+				JsonNode next = (I(f, "world_id") <= 90 ? quest["areas"].AsArray().Where(x => (int)x["world_id"] <= 90).OrderBy(x => (int)x["area_id"]).ToArray() : areas).FirstOrDefault(x => !cleared(x));
 				return new JsonObject { ["area_data_list"] = Arr(areas.Select(x => { JsonObject o = (JsonObject)Clone(x); o["is_clear"] = cleared(x) ? 1 : 0; o["is_next"] = x == next ? 1 : 0;
 					o["is_new"] = inArea(x).Any(d => a.DungeonTries.ContainsKey((int)d["dungeon_id"])) ? 0 : 1;
 					o["is_comp"] = inArea(x).All(d => a.DungeonPoints.GetValueOrDefault((int)d["dungeon_id"]) >= (int)d["comp_max"]) ? 1 : 0; return (JsonNode)o; })) };

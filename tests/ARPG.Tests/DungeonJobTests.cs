@@ -264,6 +264,8 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => tints() == "map_world_icon02 grey map_world_icon01 white"), "worlds " + tints());
 			UICamera.Click(worlds[0].gameObject);
 			Assert.True(PlayerStart.RunUntil(() => icons() == "map_area_foothills" && tints() == "map_world_icon02 white map_world_icon01 grey"), "world 2: " + icons() + ", " + tints());
+			// Foothills is not next while Meadow is not cleared: the story worlds' areas open one at a time
+			Assert.False(areas[0].transform.Find("NextFlag").gameObject.activeInHierarchy);
 			UICamera.Click(worlds[1].gameObject);
 			Assert.True(PlayerStart.RunUntil(() => icons() == "map_area_meadow map_area_forest" && tints() == "map_world_icon02 grey map_world_icon01 white"), "world 1: " + icons() + ", " + tints());
 			UICamera.Click(areas[0]);

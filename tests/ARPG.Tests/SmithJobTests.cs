@@ -93,14 +93,14 @@ namespace ARPG.Tests
 		}
 
 		// J8: evolve from the blacksmith menu (the evolve screen's return button goes back to the card picker): the screen shows the
-		// card's recipe (money, two Copper Ore), which raises its stage and
-		// sets the next stage's stats. Evolving again without the ore is refused by the evolve screen itself, as the craft screen does:
+		// worn sword's recipe (money, two Copper Ore), which raises its stage and
+		// sets the next stage's stats, which the battle's parameters then hold. Evolving again without the ore is refused by the evolve screen itself, as the craft screen does:
 		// its "not enough materials" window, no order sent, and the screen stays until its home button.
 		[Fact]
 		public void J08_EvolveUsesTheRecipeAndRaisesTheStage()
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
-			long id = AddCard(300101);
+			long id = start.Account().Cards.Where(c => (int)c.Value["type"] == 0).Min(c => c.Key);
 			lock (start.server.Endpoints) start.Account().Items[100001] = 2;
 			Us().cardStock = null; Us().itemStock = null;
 			int money = start.Account().Money;
@@ -126,7 +126,7 @@ namespace ARPG.Tests
 			}
 			// The screen shows the card, its stage, the recipe's cost and its material as held / needed.
 			Func<string, string> label = p => GameObject.Find("MenuPanel/m_evoSel/EvoInfo/" + p).GetComponent<UILabel>().text;
-			Assert.Equal(new[] { "Bronze Blade", "0/2", "100", "Copper Ore 2/2" }, new[] { label("Name"), label("Evo"), label("Price"), label("Mats") });
+			Assert.Equal(new[] { "Bronze Sword", "0/2", "100", "Copper Ore 2/2" }, new[] { label("Name"), label("Evo"), label("Price"), label("Mats") });
 			// the decide button takes no tap while a request runs (the home strip's call poll, for one)
 			Assert.True(Until(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "requesting");
 			Click("MenuPanel/m_evoSel/MenuBtnDecide");
@@ -143,6 +143,11 @@ namespace ARPG.Tests
 			Assert.Equal(1, cd.evo);
 			Assert.Equal(30, cd.phisicalAttack);
 			Assert.Equal(start.Account().Money, Us().playerState.money);
+			// the battle's parameters (as ActionMain asks for them) hold the worn sword's new attack
+			UserEquipListResponse equip = null;
+			ServerComm.Request<UserEquipListResponse>(UserEquipListRequest.Create(new[] { start.Account().UserId }, new[] { 0 }, new[] { 0 }), r => equip = r);
+			Assert.True(Until(() => equip != null), "no battle parameters");
+			Assert.Equal(30f, equip.equip_param[0].atk);
 			EngineHost.RunFrames(30);
 			Assert.True(Until(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "requesting");
 			Click("MenuPanel/m_evoSel/MenuBtnDecide");
