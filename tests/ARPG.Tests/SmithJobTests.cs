@@ -93,8 +93,8 @@ namespace ARPG.Tests
 		}
 
 		// J8: evolve from the blacksmith menu (the evolve screen's return button goes back to the card picker): the screen shows the
-		// worn sword's recipe (money, two Copper Ore), which raises its stage and
-		// sets the next stage's stats, which the battle's parameters then hold. Evolving again without the ore is refused by the evolve screen itself, as the craft screen does:
+		// worn sword's recipe (money, two Copper Ore), which raises its stage and sets the next stage's stats, which the battle's
+		// parameters then hold. Evolving again without the ore is refused by the evolve screen itself, as the craft screen does:
 		// its "not enough materials" window, no order sent, and the screen stays until its home button.
 		[Fact]
 		public void J08_EvolveUsesTheRecipeAndRaisesTheStage()
