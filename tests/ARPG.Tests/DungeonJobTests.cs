@@ -250,8 +250,9 @@ namespace ARPG.Tests
 			Assert.True(PlayerStart.RunUntil(() => (map = UnityEngine.Object.FindObjectOfType<MapController>()) != null && Step(map).ToString() == "AREA_SEL"), "map step " + (map == null ? "-" : Step(map).ToString()));
 			// the first area's icon on the world map
 			GameObject[] areas = null;
-			Func<string> icons = () => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0
-				&& areas[0].activeInHierarchy ? string.Join(" ", areas.Select(a => a.transform.Find("Icon").GetComponent<UITexture>().mainTexture?.name)) : "";
+			Func<bool> listed = () => (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null && areas.Length > 0
+				&& areas[0].activeInHierarchy;
+			Func<string> icons = () => listed() ? string.Join(" ", areas.Select(a => a.transform.Find("Icon").GetComponent<UITexture>().mainTexture?.name)) : "";
 			Assert.True(PlayerStart.RunUntil(() => icons() == "map_area_meadow map_area_forest"), "no area icons");
 			// the area panel centres the next area, Meadow (and stays there)
 			EngineHost.RunFrames(40);
@@ -274,8 +275,7 @@ namespace ARPG.Tests
 			EngineHost.RunFrames(30);
 			Assert.True(PlayerStart.RunUntil(() => !MonoSingleton<RequestManager>.GetInstance().GetIsRequesting()), "still requesting");
 			UICamera.Click(GameObject.Find("MapPanel/MapBg/Head/ReturnPanel/BtnReturn"));
-			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "AREA_SEL" && (areas = Field<GameObject[]>(map.m_areaSel.m_goAreaSel.transform.Find("Map/AreaList").GetComponent<MapAreaList>(), "m_areas")) != null
-				&& areas.Length > 0 && areas[0].activeInHierarchy), "map step " + Step(map));
+			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "AREA_SEL" && listed()), "map step " + Step(map));
 			UICamera.Click(areas[0]);
 			Assert.True(PlayerStart.RunUntil(() => Step(map).ToString() == "DUNGEON_SEL"), "map step " + Step(map));
 			// the area's first dungeon frame, then its detail with the solo button
