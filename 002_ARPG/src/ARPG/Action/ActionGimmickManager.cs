@@ -120,6 +120,7 @@ namespace ARPG.Action{
 	  StopCoroutine("zeroEnemy");
 	  StopCoroutine("setTimer");
 	  StopCoroutine("setCounter");
+	  StopCoroutine("deleteEffect");
 	  ResourceManager rm = ResourceManager.get();
 	  rm.Clear(false);
 	  List<int> enemies = new List<int>();
@@ -498,7 +499,7 @@ namespace ARPG.Action{
 		e = main.getEnemy(d.local_id);
 		if (e == null) {
 			Dorbetor.Log.landatia(" ActionGimmicManager.setEnemy next order:" + d.target);
-			Activate(d.target, -1, false);
+			Activate(d.target, (stage != now_stage) ? stage : -1, false);
 			yield break;
 		}
 	}
@@ -516,7 +517,7 @@ namespace ARPG.Action{
 	while (true) {
 	  if (e == null || !e.isAlive()) {
 		Dorbetor.Log.landatia(" ActionGimmicManager.setEnemy next order:"+d.target);
-		Activate(d.target, -1, false);
+		Activate(d.target, (stage != now_stage) ? stage : -1, false);
 		yield break;
 	  }
 	  yield return 0;
