@@ -188,6 +188,9 @@ public class Action2D : UnityEngine.MonoBehaviour {
 			meeting_restart = ArpgExtensions.BrutalFind(meeting_bottom, "Restart").gameObject;
 		}
 		UnityEngine.Transform[] meeting_player_script = new UnityEngine.Transform[4];
+		if(meeting_gachaP == null || meeting_gachaP.Length == 0) {
+			meeting_gachaP = new UnityEngine.GameObject[4];
+		}
 		for(int i = 0; i < 4; ++i) {
 			meeting_player_script[i] = ArpgExtensions.BrutalFind(meetingRoom, "Bottom/Players/Player" + (i + 1));
 		}
