@@ -58,8 +58,8 @@ public class Action2DDamage : MonoBehaviour {
     if(sprites == null) {
       Awake();
     }
-    // Only six sizes exist, so type 6 (Reduction) would read past this table.
-    float[] size = new float[] { 1, 1.2f, 0.8f, 0.8f, 0.8f, 2f };
+    // One size per type before Num; Reduction uses the neutral scale.
+    float[] size = new float[] { 1, 1.2f, 0.8f, 0.8f, 0.8f, 2f, 1f };
     Color c = color[type];
     float scale = size[type] * (plus ? 0.35f : 0.5f) * bs;
     int n = 0;
