@@ -1071,6 +1071,11 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 		this.input_move = this.vk.isKeyStart();
 		float radius = 0.6f;
 		float moveSpeed = this.getMoveSpeed();
+		float magnitude = input.magnitude;
+		if (magnitude < 0.16f)
+		{
+			input = Vector3.zero;
+		}
 		input.Normalize();
 		this.setMoveTarget(base.transform.position + input * moveSpeed);
 		int layer = (!this.mIgnoreColli) ? move_layer_mask : move_layer_mask_stage;
@@ -1100,7 +1105,6 @@ public partial class ActionPlayer : Photon.MonoBehaviour
 			this.setMoveTarget(target);
 		}
 		this.move_player();
-		float magnitude = input.magnitude;
 		if (this.moving)
 		{
 			// Stick input under 0.16 counts as released and stops the move animation.
