@@ -502,6 +502,9 @@ public partial class ActionPlayer : Photon.MonoBehaviour {
 		pstatus = new PlayerStatus(transform, endStatusTrouble, devparam.status_up_limit, user_id);
 		EquipParameter p = Dorbetor.NewJSON.JsonDecode<EquipParameter>(jp);
 		hp_max = p.hp;
+		if(is_ghost && !mIsNpc) {
+			hp_max = (int)(hp_max * devparam.ghost_hp);
+		}
 		adata.setEqupParameter(p);
 		dparam = new DamageParameter(p, is_ghost, pstatus, dungeon_id, this);
 	}
