@@ -90,6 +90,18 @@ public class ActionTreasureBox :MonoBehaviour {
 								float mindist = distance;
 								Vector3 tp_pos = transform.position;
 								List<ActionPlayer> plist = main.getPlayers (stage);
+								Transform nearest = null;
+								float neardist = distance;
+								for (int jj = 0; jj < plist.Count; ++jj) {
+										ActionPlayer np = plist [jj];
+										if (np == null || !np.isValid (stage) || np.transform == null)
+												continue;
+										float nd = Vector3.Distance (tp_pos, np.transform.position);
+										if (nd < neardist) {
+												nearest = np.transform;
+												neardist = nd;
+										}
+								}
 								for (int ii = 0; ii < plist.Count; ++ii) {
 										ActionPlayer p = plist [ii];
 										if (p == null || !p.isValid (stage))
@@ -97,7 +109,7 @@ public class ActionTreasureBox :MonoBehaviour {
 										Transform t = p.transform;
 										if (t != null) {
 												float dist = Vector3.Distance (tp_pos, t.position);
-												if (dist < mindist) {
+												if (dist < mindist && t == nearest) {
 														player = t;
 														mindist = dist;
 														collider.enabled = false;
