@@ -77,7 +77,7 @@ public class AssetBundleLoader : ScriptableObject {
             return this.obj as T;
         }
         else if (this.type == AssetBundleManager.DataType.LOCAL) {
-            url = "file:\\\\" + Path.Combine(Application.streamingAssetsPath,url);
+            url = "file://" + Path.Combine(Application.streamingAssetsPath,url);
         }
         else {
             url = Path.Combine(AssetBundleManager.GetBaseUrl(), url);
