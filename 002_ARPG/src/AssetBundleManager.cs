@@ -35,10 +35,10 @@ public class AssetBundleManager : MonoBehaviourSingleton<AssetBundleManager> {
         public AssetBundleLoading(string _url, string _name) { this.url = _url; this.assetName = _name; }
         public AssetBundleLoading(string _url, string _name, DataType t) { this.url = _url; this.assetName = _name; this.type = t; }
         /// <summary>
-        /// The key comes from this instance's hash, not from url or name, so the same object must
-        /// be passed again to reach its loader.
+        /// The key comes from url and name, so any instance with the same url and name reaches
+        /// the same loader.
         /// </summary>
-        public string GetKey() { return base.GetHashCode().ToString(); }
+        public string GetKey() { return url + "|" + assetName; }
     }
 
 	public const string AssetBundleExtension = ".unity3d";
@@ -145,7 +145,7 @@ public class AssetBundleManager : MonoBehaviourSingleton<AssetBundleManager> {
     // SETTING_CHECK
     private void SETTING_CHECK_Init() {
         // リトライできるなら
-        if (settingLoader.retry > 0) {
+        if (settingLoader.retry >= 0) {
             // The retry switches to the StreamingAssets copy, and status INIT lets LoadStart run
             // again.
             settingLoader.type = DataType.LOCAL;
@@ -288,6 +288,7 @@ public class AssetBundleManager : MonoBehaviourSingleton<AssetBundleManager> {
             obj = loader.Instantiate<T>();
         } else {
             obj = RegistLoader<T>(abls);
+            loader = loaderList[abls.GetKey()];
         }
         if (obj != null) {
             loader.status = AssetBundleLoader.Status.DONE;
@@ -414,7 +415,7 @@ public class AssetBundleManager : MonoBehaviourSingleton<AssetBundleManager> {
     private string BaseUrl {
         get {
             // Without a base URL, StreamingAssets with a file: prefix is used.
-            if (baseUrl == null) { return "file:\\\\" + Application.streamingAssetsPath; }
+            if (baseUrl == null) { return "file://" + Application.streamingAssetsPath; }
             return baseUrl;
         }
         set {
