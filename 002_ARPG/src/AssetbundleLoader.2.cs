@@ -48,10 +48,14 @@ public class AssetbundleLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// With loadingMax at 0 this divides by zero, giving NaN or infinity instead of a rate.
+    /// With loadingMax at 0 nothing is tracked and the rate is reported as complete.
     /// </summary>
     public float ComplateRate()
     {
+        if (loadingMax == 0)
+        {
+            return 1.0f;
+        }
         float loadingRate = (1.0f - (float)loading.Count / loadingMax);
         return loadingRate;
     }
