@@ -521,7 +521,10 @@ public class AssetbundleLoader2 : MonoBehaviour
 
 			CommonWindow cw = MonoSingleton<CommonWindow>.GetInstance();
 
-			if (cw.GetActive()) { return; }
+			if (cw.GetActive()) {
+				StartCoroutine(waitWindowClosed(cw, delegate() { initializer.onError(path, e); }));
+				return;
+			}
 
 			cw.Open("AssetBandleLoadErr", delegate(){
 				Boot.reboot(Boot.Reboot.Logout);
@@ -532,6 +535,14 @@ public class AssetbundleLoader2 : MonoBehaviour
 		// Clears package state before the list is loaded again.
 		Manager.Clear();
 	    initializer.Load(force_download);
+	}
+
+	private IEnumerator waitWindowClosed( CommonWindow cw, System.Action action )
+	{
+		while( cw.GetActive() ) {
+			yield return 0;
+		}
+		action();
 	}
 
 	private class LoadingList
