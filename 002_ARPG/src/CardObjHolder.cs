@@ -1152,14 +1152,14 @@ public class CardObjHolder {
 			// pick keeps going.
 			if (mMaxSelectable <= max) {
 				if (mMaxSelectable == 1) {
-					GreyScaleToThoseNotSelected(dObjs, vObjs, true);
+					GreyScaleToThoseNotSelected(filteredDObjs, vObjs, true);
 					// Keeps this selection from being cleared by the next ResetSelections call.
 					mDontResetSelection = true;
 
 					return true;
 				}
 			}
-			GreyScaleToThoseNotSelected(dObjs, vObjs, false);
+			GreyScaleToThoseNotSelected(filteredDObjs, vObjs, false);
         } else {
 			ResetSelections(dObjs, filteredDObjs, vObjs);
 			return true;
@@ -1262,7 +1262,7 @@ public class CardObjHolder {
 
 	/// <summary>
 	/// Rebuilds mSelectedCardsIdx from baseCardsData after the list has been reordered. It stores
-	/// list positions, not mIds, and positions only match mIds in an unsorted list.
+	/// the mIds of the matching entries.
 	/// </summary>
 	public static void SortSelectedArray(List<CardDetail> dObjs, CardObjHolder[] vObjs, ref List<CardData> baseCardsData){
 		int max = mSelectedCardsIdx.Count;
@@ -1270,7 +1270,7 @@ public class CardObjHolder {
 		for (int i = 0; i < max; ++i) {
 			for (int j = 0; j < maxD; ++j) {
 				if (baseCardsData[i] == dObjs[j].mCardData) {
-					mSelectedCardsIdx[i] = j;
+					mSelectedCardsIdx[i] = dObjs[j].mId;
 					baseCardsData[i] = dObjs[j].mCardData;
 					break;
 				}
