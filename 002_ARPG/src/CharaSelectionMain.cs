@@ -292,6 +292,9 @@ public class CharaSelectionMain : MonoBehaviour
 				//long press
 				private void OnLongPressCard (GameObject go)
 				{
+						if (mActor == null) {
+								return;
+						}
 						MonoSingleton<CommonMiscStatus>.GetInstance ().SetData (
 								mActor.weaponStdId, (RequestManager.RequestCb)null
 						);
@@ -299,9 +302,12 @@ public class CharaSelectionMain : MonoBehaviour
 
 		private void ConfirmBtnClicked (GameObject go)
 		{
+						if (mActor == null) {
+								return;
+						}
 						mActorSelCb (mActor);
 						// The actor is cleared after confirm, so a second confirm before the next
-						// Show passes null.
+						// Show does nothing.
 						mActor = null;
 				}
 
@@ -409,6 +415,9 @@ public class CharaSelectionMain : MonoBehaviour
 				//long press
 				private void SlotLongPressed (GameObject go)
 				{
+						if (mActor == null) {
+								return;
+						}
 						MonoSingleton<CommonMiscStatus>.GetInstance ().SetData (
 								mActor.weaponStdId, (RequestManager.RequestCb)null
 						);
