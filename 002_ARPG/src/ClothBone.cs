@@ -97,7 +97,7 @@ public class ClothBone : MonoBehaviour {
 					Vector3 l = t.position-t.parent.position;
 					mNowPos = t.position;
 					mBaseTop = l.y / s;
-					mBaseLen = l.sqrMagnitude/s;
+					mBaseLen = l.magnitude/s;
 					mBaseRote = t.eulerAngles-t.parent.eulerAngles;
 					mNowRotY = t.parent.eulerAngles.y;
 					mIsInit = false;
