@@ -41,8 +41,12 @@ public class CommonMiscStatus : MonoSingleton<CommonMiscStatus>
 		// Waits for RequestManager to go idle so itemBaseDict holds the fetched entry before Open
 		// indexes it.
 		if(m_requestStdId > 0 && !RequestManager.Instance.GetIsRequesting()) {
-			Open(m_requestStdId);
+			int stdId = m_requestStdId;
 			m_requestStdId = 0;
+			UserStatus user = UserStatus.getInstance();
+			if(user.itemBaseDict != null && user.itemBaseDict.ContainsKey(stdId)) {
+				Open(stdId);
+			}
 		}
 	}
 
