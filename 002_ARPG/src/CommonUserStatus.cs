@@ -57,15 +57,17 @@ public class CommonUserStatus : MonoSingleton<CommonUserStatus>
     {
         if( mMenuCommonUserStatus == null)
         {
-                // Looks under the system panel first; if that object is missing, Find returns null
-                // and the next line throws.
+                // Looks under the system panel first; if that object or its child is missing, the
+                // fallback search below is used.
                 GameObject gameObj = GameObject.Find("Camera/SystemPanel");
-                mMenuCommonUserStatus = gameObj.transform.Find("MenuCommonUserStatus").GetComponent<MenuCommonUserStatus>();
+                Transform statusChild = (gameObj != null) ? gameObj.transform.Find("MenuCommonUserStatus") : null;
+                if (statusChild != null)
+                        mMenuCommonUserStatus = statusChild.GetComponent<MenuCommonUserStatus>();
 
                 if( mMenuCommonUserStatus == null)
                 {
-                        // Falls back to a scene-wide search by name when the child has no
-                        // MenuCommonUserStatus component.
+                        // Falls back to a scene-wide search by name when the panel, the child or its
+                        // MenuCommonUserStatus component is missing.
                         mMenuCommonUserStatus = GameObject.Find("MenuCommonUserStatus").GetComponent<MenuCommonUserStatus>();
                 }
         }
