@@ -180,7 +180,7 @@ public class CommonWindow : MonoSingleton<CommonWindow> {
             //UIを初期化済みとする
             switch (state)
             {
-                // State 0 opens nothing, but the body text is still set and WebGUI is still
+                // State 0 opens nothing and sets no body text, but WebGUI is still
                 // destroyed below.
                 case 0:
                     break;
@@ -232,7 +232,7 @@ public class CommonWindow : MonoSingleton<CommonWindow> {
         }
         // This runs after Open, so if a window was already showing it fills the queued entry's
         // body instead.
-        SetBodyStr(_res.exception.Message);
+        if (state != 0) SetBodyStr(_res.exception.Message);
         //WWWをDestroyする
         WebGUI.Destroy();
 	}
@@ -603,6 +603,12 @@ public class CommonWindow : MonoSingleton<CommonWindow> {
         if (mLastWaitList != null)
         {
             body = mLastWaitList.mBody;
+            if (body == null)
+            {
+                Data tmpl;
+                if (m_dataDict == null || !m_dataDict.TryGetValue(mLastWaitList.mName, out tmpl)) return;
+                body = Utility.ConvMesString(string.IsNullOrEmpty(tmpl.bodyStr) ? string.Empty : tmpl.bodyStr, false);
+            }
         }
         else
         {
