@@ -118,7 +118,7 @@ namespace Dorbetor {
 			lock(lockKey) {
 				// Lists are walked backwards so removing the current entry does not skip the next
 				// one.
-				foreach(List<Waiter> lst in mLDic.Values) {
+				foreach(List<Waiter> lst in new List<List<Waiter>>(mLDic.Values)) {
 					for(int i = lst.Count - 1; i >= 0; i--) {
 						Waiter wt = lst[i];
 						if(wt == null) {
