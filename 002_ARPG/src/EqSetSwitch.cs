@@ -218,12 +218,17 @@ internal class EqSetSwitch {
 		
 		List<int> tohmaHas = US.equipItemIds;
 		Dictionary<int, ItemData> itemStock = US.itemStock;
-		// This assumes equipItemIds has at most three entries, the number of item slots.
-		for (int i = 0, iX = tohmaHas.Count; i < iX; ++i) {
+		// Each of the three item slots is set; one past the end of equipItemIds is empty.
+		for (int i = 0, iX = mItemTexs.Length; i < iX; ++i) {
+			if (mItemTexsCb[i] != null) {
+				mItemTexsCb[i].stop = true;
+				mItemTexsCb[i] = null;
+			}
 			mItemTexs[i].mainTexture = mDefaultTex;
-			// An id of 0 is an empty item slot. Its listener is removed so tapping it shows
+			mItemLbls[i].parent.gameObject.SetActive(false);
+			// An id of 0, or none, is an empty item slot. Its listener is removed so tapping it shows
 			// nothing.
-			if (tohmaHas[i] == 0) {
+			if (i >= tohmaHas.Count || tohmaHas[i] == 0) {
 				// 装備は存在しない
 				UnityEngine.Object.Destroy(mItemTexs[i].GetComponent<EventListener>());
 				continue;
