@@ -40,11 +40,12 @@ public class AssetManager
         // during this call.
         proxy.Insert(info);
 
+        bool loaded = info.obj != null;
         LoadAsync(info, path, retry);
 
         // Already loaded: only the list head, which is this proxy, is called back, and null is
         // returned.
-        if (info.obj != null)
+        if (loaded)
         {
             if (info.proxy.onLoaded != null)
             {
@@ -131,11 +132,11 @@ public class AssetManager
             }
         );
 
+        // Set before Run; a callback that fires inside Run sees Running, and on error the state is
+        // reset to None.
+        info.state = AssetProxy.Info.State.Running;
         Loader.Add(Manager.GetData(path), onLoaded);
         Loader.Run(onFinished, onError, onWarning, retry);
-        // Set after Run; a callback that fires inside Run sees None, and on error the state is
-        // left as Running.
-        info.state = AssetProxy.Info.State.Running;
     }
 
     //! Purgeの内部処理.
