@@ -408,6 +408,7 @@ public class FittingRoom
             }
             if (mdl == null && tex == null)
             {
+                mIsMerge = true;
                 mEndMerge();
             }
         }
