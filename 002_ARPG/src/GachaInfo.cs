@@ -154,9 +154,9 @@ public class GachaInfo: Base {
 			int infoCount = Singleton<UserStatus>.GetInstance().gachaInfo.Count;
 			if( nextCount >= infoCount )
 				nextCount = 0;
-			// If the next image is not loaded yet, the timer stays negative and the switch is
-			// tried again every frame.
-			if( m_infoTexsCb[ nextCount ].IsReady )
+			// If the next image is not loaded yet, or is the one shown, the timer stays negative
+			// and the switch is tried again every frame.
+			if( nextCount != m_InfoChangeCount && m_infoTexsCb[ nextCount ].IsReady )
 			{
 				// The outgoing image drops to depth 2 and the incoming one rises to depth 3, so
 				// the new image is drawn on top during the cross-fade.
