@@ -1029,6 +1029,7 @@ public class GachaResult : MonoBhvEx {
 						mModel2 = null;
 					}
 					mWeaponVoiceDelay = Time.time + 0.3f;
+					mPreventSkipTime = Time.time + 1.5f;
 					ShowParticles();
 					mWeaponNewDelay = float.MaxValue;
 					if(mDrawType == DrawType.Single) {
