@@ -231,9 +231,9 @@ public class GalletecManager : MonoBehaviour {
 	/// </summary>
 	public void RequestLogin(string _strAppUserID, LoginResponse endcb)
 	{
-		// Before initialisation this returns without invoking endcb, so a caller waiting on the
-		// callback gets no answer. RequestGuestLogin reports false instead.
+		// Before initialisation this reports false to endcb, as RequestGuestLogin does.
 		if(m_Initialized == false) {
+			endcb(false);
 			return;
 		}
 		AppLog("galletec::start login...");
