@@ -284,8 +284,9 @@ public class InfiniteScrollView
       int newLength = rangeE - rangeS + 1;
 
       // mOrgDObjs keeps the full array while mDObjs is only the selected range. RemoveAt deletes
-      // the same index from both.
+      // the matching item from both, offset by the range start.
       mOrgDObjs = dataObjs;
+      mRangeS = rangeS;
 
       mDObjs = new IsvDataObj[newLength];
 
@@ -721,6 +722,7 @@ public class InfiniteScrollView
   }
 
   IsvDataObj[] mOrgDObjs;
+  int mRangeS;
   bool mNeedScrollDnAfterRemove;
 
   public void RemoveAt( int removeDidx )
@@ -744,9 +746,9 @@ public class InfiniteScrollView
   {
     var clone = mVObjs[removeVidx].clone;
 
-    // Both arrays are trimmed with the same index, which assumes mDObjs starts at original index
-    // 0.
-    mOrgDObjs = mOrgDObjs.RemoveAt( removeDidx );
+    // The full array is trimmed at the index shifted by the range start that mDObjs was taken
+    // from.
+    mOrgDObjs = mOrgDObjs.RemoveAt( removeDidx + mRangeS );
     mDObjs = mDObjs.RemoveAt( removeDidx );
     mDObjLen = mDObjs.Length;
 
@@ -1269,7 +1271,7 @@ public class InfiniteScrollView
     {
       // The list end counts as reached once the view is within three item lengths of the far edge
       // of the drag area.
-      listEnd = (mPanelDrager.width - mPanel.width) <= (mSvRoot.localPosition.x + (mVoWH*3));
+      listEnd = (mPanelDrager.width - mPanel.width) <= (-mSvRoot.localPosition.x + (mVoWH*3));
     }
     else
     {
@@ -1343,11 +1345,11 @@ public class InfiniteScrollView
         {
           if ( mTmpDObjs != null )
           {
-            // The range arguments stored by DeactiveUpdateActivate are not used here; the full
-            // array is loaded.
-            SetDataObjs( mTmpDObjs, 0, int.MaxValue );
+            // The range arguments stored by DeactiveUpdateActivate select what is loaded, and the
+            // start index, given in the full array, is moved into that range.
+            SetDataObjs( mTmpDObjs, mTmpRangeS, mTmpRangeE );
           }
-          Activate( false, mShowInx );
+          Activate( false, mShowInx - mTmpRangeS );
         }
         else
         {
