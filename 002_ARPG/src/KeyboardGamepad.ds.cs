@@ -577,7 +577,9 @@ public class KeyboardGamepad {
             // i stays 0 while last shrinks, so the head is removed each pass and all entries are
             // applied in insertion order. Three entries run with last at 3, 2, 1.
             for (int i = 0, last = mIdxEnableds.Count; i < last; --last) {
-                _EnablingColliders(mIdxEnableds[i].mVid, mIdxEnableds[i].mEnabled);
+                if (mClliderSet[(int)mIdxEnableds[i].mVid] != null) {
+                    _EnablingColliders(mIdxEnableds[i].mVid, mIdxEnableds[i].mEnabled);
+                }
                 mIdxEnableds.RemoveAt(i);
             }
         }
