@@ -261,6 +261,7 @@ public class LocalSaveData : Singleton<LocalSaveData>
 		m_chatTime = ES2.Load<long>( ES2_CHAT_TIME_TAG, m_setting );
 		m_controlType = ES2.Load<int>(ES2_CONTROL_TYPE,m_setting);
 		m_newestAreaId = ES2.Load<int>(ES2_NEWEST_AREA_ID, m_setting);
+		m_tipsCt = ES2.Load<int>(ES2_TIPS_CT_TAG, m_setting);
 		
 		m_CamControl = ES2.Load<bool> (ES2_CAM_CONTROL,m_setting);
 		// Direction is stored as a bool, true meaning Normal; Save writes the same mapping, so
