@@ -197,6 +197,7 @@ public class MapAreaSel : MonoBhvEx
         {
             m_worldList.gameObject.SetActive(false);
             m_goWorldListSun.SetActive(false);
+            m_worldList.selectedId = _worldId;
         }
         else
         {
