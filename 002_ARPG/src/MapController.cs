@@ -585,6 +585,14 @@ public class MapController : Base
             case STEP.INFO_DIRECT:
                 if (inited)
                 {
+                    UserStatus bannerUs = Singleton<UserStatus>.GetInstance();
+                    if (0 < bannerUs.mMapStartDungeonId)
+                    {
+                        m_worldId = Quest.GetDungeonWorld(bannerUs.mMapStartDungeonId);
+                        m_areaId = Quest.GetDungeonArea(bannerUs.mMapStartDungeonId);
+                        m_dungeonId = bannerUs.mMapStartDungeonId;
+                        bannerUs.mMapStartDungeonId = 0;
+                    }
                     RequestManager instance = MonoSingleton<RequestManager>.GetInstance();
                     instance.RequestPlayerWorlds();
                     // The friend world has no areas of its own; it is built from multi and special
