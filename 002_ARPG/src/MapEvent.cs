@@ -171,6 +171,16 @@ public class MapEvent : MonoBhvEx {
 
 		public void Hide(bool immediate = false)
 		{
+			if (immediate == true)
+			{
+				mAlphaEv.Init(0);
+				mPnl.alpha = 0;
+				mGo.SetActive(false);
+				mRanking.UnsetData();
+				mReward.UnsetData();
+				mState = MachineState.Deactivated;
+				return;
+			}
 			mAlphaEv.To(0, 0.3f);
 			mState = MachineState.Deactivating;
 		}
@@ -445,8 +455,13 @@ public class MapEvent : MonoBhvEx {
 				}
 				// カードアイコン画像のセット、更新
 				mIconTex[i].mainTexture = mBlankTex;
-				// This assumes each reward row holds at least three ids. A row built from fewer
-				// rewards has a shorter mStdId list than the three icons read here.
+				// A row built from fewer than three rewards hides the icons it has no id for.
+				mIconTex[i].gameObject.SetActive(i < rdObj.mStdId.Count);
+				if (i >= rdObj.mStdId.Count)
+				{
+					mIconTaCb[i] = null;
+					continue;
+				}
 				mIconTaCb[i] = new TextureAssetCallBack(ref mIconTex[i], "card_s_" + rdObj.mStdId[i], "");
 				EventListener.Get(mIconTex[i].gameObject).mStdId = rdObj.mStdId[i];
 			}
