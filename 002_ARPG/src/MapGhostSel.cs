@@ -443,7 +443,7 @@ public class MapGhostSel : MonoBhvEx
         if (mIsShowActor == true) {
             // The fairy stays hidden for as long as a preview is on screen.
             m_charaIcon.localScale = Vector3.zero;
-            if (mIsSetActor == false)
+            if (mIsSetActor == false && !showAfterDetail)
             {
                 Dorbetor.Log.i("Update actor[UserStatus]");
                 var actor = MonoSingleton<CommonActor>.GetInstance();
