@@ -1302,7 +1302,15 @@ public class Matching : Photon.MonoBehaviour
 				}
 			}
 			this.mTicketList = list;
-		}), new ServerWebAccessManager.ErrorMessageHandler((ServerWebResponse res) => true), new ServerWebAccessManager.ErrorMessageHandler((ServerWebResponse res) => true));
+		}), new ServerWebAccessManager.ErrorMessageHandler(delegate(ServerWebResponse res)
+		{
+			this.error(Matching.ERROR.DONT_FIND_ROOM, string.Empty);
+			return true;
+		}), new ServerWebAccessManager.ErrorMessageHandler(delegate(ServerWebResponse res)
+		{
+			this.error(Matching.ERROR.DONT_FIND_ROOM, string.Empty);
+			return true;
+		}));
 		UnityEngine.Debug.Log("Matching._searchRoom.end;");
 	}
 
@@ -1688,6 +1696,7 @@ public class Matching : Photon.MonoBehaviour
 			return;
 		}
 		UnityEngine.Debug.Log("Matching.changeState.start: " + this.mState + " -> " + state);
+		Matching.State prevState = this.mState;
 		switch (state)
 		{
 		case Matching.State.WaitUDP:
@@ -1728,7 +1737,10 @@ public class Matching : Photon.MonoBehaviour
 			this._rematchWaitBegin();
 			break;
 		}
-		this.mState = state;
+		if (this.mState == prevState)
+		{
+			this.mState = state;
+		}
 		UnityEngine.Debug.Log("Matching.changeState.end: " + this.mState + " -> " + state);
 	}
 
