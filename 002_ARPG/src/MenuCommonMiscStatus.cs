@@ -506,7 +506,7 @@ public class MenuCommonMiscStatus : MonoBehaviour
 			}
 			// The panel height and the collider height follow from the final offset, so the scroll
 			// area matches the content. For example, num = -300 gives a collider height of 556.
-			this.mCategoryUiPanel.height = num - 256 - 256 - 4;
+			this.mCategoryUiPanel.height = 256 - num - 4;
 			Vector3 size = this.mCollider.size;
 			size.y = Mathf.Abs((float)(num - 256));
 			this.mCollider.size = size;
