@@ -1267,10 +1267,16 @@ public class MenuController : Base
                                 Dorbetor.Log.e("TradeType is not setting." + m_mode.ToString());
                                 break;
                         }
-                        if (type >= 0)
+                        if (type >= 0 && Singleton<UserStatus>.GetInstance().shopMenuList.ContainsKey(type))
                         {
                             GameData.TradeMenu menu = Singleton<UserStatus>.GetInstance().shopMenuList[type];
                             m_menuShop.SetBegin(type, (GameData.NAVI_CHARA_TYPE)menu.navi);
+                        }
+                        else if (type >= 0)
+                        {
+                            Dorbetor.Log.e("TradeType is not in shop menu list." + m_mode.ToString());
+                            m_mode = MODE.HOME;
+                            m_step = STEP.CONNECT;
                         }
                     }
                 }
