@@ -791,12 +791,12 @@ public class MenuFactoryMain : MonoBhvEx
             }
             else
             {
-                BlockReceiveOrCancel();
                 CommonWindow cw = MonoSingleton<CommonWindow>.GetInstance();
-                // The block is set even when another window is already open, and then only
-                // UnBlockReceiveOrCancel or a later step clears it.
+                // The block is set only when the dialog opens, so closing the dialog always
+                // clears it.
                 if (!cw.GetActive())
                 {
+                    BlockReceiveOrCancel();
                     cw.Open("FactorySelCancel", SelCancelCallBack, UnBlockReceiveOrCancel);
                 }
             }
@@ -811,13 +811,13 @@ public class MenuFactoryMain : MonoBhvEx
         // example, 3725 becomes "1時間2分5秒後に", and 0 becomes "すぐに".
         int sec = Singleton<UserStatus>.GetInstance().gameFactoryItems[m_type][m_itemList.selectedItemId].recipe.createTime;
 
-        // Exactly 3600 does not pass this test, so no hour part is written. Minutes then compute
-        // to 0 and are skipped too, and the seconds part is 0 as well, which leaves only "後に".
-        if (sec > 60 * 60)
+        // Exactly 3600 passes this test, so the hour part is written. Zero minutes and seconds
+        // are then skipped, which gives "1時間後に".
+        if (sec >= 60 * 60)
         {
             _message += sec / (60 * 60) + "時間";
         }
-        if (sec > 60)
+        if (sec >= 60)
         {
             int min = (sec % (60 * 60)) / 60;
             if (min > 0)
