@@ -137,6 +137,9 @@ public class MenuGachaMain : MonoBhvEx
 			}
 		}
 
+		if (mCurrtBannerIdx >= nofActualBanners) {
+			mCurrtBannerIdx = nofActualBanners - 1;
+		}
 		// 初期化 タブ
 		var rootT = transform.BrutalFind ("GachaTop_New", true);
 		// The tab index is passed through. -1 selects the debug tab when one exists.
@@ -399,6 +402,7 @@ public class MenuGachaMain : MonoBhvEx
 		case Step.Wait4GachaLineUp:{
 			var rMgr = MonoSingleton<RequestManager>.GetInstance();
 			if (!rMgr.GetIsRequesting()) {
+				m_goConnectGuard.SetActive (false);
 				OpenLineUpView (UserStatus.SortCategory.EqWeapon);
 				mStep = Step.GachaLineUp;
 			}
@@ -589,6 +593,7 @@ public class MenuGachaMain : MonoBhvEx
 	private void GachaFailedCb ()
 	{
 		MonoSingleton<RequestManager>.GetInstance ().RequestGachaBanner (true);
+		m_goConnectGuard.SetActive (false);
 		mStep = Step.GachaFailed;
 	}
 	private string GetCwBodyStr (string _src) {
@@ -1274,7 +1279,7 @@ public class MenuGachaMain : MonoBhvEx
 					}
 					var name = mAnimNamePrefix + addtionalClip;
 					if (mTheAnim[name] == null) {
-						name = "_good";
+						name = mAnimNamePrefix + "_good";
 					}
 					mTheAnim.CrossFade (name);
 					// Starts the next cross-fade 0.3 s before the clip ends so the return to idle
