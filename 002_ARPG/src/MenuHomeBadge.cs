@@ -94,7 +94,7 @@ public	UnityEngine.GameObject	m_goMission;
 				bool b = false;
 				// The friend badge is re-evaluated every frame, so a chat popup badge appears
 				// without waiting for another batch.
-				if ( ( homeBatch != null && homeBatch.isFrined ) || Singleton<UserStatus>.GetInstance().chatPopupBadge ) {
+				if ( ( homeBatch != null && ( homeBatch.isFrined || Singleton<LocalSaveData>.GetInstance().chatTime < homeBatch.lastBbsTime ) ) || Singleton<UserStatus>.GetInstance().chatPopupBadge ) {
 					b = true;
 				}
 				m_goFriend.SetActive( b );
