@@ -2289,7 +2289,7 @@ public class MenuHomeMain : MonoBhvEx {
 				{
 					m_balloonLabelList[hb.type].text = Utility.ConvMesString(hb.title, (hb.is_black > 0));
 				}
-				else
+				else if (m_balloonLabelList[hb.type] != null)
 				{
 					m_balloonLabelList[hb.type].text = string.Empty;
 				}
@@ -2373,7 +2373,7 @@ public class MenuHomeMain : MonoBhvEx {
 						{
 							m_balloonLabelList[hb2.type].text = Utility.ConvMesString(hb2.title, (hb2.is_black > 0));
 						}
-						else
+						else if (m_balloonLabelList[hb2.type] != null)
 						{
 							m_balloonLabelList[hb2.type].text = string.Empty;
 						}
