@@ -248,9 +248,13 @@ public class MenuInvitation : MonoBhvEx
 		mRootWdg = base.transform.GetComponent<UIWidget>();
 		mRootWdg.alpha = mRootEv.Get();
 		mInvitation = new Invitation(base.transform.BrutalFind("Top"), CopyCodeBtnClicked, FacebookBtnClicked, TwitterBtnClicked, LineBtnClicked, ToCodeInputBtnClicked);
-		// The array is created empty, and SwitchState indexes it by State, so any switch throws
-		// until the array is filled.
-		mMiniState = new MiniState[0];
+		// SwitchState indexes the array by State, so it is filled in State order.
+		mMiniState = new MiniState[3]
+		{
+			new AtomInit(),
+			new AtomGetInviCode(),
+			new AtomEnd(StartViewAnim)
+		};
 	}
 
 	protected override void UnLateInit()
