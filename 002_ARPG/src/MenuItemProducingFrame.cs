@@ -204,6 +204,8 @@ public class MenuItemProducingFrame : MonoBhvEx
 			matPos = MAT_POSES2[num];
 		} else if(vol == 3) {
 			matPos = MAT_POSES3[num];
+		} else if(vol == 4 || vol == 5) {
+			matPos = MAT_POSES[num];
 		}
 
 		GameObject	matObj = (GameObject)Instantiate(m_matPrefab, transform.position, transform.rotation);
