@@ -45,6 +45,7 @@ public class URLTextureLoader : MonoBehaviour
 	{
 		// The enumerator is kept because a coroutine cannot start on an inactive object. OnEnable
 		// starts it once the row becomes active.
+		StopAllCoroutines();
 		routine = Load();
 		mUrl = url;
 		
@@ -331,7 +332,7 @@ public class LineFriendListViewObj : IsvViewObj
 		}
 		else {
 			// Conform message.
-			MonoSingleton<CommonWindow>.GetInstance().Open("LineInviteConfNormal", DummyCallback);
+			MonoSingleton<CommonWindow>.GetInstance().Open("LineInviteConfNormal", InviteCallback);
 			string body = MonoSingleton<CommonWindow>.GetInstance().GetBodyStr();
 			body = mCurrentData.mName + body;
 			MonoSingleton<CommonWindow>.GetInstance().SetBodyStr(body);
