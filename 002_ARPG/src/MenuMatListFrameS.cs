@@ -253,7 +253,7 @@ public class MenuMatListFrameS : MenuBase {
 				// so it shows the full holding.
 				m_matNums[idx].setNum( ( us.itemStock.ContainsKey( cd.stdId ) ) ? us.itemStock[ cd.stdId ].num : 0 );
 				m_matNums[idx].setNeed( need );
-				rare += cd.rareSpirit;
+				rare += cd.rareSpirit * need;
 				idx++;
 			}
 		}else{
@@ -261,6 +261,7 @@ public class MenuMatListFrameS : MenuBase {
 			for (int i = 0, j = m_matCards.Count; i < j; i++, idx++){
 				CardData cd = m_matCards[i];
 				m_iconCallBacks[idx] = new TextureAssetCallBack( ref m_iconTexs[idx], cd.fileIconS );
+				DetailCardStdIds[idx] = cd.stdId;
 				if( mCheckWzInventory ){
 					bool satisfy = us.SubtractFromCardItemStack(ref stock,ref store,cd.stdId,1 );
 					m_iconTexs[idx].alpha = ( satisfy ) ? 1.0f : 0.4f;
