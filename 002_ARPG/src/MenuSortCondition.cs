@@ -384,7 +384,6 @@ public class MenuSortCondition : MonoBhvEx
     /// </summary>
     private void SortMethodClicked(int idx)
     {
-        mSortMethod = (SortMethod)idx;
 
         BtnDesign _btnDsn = GetBntDesign(SortCat.SortMethod);
         int i = 0;
@@ -405,6 +404,7 @@ public class MenuSortCondition : MonoBhvEx
         // alone.
         if (neoState)
         {
+            mSortMethod = (SortMethod)idx;
             for (i = 0, _len = _btnDsn.mSortBtnInfo.Length; i < _len; i++)
             {
                 if (i == idx)
@@ -450,7 +450,6 @@ public class MenuSortCondition : MonoBhvEx
     /// </summary>
     private void OrderClicked(int idx)
     {
-        mOrderDirection = (Order)idx;
 
         int i = 0;
         int _len = 0;
@@ -470,6 +469,10 @@ public class MenuSortCondition : MonoBhvEx
                 _btnDsn.mSortBtnInfo[i].SetActivate(false);
             }
             SetBit(_bitIdx, ref mSetting,  _btnDsn.mSortBtnInfo[i].GetActivate());
+        }
+        if (_btnDsn.mSortBtnInfo[idx].GetActivate())
+        {
+            mOrderDirection = (Order)idx;
         }
     }
 
