@@ -769,6 +769,10 @@ public class MenuUserInfo : MonoBhvEx
 
 		public void FlipNext( GameObject go )
 		{
+			if( mDocs == null )
+			{
+				return;
+			}
 			if( 0 < mDocs.Count )
 			{
 				mContentLbl.text = mDocs[0];
