@@ -48,12 +48,13 @@ public static class MergeSkinModel
 			// index, so later bones of that name get no weights.
 			if( !mWork.mTargetBoneIndeces.ContainsKey( boneTr.name ) )
 			{
-				mWork.mTargetBoneIndeces.Add( boneTr.name, slaveBoneIndex++ );
+				mWork.mTargetBoneIndeces.Add( boneTr.name, slaveBoneIndex );
 			}
+			++slaveBoneIndex;
 		}
 
-		// Remap table from combined-mesh bone index to merged bone index; with 1024 entries, a
-		// total of bone count times submesh count over all renderers beyond that overflows.
+		// Remap table from combined-mesh bone index to merged bone index; it starts with 1024
+		// entries and grows when bone count times submesh count over all renderers needs more.
 		int[] boneIndexTmp = new int[1024];	// 裏地とか考慮して余裕を持つ
 
 		// メッシュをコンバインする
@@ -85,6 +86,11 @@ public static class MergeSkinModel
 
 			Transform[] targetTransforms = m.bones;
 			int targetTransformsCount = targetTransforms.Length;
+			int neededBoneIndexCount = allBoneIndex + targetTransformsCount * subMeshCount;
+			if( boneIndexTmp.Length < neededBoneIndexCount )
+			{
+				System.Array.Resize( ref boneIndexTmp, neededBoneIndexCount );
+			}
 
 			// bone indexが指しているボーン名を先に取りだしておく
 			string[] boneNames = new string[ targetTransformsCount ];
