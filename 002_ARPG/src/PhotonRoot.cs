@@ -55,6 +55,7 @@ public class PhotonRoot
 			return;
 		
 		Dorbetor.Scene.LoadLevelAdditive("RootPhotonView", false);
+		doneInit = true;
 	}
 
 	public static bool isReady()
