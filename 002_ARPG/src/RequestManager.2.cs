@@ -91,7 +91,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				Singleton<UserStatus>.GetInstance().charaCreateData = new List<string>(cbData.actor_parts_list.init_model);
 				delCheck(currentKey);
 			},
-			(res) => { return !_isUseCw; },
+			(res) => { this.delCheck(currentKey); return !_isUseCw; },
 			null);
 	}
 
@@ -130,6 +130,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques PlayerWorlds Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			this.delCheck(currentKey);
 			return !_isUseCw;
 		});
 	}
@@ -169,6 +170,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques PlayerAreas Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			this.delCheck(currentKey);
 			return !_isUseCw;
 		});
 	}
@@ -210,6 +212,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques PlayerDungeons Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			this.delCheck(currentKey);
 			return !_isUseCw;
 		});
 	}
@@ -250,6 +253,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 			(_res) =>
 			{
 				Dorbetor.Log.e(">>> Reques PlayerDungeon Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+				this.delCheck(currentKey);
 				return !_isUseCw;
 			});
 	}
@@ -289,6 +293,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques PlayerDungeonJoins Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			this.delCheck(currentKey);
 			return !_isUseCw;
 		});
 	}
@@ -401,6 +406,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques AdventureBuddies(HelperBuddiesList) Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			this.delCheck(currentKey);
 			return !_isUseCw;
 		});
 	}
@@ -431,6 +437,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques PlayerGhosts(HelperList) Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			this.delCheck(currentKey);
 			return !_isUseCw;
 		});
 	}
@@ -619,7 +626,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				successCb = null;
 				this.delCheck(currentKey);
 			},
-			(_res) => { return !isUseCw; },
+			(_res) => { this.delCheck(currentKey); return !isUseCw; },
 			null);
 	}
 
@@ -673,7 +680,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				Base.ASSERT( us.actorEquiped != null, "Can't find actor. id:" + us.playerActor.id );
 				this.delCheck(currentKey);
 			},
-			(_res) => { return !_isUseCw; },
+			(_res) => { this.delCheck(currentKey); return !_isUseCw; },
 			null);
 	}
 
@@ -784,7 +791,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		if( _items.Count == 0) return;		// 欲しいものがすべて入っていた場合.
 
 		// Several item-base requests can be in flight at once. The counter clears the shared key
-		// only when the last reply arrives. A failed reply does not decrement it.
+		// only when the last reply, or failure, arrives.
 		if( !isCheck(currentKey) ) this.addCheck(Checker.Read, currentKey);
 		m_requestItemBaseCt++;
 
@@ -801,9 +808,9 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				for (int i = 0, loopMax = _datas.info_list.Length; i < loopMax; ++i)
 				{
 					GameData.ItemBase data = new GameData.ItemBase(_datas.info_list[i]);
-					// Add throws if a stdId is already cached, for example when two overlapping
-					// requests ask for the same item.
-					us.itemBaseDict.Add(data.stdId, data);
+					// A stdId that is already cached, for example when two overlapping requests
+					// ask for the same item, is replaced by the newer entry.
+					us.itemBaseDict[data.stdId] = data;
 				}
 			}
 			m_requestItemBaseCt--;
@@ -816,6 +823,11 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		(_res) =>
 		{
 			Dorbetor.Log.e(">>> Reques ItemStock Failure = " + (_res.exception != null ? _res.exception.Message : string.Empty));
+			m_requestItemBaseCt--;
+			if( m_requestItemBaseCt < 1 )
+			{
+				this.delCheck(currentKey);
+			}
 			return !_isUseCw;
 		});
 	}
