@@ -227,6 +227,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				delCheck(key);
 			},
 			(Wam.ErrorMessageHandler)((ServerWebResponse res) => {
+				delCheck(key);
 				if (_isUseCw) { return false; } else { return true; }
 			}),
 			null
@@ -349,10 +350,13 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 					if (successCb != null) successCb();
 					
 					delCheck(key);
+				} else {
+					delCheck(key);
 				}
 			},
 			(Wam.ErrorMessageHandler)((ServerWebResponse res) => {
 				Dorbetor.Log.e(">>> RequestOrderSetMainDeck Failure = " + (res.exception!=null ? res.exception.Message : string.Empty));
+				delCheck(key);
 				if (_isUseCw) { return false; } else { return true; }
 			}),
 			null
@@ -622,6 +626,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 			},
 			(Wam.ErrorMessageHandler)((ServerWebResponse res) => {
 				Dorbetor.Log.e(">>> OrderFriendCancel Failure = " + (res.exception!=null ? res.exception.Message : string.Empty));
+				delCheck(key);
 				if (_isUseCw) { return false; } else { return true; }
 			}),
 			null
@@ -902,6 +907,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 			},
 			(Wam.ErrorMessageHandler)((ServerWebResponse res) => {
 				Dorbetor.Log.e(">>> Inform Mission Failure = " + (res.exception!=null ? res.exception.Message : string.Empty));
+				delCheck(key);
 				
 				if (_isUseCw) { return false; } else { return true; }
 			}),
@@ -942,6 +948,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				delCheck(key);
 			},
 			(Wam.ErrorMessageHandler)((ServerWebResponse res) => {
+				delCheck(key);
 				if (_isUseCw) { return false; } else { return true; }
 			}),
 			null
