@@ -120,8 +120,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 		if (isCheck(strOrder)) return;
 		if (successCb == null) successCb = RequestCbEmpty;
 		addCheck(Checker.Order, strOrder);
-		// No failure handler is passed, so a failed request never releases the check and later
-		// calls return at once.
+		// A failed request releases the check, so later calls can be sent again.
 		ServerComm.Request(
 			GetBaseDataRequest.Create(GetBaseDataRequest.RequestType.ACTOR_PRTS, Boot.GetLanguage(), Boot.GetPlatformID()),
 			(GetBaseDataResponse res) =>
@@ -132,7 +131,11 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 					successCb = null;
 					delCheck(strOrder);
 				},
-				null, null);
+				(ServerWebResponse res) =>
+				{
+					delCheck(strOrder);
+					return !_isUseCw;
+				}, null);
 	}
 
 	public void RequestUpdatingUserComment(RequestCb successCb, string msg, bool _isUseCw = true)
@@ -590,7 +593,7 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 	{
 		var strOrder = "RequestChatEntry";
 		// A pending entry callback blocks a second request as well as the order check. The
-		// callback is cleared only on success, so after a failure later calls return at once.
+		// callback and check are cleared when the request succeeds or fails.
 		if (mRequestChatEntryCb != null) return;
 		if (isCheck(strOrder)) return;
 		addCheck(Checker.Order, strOrder);
@@ -612,6 +615,8 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				},
 				(ServerWebResponse res) =>
 				{
+					delCheck(strOrder);
+					mRequestChatEntryCb = null;
 					return !_isUseCw;
 				}
 			);
@@ -620,8 +625,8 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 	public void RequestChatStart(RequestCb successCb, bool _isUseCw = true)
 	{
 		var strOrder = "RequestChatStart";
-		// Like chat entry, the start callback is cleared only on success, so a failed start blocks
-		// every later call.
+		// Like chat entry, the start callback and check are cleared when the request succeeds or
+		// fails.
 		if (mRequestChatStartCb != null) return;
 		if (isCheck(strOrder)) return;
 		addCheck(Checker.Order, strOrder);
@@ -644,6 +649,8 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 				},
 				(ServerWebResponse res) =>
 				{
+					delCheck(strOrder);
+					mRequestChatStartCb = null;
 					return !_isUseCw;
 				}
 		);
