@@ -276,9 +276,9 @@ public class ResultRequestFriendship : MenuBase
 				int count = cpuDatas.Count;
 				while (i < count)
 				{
-					// Only allies whose stat is FRIEND become candidates; any other stat is
-					// skipped.
-					if (cpuDatas[i].stat == PlayerData.FRIEND_STAT.FRIEND)
+					// Only allies whose stat is NO (no friendship and no offer either way) become
+					// candidates; friends, offers and NPCs are skipped.
+					if (cpuDatas[i].stat == PlayerData.FRIEND_STAT.NO)
 					{
 						this.mGhostsToRequest.Add(new ResultRequestFriendship.GhostToRequest(cpuDatas[i]));
 					}
