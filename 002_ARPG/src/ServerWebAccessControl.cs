@@ -198,7 +198,7 @@ public class ServerWebAccessControl : MonoBehaviour
 	{
 		ServerType = serverType;
 		Config = config;
-		if (instanceDic.ContainsKey(serverType)) {
+		if (instanceDic.ContainsKey(serverType) && instanceDic[serverType] != null) {
 			// A duplicate destroys its own GameObject and returns null to the caller.
 			Destroy(gameObject);
 			return null;
