@@ -21,6 +21,7 @@ public class SetRenderQueue : MonoBehaviour
 				int childCount = transform.childCount;
 				for (int i = 0 ; i < childCount ; ++i)
 				{
+					if (transform.GetChild(i).renderer == null) continue;
 					Material[] materials = transform.GetChild(i).renderer.materials;
 					int materialCount = materials.Length;
 					for (int j = 0 ; j < materialCount ; ++j)
