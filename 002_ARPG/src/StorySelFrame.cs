@@ -17,7 +17,7 @@ public class StorySelFrame : MenuBase {
 	/// <summary>
 	/// Starting x off to the right, half of the screen width plus 812.
 	/// </summary>
-	private static readonly float	mInitX = ((float)Screen.width+812f)*0.5f;
+	private static float			mInitX;
 	private static readonly float	mTagX = 0f;
 	private CustomEase.EaseVal		mFrameEaseX		= new CustomEase.EaseVal( mTagX, mEq );
 
@@ -29,6 +29,7 @@ public class StorySelFrame : MenuBase {
 
 	#region - Event Method -
 	void Awake(){
+		mInitX					= ((float)Screen.width+812f)*0.5f;
 		mWarpperTran			= transform.Find("ItemWrapper");
 		mWarpperScrollView		= mWarpperTran.GetComponent<UIScrollView>();
 		//テンプレートを削除していく
