@@ -26,6 +26,11 @@ public class TestAssetbundleLoader : MonoBehaviour {
 
 	public static void Clear() {
 		if (instance != null) {
+			foreach (AssetBundle bundle in instance.prefabs.Values) {
+				if (bundle != null) {
+					bundle.Unload(false);
+				}
+			}
 			instance.prefabs.Clear();
 		}
 	}
