@@ -32,6 +32,7 @@ public class UIUnity : UIWidget {
 					mat.name = cachedRndr.sharedMaterials[i].name + " (" + this.gameObject.name + ")";
 					mats.Add(mat);
 				}
+				mOwnMats = mats.ToArray();
 				
 				ParticleSystem[] pss = this.transform.GetComponentsInChildren<ParticleSystem>();
                 for (int j = 0, jmax = pss.Length; j < jmax; ++j)
@@ -42,11 +43,14 @@ public class UIUnity : UIWidget {
 						Debug.Log("pss[" + j + "] " + pss[j].name);
 						Renderer rndr = pss[j].renderer;
 						if (rndr != null) {
+							Material[] pmats = new Material[rndr.sharedMaterials.Length];
 							for(int i = 0, icnt = rndr.sharedMaterials.Length; i < icnt; ++i) {
 								Material mat = new Material(rndr.sharedMaterials[i]);
 								mat.name = rndr.sharedMaterials[i].name + " (" + pss[j].name + ")";
 								mats.Add(mat);
+								pmats[i] = mat;
 							}
+							rndr.sharedMaterials = pmats;
 						}
 					}
 				}
@@ -54,8 +58,8 @@ public class UIUnity : UIWidget {
 				
 				mCachedMats = mats.ToArray();
 			}
-			if (MatAvailable (mCachedMats) && Application.isPlaying && cachedRndr.materials != mCachedMats) {
-				cachedRndr.materials = mCachedMats;
+			if (MatAvailable (mCachedMats) && Application.isPlaying && cachedRndr.materials != mOwnMats) {
+				cachedRndr.materials = mOwnMats;
 			}
 			return mCachedMats[0];
 		}
@@ -169,6 +173,7 @@ public class UIUnity : UIWidget {
 		}
 	}
 	Material[] mCachedMats = null;
+	Material[] mOwnMats = null;
 
 	protected virtual void Awake() {
 		base.Awake();
