@@ -739,9 +739,9 @@ public class UserStatus : Singleton<UserStatus>
 				}
 			}
 		}else if( StdId.CARD_MIN <= _stdId && _stdId < StdId.CARD_MAX ){
-			// For cards, _num is a number of cards to delete. Only positive counts do anything; a
-			// positive count does not create cards.
-			for (int i=0; i<_num; ++i) {
+			// For cards, a negative _num deletes that many cards. A positive count does nothing;
+			// it does not create cards.
+			for (int i=0; i<-_num; ++i) {
 				RemoveCard(_stdId);
 			}
 		}
