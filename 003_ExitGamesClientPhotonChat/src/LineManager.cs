@@ -732,7 +732,7 @@ public class ServerSimpleJSON
         string stNumber = this.stBuffer.Substring(iNumberHead, this.iIndex - iNumberHead);
         // In all-string mode the raw number text is returned unparsed, so callers get a string
         // instead of a float or long.
-        if (boolAllString) { return stNumber; } // 全て文字列の特殊対応
+        if (boolAllString) { return stNumber.TrimEnd(); } // 全て文字列の特殊対応
 
         long iValue = 0;
         float sfValue = 0;
@@ -741,7 +741,7 @@ public class ServerSimpleJSON
         // ERRCODE_VALUE_INT.
         if (stNumber.IndexOf('.') >= 0)
         {
-            if (float.TryParse(stNumber, out sfValue) == false)
+            if (float.TryParse(stNumber, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out sfValue) == false)
             {
                 throw new JSONFormatException(
                     JSONFormatException.ERRCODE_VALUE_FLOAT,
