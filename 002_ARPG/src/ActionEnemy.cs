@@ -3822,7 +3822,7 @@ public class ActionEnemy : Photon.MonoBehaviour
 				if( s.IndexOf( "," ) > 0 )
 				{
 					string[] po = s.Split( new string[] { "," } , 3 , System.StringSplitOptions.None );
-					m_offset = new Vector3( float.Parse( po[0] ) , float.Parse( po[1] ) , float.Parse( po[2] ) );
+					m_offset = new Vector3( float.Parse( po[0], System.Globalization.CultureInfo.InvariantCulture ) , float.Parse( po[1], System.Globalization.CultureInfo.InvariantCulture ) , float.Parse( po[2], System.Globalization.CultureInfo.InvariantCulture ) );
 				}
 				else
 				{
