@@ -319,6 +319,49 @@ namespace ARPG.Tests
 			Assert.Equal("Ann", seats.Find("Player1/base/name/Label").GetComponent<UILabel>().text);
 		}
 
+		// J31 after a solo run of a story world with another player as the helper (stat NO: no friendship, no offer): once the rewards
+		// are opened, the result offers a friend request to that helper, whose Yes sends it (FriendOffer: the helper has the offer).
+		[Fact]
+		public void SoloRunWithAPlayerHelperOffersAFriendRequestAfterTheRewards()
+		{
+			Call("NewPlayer");
+			GameServer.GameServerHost host = Field<GameServer.GameServerHost>(dungeon, "host");
+			string cora = GameProcess.OtherPlayer(host, "helper", "Cora");
+			RequestManager rm = RequestManager.GetInstance();
+			UserStatus us = Singleton<UserStatus>.GetInstance();
+			rm.RequestPlayerDungeons(1, 101, 0);
+			rm.RequestPlayerGhosts(1, 101, 10101, true);
+			Assert.True(RunUntil(() => !rm.GetIsRequesting(), 600), "no dungeons");
+			// MapController._SetSeqAction for a solo run with the helper picked
+			List<PlayerData.Friend> helper = us.playerGhosts.Where(g => g.name == "Cora").Take(1).ToList();
+			Assert.Equal(PlayerData.FRIEND_STAT.NO, helper[0].stat);
+			ActionSettings.setDungeon(us.playerDungeons[101].Values.First());
+			ActionSettings.matchingType = Matching.ConnectType.SINGLE;
+			ActionSettings.clearInviteDatas();
+			ActionSettings.setCpuDatas(helper);
+			ActionSettings.setUserList(helper.Select(g => g.id).ToList());
+			MenuMatching.Create("Map");
+			Assert.True(RunUntil(() => MenuMatching.GetState() == MenuMatching.STATE.HAS_CONNECTION, 3000), "matching: " + MenuMatching.GetState());
+			MenuMatching.SetActionScene();
+			Assert.True(RunUntil(() => ActionMain.hasStarted(), 1500), "the battle did not start");
+			ActionMain main = ActionMain.getInstance();
+			Assert.True(RunUntil(() => main.getEnemies().Count > 0 && Field<bool>(main.getActionPlayer(), "mGimmicReady"), 3000), "no enemy");
+			Assert.True(RunUntil(() => { ActionEnemy e = main.getEnemies().FirstOrDefault(); if (e != null) Kill(e); return main.isCleared(); }, 1500), "not cleared");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Result", 900), "still in " + Application.loadedLevelName);
+			Func<string> now = ThroughResultStatus("ResultStatusMain");
+			Transform panel = GameObject.Find("ResultPanel").transform;
+			ResultRewardMain reward = panel.Find("ResultRewardMain").GetComponent<ResultRewardMain>();
+			Transform[] close = { reward.GetLockedGo.transform.Find("OpenWzForceButton"), reward.GetLockedGo.transform.Find("OkButton"), reward.GetItemGo.transform.Find("Button") };
+			Assert.True(RunUntil(() => { foreach (Transform b in close) if (b.gameObject.activeInHierarchy) Click(b); return reward.OpenButton.activeInHierarchy; }, 900), "step " + now());
+			Click(reward.OpenButton.transform);
+			Transform offer = panel.Find("ResultRequestFriendship/RewardFrame");
+			Assert.True(RunUntil(() => offer.gameObject.activeInHierarchy, 600), "no friend request offered, step " + now());
+			Assert.Equal("Cora", offer.Find("ContentWrapper/Soul/Name").GetComponent<UILabel>().text);
+			Click(offer.Find("YesBtn"));
+			Dictionary<string, GameServer.Account> accounts = Field<Dictionary<string, GameServer.Account>>(host.Endpoints, "accounts");
+			Assert.True(RunUntil(() => { lock (host.Endpoints) return accounts.Values.Single(x => x.Name == "Ann").OffersSent.Contains(accounts[cora].UserId); }, 600), "no offer sent");
+		}
+
 		// A new player, past the tutorial on the server (its step written over HTTP as the client writes it).
 		void NewPlayerPastTutorial()
 		{

@@ -233,6 +233,17 @@ namespace ARPG.Tests
 		[Fact]
 		public void J27_SoloDungeonFromHomeThroughMapWithHelperStartsTheRun()
 		{
+			// a Potion worn in the first set from the equip screen's item slot (the sets' item slots start empty), for the set window below;
+			// its row is the item list's shown ItemFrame0 (a blank frame of that name stays beside it)
+			EquipJobTests.OpenHouse("BtnEquip", MenuController.STEP.EQUIP);
+			UICamera.Click(GameObject.Find("MenuPanel/m_equipMain/Slots/Item"));
+			SelBaseCardTarget potion = null;
+			Assert.True(PlayerStart.RunUntil(() => (potion = MenuJobTests.Controller().m_equipMain.m_selItem.GetComponentsInChildren<SelBaseCardTarget>()
+				.LastOrDefault(c => c.name == "ItemFrame0")) != null), "no item list");
+			EngineHost.RunFrames(30);
+			UICamera.Click(potion.gameObject);
+			Assert.True(PlayerStart.RunUntil(() => GameObject.Find("MenuPanel/m_equipMain/Slots/Item/Name").GetComponent<UILabel>().text == "Potion"), "no potion worn");
+			UICamera.Click(GameObject.Find("MenuPanel/MenuBg/BtnReturnFrame/ReturnBtn"));
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			// the item shop opened and left: the dungeon button is tapped as the home opens again, before its opening has run (its
 			// background is loaded again, as after the texture cache was let go)
@@ -324,8 +335,12 @@ namespace ARPG.Tests
 			EqSetSwitch sets = Field<EqSetSwitch>(map, "mEqSetSwitch");
 			Func<string> title = () => GameObject.Find("MapPanel/EqSetSwitch/Wrapper/Title/Lbl").GetComponent<UILabel>().text;
 			Assert.Equal("Set 1", title());
+			// the first set's Potion shows with its count; the second set, whose item slots are empty, shows none
+			const string Worn = "MapPanel/EqSetSwitch/Wrapper/CardBase/Item/Item0/MatNum";
+			Assert.True(PlayerStart.Shown(Worn), "no potion in set 1");
 			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/RightBtn"));
 			Assert.True(PlayerStart.RunUntil(() => title() == "Set 2" && !sets.isEqSetSwitching && GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn")?.GetComponent<UIButton>().enabled == true), "title " + title());
+			Assert.False(PlayerStart.Shown(Worn), "set 1's potion still shown");
 			UICamera.Click(GameObject.Find("MapPanel/EqSetSwitch/Wrapper/SubmitBtn"));
 			// a first try opens the dungeon's story first (Quest.Dungeon.enableBeforeAdv), with the run set up for a solo start with the helper
 			Assert.True(PlayerStart.RunUntil(() => Application.loadedLevelName == "Adventure"), "map step " + Step(map) + ", level " + Application.loadedLevelName);

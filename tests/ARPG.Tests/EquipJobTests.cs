@@ -43,7 +43,7 @@ namespace ARPG.Tests
 		}
 
 		// Home -> house button -> one of its sub menu buttons; runs until the controller shows that step, idle.
-		static void OpenHouse(string button, MenuController.STEP step, System.Action atHome = null)
+		internal static void OpenHouse(string button, MenuController.STEP step, System.Action atHome = null)
 		{
 			Assert.True(MenuJobTests.AtHome(), "not home");
 			if (atHome != null) atHome();

@@ -80,6 +80,8 @@ namespace ARPG.Tests
 			UICamera.Click(GameObject.Find(Gacha + "GachaTop_New/gachalineup"));
 			Assert.True(PlayerStart.RunUntil(() => GachaMain().step == MenuGachaMain.Step.GachaLineUp));
 			Assert.Equal(new[] { 300001, 320001, 370002, 360001 }, us.gachaLineUps.Select(c => c.stdId).ToArray());
+			// the connection guard, up while the line-up was asked for, is down over the line-up
+			Assert.False(GachaMain().m_goConnectGuard.activeSelf, "connection guard still up");
 			// its sort bar opens the list's sort window, whose close button shuts it (the list is sorted and filtered again)
 			const string Sort = Gacha + "MenuSelBaseCard/MenuSortCondition";
 			EngineHost.RunFrames(10);
