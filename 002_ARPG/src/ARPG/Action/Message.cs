@@ -1,4 +1,4 @@
-// Namespace named by ActionPlayer.4.cs's using; nothing is taken from it.
+// Namespace named by ActionPlayer.DamageAndHeal.cs's using; nothing is taken from it.
 namespace ARPG.Action.Message
 {
 }
