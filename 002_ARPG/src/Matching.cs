@@ -1290,6 +1290,11 @@ public class Matching : Photon.MonoBehaviour
 	{
 		this.mTicketList = null;
 		this.mRoomID = 0L;
+		ServerWebAccessManager.ErrorMessageHandler notFound = delegate(ServerWebResponse res)
+		{
+			this.error(Matching.ERROR.DONT_FIND_ROOM, string.Empty);
+			return true;
+		};
 		ServerComm.Request<MatchingFindRoomResponse>(MatchingFindRoomRequest.Create(this.mDungeonID), new ServerCommRequestCallback<MatchingFindRoomResponse>(delegate(MatchingFindRoomResponse data)
 		{
 			long[] room_ids = data.room_ids;
@@ -1302,15 +1307,7 @@ public class Matching : Photon.MonoBehaviour
 				}
 			}
 			this.mTicketList = list;
-		}), new ServerWebAccessManager.ErrorMessageHandler(delegate(ServerWebResponse res)
-		{
-			this.error(Matching.ERROR.DONT_FIND_ROOM, string.Empty);
-			return true;
-		}), new ServerWebAccessManager.ErrorMessageHandler(delegate(ServerWebResponse res)
-		{
-			this.error(Matching.ERROR.DONT_FIND_ROOM, string.Empty);
-			return true;
-		}));
+		}), notFound, notFound);
 		UnityEngine.Debug.Log("Matching._searchRoom.end;");
 	}
 

@@ -1267,9 +1267,9 @@ public class MenuController : Base
                                 Dorbetor.Log.e("TradeType is not setting." + m_mode.ToString());
                                 break;
                         }
-                        if (type >= 0 && Singleton<UserStatus>.GetInstance().shopMenuList.ContainsKey(type))
+                        GameData.TradeMenu menu;
+                        if (type >= 0 && Singleton<UserStatus>.GetInstance().shopMenuList.TryGetValue(type, out menu))
                         {
-                            GameData.TradeMenu menu = Singleton<UserStatus>.GetInstance().shopMenuList[type];
                             m_menuShop.SetBegin(type, (GameData.NAVI_CHARA_TYPE)menu.navi);
                         }
                         else if (type >= 0)

@@ -94,7 +94,7 @@ public	UnityEngine.GameObject	m_goMission;
 				bool b = false;
 				// The friend badge is re-evaluated every frame, so a chat popup badge appears
 				// without waiting for another batch.
-				if ( ( homeBatch != null && ( homeBatch.isFrined || Singleton<LocalSaveData>.GetInstance().chatTime < homeBatch.lastBbsTime ) ) || Singleton<UserStatus>.GetInstance().chatPopupBadge ) {
+				if ( ( homeBatch != null && HasFriendNews( homeBatch ) ) || Singleton<UserStatus>.GetInstance().chatPopupBadge ) {
 					b = true;
 				}
 				m_goFriend.SetActive( b );
@@ -119,10 +119,14 @@ public	UnityEngine.GameObject	m_goMission;
 		m_goMessage.SetActive( homeBatch.nbMessage > 0 );
 		m_messageLabel.text = homeBatch.nbMessage.ToString();
 		m_goGacha.SetActive( homeBatch.isGacha );
-		// Also lit when the board has posts newer than the last time chat was viewed, compared
-		// through the locally saved chatTime.
-		m_goFriend.SetActive( homeBatch.isFrined || ( Singleton<LocalSaveData>.GetInstance().chatTime < homeBatch.lastBbsTime ) );
+		m_goFriend.SetActive( HasFriendNews( homeBatch ) );
 		m_goMission.SetActive( homeBatch.isMission );
+	}
+
+	// A friend offer, or board posts newer than the last time chat was viewed, compared through
+	// the locally saved chatTime.
+	private static bool HasFriendNews( PlayerData.HomeBatch homeBatch ) {
+		return homeBatch.isFrined || ( Singleton<LocalSaveData>.GetInstance().chatTime < homeBatch.lastBbsTime );
 	}
 
 	//********************************

@@ -348,11 +348,8 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 					us2.actorEquiped.sid = _main_id;
 
 					if (successCb != null) successCb();
-					
-					delCheck(key);
-				} else {
-					delCheck(key);
 				}
+				delCheck(key);
 			},
 			(Wam.ErrorMessageHandler)((ServerWebResponse res) => {
 				Dorbetor.Log.e(">>> RequestOrderSetMainDeck Failure = " + (res.exception!=null ? res.exception.Message : string.Empty));
