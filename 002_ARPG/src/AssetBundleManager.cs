@@ -176,8 +176,8 @@ public class AssetBundleManager : MonoBehaviourSingleton<AssetBundleManager> {
     }
 
     private void EXECUTE_Proc() {
-        // Every loader not yet done counts, including ones already loaded or running. Only the
-        // first readMax in dictionary order get started. For example, with readMax 3 and five
+        // Every loader still waiting or running counts; one that has loaded its asset does not. Only
+        // the first readMax in dictionary order get started. For example, with readMax 3 and five
         // waiting, three start now and the rest wait for later passes.
         int count = 0;
 
@@ -190,6 +190,8 @@ public class AssetBundleManager : MonoBehaviourSingleton<AssetBundleManager> {
                     continue;
                 } else if (loader.IsError) {
                     removeKeyList.Add(key);
+                } else if (loader.Original != null) {
+                    continue;
                 }
 
                 // Excuteの数を超える場合は実行しない

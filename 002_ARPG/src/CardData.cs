@@ -285,10 +285,10 @@ public class CardData
     {
         get
         {
-            // The mapping starts at zero (0 is male only, 1 is female only) and is not the
-            // EQUIP_LIMIT numbering, where 0 means no limit; every other value means no limit.
-            if (equipLimit == 0) return GenderLimit.MaleOnly;
-            if (equipLimit == 1) return GenderLimit.FemaleOnly;
+            // equipLimit takes the EQUIP_LIMIT numbering (0 no limit, 1 male only, 2 female only);
+            // any other value means no limit.
+            if (equipLimit == (int)EQUIP_LIMIT.MALE_ONLY) return GenderLimit.MaleOnly;
+            if (equipLimit == (int)EQUIP_LIMIT.FEMALE_ONLY) return GenderLimit.FemaleOnly;
             return GenderLimit.None;
         }
     }

@@ -412,8 +412,8 @@ public class CardObjHolder {
         bool showIndicator = false;
 
         // Gender indicators appear only when the card's limit differs from the player's gender.
-        // The int cast assumes GenderLimit values line up with the player's gender codes.
-        if ((int)cd.mGenderLimit != Singleton<UserStatus>.GetInstance().playerActor.gender)
+        // GenderLimit's MaleOnly and FemaleOnly are the player's gender codes (0 male, 1 female) plus one.
+        if ((int)cd.mGenderLimit != Singleton<UserStatus>.GetInstance().playerActor.gender + 1)
         {
             // genderが異なる場合
             if (cd.mGenderLimit == CardData.GenderLimit.MaleOnly)

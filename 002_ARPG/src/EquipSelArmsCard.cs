@@ -354,7 +354,7 @@ public class EquipSelArmsCard : MenuBase
 			return;
 
 		// 装備のできない性別
-		if ((data.mGenderLimit != 0) && ((int)data.mGenderLimit != Singleton<UserStatus>.GetInstance().playerActor.gender) )
+		if ((data.mGenderLimit != 0) && ((int)data.mGenderLimit != Singleton<UserStatus>.GetInstance().playerActor.gender + 1) )
 			return;
 
 		if( data.mIsCostover )  //mCostover
@@ -394,6 +394,7 @@ public class EquipSelArmsCard : MenuBase
 			return;
 		}
 
+		m_baseCardsData.Add(data);
 		// こちらで判別、装備を外すのは後に回す.
 		if (isEquipedCard)
 			m_EquipMain.SetReturn();
@@ -488,7 +489,7 @@ public class EquipSelArmsCard : MenuBase
     /** ベースになるカードを返す */
 	public CardData GetBaseCardData()
 	{
-		// Index 0 of m_baseCardsData, which InitCardList clears.
+		// The first card picked since InitCardList cleared m_baseCardsData.
 		return m_baseCardsData[0];
 	}
 

@@ -382,9 +382,8 @@ public class GachaLineUpList : MenuBase
 		SetTweenPosition(mSortFrameObj, ref mSortFrameAnim, new Vector3(353, 257, 0), new Vector3(353, 360, 0), 0.5f, UITweener.Method.EaseIn);
 		
 		EventDelegate ed = new EventDelegate();
-		// This delegate is not attached to any tween, so the list does not deactivate itself from
-		// here.
 		ed.Set( this, "EventSetActiveFalse" );
+		EventDelegate.Add( mCardListAnim.onFinished, ed, true );
 	}
 
 	public void EventSetActiveFalse()

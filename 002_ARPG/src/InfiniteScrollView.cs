@@ -455,7 +455,7 @@ public class InfiniteScrollView
         vObj = mVObjs[vIdx];
         
         // mDObjLenではなく、本来のLengthを使わないと、不想定な値になる
-        if ( !mRepeatMode && mDObjLen <= i )
+        if ( ( !mRepeatMode || mDObjLen == 0 ) && mDObjLen <= i )
         {
           vObj.SetActive( false );
           MoveVobjToIdx( vObj, dIdx, null, false);
@@ -680,7 +680,7 @@ public class InfiniteScrollView
     // and indices at or past mDObjLen are not checked here.
     if ( mRepeatMode )
     {
-      dobj2Set = mDObjs[Repeat(toIdx,mDObjLen)];
+      dobj2Set = mDObjLen == 0 ? null : mDObjs[Repeat(toIdx,mDObjLen)];
     }
     else
     {

@@ -253,10 +253,9 @@ public class MenuMatching : MonoBehaviour
 		if (res == null) {
 			m_step = STEP.BEGIN_DUNGEON_SUCCESS;
 		} else {
-			// The step is set before DestroyMatching, which resets it to NO, so after this branch
-			// the step reads NO, not ERROR_WINDOW.
-			m_step = STEP.ERROR_WINDOW;
+			// DestroyMatching resets the step to NO, so ERROR_WINDOW is set after it.
 			DestroyMatching();
+			m_step = STEP.ERROR_WINDOW;
 			int state = -1;
 			ServerWebResponseException ex = res.exception as ServerWebResponseException;
 			if( ex != null ){

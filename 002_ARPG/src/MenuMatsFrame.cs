@@ -178,6 +178,7 @@ public class MenuMatsFrame : MenuBase
 		{
 			mExpandingRequireTimeObj.SetActive(true);
 			mProductionRequireTimeObj.SetActive(false);
+			mExpandingRequireTimeText.text = m_recipe.createTime.ToString();
 		}
 		else if (mViewMode == ViewMode.ItemProduction)
 		{

@@ -210,13 +210,13 @@ public class MenuSelBaseCard : MonoBhvEx {
 		// with this repeatly invoked calls, unecessary view updates are omitted
 		if (gameObject.activeSelf) return;
 
-		base.gameObject.SetActive(true);
-
 		// need cardstock for init
 		if (Singleton<UserStatus>.GetInstance().cardStock == null) {
 			Dorbetor.Log.e("CardStock is not received.");
 			return;
 		}
+
+		base.gameObject.SetActive(true);
 
 		SecureInit();
 

@@ -757,14 +757,13 @@ public partial class RequestManager : MonoSingleton<RequestManager>
 					mCureStpActionCb();
 				}
 				mCureStpActionCb = null;
-				delCheck(key);
 			}
+			delCheck(key);
 		}, delegate(ServerWebResponse res)
 		{
 			Dorbetor.Log.e(">>> Reques OrderCureStp(UserRecoverApRequest) Failure = " + (res.exception != null ? res.exception.Message : string.Empty));
-			// Result code 20109 frees the key but changes no local state. Any other failure here,
-			// and a reply whose is_success is not 1, leaves the "OrderCureStp" key set, so later
-			// calls return at once.
+			// Result code 20109 frees the key but changes no local state. Any other failure here
+			// leaves the "OrderCureStp" key set, so later calls return at once.
 			if (res.res_code == 20109)
 			{
 				// 治療回数が上限に達していたら、isSuccess==1 と同じ流れ

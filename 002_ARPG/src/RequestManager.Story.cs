@@ -109,13 +109,6 @@ public partial class RequestManager : MonoSingleton<RequestManager>
     {
         const string KEY = "RequestHomeStoryEnd";
 
-        // すでに取得済みなら成功とする
-        if (Singleton<UserStatus>.GetInstance().playerStoryViews != null)
-        {
-            successCb();
-            successCb = null;
-            return;
-        }
         if (isCheck(KEY))
         {
             return;

@@ -34,8 +34,8 @@ public partial class RequestManager : MonoSingleton<RequestManager>
                     card.isLock = !card.isLock;
                     successCb();
                     successCb = null;
-                    delCheck(KEY);
                 }
+                delCheck(KEY);
             },
             (res) =>
             {

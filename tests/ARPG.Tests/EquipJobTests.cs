@@ -106,6 +106,46 @@ namespace ARPG.Tests
 			Assert.DoesNotContain(old, SheetCards(0));
 		}
 
+		// J10 gender: a sword whose equip_limit (CardData.EQUIP_LIMIT) is 2, female only, is marked so in the male Tester's weapon
+		// picker and refused there; one whose equip_limit is 1, male only, is not marked and opens the change window.
+		[Fact]
+		public void J10_WeaponPickerRefusesTheOtherGendersWeapon()
+		{
+			long given = 0;
+			OpenHouse("BtnEquip", MenuController.STEP.EQUIP, () => given = GiveCard(300002));
+			MenuEquipMain equip = MenuJobTests.Controller().m_equipMain;
+			Func<IEnumerable<CardObjHolder>> rows = () => Field<CardObjHolder[]>(equip.m_selArms, "mVObjs").Where(v => v.mGo.activeInHierarchy && v.mEvntListener.mObj is CardDetail d && d.mCardData != null);
+			Func<CardObjHolder, long> id = v => ((CardDetail)v.mEvntListener.mObj).mCardData.id;
+			Click("MenuPanel/m_equipMain/Slots/Weapon");
+			EngineHost.RunFrames(30);
+			long[] picked = rows().Select(id).Where(c => !Singleton<UserStatus>.GetInstance().equipCardIds.Contains(c)).Take(2).ToArray();
+			// (the stock read anew, the menu has its lists built again, as after a draw)
+			System.Action<int, int> limit = (male, female) => { lock (start.server.Endpoints) { start.Account().Cards[picked[0]]["equip_limit"] = male; start.Account().Cards[picked[1]]["equip_limit"] = female; } Reload(); equip.InitAndResetSelection(); };
+			System.Action closePicker = () => { Click(Back); Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open"); };
+			closePicker();
+			limit(1, 2);
+			Click("MenuPanel/m_equipMain/Slots/Weapon");
+			EngineHost.RunFrames(30);
+			Func<long, CardObjHolder> row = c => rows().Single(v => id(v) == c);
+			Assert.True(row(picked[1]).mIndicateFemaleOnly.activeSelf);
+			Assert.False(row(picked[0]).mIndicateMaleOnly.activeSelf);
+			UICamera.Click(row(picked[1]).mGo);
+			EngineHost.RunFrames(30);
+			Assert.False(PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/OkBtn"), "female-only sword taken");
+			UICamera.Click(row(picked[0]).mGo);
+			Assert.True(PlayerStart.RunUntil(() => PlayerStart.Shown("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/CancelBtn")), "male-only sword refused");
+			Click("MenuPanel/m_equipMain/m_equipChange/EquipChangeFrame/CancelBtn");
+			EngineHost.RunFrames(30);
+			closePicker();
+			limit(0, 0);
+			// (the box as it was for the other tests, whose rows are found by their place in the list)
+			lock (start.server.Endpoints) start.Account().Cards.Remove(given);
+			Reload();
+			equip.InitAndResetSelection();
+			Click(Back);
+			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
+		}
+
 		// J11: the warehouse lists the whole box (the starting gear too); two cards tapped, "sell" and the double confirmation
 		// sell them (CardSell: gone from the box, their prices added); "expand" with its confirmation raises the box size by
 		// sv_def's step.

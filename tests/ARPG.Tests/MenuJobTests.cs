@@ -143,7 +143,8 @@ namespace ARPG.Tests
 		}
 
 		// J7 banners: the home's banner carousel shows the Home answer's banners (their pictures); a tap on the shop banner opens the
-		// item shop, on the mission banner the missions (their first-time tutorial tapped away).
+		// item shop, on the mission banner the missions (their first-time tutorial tapped away). With every banner past its end
+		// time, the carousel (filled again when it is shown again) shows none, and nothing throws.
 		[Fact]
 		public void J07_BannerTapsOpenTheirScreens()
 		{
@@ -159,6 +160,21 @@ namespace ARPG.Tests
 				PlayerStart.RunUntil(() => { if (PlayerStart.Shown(Tut) && !Controller().m_tutorial.m_anim.isPlaying) UICamera.Click(GameObject.Find(Tut)); return !Controller().m_tutorial.isOpen && Idle(); });
 			}
 			Assert.True(AtHome(), "not home after the banners");
+			List<string> thrown = new List<string>();
+			Application.RegisterLogCallback((c, st, t) => { if (t == LogType.Exception) thrown.Add(c + st); });
+			GameObject carousel = GameObject.Find(Home + "m_btnBannerAnim/MenuHomeBanner");
+			List<GameData.HomeBanner> banners = Singleton<UserStatus>.GetInstance().playerHomePub.banner;
+			long[] ends = banners.Select(x => x.to).ToArray();
+			banners.ForEach(x => x.to = x.from);
+			carousel.SetActive(false);
+			carousel.SetActive(true);
+			EngineHost.RunFrames(300);
+			Application.RegisterLogCallback(null);
+			Assert.Empty(thrown);
+			Assert.DoesNotContain(carousel.GetComponentsInChildren<MenuHomeBannerCursor>(), c => c.gameObject.activeInHierarchy);
+			for (int i = 0; i < ends.Length; i++) banners[i].to = ends[i];
+			carousel.SetActive(false);
+			carousel.SetActive(true);
 		}
 
 		// J7: the menu list's login bonus button shows the calendar again (LoginBonusView), tapped away back to the home.

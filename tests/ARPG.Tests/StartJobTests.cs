@@ -464,7 +464,7 @@ namespace ARPG.Tests
 			StartJob.Click(Pages + "04HairStyle/ConfirmBtn");
 		}
 
-		// The account's cards on the server, as equip_limit says (this client reads 0 as male only, -1 as none), loaded again
+		// The account's cards on the server, as equip_limit says (CardData.EQUIP_LIMIT: 0 none, 1 male only), loaded again
 		// by the client once the home is up (the home's set-up reads the equipped weapon).
 		void GenderLimit(int equipLimit)
 		{
@@ -479,13 +479,13 @@ namespace ARPG.Tests
 		{
 			List<string> windows = StartJob.WatchWindows();
 			Account acc = start.Account();
-			GenderLimit(0);
+			GenderLimit(1);
 			Assert.Equal("CharaCreationRetryConfFailed", TapEdit(windows));
 			Assert.Contains("1", MonoSingleton<CommonWindow>.GetInstance().GetBodyStr());
 			StartJob.ConfirmWindow();
 			Assert.Equal("Menu", Application.loadedLevelName);
 
-			GenderLimit(-1);
+			GenderLimit(0);
 			acc.Money = 600;
 			int hair = (int)acc.Actors[0]["hair_style"];
 			OpenEdit(windows);
