@@ -394,6 +394,7 @@ public class EquipSelArmsCard : MenuBase
 			return;
 		}
 
+		m_baseCardsData.Clear();
 		m_baseCardsData.Add(data);
 		// こちらで判別、装備を外すのは後に回す.
 		if (isEquipedCard)
@@ -489,7 +490,7 @@ public class EquipSelArmsCard : MenuBase
     /** ベースになるカードを返す */
 	public CardData GetBaseCardData()
 	{
-		// The first card picked since InitCardList cleared m_baseCardsData.
+		// The card picked last; InitCardList clears m_baseCardsData.
 		return m_baseCardsData[0];
 	}
 

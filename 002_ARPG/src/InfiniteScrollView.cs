@@ -676,8 +676,8 @@ public class InfiniteScrollView
     // mDObjLenではなく、本来のLengthを使わないと、不想定な値になる
 
     IsvDataObj dobj2Set;
-    // In repeat mode any index wraps into the data. Otherwise negative indices only move the view,
-    // and indices at or past mDObjLen are not checked here.
+    // In repeat mode any index wraps into the data (none when it is empty). Otherwise negative
+    // indices only move the view, and indices at or past mDObjLen are not checked here.
     if ( mRepeatMode )
     {
       dobj2Set = mDObjLen == 0 ? null : mDObjs[Repeat(toIdx,mDObjLen)];
