@@ -119,11 +119,13 @@ namespace ARPG.Tests
 			Click("MenuPanel/m_equipMain/Slots/Weapon");
 			EngineHost.RunFrames(30);
 			long[] picked = rows().Select(id).Where(c => !Singleton<UserStatus>.GetInstance().equipCardIds.Contains(c)).Take(2).ToArray();
+			System.Action<int, int> limit = (male, female) => { lock (start.server.Endpoints) { start.Account().Cards[picked[0]]["equip_limit"] = male; start.Account().Cards[picked[1]]["equip_limit"] = female; } };
 			// (the stock read anew, the menu has its lists built again, as after a draw)
-			System.Action<int, int> limit = (male, female) => { lock (start.server.Endpoints) { start.Account().Cards[picked[0]]["equip_limit"] = male; start.Account().Cards[picked[1]]["equip_limit"] = female; } Reload(); equip.InitAndResetSelection(); };
+			System.Action reload = () => { Reload(); equip.InitAndResetSelection(); };
 			System.Action closePicker = () => { Click(Back); Assert.True(PlayerStart.RunUntil(() => !equip.m_selArms.gameObject.activeSelf), "picker still open"); };
 			closePicker();
 			limit(1, 2);
+			reload();
 			Click("MenuPanel/m_equipMain/Slots/Weapon");
 			EngineHost.RunFrames(30);
 			Func<long, CardObjHolder> row = c => rows().Single(v => id(v) == c);
@@ -140,8 +142,7 @@ namespace ARPG.Tests
 			limit(0, 0);
 			// (the box as it was for the other tests, whose rows are found by their place in the list)
 			lock (start.server.Endpoints) start.Account().Cards.Remove(given);
-			Reload();
-			equip.InitAndResetSelection();
+			reload();
 			Click(Back);
 			Assert.True(PlayerStart.RunUntil(() => MenuJobTests.Controller().Step == MenuController.STEP.HOME_MAIN && Idle()), "not back home: " + MenuJobTests.Controller().Step);
 		}
